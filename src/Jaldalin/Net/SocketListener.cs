@@ -1,0 +1,10 @@
+namespace Jaldalin.Net
+{
+	/// <summary>
+	/// Callback for socket events.
+	/// </summary>
+	public interface SocketListener
+	{
+		void handleSocketEvent (SocketEvent e);
+	}
+}

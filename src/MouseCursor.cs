@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Implicit values: Default 0, Hilite 1.
+/// </summary>
+public enum MouseCursor
+{
+	Default,
+	Hilite
+}

@@ -1,0 +1,10 @@
+namespace Rogue.Logic
+{
+	/// <summary>
+	/// Single callback receiving every creature event; implementers decide what to ignore.
+	/// </summary>
+	public interface CreatureListener
+	{
+		void handleCreatureEvent (CreatureEvent e);
+	}
+}

@@ -1,0 +1,19 @@
+namespace Rogue.Logic.Items
+{
+
+	/// <summary>
+	/// The item count should stay within 1..getStackSize(). getImageCount takes a flag for world or
+	/// inventory display.
+	/// </summary>
+	public interface Stackable
+	{
+
+		bool stacksWith(Stackable item);
+		int getItemCount();
+		int getStackSize();
+		int getImageCount(bool world);
+
+		void setItemCount(int itemCount);
+	}
+
+}
