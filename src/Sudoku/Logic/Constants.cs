@@ -13,6 +13,6 @@ namespace Sudoku.Logic
 		/// SINGLES[v] is 511 with only digit v's bit clear, so each marks every digit except v as
 		/// used.
 		/// </summary>
-		public static int[] SINGLES = { 0, 510, 509, 507, 503, 495, 489, 457, 383, 255 };
+		public static int[] SINGLES = { 0, 510, 509, 507, 503, 495, 479, 447, 383, 255 };
 	}
 }

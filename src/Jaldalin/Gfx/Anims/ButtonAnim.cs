@@ -145,7 +145,6 @@ namespace Jaldalin.Gfx.Anims
 			switch (e.getID())
 			{
 			// k e y b o a r d
-			case InputEvent.KEY_DOWN:
 			case InputEvent.KEY_PRESSED:
 				// A disabled button ignores keys but still tracks the mouse and the wheel.
 				if (isEnabled())
@@ -154,19 +153,19 @@ namespace Jaldalin.Gfx.Anims
 					
 					if (key == KeyCode.Space || key == KeyCode.Return || key == KeyCode.KeypadEnter)
 					{
-						processInputEvent(InputEvent.ACTION_PERFORMED, action, false);
+						processInputEvent(InputEvent.ACTION_EVENT, action, false);
 					}
 					else if (key == KeyCode.Escape)
 					{
-						processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_ESCAPE, false);
+						processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_ESCAPE, false);
 					}
 					else if (key == KeyCode.Tab)
 					{
 						// Shift held with Tab reverses the direction of focus traversal.
 						if (gfx.shiftPressed())
-							processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_BACKWARD, false);
+							processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_BACKWARD, false);
 						else
-							processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_FORWARD, false);
+							processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_FORWARD, false);
 					}
 					else
 					{
@@ -176,26 +175,26 @@ namespace Jaldalin.Gfx.Anims
 						{
 							if (key == Gamepad.getKeyCode(Gamepad.A))
 							{
-								processInputEvent(InputEvent.ACTION_PERFORMED, action, false);
+								processInputEvent(InputEvent.ACTION_EVENT, action, false);
 							}
 							else if (key == Gamepad.getKeyCode(Gamepad.B))
 							{
-								processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_ESCAPE, false);
+								processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_ESCAPE, false);
 							}
 							else if (key == Gamepad.getKeyCode(Gamepad.L))
 							{
-								processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_BACKWARD, false);
+								processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_BACKWARD, false);
 							}
 							else if (key == Gamepad.getKeyCode(Gamepad.R))
 							{
-								processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_FORWARD, false);
+								processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_FORWARD, false);
 							}
 						}
 					}
 				}
 				break;
 			// m o u s e    b u t t o n    d o w n
-			case InputEvent.MOUSE_DOWN:
+			case InputEvent.MOUSE_PRESSED:
 				// A press only counts when it starts inside the bounds; a disabled button still
 				// records it, so it can show the pressed frame once enabled.
 				if (e.getButton() == InputEvent.LEFT_BUTTON && bounds.isInside(e.getX(), e.getY()))
@@ -204,33 +203,30 @@ namespace Jaldalin.Gfx.Anims
 				}
 				break;
 			// m o u s e    b u t t o n    u p
-			case InputEvent.MOUSE_UP:
+			case InputEvent.MOUSE_RELEASED:
 				if (e.getButton() == InputEvent.LEFT_BUTTON)
 				{
 					// The action fires only if the release is also inside the bounds, so dragging
 					// off cancels the click.
 					if (isEnabled() && bounds.isInside(e.getX(), e.getY()))
 					{
-						processInputEvent(InputEvent.ACTION_PERFORMED, action, false);
+						processInputEvent(InputEvent.ACTION_EVENT, action, false);
 					}
 					// Cleared on any left release, inside or outside, so the pressed look never
 					// sticks.
 					mousePressed = false;
 				}
-				break;
 			// m o u s e    w h e e l
-			case InputEvent.MOUSE_WHEEL_STEP_UP:
-			case InputEvent.MOUSE_WHEEL_STEP_DOWN:
 				// The wheel moves focus unless arrow traversal is switched off for this button.
 				if (!arrowsDisabled)
 				{
-					if (e.getButton() == InputEvent.WHEEL_STEP_UP)
+					if (e.getButton() == InputEvent.WHEEL_UP)
 					{
-						processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_BACKWARD, false);
+						processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_BACKWARD, false);
 					}
-					else if (e.getButton() == InputEvent.WHEEL_STEP_DOWN)
+					else if (e.getButton() == InputEvent.WHEEL_DOWN)
 					{
-						processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_FORWARD, false);
+						processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_FORWARD, false);
 					}
 				}
 				break;

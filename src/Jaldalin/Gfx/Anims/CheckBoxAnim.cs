@@ -197,7 +197,6 @@ namespace Jaldalin.Gfx.Anims
 			switch (e.getID())
 			{
 			// k e y b o a r d
-			case InputEvent.KEY_DOWN:
 			case InputEvent.KEY_PRESSED:
 				// A disabled check box ignores keys but still tracks the mouse and the wheel.
 				if (isEnabled())
@@ -213,24 +212,24 @@ namespace Jaldalin.Gfx.Anims
 							// The state flips before the command is sent, so listeners already see
 							// the new value.
 							state = !state;
-							processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_CHECK, false);
+							processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_CHECK, false);
 						}
 					}
 					else if (key == KeyCode.Return || key == KeyCode.KeypadEnter)
 					{
-						processInputEvent(InputEvent.ACTION_PERFORMED, action, false);
+						processInputEvent(InputEvent.ACTION_EVENT, action, false);
 					}
 					else if (key == KeyCode.Escape)
 					{
-						processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_ESCAPE, false);
+						processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_ESCAPE, false);
 					}
 					else if (key == KeyCode.Tab)
 					{
 						// Shift held with Tab reverses the direction of focus traversal.
 						if (gfx.shiftPressed())
-							processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_BACKWARD, false);
+							processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_BACKWARD, false);
 						else
-							processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_FORWARD, false);
+							processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_FORWARD, false);
 					}
 					else
 					{
@@ -243,27 +242,27 @@ namespace Jaldalin.Gfx.Anims
 								if (togglable)
 								{
 									state = !state;
-									processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_CHECK, false);
+									processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_CHECK, false);
 								}
 							}
 							else if (key == Gamepad.getKeyCode(Gamepad.B))
 							{
-								processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_ESCAPE, false);
+								processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_ESCAPE, false);
 							}
 							else if (key == Gamepad.getKeyCode(Gamepad.L))
 							{
-								processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_BACKWARD, false);
+								processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_BACKWARD, false);
 							}
 							else if (key == Gamepad.getKeyCode(Gamepad.R))
 							{
-								processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_FORWARD, false);
+								processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_FORWARD, false);
 							}
 						}
 					}
 				}
 				break;
 			// m o u s e    b u t t o n    d o w n
-			case InputEvent.MOUSE_DOWN:
+			case InputEvent.MOUSE_PRESSED:
 				// A press only counts when it starts inside the bounds.
 				if (e.getButton() == InputEvent.LEFT_BUTTON && bounds.isInside(e.getX(), e.getY()))
 				{
@@ -271,7 +270,7 @@ namespace Jaldalin.Gfx.Anims
 				}
 				break;
 			// m o u s e    b u t t o n    u p
-			case InputEvent.MOUSE_UP:
+			case InputEvent.MOUSE_RELEASED:
 				if (e.getButton() == InputEvent.LEFT_BUTTON)
 				{
 					// The toggle needs the release inside the bounds on an enabled, togglable box;
@@ -279,24 +278,21 @@ namespace Jaldalin.Gfx.Anims
 					if (isEnabled() && bounds.isInside(e.getX(), e.getY()) && togglable)
 					{
 						state = !state;
-						processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_CHECK, false);
+						processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_CHECK, false);
 					}
 					// Cleared on any left release so the pressed frame never sticks.
 					mousePressed = false;
 				}
-				break;
 			// m o u s e    w h e e l
-			case InputEvent.MOUSE_WHEEL_STEP_UP:
-			case InputEvent.MOUSE_WHEEL_STEP_DOWN:
 				// Unlike the button, the wheel always moves focus; there is no switch to turn it
 				// off.
-				if (e.getButton() == InputEvent.WHEEL_STEP_UP)
+				if (e.getButton() == InputEvent.WHEEL_UP)
 				{
-					processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_BACKWARD, false);
+					processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_BACKWARD, false);
 				}
-				else if (e.getButton() == InputEvent.WHEEL_STEP_DOWN)
+				else if (e.getButton() == InputEvent.WHEEL_DOWN)
 				{
-					processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_FORWARD, false);
+					processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_FORWARD, false);
 				}
 				break;
 			// focus gained

@@ -180,7 +180,7 @@ namespace Jaldalin.Gfx.Anims {
             this.text = text;
             selectionIndex = -1;
             updateCaretPosition();
-            processInputEvent(InputEvent.VALUE_CHANGED);
+            processInputEvent(InputEvent.TEXT_CHANGED);
         }
 
         public void setAction(string action) {
@@ -345,40 +345,39 @@ namespace Jaldalin.Gfx.Anims {
         public void handleInputEvent(InputEvent e) {
             switch (e.getID()) {
                 case InputEvent.KEY_PRESSED:
-                case InputEvent.KEY_REPEATED:
+                case InputEvent.KEY_HELD_DOWN:
                     if (!isEnabled()) {
                         return;
                     }
                     KeyCode keyCode = e.getKey().keyCode;
                     if (keyCode == KeyCode.Return || keyCode == KeyCode.KeypadEnter) {
-                        processInputEvent(InputEvent.ACTION, action);
+                        processInputEvent(InputEvent.ACTION_EVENT, action);
                     } else if (keyCode == KeyCode.Escape) {
                         selectionIndex = -1;
                         updateCaretPosition();
-                        processInputEvent(InputEvent.ACTION,
+                        processInputEvent(InputEvent.ACTION_EVENT,
                             FOCUS_TRAVERSE_ESCAPE);
                     } else if (keyCode == KeyCode.Tab) {
                         if (gfx.shiftPressed()) {
-                            processInputEvent(InputEvent.ACTION,
+                            processInputEvent(InputEvent.ACTION_EVENT,
                                 FOCUS_TRAVERSE_BACKWARD);
                         } else {
-                            processInputEvent(InputEvent.ACTION,
+                            processInputEvent(InputEvent.ACTION_EVENT,
                                 FOCUS_TRAVERSE_FORWARD);
                         }
                     } else if (keyCode >= KeyCode.JoystickButton0 &&
                             keyCode <= KeyCode.JoystickButton19) {
                         if (gfx.getGamepadType() != GamepadType.Custom) {
-                        } else if (keyCode == Gamepad.getKeyCode(Gamepad.BUTTON_A)) {
-                            processInputEvent(InputEvent.ACTION, action);
-                        } else if (keyCode == Gamepad.getKeyCode(Gamepad.BUTTON_B)) {
-                            processInputEvent(InputEvent.ACTION,
+                        } else if (keyCode == Gamepad.getKeyCode(Gamepad.A)) {
+                            processInputEvent(InputEvent.ACTION_EVENT, action);
+                        } else if (keyCode == Gamepad.getKeyCode(Gamepad.B)) {
+                            processInputEvent(InputEvent.ACTION_EVENT,
                                 FOCUS_TRAVERSE_ESCAPE);
-                        } else if (keyCode == Gamepad.getKeyCode(Gamepad.BUTTON_C)) {
-                        } else if (keyCode == Gamepad.getKeyCode(Gamepad.BUTTON_X)) {
-                            processInputEvent(InputEvent.ACTION,
+                        } else if (keyCode == Gamepad.getKeyCode(Gamepad.X)) {
+                            processInputEvent(InputEvent.ACTION_EVENT,
                                 FOCUS_TRAVERSE_BACKWARD);
-                        } else if (keyCode == Gamepad.getKeyCode(Gamepad.BUTTON_Y)) {
-                            processInputEvent(InputEvent.ACTION,
+                        } else if (keyCode == Gamepad.getKeyCode(Gamepad.Y)) {
+                            processInputEvent(InputEvent.ACTION_EVENT,
                                 FOCUS_TRAVERSE_FORWARD);
                         }
                     } else if (keyCode == KeyCode.LeftArrow) {
@@ -510,7 +509,7 @@ namespace Jaldalin.Gfx.Anims {
                     }
                     break;
                 case InputEvent.MOUSE_PRESSED: {
-                    if (e.getButton() == MouseButton.Left && bounds.isInside(
+                    if (e.getButton() == InputEvent.LEFT_BUTTON && bounds.isInside(
                             e.getX(), e.getY())) {
                         // Clicks are measured from the start of the text, after the padding.
                         int x = e.getX() - TEXT_OFFSET;
@@ -557,7 +556,7 @@ namespace Jaldalin.Gfx.Anims {
                     break;
                 }
                 case InputEvent.MOUSE_RELEASED:
-                    if (e.getButton() != MouseButton.Left) {
+                    if (e.getButton() != InputEvent.LEFT_BUTTON) {
                         return;
                     }
                     mousePressed = false;
@@ -600,7 +599,7 @@ namespace Jaldalin.Gfx.Anims {
                 }
                 // Input.inputString can hold several characters in one frame, for example from an
                 // IME, and then they are all typed in order.
-                case InputEvent.KEY_TYPED: {
+                case InputEvent.TEXT_TYPED: {
                     string characterInput = Input.inputString;
                     if (characterInput != null && characterInput.Length > 1) {
                         for (int i = 0; i < characterInput.Length; i++) {
@@ -627,13 +626,13 @@ namespace Jaldalin.Gfx.Anims {
                     }
                     break;
                 }
-                case InputEvent.BUTTON_PRESSED:
-                case InputEvent.BUTTON_REPEATED:
-                    if (e.getButton() == ButtonCode.LeftShoulder) {
-                        processInputEvent(InputEvent.ACTION,
+                case InputEvent.TRIGGER_PRESSED:
+                case InputEvent.TRIGGER_HELD_DOWN:
+                    if (e.getButton() == InputEvent.LEFT_TRIGGER) {
+                        processInputEvent(InputEvent.ACTION_EVENT,
                             FOCUS_TRAVERSE_BACKWARD);
-                    } else if (e.getButton() == ButtonCode.RightShoulder) {
-                        processInputEvent(InputEvent.ACTION,
+                    } else if (e.getButton() == InputEvent.RIGHT_TRIGGER) {
+                        processInputEvent(InputEvent.ACTION_EVENT,
                             FOCUS_TRAVERSE_FORWARD);
                     }
                     break;
@@ -683,7 +682,7 @@ namespace Jaldalin.Gfx.Anims {
                 switch (keyboard.status) {
                     case TouchScreenKeyboard.Status.Visible:
                         setText(keyboard.text);
-                        processInputEvent(InputEvent.KEY_TYPED, keyboard.text, true);
+                        processInputEvent(InputEvent.TEXT_TYPED, keyboard.text, true);
                         // If the text was cut short for width, the keyboard is reopened with the
                         // text that was kept, so what it shows matches the field.
                         if (text != null && text.CompareTo(keyboard.text) != 0) {
@@ -692,16 +691,16 @@ namespace Jaldalin.Gfx.Anims {
                         break;
                     case TouchScreenKeyboard.Status.Done:
                         setText(keyboard.text);
-                        processInputEvent(InputEvent.KEY_TYPED, keyboard.text, true);
+                        processInputEvent(InputEvent.TEXT_TYPED, keyboard.text, true);
                         keyboard = null;
                         cancelText = null;
                         if (doneActionEnabled) {
-                            processInputEvent(InputEvent.ACTION, action);
+                            processInputEvent(InputEvent.ACTION_EVENT, action);
                         }
                         break;
                     case TouchScreenKeyboard.Status.Canceled:
                         setText(cancelText);
-                        processInputEvent(InputEvent.KEY_TYPED, cancelText, true);
+                        processInputEvent(InputEvent.TEXT_TYPED, cancelText, true);
                         keyboard = null;
                         cancelText = null;
                         break;

@@ -37,7 +37,7 @@ namespace Jaldalin.Gfx.Anims {
         }
 
         public void handleAnimEvent(AnimEvent e) {
-            if (e.getID() == AnimEvent.ANIM_FINISHED) {
+            if (e.getID() == AnimEvent.ANIM_ENDED) {
                 setVisible(false);
             }
         }

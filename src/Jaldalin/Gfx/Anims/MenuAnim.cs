@@ -111,8 +111,8 @@ namespace Jaldalin.Gfx.Anims {
 
         public override void handleInputEvent(InputEvent e) {
             // Passes an item's action on as the menu's own ACTION and closes the menu.
-            if (e.getID() == InputEvent.ACTION && e.getSource() != this) {
-                processInputEvent(InputEvent.ACTION, e.getText());
+            if (e.getID() == InputEvent.ACTION_EVENT && e.getSource() != this) {
+                processInputEvent(InputEvent.ACTION_EVENT, e.getText());
                 setVisible(false);
             } else if (e.getID() == InputEvent.FOCUS_LOST) {
                 // Focus moving to another menu item keeps the menu open; focus going anywhere else
@@ -200,17 +200,17 @@ namespace Jaldalin.Gfx.Anims {
             public void handleInputEvent(InputEvent e) {
                 switch (e.getID()) {
                     case InputEvent.MOUSE_PRESSED:
-                        if (e.getButton() == MouseButton.Left && bounds.isInside(
+                        if (e.getButton() == InputEvent.LEFT_BUTTON && bounds.isInside(
                                 e.getX(), e.getY())) {
                             mousePressed = true;
                         }
                         break;
                     case InputEvent.MOUSE_RELEASED:
-                        if (e.getButton() != MouseButton.Left) {
+                        if (e.getButton() != InputEvent.LEFT_BUTTON) {
                             return;
                         } else if (isEnabled() && bounds.isInside(e.getX(),
                                 e.getY())) {
-                            processInputEvent(InputEvent.ACTION, action);
+                            processInputEvent(InputEvent.ACTION_EVENT, action);
                         }
                         mousePressed = false;
                         break;

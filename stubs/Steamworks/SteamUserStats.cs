@@ -1,0 +1,30 @@
+// Stand-in for Steam (Steamworks): Steam is not running; nothing here talks to it.
+using System.Collections.Generic;
+
+namespace Steamworks {
+	/** Stats and achievements kept in memory; every call fails while SteamManager is not initialized. */
+	public static class SteamUserStats {
+		private static readonly Dictionary<string, int> stats = new Dictionary<string, int>();
+		private static readonly HashSet<string> achievements = new HashSet<string>();
+
+		public static bool RequestCurrentStats() { return SteamManager.Initialized; }
+		public static bool StoreStats() { return SteamManager.Initialized; }
+
+		public static bool GetStat(string name, out int data) {
+			data = 0;
+			return SteamManager.Initialized && (stats.TryGetValue(name, out data) || true);
+		}
+		public static bool SetStat(string name, int data) {
+			if (!SteamManager.Initialized) return false;
+			stats[name] = data;
+			return true;
+		}
+
+		public static bool GetAchievement(string name, out bool achieved) {
+			achieved = SteamManager.Initialized && achievements.Contains(name);
+			return SteamManager.Initialized;
+		}
+		public static bool SetAchievement(string name) { return SteamManager.Initialized && (achievements.Add(name) || true); }
+		public static bool ClearAchievement(string name) { return SteamManager.Initialized && (achievements.Remove(name) || true); }
+	}
+}

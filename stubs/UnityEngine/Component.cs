@@ -1,0 +1,9 @@
+// Stand-in for the game engine (UnityEngine): plain data, no rendering.
+namespace UnityEngine {
+	public class Component : Object {
+		public GameObject gameObject;
+		public Transform transform { get { return gameObject?.transform; } }
+
+		public T GetComponent<T>() where T : class { return gameObject?.GetComponent<T>(); }
+	}
+}

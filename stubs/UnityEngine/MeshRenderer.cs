@@ -1,0 +1,5 @@
+// Stand-in for the game engine (UnityEngine): plain data, no rendering.
+namespace UnityEngine {
+	public class MeshRenderer : Renderer {
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in for the game engine (UnityEngine): plain data, no rendering.
+namespace UnityEngine {
+	/** Values the host sets each frame. */
+	public static class Time {
+		public static float deltaTime;
+		public static float time;
+		public static float fixedDeltaTime = 0.02f;
+		public static float timeScale = 1f;
+	}
+}
