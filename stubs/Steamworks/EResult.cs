@@ -1,4 +1,4 @@
 // Stand-in for Steam (Steamworks): Steam is not running; nothing here talks to it.
 namespace Steamworks {
-	public enum EResult { k_EResultOK = 1, k_EResultFail = 2 }
+	public enum EResult { k_EResultOK = 1 }
 }

@@ -2,7 +2,7 @@
 using System.Collections.Generic;
 
 namespace Steamworks {
-	/** Stats and achievements kept in memory; every call fails while SteamManager is not initialized. */
+	/** Stats and achievements kept in memory; every call fails (returns false) while SteamManager is not initialized. */
 	public static class SteamUserStats {
 		private static readonly Dictionary<string, int> stats = new Dictionary<string, int>();
 		private static readonly HashSet<string> achievements = new HashSet<string>();
@@ -11,20 +11,26 @@ namespace Steamworks {
 		public static bool StoreStats() { return SteamManager.Initialized; }
 
 		public static bool GetStat(string name, out int data) {
-			data = 0;
-			return SteamManager.Initialized && (stats.TryGetValue(name, out data) || true);
+			stats.TryGetValue(name, out data);
+			if (!SteamManager.Initialized) data = 0;
+			return SteamManager.Initialized;
 		}
 		public static bool SetStat(string name, int data) {
-			if (!SteamManager.Initialized) return false;
-			stats[name] = data;
-			return true;
+			if (SteamManager.Initialized) stats[name] = data;
+			return SteamManager.Initialized;
 		}
 
 		public static bool GetAchievement(string name, out bool achieved) {
 			achieved = SteamManager.Initialized && achievements.Contains(name);
 			return SteamManager.Initialized;
 		}
-		public static bool SetAchievement(string name) { return SteamManager.Initialized && (achievements.Add(name) || true); }
-		public static bool ClearAchievement(string name) { return SteamManager.Initialized && (achievements.Remove(name) || true); }
+		public static bool SetAchievement(string name) {
+			if (SteamManager.Initialized) achievements.Add(name);
+			return SteamManager.Initialized;
+		}
+		public static bool ClearAchievement(string name) {
+			if (SteamManager.Initialized) achievements.Remove(name);
+			return SteamManager.Initialized;
+		}
 	}
 }

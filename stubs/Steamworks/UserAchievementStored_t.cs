@@ -3,7 +3,6 @@ namespace Steamworks {
 	public struct UserAchievementStored_t {
 		public ulong m_nGameID;
 		public string m_rgchAchievementName;
-		public uint m_nCurProgress;
 		public uint m_nMaxProgress;
 	}
 }

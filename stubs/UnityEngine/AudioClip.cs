@@ -2,6 +2,5 @@
 namespace UnityEngine {
 	/** A blank sound. */
 	public class AudioClip : Object {
-		public float length;
 	}
 }

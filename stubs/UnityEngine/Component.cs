@@ -3,7 +3,5 @@ namespace UnityEngine {
 	public class Component : Object {
 		public GameObject gameObject;
 		public Transform transform { get { return gameObject?.transform; } }
-
-		public T GetComponent<T>() where T : class { return gameObject?.GetComponent<T>(); }
 	}
 }

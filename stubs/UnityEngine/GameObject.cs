@@ -3,18 +3,15 @@ using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
+	/** Holds its components; AddComponent creates one and keeps it. */
 	public class GameObject : Object {
 		internal readonly List<Component> components = new List<Component>();
 		public Transform transform { get; }
 		public bool activeSelf { get; private set; } = true;
 
-		public GameObject() : this("GameObject") { }
 		public GameObject(string name) {
 			this.name = name;
 			transform = (Transform) AddComponent(typeof(Transform));
-		}
-		public GameObject(string name, params Type[] components) : this(name) {
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		public void SetActive(bool value) { activeSelf = value; }
@@ -28,14 +25,10 @@ namespace UnityEngine {
 		}
 		public T AddComponent<T>() where T : Component { return (T) AddComponent(typeof(T)); }
 
+		/** The first component of kind T that is not destroyed, or null. */
 		public T GetComponent<T>() where T : class {
 			foreach (Component c in components)
 				if (c is T t && !c.destroyed) return t;
-			return null;
-		}
-		public Component GetComponent(Type type) {
-			foreach (Component c in components)
-				if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			return null;
 		}
 	}

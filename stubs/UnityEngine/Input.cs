@@ -1,8 +1,9 @@
 // Stand-in for the game engine (UnityEngine): plain data, no rendering.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	/** Key and mouse state that the host sets for each frame (setters below), then clears with endFrame. */
+	/** Key and mouse state that the host sets for each frame (setters below), then clears with endFrame. No gamepad. */
 	public static class Input {
 		private static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
@@ -10,17 +11,14 @@ namespace UnityEngine {
 		private static readonly bool[] buttons = new bool[3];
 		private static readonly bool[] buttonsDown = new bool[3];
 		private static readonly bool[] buttonsUp = new bool[3];
-		private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		/** Mouse position in pixels, origin bottom-left as in the engine. */
 		public static Vector3 mousePosition;
 		/** Characters typed this frame. */
 		public static string inputString = "";
+		/** Wheel movement this frame (y). */
 		public static Vector2 mouseScrollDelta;
 		public static IMECompositionMode imeCompositionMode;
-		public static string compositionString = "";
-		public static bool anyKey { get { return held.Count > 0; } }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
@@ -28,23 +26,21 @@ namespace UnityEngine {
 		public static bool GetMouseButton(int button) { return buttons[button]; }
 		public static bool GetMouseButtonDown(int button) { return buttonsDown[button]; }
 		public static bool GetMouseButtonUp(int button) { return buttonsUp[button]; }
-		public static float GetAxis(string axis) { return axes.TryGetValue(axis, out float v) ? v : 0f; }
-		public static float GetAxisRaw(string axis) { return GetAxis(axis); }
+		public static float GetAxis(string axis) { return 0f; }
 
 		// For the host.
 		public static void setKeyDown(KeyCode key) { held.Add(key); down.Add(key); }
 		public static void setKeyUp(KeyCode key) { held.Remove(key); up.Add(key); }
 		public static void setMouseButtonDown(int button) { buttons[button] = true; buttonsDown[button] = true; }
 		public static void setMouseButtonUp(int button) { buttons[button] = false; buttonsUp[button] = true; }
-		public static void setAxis(string axis, float value) { axes[axis] = value; }
-		/** Clears this frame's presses, releases, typed characters and scroll; held keys and buttons stay. */
+		/** Clears this frame's presses, releases, typed text and wheel; held keys and buttons stay. */
 		public static void endFrame() {
 			down.Clear();
 			up.Clear();
-			System.Array.Clear(buttonsDown);
-			System.Array.Clear(buttonsUp);
+			Array.Clear(buttonsDown);
+			Array.Clear(buttonsUp);
 			inputString = "";
-			mouseScrollDelta = Vector2.zero;
+			mouseScrollDelta = new Vector2(0f, 0f);
 		}
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine {
 		Home = 278, End = 279, PageUp = 280, PageDown = 281,
 		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
 		Numlock = 300, RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
-		Mouse0 = 323, Mouse1, Mouse2,
 		JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4,
 		JoystickButton5, JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9,
 		JoystickButton10, JoystickButton11, JoystickButton12, JoystickButton13, JoystickButton14,

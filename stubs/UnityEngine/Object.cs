@@ -1,6 +1,4 @@
 // Stand-in for the game engine (UnityEngine): plain data, no rendering.
-using System;
-
 namespace UnityEngine {
 	public class Object {
 		public string name;
@@ -8,7 +6,6 @@ namespace UnityEngine {
 		public bool destroyed;
 
 		public static void Destroy(Object obj) { if (obj != null) obj.destroyed = true; }
-		public static void Destroy(Object obj, float delay) { Destroy(obj); }
 
 		/** A copy of the original: a GameObject gets fresh components of the same types. */
 		public static Object Instantiate(Object original) {
@@ -21,7 +18,5 @@ namespace UnityEngine {
 			return original == null ? null : (Object) original.MemberwiseClone();
 		}
 		public static T Instantiate<T>(T original) where T : Object { return (T) Instantiate((Object) original); }
-
-		public override string ToString() { return name; }
 	}
 }

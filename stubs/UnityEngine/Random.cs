@@ -5,8 +5,5 @@ namespace UnityEngine {
 
 		/** A float in [min, max]. */
 		public static float Range(float min, float max) { return min + (float) random.NextDouble() * (max - min); }
-		/** An int in [min, max), or min when max is not above it. */
-		public static int Range(int min, int max) { return max > min ? random.Next(min, max) : min; }
-		public static float value { get { return (float) random.NextDouble(); } }
 	}
 }

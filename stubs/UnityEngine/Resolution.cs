@@ -3,6 +3,5 @@ namespace UnityEngine {
 	public struct Resolution {
 		public int width;
 		public int height;
-		public int refreshRate;
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the game engine (UnityEngine): plain data, no rendering.
 namespace UnityEngine {
-	/** A texture holding its pixels in memory. */
+	/** A texture holding its pixels in memory, row by row from the bottom. */
 	public class Texture2D : Texture {
 		private Color[] pixels;
 
@@ -12,8 +12,8 @@ namespace UnityEngine {
 
 		public Color[] GetPixels() { return (Color[]) pixels.Clone(); }
 		public void SetPixels(Color[] colors) { pixels = (Color[]) colors.Clone(); }
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 		public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
+		/** Sends the pixels to the graphics card: nothing to do here. */
 		public void Apply() { }
 	}
 }

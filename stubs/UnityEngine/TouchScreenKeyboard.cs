@@ -6,7 +6,6 @@ namespace UnityEngine {
 
 		public string text;
 		public Status status = Status.Visible;
-		public bool active = true;
 
 		public static TouchScreenKeyboard Open(string text) { return new TouchScreenKeyboard { text = text }; }
 	}

@@ -94,7 +94,7 @@ namespace Rogue.Logic
 			{
 				if (item.getName().CompareTo("Third Leg of the Imp") == 0)
 				{
-					creature.processCreatureEvent(new CreatureEvent(EventType.CollideWall, creature, 0L));
+					creature.processCreatureEvent(new CreatureEvent(CreatureEvent.EQUIPMENT_CHANGED, creature, 0L));
 					return;
 				}
 				if (item.getName().CompareTo("Creepy Stone Face") == 0)
@@ -307,7 +307,7 @@ namespace Rogue.Logic
 						Creature creature = Creature.createNamedCreature("Cave bear", true);
 						if (creature != null)
 						{
-							creature.getEffects().addStatusEffect(StatusEffectValue.Summoned, 1, 0, null, false);
+							creature.getEffects().addStatusEffect(Effects.STUNNED, 1, 0, null, false);
 							Singletons.area.addCreature(creature, randomAdjacentLocation.x, randomAdjacentLocation.y);
 							Singletons.combatLog.println("$1" + Localization.getString(StrCat.Encounters, "Cave bear roars: Rrraaarrgghhrr!!!"), false);
 							ParticleEffects.showSpellEffect(134217728L, randomAdjacentLocation.x, randomAdjacentLocation.y, false);
@@ -321,7 +321,7 @@ namespace Rogue.Logic
 						Creature creature2 = Creature.createNamedCreature("Orc boss", true);
 						if (creature2 != null)
 						{
-							creature2.getEffects().addStatusEffect(StatusEffectValue.Summoned, 1, 0, null, false);
+							creature2.getEffects().addStatusEffect(Effects.STUNNED, 1, 0, null, false);
 							Singletons.area.addCreature(creature2, randomAdjacentLocation.x, randomAdjacentLocation.y);
 							Singletons.combatLog.println("$1" + Localization.getString(StrCat.Encounters, "Orc boss yells: Wraaagh kek Hulk!"), false);
 							ParticleEffects.showSpellEffect(134217728L, randomAdjacentLocation.x, randomAdjacentLocation.y, false);
@@ -335,7 +335,7 @@ namespace Rogue.Logic
 									Creature creature3 = Creature.createSubClass(CreatureType.Orc, true);
 									if (creature3 != null)
 									{
-										creature3.getEffects().addStatusEffect(StatusEffectValue.Summoned, 1, 0, null, false);
+										creature3.getEffects().addStatusEffect(Effects.STUNNED, 1, 0, null, false);
 										Singletons.area.addCreature(creature3, randomAdjacentLocation.x, randomAdjacentLocation.y);
 										creature2.addFriend(creature3);
 										ParticleEffects.showSpellEffect(134217728L, randomAdjacentLocation.x, randomAdjacentLocation.y, false);
@@ -361,7 +361,7 @@ namespace Rogue.Logic
 						Creature creature4 = Creature.createNamedCreature("Knight", true);
 						if (creature4 != null)
 						{
-							creature4.getEffects().addStatusEffect(StatusEffectValue.Summoned, 1, 0, null, false);
+							creature4.getEffects().addStatusEffect(Effects.STUNNED, 1, 0, null, false);
 							Singletons.area.addCreature(creature4, randomAdjacentLocation.x, randomAdjacentLocation.y);
 							Singletons.combatLog.println("$1" + Localization.getString(StrCat.Encounters, "Knight yells: Kill the Wanderer!!!"), false);
 							ParticleEffects.showSpellEffect(134217728L, randomAdjacentLocation.x, randomAdjacentLocation.y, false);
@@ -373,7 +373,7 @@ namespace Rogue.Logic
 									Creature creature5 = Creature.createNamedCreature("Guard", true);
 									if (creature5 != null)
 									{
-										creature5.getEffects().addStatusEffect(StatusEffectValue.Summoned, 1, 0, null, false);
+										creature5.getEffects().addStatusEffect(Effects.STUNNED, 1, 0, null, false);
 										Singletons.area.addCreature(creature5, randomAdjacentLocation.x, randomAdjacentLocation.y);
 										creature4.addFriend(creature5);
 										ParticleEffects.showSpellEffect(134217728L, randomAdjacentLocation.x, randomAdjacentLocation.y, false);
@@ -390,7 +390,7 @@ namespace Rogue.Logic
 						Creature creature6 = Creature.createNamedCreature("Drake", true);
 						if (creature6 != null)
 						{
-							creature6.getEffects().addStatusEffect(StatusEffectValue.Summoned, 1, 0, null, false);
+							creature6.getEffects().addStatusEffect(Effects.STUNNED, 1, 0, null, false);
 							Singletons.area.addCreature(creature6, randomAdjacentLocation.x, randomAdjacentLocation.y);
 							Singletons.combatLog.println("$1" + Localization.getString(StrCat.Encounters, "Drake roars: Rrraaarrgghhrr nom nom!!!"), false);
 							ParticleEffects.showSpellEffect(134217728L, randomAdjacentLocation.x, randomAdjacentLocation.y, false);
@@ -404,7 +404,7 @@ namespace Rogue.Logic
 						Creature creature7 = Creature.createNamedCreature("Wizard", true);
 						if (creature7 != null)
 						{
-							creature7.getEffects().addStatusEffect(StatusEffectValue.Summoned, 1, 0, null, false);
+							creature7.getEffects().addStatusEffect(Effects.STUNNED, 1, 0, null, false);
 							// Slots 4 and 5 are emptied and the look reset so every spawned wizard
 							// shares the pink outfit; the same steps repeat for each follower.
 							creature7.setEquippedItem(4, null);
@@ -425,7 +425,7 @@ namespace Rogue.Logic
 									Creature creature8 = Creature.createNamedCreature("Wizard", true);
 									if (creature8 != null)
 									{
-										creature8.getEffects().addStatusEffect(StatusEffectValue.Summoned, 1, 0, null, false);
+										creature8.getEffects().addStatusEffect(Effects.STUNNED, 1, 0, null, false);
 										creature8.setEquippedItem(4, null);
 										creature8.setEquippedItem(5, null);
 										creature8.setShirtColor(ShirtColor.Pink);

@@ -18,7 +18,6 @@ namespace Rogue.Logic
 			"You sniff your armpit.", 
 			"You fart silently, whew."
 		};
-		private static Item discardedItem = null;
 		public static int tailsThrown = 0;
 		public static void handleRandomEncounter()
 		{

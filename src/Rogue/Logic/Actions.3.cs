@@ -86,7 +86,7 @@ namespace Rogue.Logic
                 }
                 if (creature == Singletons.player)
                 {
-                    if (creature.hasBloodline(Bloodline.AURORA))
+                    if (creature.hasBloodline(Bloodlines.AURORA))
                     {
                         return leapAt(creature, x, y, printLog);
                     }
@@ -123,7 +123,7 @@ namespace Rogue.Logic
                 handleTileEntry(creature, x, y);
                 if (!isSnared(creature))
                 {
-                    long melee = MeleeAttack.CHARGE;
+                    long melee = Talents.HEROIC_CHARGE;
                     Item item = creature.getMainHandItem();
                     if (item != null && item is Weapon)
                     {
@@ -189,7 +189,7 @@ namespace Rogue.Logic
                     int result = Dice.sneakCheck(creature, 6 + sneakBonus);
                     // The stealth amulet overrides the roll to 1 after it is made, so the roll
                     // still happens and any RNG use is kept.
-                    if (creature.getEquipment().hasAmuletEffect((long)AmuletEffect.STEALTH_ENHANCER))
+                    if (creature.getEquipment().hasAmuletEffect((long)Amulets.STEALTH_ENHANCER))
                     {
                         result = 1;
                     }
@@ -226,7 +226,7 @@ namespace Rogue.Logic
         {
             if (src != null && weapon != null)
             {
-                if (src.isTalentKnown(Talent.LONGSHOT))
+                if (src.isTalentKnown(Talents.LONGSHOT))
                 {
                     rangeModifier /= 2;
                 }
@@ -234,9 +234,9 @@ namespace Rogue.Logic
                 int strengthModifier = src.getStrengthModifier();
                 // With HEAVY_ARCHERY and a slow weapon, the higher of strength and agility is
                 // used, and the talent passed in is replaced so the reroll rule below applies.
-                if (weapon.isSlow() && src.isTalentKnown(Talent.HEAVY_ARCHERY))
+                if (weapon.isSlow() && src.isTalentKnown(Talents.SLOW_AND_STEADY))
                 {
-                    talent = Talent.HEAVY_ARCHERY;
+                    talent = Talents.SLOW_AND_STEADY;
                     if (strengthModifier > qualityModifier)
                     {
                         qualityModifier = strengthModifier;
@@ -247,7 +247,7 @@ namespace Rogue.Logic
                 bool rerollSuccess = Dice.rerollSuccessfulRangedToHitRolls(src);
                 // POINT_BLANK and HEAVY_ARCHERY shots always reroll a failure, on top of any
                 // reroll the creature already has.
-                if (talent == Talent.POINT_BLANK || talent == Talent.HEAVY_ARCHERY)
+                if (talent == Talents.POINT_BLANK || talent == Talents.SLOW_AND_STEADY)
                 {
                     rerollFailure = true;
                 }
@@ -289,14 +289,14 @@ namespace Rogue.Logic
                         // one on top.
                         int quality = src.getAgilityModifier();
                         int strengthModifier = src.getStrengthModifier();
-                        if (weapon.isSlow() && src.isTalentKnown(Talent.HEAVY_ARCHERY))
+                        if (weapon.isSlow() && src.isTalentKnown(Talents.SLOW_AND_STEADY))
                         {
                             if (strengthModifier > quality)
                             {
                                 quality = strengthModifier;
                             }
                         }
-                        if (src.hasGift(Gift.PRECISE_MOVEMENTS))
+                        if (src.hasGift(Gifts.MOD_RANGED_DAMAGE))
                         {
                             quality++;
                         }
@@ -344,14 +344,14 @@ namespace Rogue.Logic
         {
             if (src != null)
             {
-                if (src.isTalentKnown(Talent.LONGSHOT))
+                if (src.isTalentKnown(Talents.LONGSHOT))
                 {
                     rangeModifier /= 2;
                 }
                 int qualityModifier = src.getAgilityModifier();
                 int rangedModifier = src.getRangedHitModifier();
                 int qualitySum = qualityModifier + rangedModifier;
-                if (src.isTalentKnown(Talent.QUICK_AIM))
+                if (src.isTalentKnown(Talents.QUICK_AIM))
                 {
                     int strengthModifier = src.getStrengthModifier();
                     if (strengthModifier > qualityModifier)
@@ -379,7 +379,7 @@ namespace Rogue.Logic
         {
             if (src != null)
             {
-                if (src.isTalentKnown(Talent.LONGSHOT))
+                if (src.isTalentKnown(Talents.LONGSHOT))
                 {
                     rangeModifier /= 2;
                 }
@@ -469,8 +469,8 @@ namespace Rogue.Logic
                             }
                             if (item.getName().CompareTo("Meat") == 0)
                             {
-                                target.getEffects().addMagicEffect(MagicEffect.HEAL, Dice.roll("D3+2"));
-                                target.getEffects().addStatusEffect(StatusEffect.EMPATHIC, 60, 2);
+                                target.getEffects().addMagicEffect(Effects.HEAL, Dice.roll("D3+2"));
+                                target.getEffects().addStatusEffect(Effects.EMPATHIC, 60, 2);
                             }
                             if (src == Singletons.player)
                             {
@@ -508,7 +508,7 @@ namespace Rogue.Logic
                         // then made fast instead of slow.
                         if (target.getName().CompareTo("Giant snail") == 0
                             && item is Potion
-                            && (((Potion)item).getEffect() & PotionEffect.REDUCE_SPEED) > 0)
+                            && (((Potion)item).getEffect() & Potions.SLOWNESS) > 0)
                         {
                             tameCreature(src, target, item);
                             target.setSlow(false);
@@ -637,7 +637,7 @@ namespace Rogue.Logic
                     // one for PRECISE_MOVEMENTS. This mirrors thrownToHitCheck with the stats
                     // swapped.
                     int quality = src.getStrengthModifier();
-                    if (src.isTalentKnown(Talent.QUICK_AIM))
+                    if (src.isTalentKnown(Talents.QUICK_AIM))
                     {
                         int agilityModifier = src.getAgilityModifier();
                         if (agilityModifier > quality)
@@ -645,7 +645,7 @@ namespace Rogue.Logic
                             quality = agilityModifier;
                         }
                     }
-                    if (src.hasGift(Gift.PRECISE_MOVEMENTS))
+                    if (src.hasGift(Gifts.MOD_RANGED_DAMAGE))
                     {
                         quality++;
                     }
@@ -684,15 +684,15 @@ namespace Rogue.Logic
                         bool heal = false;
                         if (item is Potion)
                         {
-                            heal = (((Potion)item).getEffect() & PotionEffect.HEAL) > 0;
+                            heal = (((Potion)item).getEffect() & Potions.HEALING) > 0;
                             printThrownHits(src, target, item, result2, result, heal);
                             // A thrown potion applies its effect to the target only when it did
                             // damage, heals, or carries the hostile vapor bit.
-                            if (result2.getCombinedDamage() > 0 || heal || (((Potion)item).getEffect() & ImperfectPotion.HOSTILE_VAPOR) > 0)
+                            if (result2.getCombinedDamage() > 0 || heal || (((Potion)item).getEffect() & Potions.HOSTILE_VAPOR) > 0)
                             {
                                 Potions.usePotion(src, (Potion)item, target);
                             }
-                            if ((((Potion)item).getEffect() & ImperfectPotion.RAGE_VAPOR) > 0)
+                            if ((((Potion)item).getEffect() & Potions.RAGE_VAPOR) > 0)
                             {
                                 result2.setChallenge(Challenge.BOTTLED_RAGE);
                             }

@@ -21,7 +21,7 @@ namespace Rogue.Logic
             {
                 // Only the player is blocked from shadowed tiles. Other creatures skip this test
                 // and fall straight to the line-of-sight check.
-                if (Singletons.area.getShadowTile(x, y) != Tiles.Shadow || creature != Singletons.player)
+                if (Singletons.area.getShadowTile(x, y) != 47 || creature != Singletons.player)
                 {
                     Item mainHandItem = creature.getMainHandItem();
                     Item offhandItem = creature.getOffhandItem();
@@ -49,7 +49,7 @@ namespace Rogue.Logic
                         // This roll decides the single shot. The multi-shot branch below rerolls
                         // for each arrow with the same penalty.
                         int num2 = Actions.rangedToHitCheck(creature, weapon, num, talent);
-                        Effect effect = creature.getEffects().findEffect(EffectType.Invisible);
+                        Effect effect = creature.getEffects().findEffect(Effects.INVISIBLE);
                         // Attacking halves any invisibility that has more than one turn left,
                         // rounding down, so 5 becomes 2. A duration of 1 is left alone, which
                         // means this alone never strips invisibility.
@@ -167,7 +167,7 @@ namespace Rogue.Logic
                                 // slowed flag, unlike a single shot.
                                 creature.adjustEnergy(-1);
                                 revealHiddenCreature(creature);
-                                creature.processCreatureEvent(new CreatureEvent(CreatureEventType.AttackPerformed, creature, 0L));
+                                creature.processCreatureEvent(new CreatureEvent(CreatureEvent.EQUIPMENT_CHANGED, creature, 0L));
                             }
                             else if (creature == Singletons.player)
                             {
@@ -257,7 +257,7 @@ namespace Rogue.Logic
                             weapon.setSlowed(true);
                         }
                         revealHiddenCreature(creature);
-                        creature.processCreatureEvent(new CreatureEvent(CreatureEventType.AttackPerformed, creature, 0L));
+                        creature.processCreatureEvent(new CreatureEvent(CreatureEvent.EQUIPMENT_CHANGED, creature, 0L));
                         // The action's final state comes from the projectile animation, not from
                         // this method.
                         return Singletons.areaAnim.getProjectileAnim().shootArrowAt(creature, arrow2, x, y, num2, talent, 0);
@@ -321,7 +321,7 @@ namespace Rogue.Logic
         {
             if (creature != null && item != null)
             {
-                if (Singletons.area.getShadowTile(x, y) != Tiles.Shadow || creature != Singletons.player)
+                if (Singletons.area.getShadowTile(x, y) != 47 || creature != Singletons.player)
                 {
                     // Equipped state is read before removal, because removeItem changes it. It
                     // decides whether item effects have to be reapplied afterwards.
@@ -340,7 +340,7 @@ namespace Rogue.Logic
                         }
                         // Charm effects are checked right after the item leaves the inventory.
                         Actions.checkCharmEffects(creature, item);
-                        Effect effect = creature.getEffects().findEffect(EffectType.Invisible);
+                        Effect effect = creature.getEffects().findEffect(Effects.INVISIBLE);
                         if (effect != null && effect.getDuration() > 1)
                         {
                             effect.setDuration(effect.getDuration() / 2);
@@ -467,7 +467,7 @@ namespace Rogue.Logic
         {
             if (creature != null && weapon != null)
             {
-                if (Singletons.area.getShadowTile(x, y) != Tiles.Shadow || creature != Singletons.player)
+                if (Singletons.area.getShadowTile(x, y) != 47 || creature != Singletons.player)
                 {
                     if (Singletons.area.canBeSeen(creature.getX(), creature.getY(), x, y) || Singletons.area.wallCanBeSeen(creature, x, y))
                     {
@@ -477,7 +477,7 @@ namespace Rogue.Logic
                         int num2 = Actions.blastToHitCheck(creature, num);
                         // Charm effects are checked on every attempt, before refusal or failure.
                         Actions.checkCharmEffects(creature, weapon);
-                        Effect effect = creature.getEffects().findEffect(EffectType.Invisible);
+                        Effect effect = creature.getEffects().findEffect(Effects.INVISIBLE);
                         if (effect != null && effect.getDuration() > 1)
                         {
                             effect.setDuration(effect.getDuration() / 2);
@@ -578,7 +578,7 @@ namespace Rogue.Logic
         {
             if (creature != null && spell > 0L)
             {
-                if (Singletons.area.getShadowTile(x, y) != Tiles.Shadow || creature != Singletons.player)
+                if (Singletons.area.getShadowTile(x, y) != 47 || creature != Singletons.player)
                 {
                     if (Spells.getTargetType(spell) == TargetType.Cursor || Spells.getTargetType(spell) == TargetType.Select)
                     {
@@ -596,7 +596,7 @@ namespace Rogue.Logic
                             {
                                 num = 0;
                             }
-                            Effect effect = creature.getEffects().findEffect(EffectType.Invisible);
+                            Effect effect = creature.getEffects().findEffect(Effects.INVISIBLE);
                             if (effect != null && effect.getDuration() > 1)
                             {
                                 effect.setDuration(effect.getDuration() / 2);
@@ -681,7 +681,7 @@ namespace Rogue.Logic
                             revealHiddenCreature(creature);
                             // Silence is passed to the animation rather than blocking the cast
                             // here.
-                            return Singletons.areaAnim.getProjectileAnim().castSpellAt(creature, spell, x, y, num3, num, creature.isAffectedBy(EffectType.Silenced));
+                            return Singletons.areaAnim.getProjectileAnim().castSpellAt(creature, spell, x, y, num3, num, creature.isAffectedBy(Effects.SILENCED));
                         }
                         else if (creature == Singletons.player)
                         {
@@ -872,7 +872,7 @@ namespace Rogue.Logic
         {
             if (creature != null && amulet != null)
             {
-                if (Singletons.area.getShadowTile(x, y) != Tiles.Shadow || creature != Singletons.player)
+                if (Singletons.area.getShadowTile(x, y) != 47 || creature != Singletons.player)
                 {
                     long effect = amulet.getEffect();
                     long imbuedSpell = Amulets.getImbuedSpell(effect);
@@ -880,7 +880,7 @@ namespace Rogue.Logic
                     {
                         if (Singletons.area.canBeSeen(creature.getX(), creature.getY(), x, y) || Singletons.area.wallCanBeSeen(creature, x, y))
                         {
-                            Effect effect2 = creature.getEffects().findEffect(EffectType.Invisible);
+                            Effect effect2 = creature.getEffects().findEffect(Effects.INVISIBLE);
                             if (effect2 != null && effect2.getDuration() > 1)
                             {
                                 effect2.setDuration(effect2.getDuration() / 2);

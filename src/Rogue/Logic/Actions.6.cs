@@ -1,4 +1,5 @@
 using Jaldalin.Utils;
+using Rogue.Gfx.Anims;
 using Rogue.Logic.Creatures;
 using Rogue.Logic.Dungeons;
 using Rogue.Logic.Items;
@@ -27,7 +28,7 @@ namespace Rogue.Logic
 						// differ from the imbued spell's.
 						if (Rogue.Logic.Knowledge.Spells.getTargetType(effect) == TargetType.Self)
 						{
-							Log combatLog = Singletons.combatLog;
+							CombatLogAnim combatLog = Singletons.combatLog;
 							string text = Localization.getString(StrCat.CastLogs, "You start to cast %s.", new object[]
 							{
 								Rogue.Logic.Knowledge.Spells.getLowerCaseName(imbuedSpell)
@@ -36,7 +37,7 @@ namespace Rogue.Logic
 						}
 						else
 						{
-							Log combatLog2 = Singletons.combatLog;
+							CombatLogAnim combatLog2 = Singletons.combatLog;
 							string text2 = Localization.getString(StrCat.CastLogs, "You cast %s on yourself.", new object[]
 							{
 								Rogue.Logic.Knowledge.Spells.getLowerCaseName(imbuedSpell)
@@ -51,7 +52,7 @@ namespace Rogue.Logic
 						// this amulet effect.
 						if (Singletons.player.isAmuletKnown(effect))
 						{
-							Log combatLog3 = Singletons.combatLog;
+							CombatLogAnim combatLog3 = Singletons.combatLog;
 							string text3 = Localization.getString(StrCat.CastLogs, "%s casts %s on %s.", new object[]
 							{
 								creature.getLocalizedName(),
@@ -62,7 +63,7 @@ namespace Rogue.Logic
 						}
 						else
 						{
-							Log combatLog4 = Singletons.combatLog;
+							CombatLogAnim combatLog4 = Singletons.combatLog;
 							string text4 = Localization.getString(StrCat.CastLogs, "%s casts a spell on %s.", new object[]
 							{
 								creature.getLocalizedName(),
@@ -78,7 +79,7 @@ namespace Rogue.Logic
 				}
 				if (creature == Singletons.player)
 				{
-					Log combatLog5 = Singletons.combatLog;
+					CombatLogAnim combatLog5 = Singletons.combatLog;
 					string text5 = Localization.getString(StrCat.CastLogs, "You can't cast %s on yourself.", new object[]
 					{
 						Rogue.Logic.Knowledge.Spells.getLowerCaseName(imbuedSpell)
@@ -139,7 +140,7 @@ namespace Rogue.Logic
 								// A cursed scroll prints no log line for the player here.
 								if (!scroll.isCursed())
 								{
-									Log combatLog = Singletons.combatLog;
+									CombatLogAnim combatLog = Singletons.combatLog;
 									string text2 = Localization.getString(StrCat.CastLogs, "You cast %s at %s.", new object[]
 									{
 										scroll.getTheName(false),
@@ -150,7 +151,7 @@ namespace Rogue.Logic
 							}
 							else if (printLog && AI.canSee(Singletons.player, creature, false))
 							{
-								Log combatLog2 = Singletons.combatLog;
+								CombatLogAnim combatLog2 = Singletons.combatLog;
 								string text3 = Localization.getString(StrCat.CastLogs, "%s casts %s at %s.", new object[]
 								{
 									creature.getLocalizedName(),
@@ -167,7 +168,7 @@ namespace Rogue.Logic
 						}
 						if (creature == Singletons.player)
 						{
-							Log combatLog3 = Singletons.combatLog;
+							CombatLogAnim combatLog3 = Singletons.combatLog;
 							string text4 = Localization.getString(StrCat.CastLogs, "You can't cast %s there.", new object[]
 							{
 								scroll.getTheName(false)
@@ -179,7 +180,7 @@ namespace Rogue.Logic
 				}
 				else if (creature == Singletons.player)
 				{
-					Log combatLog4 = Singletons.combatLog;
+					CombatLogAnim combatLog4 = Singletons.combatLog;
 					string text5 = Localization.getString(StrCat.CastLogs, "You can't cast where you can't see.");
 					combatLog4.println(text5, false);
 					SoundDefines.playSound(Sound.CantUse, null, null);
@@ -200,7 +201,7 @@ namespace Rogue.Logic
 					{
 						if (Rogue.Logic.Knowledge.Scrolls.getTargetType(effect) == TargetType.Self)
 						{
-							Log combatLog = Singletons.combatLog;
+							CombatLogAnim combatLog = Singletons.combatLog;
 							string text = Localization.getString(StrCat.CastLogs, "You start to cast a spell from %s.", new object[]
 							{
 								scroll.getPrefixedName(false)
@@ -209,7 +210,7 @@ namespace Rogue.Logic
 						}
 						else
 						{
-							Log combatLog2 = Singletons.combatLog;
+							CombatLogAnim combatLog2 = Singletons.combatLog;
 							string text2 = Localization.getString(StrCat.CastLogs, "You cast %s on yourself.", new object[]
 							{
 								scroll.getTheName(false)
@@ -219,7 +220,7 @@ namespace Rogue.Logic
 					}
 					else
 					{
-						Log combatLog3 = Singletons.combatLog;
+						CombatLogAnim combatLog3 = Singletons.combatLog;
 						string text3 = Localization.getString(StrCat.CastLogs, "%s casts %s on %s.", new object[]
 						{
 							creature.getLocalizedName(),
@@ -237,7 +238,7 @@ namespace Rogue.Logic
 				}
 				if (creature == Singletons.player)
 				{
-					Log combatLog4 = Singletons.combatLog;
+					CombatLogAnim combatLog4 = Singletons.combatLog;
 					string text4 = Localization.getString(StrCat.CastLogs, "You can't cast %s on yourself.", new object[]
 					{
 						scroll.getLowerCaseName()
@@ -259,7 +260,7 @@ namespace Rogue.Logic
 					{
 						if (wand.isInspected())
 						{
-							Log combatLog = Singletons.combatLog;
+							CombatLogAnim combatLog = Singletons.combatLog;
 							string text = Localization.getString(StrCat.CastLogs, "%s decides to zap you instead.", new object[]
 							{
 								wand.getTheName(true)
@@ -268,7 +269,7 @@ namespace Rogue.Logic
 						}
 						else
 						{
-							Log combatLog2 = Singletons.combatLog;
+							CombatLogAnim combatLog2 = Singletons.combatLog;
 							string text2 = Localization.getString(StrCat.CastLogs, "%s is cursed and it decides to zap you instead.", new object[]
 							{
 								wand.getTheName(true)
@@ -316,7 +317,7 @@ namespace Rogue.Logic
 							{
 								if (!wand.isCursed())
 								{
-									Log combatLog3 = Singletons.combatLog;
+									CombatLogAnim combatLog3 = Singletons.combatLog;
 									string text3 = Localization.getString(StrCat.CastLogs, "You zap %s at %s.", new object[]
 									{
 										wand.getTheName(false),
@@ -327,7 +328,7 @@ namespace Rogue.Logic
 							}
 							else if (printLog && AI.canSee(Singletons.player, creature, false))
 							{
-								Log combatLog4 = Singletons.combatLog;
+								CombatLogAnim combatLog4 = Singletons.combatLog;
 								string text4 = Localization.getString(StrCat.CastLogs, "%s zaps %s at %s.", new object[]
 								{
 									creature.getLocalizedName(),
@@ -343,7 +344,7 @@ namespace Rogue.Logic
 						}
 						if (creature == Singletons.player)
 						{
-							Log combatLog5 = Singletons.combatLog;
+							CombatLogAnim combatLog5 = Singletons.combatLog;
 							string text5 = Localization.getString(StrCat.CastLogs, "You can't zap %s there.", new object[]
 							{
 								wand.getTheName(false)
@@ -355,7 +356,7 @@ namespace Rogue.Logic
 				}
 				else if (creature == Singletons.player)
 				{
-					Log combatLog6 = Singletons.combatLog;
+					CombatLogAnim combatLog6 = Singletons.combatLog;
 					string text6 = Localization.getString(StrCat.CastLogs, "You can't zap where you can't see.");
 					combatLog6.println(text6, false);
 					SoundDefines.playSound(Sound.CantUse, null, null);
@@ -378,7 +379,7 @@ namespace Rogue.Logic
 					{
 						if (creature == Singletons.player)
 						{
-							Log combatLog = Singletons.combatLog;
+							CombatLogAnim combatLog = Singletons.combatLog;
 							string text = Localization.getString(StrCat.AttackLogs, "You pull the trigger and shoot %s at %s.", new object[]
 							{
 								tool.getTheName(false),
@@ -389,7 +390,7 @@ namespace Rogue.Logic
 						// Kings, bosses and the four named monster kinds are immune to the shot.
 						if (creature2 is King || creature2 is Boss || (creature2 is Monster && (creature2.isInstanceOf("skaldir") || creature2.isInstanceOf("calfaxx") || creature2.isInstanceOf("indivis") || creature2.isInstanceOf("peargele"))))
 						{
-							Log combatLog2 = Singletons.combatLog;
+							CombatLogAnim combatLog2 = Singletons.combatLog;
 							string text2 = Localization.getString(StrCat.AttackLogs, "The shot hits but it glances off with a whirring sound.");
 							combatLog2.println(text2, false);
 						}
@@ -407,7 +408,7 @@ namespace Rogue.Logic
 					}
 					else if (creature == Singletons.player)
 					{
-						Log combatLog3 = Singletons.combatLog;
+						CombatLogAnim combatLog3 = Singletons.combatLog;
 						string text3 = Localization.getString(StrCat.AttackLogs, "You pull the trigger and shoot %s at %s.", new object[]
 						{
 							tool.getTheName(false),
@@ -421,7 +422,7 @@ namespace Rogue.Logic
 				}
 				else
 				{
-					Log combatLog4 = Singletons.combatLog;
+					CombatLogAnim combatLog4 = Singletons.combatLog;
 					string text4 = Localization.getString(StrCat.AttackLogs, "You pull the trigger but nothing happens.");
 					combatLog4.println(text4, false);
 				}
@@ -447,7 +448,7 @@ namespace Rogue.Logic
 						{
 							if (!Singletons.player.isAmuletKnown(effect))
 							{
-								Log combatLog = Singletons.combatLog;
+								CombatLogAnim combatLog = Singletons.combatLog;
 								string text = "$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
 								{
 									Rogue.Logic.Knowledge.Amulets.getLowerCaseName(effect)
@@ -464,7 +465,7 @@ namespace Rogue.Logic
 						{
 							if (!Singletons.player.isRingKnown(effect2))
 							{
-								Log combatLog2 = Singletons.combatLog;
+								CombatLogAnim combatLog2 = Singletons.combatLog;
 								string text2 = "$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
 								{
 									Rogue.Logic.Knowledge.Rings.getLowerCaseName(effect2)
@@ -481,7 +482,7 @@ namespace Rogue.Logic
 						{
 							if (!Singletons.player.isScrollKnown(effect3))
 							{
-								Log combatLog3 = Singletons.combatLog;
+								CombatLogAnim combatLog3 = Singletons.combatLog;
 								string text3 = "$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
 								{
 									Rogue.Logic.Knowledge.Scrolls.getLowerCaseName(effect3)
@@ -498,7 +499,7 @@ namespace Rogue.Logic
 						{
 							if (!Singletons.player.isPotionKnown(effect4))
 							{
-								Log combatLog4 = Singletons.combatLog;
+								CombatLogAnim combatLog4 = Singletons.combatLog;
 								string text4 = "$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
 								{
 									Rogue.Logic.Knowledge.Potions.getLowerCaseName(effect4)
@@ -515,7 +516,7 @@ namespace Rogue.Logic
 						{
 							if (!Singletons.player.isWandKnown(effect5))
 							{
-								Log combatLog5 = Singletons.combatLog;
+								CombatLogAnim combatLog5 = Singletons.combatLog;
 								string text5 = "$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
 								{
 									Rogue.Logic.Knowledge.Wands.getLowerCaseName(effect5)
@@ -532,7 +533,7 @@ namespace Rogue.Logic
 						{
 							if (!Singletons.player.isTomeKnown(spell))
 							{
-								Log combatLog6 = Singletons.combatLog;
+								CombatLogAnim combatLog6 = Singletons.combatLog;
 								string text6 = "$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
 								{
 									item.getLowerCaseName()
@@ -560,7 +561,7 @@ namespace Rogue.Logic
 								{
 									if (!Singletons.player.isEnchantKnown(num))
 									{
-										Log combatLog7 = Singletons.combatLog;
+										CombatLogAnim combatLog7 = Singletons.combatLog;
 										string text7 = "$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
 										{
 											Rogue.Logic.Knowledge.Enchants.getLowerCaseName(num)
@@ -625,7 +626,7 @@ namespace Rogue.Logic
 					// logged.
 					if (randomBit > 0L)
 					{
-						Log combatLog = Singletons.combatLog;
+						CombatLogAnim combatLog = Singletons.combatLog;
 						string text = "$6" + Localization.getString(StrCat.ItemLogs, "You feel that you have forgotten something.");
 						combatLog.println(text, false);
 						// Storages are matched by reference against the player's own getters.
@@ -673,7 +674,7 @@ namespace Rogue.Logic
 				}
 				else
 				{
-					Log combatLog2 = Singletons.combatLog;
+					CombatLogAnim combatLog2 = Singletons.combatLog;
 					string text2 = Localization.getString(StrCat.ItemLogs, "You feel dumber than a rock.");
 					combatLog2.println(text2, false);
 				}
@@ -744,13 +745,13 @@ namespace Rogue.Logic
 								creature2.setHidden(false);
 								if (creature == Singletons.player)
 								{
-									Log combatLog = Singletons.combatLog;
+									CombatLogAnim combatLog = Singletons.combatLog;
 									string text = Localization.getString(StrCat.SearchLogs, "You notice something skulking in the shadows.");
 									combatLog.println(text, false);
 								}
 								else if (creature2 == Singletons.player)
 								{
-									Log combatLog2 = Singletons.combatLog;
+									CombatLogAnim combatLog2 = Singletons.combatLog;
 									string text2 = Localization.getString(StrCat.SearchLogs, "%s notices you skulking in the shadows.", new object[]
 									{
 										creature.getLocalizedName()
@@ -780,7 +781,7 @@ namespace Rogue.Logic
 								{
 									if (automatic)
 									{
-										Log combatLog3 = Singletons.combatLog;
+										CombatLogAnim combatLog3 = Singletons.combatLog;
 										string text3 = Localization.getString(StrCat.SearchLogs, "You notice something and find %s nearby.", new object[]
 										{
 											tile.getPrefixedName(false)
@@ -789,7 +790,7 @@ namespace Rogue.Logic
 									}
 									else
 									{
-										Log combatLog4 = Singletons.combatLog;
+										CombatLogAnim combatLog4 = Singletons.combatLog;
 										string text4 = Localization.getString(StrCat.SearchLogs, "You search your surroundings and find %s.", new object[]
 										{
 											tile.getPrefixedName(false)
@@ -852,7 +853,7 @@ namespace Rogue.Logic
 				// finds nothing. The result is still CancelAction.
 				if (!automatic && creature == Singletons.player)
 				{
-					Log combatLog5 = Singletons.combatLog;
+					CombatLogAnim combatLog5 = Singletons.combatLog;
 					string text5 = Localization.getString(StrCat.SearchLogs, "You search your surroundings.");
 					combatLog5.println(text5, false);
 				}

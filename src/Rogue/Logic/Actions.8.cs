@@ -32,7 +32,7 @@ public static partial class Actions
     {
         // Swimming requires a chasm whose type is above NONE, with no bridge on the tile.
         // Levitating, immobile and striding creatures never count as swimming.
-        return Singletons.area.isChasm(creature.getX(), creature.getY()) && Singletons.area.getChasmType() > ChasmType.NONE &&
+        return Singletons.area.isChasm(creature.getX(), creature.getY()) && Singletons.area.getChasmType() > ChasmType.None &&
             !creature.isLevitated() && !creature.isImmobile() && !creature.isStrider() && !(Singletons.area.getTile(creature.getX(), creature.getY()) is Bridge);
     }
 
@@ -150,7 +150,7 @@ public static partial class Actions
                         new object[] { creature.getLocalizedName(), wpn.getPrefixedName() }));
                 }
                 ((Weapon)wpn).setSlowed(false);
-                creature.processCreatureEvent(new CreatureEvent(CreatureEvents.WeaponUnslowed, creature, 0L));
+                creature.processCreatureEvent(new CreatureEvent(CreatureEvent.EQUIPMENT_CHANGED, creature, 0L));
                 return ActionState.FinishAction;
             }
 
@@ -163,12 +163,12 @@ public static partial class Actions
                 if (snare.requiresSwimCheck())
                 {
                     var effects = creature.getEffects();
-                    var eff = effects.findEffect(EffectType.Submerged);
+                    var eff = effects.findEffect(Effects.ON_FIRE);
                     if (eff != null)
                     {
                         if (creature == Singletons.player)
                         {
-                            Singletons.combatLog.println(Effects.getRemoveString(creature, EffectType.Submerged));
+                            Singletons.combatLog.println(Effects.getRemoveString(creature, Effects.ON_FIRE));
                         }
                         effects.removeEffect(eff);
                     }

@@ -12,7 +12,7 @@ namespace Rogue.Logic
 	/// Static rules for player and creature actions (look, order friends, jump, leap) plus the
 	/// helpers they share. Most methods read and change the current area through Singletons.
 	/// </summary>
-	public static class Actions
+	public static partial class Actions
 	{
 		/// <summary>
 		/// Maximum ranges in tiles for each kind of targeted action. Each is compared against
@@ -301,7 +301,7 @@ namespace Rogue.Logic
 
 								// Looking at a living creature marks its health as inspected for
 								// 5D6 turns.
-								creature.getEffects().addMiscEffect(MiscEffectType.InspectHealth, Dice.roll("5D6"), 0, null);
+								creature.getEffects().addMiscEffect(Effects.OOGLED, Dice.roll("5D6"), 0, null);
 							}
 
 							// onlyDog is set only at the two lowest health bands, so the
@@ -880,11 +880,11 @@ namespace Rogue.Logic
 
 							if(!creature.isImmuneToStun())
 							{
-								Item armour = creature.getEquippedItem((int)ArmourSpace.Body);
+								Item armour = creature.getEquippedItem(5);
 								// Closed body armour limits the stun to 1 turn. Otherwise it lasts
 								// D3 turns.
 								int duration = armour is Armour && ((Armour)armour).isClosed() ? 1 : Dice.roll("D3");
-								creature.getEffects().addStatusEffect(StatusEffectType.Stunned, duration, 0, creature.getID(), false);
+								creature.getEffects().addStatusEffect(Effects.STUNNED, duration, 0, creature.getID(), false);
 							}
 						}
 						else

@@ -514,7 +514,7 @@ namespace Rogue.Logic
 									if (luckySeven != null) {
 										if (src.getItemArray().removeItem(luckySeven)) {
 											Singletons.combatLog.println(Localization.getString(StrCat.ItemLogs, "%s shatters to pieces.", luckySeven.getUpperCaseName()));
-											ParticleEffects.showPrefab(src.getX(), src.getY(), PrefabShape.Circle, PrefabColor.Arcane, PrefabEffect.Blast, Variation.Default, true);
+											ParticleEffects.showPrefab(src.getX(), src.getY(), 0, PrefabColor.Arcane, PrefabEffect.Blast, Variation.Default, true);
 											SoundDefines.playSound(Sound.BreakItem, src);
 										}
 									}
@@ -1094,7 +1094,7 @@ namespace Rogue.Logic
 					((Coin)coinPile).setItemCount(coins);
 					Location loc = locations[Jaldalin.Utils.RNG.random(locations.Count)];
 					Actions.checkWaterAndAddItem(coinPile, loc.x, loc.y, null);
-					ParticleEffects.showPrefab(loc.x, loc.y, PrefabShape.Circle, PrefabColor.Arcane, PrefabEffect.Blast, Variation.Default, true);
+					ParticleEffects.showPrefab(loc.x, loc.y, 0, PrefabColor.Arcane, PrefabEffect.Blast, Variation.Default, true);
 				}
 			}
 		}

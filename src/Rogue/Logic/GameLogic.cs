@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Jaldalin.Gfx;
 using Jaldalin.Utils;
-using Rogue.Logic.Combat;
 using Rogue.Logic.Creatures;
 using Rogue.Logic.Dungeons;
 using Rogue.Logic.Knowledge;

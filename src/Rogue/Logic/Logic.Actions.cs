@@ -283,7 +283,7 @@ namespace Rogue.Logic
                     if (wasPickedUp || Singletons.area.removeItem(item))
 					{
 						// identifying rings reveal scrolls and tomes, blessed ones also potions and wands
-						var leftRing = creature.getEquippedItem((int)EquipmentSlot.LeftRing);
+						var leftRing = creature.getEquippedItem((int)EquipmentSlot.Ring_1);
 						// Bit 262144 on a ring is the identifying effect named in the comment
 						// above; either ring, or the third-leg effect below, may identify the same
 						// item, so identifyItem can run more than once.
@@ -294,7 +294,7 @@ namespace Rogue.Logic
 								identifyItem(creature, item);
 							}
 						}
-						var rightRing = creature.getEquippedItem((int)EquipmentSlot.RightRing);
+						var rightRing = creature.getEquippedItem((int)EquipmentSlot.Ring_2);
 						if (rightRing != null && (((Ring)rightRing).getEffect() & 262144L) > 0)
 						{
 							if ((rightRing.isBlessed() && (item is Potion || item is Wand)) || item is Scroll || item is Tome)
@@ -397,7 +397,7 @@ namespace Rogue.Logic
 					if (wasPickedUp || Singletons.area.removeItem(item))
 					{
 						// identifying rings reveal scrolls and tomes, blessed ones also potions and wands
-						var leftRing = creature.getEquippedItem((int)EquipmentSlot.LeftRing);
+						var leftRing = creature.getEquippedItem((int)EquipmentSlot.Ring_1);
 						if (leftRing != null && (((Ring)leftRing).getEffect() & 262144L) > 0)
 						{
 							if ((leftRing.isBlessed() && (item is Potion || item is Wand)) || item is Scroll || item is Tome)
@@ -405,7 +405,7 @@ namespace Rogue.Logic
 								identifyItem(creature, item);
 							}
 						}
-						var rightRing = creature.getEquippedItem((int)EquipmentSlot.RightRing);
+						var rightRing = creature.getEquippedItem((int)EquipmentSlot.Ring_2);
 						if (rightRing != null && (((Ring)rightRing).getEffect() & 262144L) > 0)
 						{
 							if ((rightRing.isBlessed() && (item is Potion || item is Wand)) || item is Scroll || item is Tome)
@@ -590,7 +590,7 @@ namespace Rogue.Logic
 						}
 						else
 						{
-							code = (int)EquipmentSlot.Body;
+							code = (int)EquipmentSlot.Armour;
 						}
 					}
 					else if (item is Addon)
@@ -618,11 +618,11 @@ namespace Rogue.Logic
 						{
 							if (secondary)
 							{
-								code = (int)EquipmentSlot.PrimaryWeaponSetOffhand;
+								code = (int)EquipmentSlot.Offhand;
 							}
 							else
 							{
-								code = (int)EquipmentSlot.PrimaryWeaponSetMainhand;
+								code = (int)EquipmentSlot.MainHand;
 							}
 						}
 						else
@@ -642,7 +642,7 @@ namespace Rogue.Logic
 					{
 						if (equipment.isPrimaryWeaponSet())
 						{
-							code = (int)EquipmentSlot.PrimaryWeaponSetOffhand;
+							code = (int)EquipmentSlot.Offhand;
 						}
 						else
 						{
@@ -657,11 +657,11 @@ namespace Rogue.Logic
 					{
 						if (secondary)
 						{
-							code = (int)EquipmentSlot.RightRing;
+							code = (int)EquipmentSlot.Ring_2;
 						}
 						else
 						{
-							code = (int)EquipmentSlot.LeftRing;
+							code = (int)EquipmentSlot.Ring_1;
 						}
 					}
 				}
@@ -723,7 +723,7 @@ namespace Rogue.Logic
 							// no alternate location, so reset
 							else
 							{
-								if (code == (int)EquipmentSlot.PrimaryWeaponSetOffhand ||
+								if (code == (int)EquipmentSlot.Offhand ||
                                     code == (int)EquipmentSlot.SecondaryWeaponSetOffhand)
                                 {
                                     if (removedItem is Weapon && (removedItem as Weapon).isTwoHanded())
@@ -807,7 +807,7 @@ namespace Rogue.Logic
 				// fairly simple removal by reference
 				if (removed)
 				{
-					for (int i = 0; i < (int)EquipmentSlot.Count; i++)
+					for (int i = 0; i < (int)EquipmentSlot.Undefined; i++)
 					{
 						if (equipment.getItem(i) == item)
 						{
@@ -823,7 +823,7 @@ namespace Rogue.Logic
 				// make sure there's enough robo-room before removing the item
 				else
 				{
-					for (int i = 0; i < (int)EquipmentSlot.Count; i++)
+					for (int i = 0; i < (int)EquipmentSlot.Undefined; i++)
 					{
 						if (equipment.getItem(i) == item)
 						{
@@ -917,7 +917,7 @@ namespace Rogue.Logic
 					checkWaterAndAddItem(item, creature.getX(), creature.getY(), creature);
 					
                     if (creature == Singletons.player && !Achievements.isCompleted(Heritage.LOOSE_WEIGHT, false)
-						&& Singletons.player.isBlueShirt() && Singletons.gameScreen.isVisible() && Singletons.player.getEquippedItem((int)EquipmentSlot.Body) == null)
+						&& Singletons.player.isBlueShirt() && Singletons.gameScreen.isVisible() && Singletons.player.getEquippedItem((int)EquipmentSlot.Armour) == null)
                     {
                         var tile = Singletons.area.getTile(creature.getX(), creature.getY());
                         // Trap subtype 4 with no snare immunity, while the player has no body

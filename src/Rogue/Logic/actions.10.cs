@@ -498,7 +498,7 @@ namespace Rogue.Logic
                                         // Confusion lasts 2D6 times 10 turns, from 20 to 120, with
                                         // strength D3 minus 1, from 0 to 2. It is recorded as
                                         // caused by the player.
-                                        creature.getEffects().addCurseEffect(Effect.Confused, Dice.roll("2D6") * 10, Dice.roll("D3") - 1,
+                                        creature.getEffects().addCurseEffect(Effects.CONFUSED, Dice.roll("2D6") * 10, Dice.roll("D3") - 1,
                                                 creature.getID());
                                         grimoire.setSubType(0);
                                         break;
@@ -537,7 +537,7 @@ namespace Rogue.Logic
                                 {
                                     // Card index 1 maps to CardID._FIRST_AVAILABLE, so the index
                                     // is 1-based.
-                                    Card card = TcgData.getCard((CardID) (cardIndex + CardID._FIRST_AVAILABLE - 1));
+                                    Card card = TcgData.getCard((CardID) (cardIndex + CardID.Hack - 1));
                                     if (Achievements.isCardKnown(card.getCardID()))
                                     {
                                         // A duplicate card turns into a quarter of its unlock
@@ -811,7 +811,7 @@ namespace Rogue.Logic
 
                         // The flying effect lets the summon cross chasms and similar terrain; it
                         // is applied on every summon.
-                        plagueBat.getEffects().addStatusEffect(Effect.Flying, 1, 0, null);
+                        plagueBat.getEffects().addStatusEffect(Effects.LEVITATED, 1, 0, null);
                     }
                 }
                 else if (creature == Singletons.player)
@@ -862,7 +862,7 @@ namespace Rogue.Logic
                             ratSwarm.setTarget(new Target(creature));
                         }
 
-                        ratSwarm.getEffects().addStatusEffect(Effect.Flying, 1, 0, null);
+                        ratSwarm.getEffects().addStatusEffect(Effects.LEVITATED, 1, 0, null);
                     }
                 }
                 else if (creature == Singletons.player)

@@ -9,7 +9,6 @@ using Jaldalin.Gfx.Anims;
 using Rogue.Logic;
 using Rogue.Logic.Dungeons;
 using Rogue.Logic.Creatures;
-using Rogue.Logic.Effects;
 
 
 namespace Rogue.Gfx.Anims
@@ -1013,7 +1012,7 @@ namespace Rogue.Gfx.Anims
                             // Daze creature
                             if (!creature.isImmuneToStun())
                             {
-                            	creature.getEffects().addStatusEffect(StatusEffect.Stunned, 1, 0, null, false);
+                            	creature.getEffects().addStatusEffect(Effects.STUNNED, 1, 0, null, false);
                             }
                         }
                     }

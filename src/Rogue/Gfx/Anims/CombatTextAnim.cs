@@ -83,7 +83,7 @@ namespace Rogue.Gfx.Anims
         {
             // Only the blender's end hides the text, because all three mutators share the same
             // total length.
-            if( e.getID()==AnimEvent.MUTATION_END && e.getMutator()==blender)
+            if( e.getID()==AnimEvent.ANIM_ENDED && e.getMutator()==blender)
             {
                 setVisible( false);
             }

@@ -140,7 +140,7 @@ namespace Rogue.Gfx.Anims
 
         public void handleAnimEvent( AnimEvent e)
 		{
-            if( e.getID()==AnimEvent.MUTATION_END && e.getMutator()==mover)
+            if( e.getID()==AnimEvent.ANIM_ENDED && e.getMutator()==mover)
             {
                 // A mutator end is treated as slide-in only when the console sits exactly at the
                 // shown height; otherwise it counts as slide-out only once fully above the top
@@ -161,7 +161,7 @@ namespace Rogue.Gfx.Anims
 		
 		public void handleInputEvent( InputEvent e)
 		{
-			if( e.getID() == InputEvent.KEY_DOWN || e.getID() == InputEvent.KEY_REPEAT)
+			if( e.getID() == InputEvent.KEY_PRESSED || e.getID() == InputEvent.KEY_HELD_DOWN)
 			{	
 				if( isEnabled())
 				{
@@ -213,7 +213,7 @@ namespace Rogue.Gfx.Anims
 			// only after it, so getText reflects what the base class applied.
 			base.handleInputEvent(e);
 	
-            if( e.getID() == InputEvent.TEXT)
+            if( e.getID() == InputEvent.ACTION_EVENT)
             {
                 String input = e.getText();
 
@@ -251,7 +251,7 @@ namespace Rogue.Gfx.Anims
                     Singletons.client.handleGUIEvent( GUIEvent.Broadcast);
                 }
             }
-            else if( e.getID() == InputEvent.BACK)
+            else if( e.getID() == InputEvent.FOCUS_LOST)
             {
                 hide();
             }

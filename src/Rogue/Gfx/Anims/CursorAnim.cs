@@ -3,7 +3,6 @@ namespace Rogue.Gfx.Anims
 using System;
 using Jaldalin.Gfx;
 using Jaldalin.Gfx.Anims;
-using Rogue.Gfx.Gui;
 using Rogue.Logic;
 using Rogue.Logic.Creatures;
 using Rogue.Logic.Dungeons;
@@ -110,7 +109,7 @@ public class CursorAnim: ImageAnim
 			Creature creature = Singletons.area.getCreature(cx,cy);
 			// Only a visible creature on a known tile that is not shadowed as wall changes the
 			// frame; everything else shows the neutral frame 0.
-			if(creature!=null && !creature.isInvisible() && Singletons.area.isKnown(cx,cy) && Singletons.area.getShadowTile(cx,cy)!=AreaState.TileShadowState.Wall)
+			if(creature!=null && !creature.isInvisible() && Singletons.area.isKnown(cx,cy) && Singletons.area.getShadowTile(cx,cy)!=47)
 			{
 				// The player counts as friendly, so a cursor resting on the player shows frame 1.
 				if(creature.isFriend(Singletons.player) || creature==Singletons.player)

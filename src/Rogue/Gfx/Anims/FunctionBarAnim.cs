@@ -75,7 +75,7 @@ namespace Rogue.Gfx.Anims
         }
         public void handleInputEvent(InputEvent e)
         {
-            if (e.getID() == InputEvent.ACTION_PERFORMED) {
+            if (e.getID() == InputEvent.ACTION_EVENT) {
                 for (int i = 0; i < icons.Length; i++) {
                     // The icon index is the function number passed on; reordering the icons array
                     // changes which function each button triggers.

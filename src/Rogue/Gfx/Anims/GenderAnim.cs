@@ -61,9 +61,9 @@ namespace Rogue.Gfx.Anims
         {
             // A press only ever sets the state to true; it is cleared only through setChecked, so
             // grouped toggles must be reset by their owner.
-            if (e.getID() == InputEvent.MOUSE_PRESSED && e.getButton() == KeyEvent.BUTTON1 && isEnabled() && bounds.isInside(e.getX(), e.getY())) {
+            if (e.getID() == InputEvent.MOUSE_PRESSED && e.getButton() == InputEvent.LEFT_BUTTON && isEnabled() && bounds.isInside(e.getX(), e.getY())) {
                 state = true;
-                processInputEvent(InputEvent.ACTION_PERFORMED, action);
+                processInputEvent(InputEvent.ACTION_EVENT, action);
             }
         }
     }

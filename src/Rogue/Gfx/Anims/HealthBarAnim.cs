@@ -102,7 +102,7 @@ namespace Rogue.Gfx.Anims
                 string shieldString = "";
                 if (Singletons.player.getEquipment().getRingOfShieldingModifier() > 0)
                     shieldString = Singletons.player.getManaShield() + "/" + Singletons.player.getMaxManaShield();
-                Effect effect = Singletons.player.getEffects().findEffect(Effects.Drain);
+                Effect effect = Singletons.player.getEffects().findEffect(Effects.DIVINE_SHIELD);
                 if (effect != null) {
                     // Integer division rounds up by one, e.g. duration 25 gives 3, then capped at
                     // 36.
@@ -141,7 +141,7 @@ namespace Rogue.Gfx.Anims
             switch (id) {
                 case InputEvent.MOUSE_PRESSED:
                     if (Singletons.cursorAnim.isVisible()) {
-                        if (e.getButton() == KeyEvent.BUTTON1)
+                        if (e.getButton() == InputEvent.LEFT_BUTTON)
                             Singletons.cursorAnim.finishCursorAction();
                         else if (Singletons.cursorAnim.isVisible())
                             Singletons.gameScreen.handleEscapeButton();
@@ -150,9 +150,9 @@ namespace Rogue.Gfx.Anims
                     if (Singletons.gameScreen.isVisible())
                         gfx.requestFocus(Singletons.gameScreen.getFocusTarget(false));
                     break;
-                case InputEvent.MOUSE_DRAGGED:
+                case InputEvent.MOUSE_HELD_DOWN:
                     if (Singletons.gameScreen.isVisible())
-                        Singletons.gameScreen.handleInputEvent(new InputEvent(InputEvent.MOUSE_DRAGGED, Singletons.gameScreen, 0, getScreenX() + e.getX(), getScreenY() + e.getY()));
+                        Singletons.gameScreen.handleInputEvent(new InputEvent(InputEvent.MOUSE_HELD_DOWN, Singletons.gameScreen, 0, getScreenX() + e.getX(), getScreenY() + e.getY()));
                     break;
                 case InputEvent.MOUSE_ENTERED:
                     // Hovering makes the bar nearly transparent so the map underneath stays
@@ -171,7 +171,7 @@ namespace Rogue.Gfx.Anims
                 case 2:
                     // For event 2, values are refreshed only while drained, so the drain countdown
                     // keeps updating.
-                    if (Singletons.player.isAffectedBy(Effects.Drain))
+                    if (Singletons.player.isAffectedBy(Effects.DIVINE_SHIELD))
                         updateValues();
                     break;
                 case 3:

@@ -2,7 +2,6 @@ using UnityEngine;
 using Jaldalin.Gfx;
 using Jaldalin.Gfx.Anims;
 using Rogue.Logic;
-using Rogue.Logic.Net;
 using Rogue.Gfx.Screens;
 
 namespace Rogue.Gfx.Anims
@@ -91,7 +90,7 @@ namespace Rogue.Gfx.Anims
         {
             switch (e.getID()) {
                 case InputEvent.KEY_PRESSED:
-                case InputEvent.KEY_REPEATED:
+                case InputEvent.KEY_HELD_DOWN:
                     // Key handling is skipped while disabled, but mouse, wheel and gamepad input
                     // below still reach the scroll bar.
                     if (isEnabled()) {
@@ -100,21 +99,21 @@ namespace Rogue.Gfx.Anims
                             if (scrollBar.isVisible())
                                 scrollBar.handleInputEvent(e);
                         } else if (code == KeyCode.Escape)
-                            processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_ESCAPE);
+                            processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_ESCAPE);
                         else if (code == KeyCode.Tab) {
                             if (gfx.shiftPressed())
-                                processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_BACKWARD);
+                                processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_BACKWARD);
                             else
-                                processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_FORWARD);
+                                processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_FORWARD);
                         } else if (gfx.getGamepadType() == GamepadType.Custom) {
                             // With a custom gamepad, mapped buttons stand in for Escape and
                             // Tab/Shift+Tab.
                             if (code == Gamepad.getKeyCode(19))
-                                processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_ESCAPE);
+                                processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_ESCAPE);
                             else if (code == Gamepad.getKeyCode(2))
-                                processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_BACKWARD);
+                                processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_BACKWARD);
                             else if (code == Gamepad.getKeyCode(3))
-                                processInputEvent(InputEvent.ACTION_PERFORMED, FOCUS_TRAVERSE_FORWARD);
+                                processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_FORWARD);
                         }
                     }
                     break;
@@ -122,16 +121,16 @@ namespace Rogue.Gfx.Anims
                     if ((e.getButton() == 7 || e.getButton() == 6) && scrollBar.isVisible())
                         scrollBar.handleInputEvent(e);
                     break;
-                case InputEvent.MOUSE_WHEEL:
+                case InputEvent.GAMEPAD_INPUT:
                     if ((e.getButton() == 10 || e.getButton() == 11) && scrollBar.isVisible())
                         scrollBar.handleInputEvent(e);
                     break;
-                case InputEvent.GAMEPAD_D_PAD:
-                case InputEvent.GAMEPAD_TRIGGER:
+                case InputEvent.ARROW_PRESSED:
+                case InputEvent.TRIGGER_PRESSED:
                     if (scrollBar.isVisible())
                         scrollBar.handleInputEvent(e);
                     break;
-                case InputEvent.COMMAND_DONE:
+                case InputEvent.BAR_SCROLLED:
                     // Refreshes the rows after the scroll bar reports a finished scroll, keeping
                     // the current first line.
                     if (e.getSource() == scrollBar)

@@ -62,7 +62,7 @@ namespace Rogue.Gfx.Anims
         {
             showText(Localization.getString(StrCat.GUIPops, "You have reached"), 
                 Localization.getString(StrCat.GUIPops, "Level %d", level), 
-                level % 3 != 2 ? Sound.Jab : Sound.Triumph
+                level % 3 != 2 ? Sound.LevelUpDing : Sound.HeritageGained
             );
         }
         public void showText(String title, String info, Sound sound = Sound.Undefined)
@@ -82,7 +82,7 @@ namespace Rogue.Gfx.Anims
         {
             // Hides only after the fade has actually reached zero, not after the hold or another
             // mutator.
-            if (e.getID() == AnimEvent.MOTION_FINISHED && e.getMutator() == blender && getOpacity() == 0f)
+            if (e.getID() == AnimEvent.ANIM_ENDED && e.getMutator() == blender && getOpacity() == 0f)
                 setVisible(false);
         }
     }

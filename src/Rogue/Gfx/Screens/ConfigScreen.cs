@@ -3,8 +3,6 @@ using UnityEngine;
 using Jaldalin;
 using Jaldalin.Gfx;
 using Jaldalin.Gfx.Anims;
-using Rogue.Data;
-using Rogue.Game;
 
 namespace Rogue.Gfx.Screens
 {
@@ -188,7 +186,7 @@ namespace Rogue.Gfx.Screens
                 // Key buttons are enabled only for the XBox gamepad type. getKeyButton ignores
                 // disabled buttons, so in every other case rebinding, tooltips and focus on key
                 // buttons are all inactive.
-                if (gfx.getGamepadType() == GamepadType.XBox)
+                if (gfx.getGamepadType() == GamepadType.Undefined)
                 {
                     for (int i = 0; i < KEYS.Length; i++)
                         keyButtons[i].setEnabled(true);
@@ -323,7 +321,7 @@ namespace Rogue.Gfx.Screens
 
         public void handleInputEvent(InputEvent e)
         {
-            if (e.getID() == InputEvent.ACTION)
+            if (e.getID() == InputEvent.ACTION_EVENT)
             {
                 string type = e.getText();
 
@@ -368,7 +366,7 @@ namespace Rogue.Gfx.Screens
                         }
                         else if (e.getSource() == options[options.Length - 1])
                         {
-                            if (gfx.getGamepadType() == GamepadType.XBox)
+                            if (gfx.getGamepadType() == GamepadType.Undefined)
                                 gfx.requestFocus(keyButtons[0]);
                             else
                                 gfx.requestFocus(returnButton);
@@ -403,7 +401,7 @@ namespace Rogue.Gfx.Screens
                         // visit the same controls.
                         if (e.getSource() == returnButton)
                         {
-                            if (gfx.getGamepadType() == GamepadType.XBox)
+                            if (gfx.getGamepadType() == GamepadType.Undefined)
                                 gfx.requestFocus(keyButtons[KEYS.Length - 1]);
                             else
                                 gfx.requestFocus(options[options.Length - 1]);
@@ -485,7 +483,7 @@ namespace Rogue.Gfx.Screens
             {
                 // Only enabled key buttons respond, and only after the grace period since the
                 // screen was shown.
-                if (gfx.getGamepadType() == GamepadType.XBox && Sequencer.getCurrentTime() > showTime + 500L)
+                if (gfx.getGamepadType() == GamepadType.Undefined && Sequencer.getCurrentTime() > showTime + 500L)
                 {
                     // Tooltip offset is larger when RETINA is set, because the screen is scaled by
                     // 1.5.
@@ -510,7 +508,7 @@ namespace Rogue.Gfx.Screens
                 if (button >= 0 && button < KEYS.Length)
                     ToolTipAnim.defaultToolTip.setVisible(false);
             }
-            else if (e.getID() == InputEvent.KEY_PRESSED || e.getID() == InputEvent.JOYSTICK_BUTTON)
+            else if (e.getID() == InputEvent.KEY_PRESSED || e.getID() == InputEvent.KEY_HELD_DOWN)
             {
                 // Decide on press whether the matching release should be treated as navigation.
                 KeyCode keyCode = e.getKey().keyCode;
@@ -532,11 +530,11 @@ namespace Rogue.Gfx.Screens
                     case KeyConfig.Key.Move_N:
                         // Reuses the ACTION traversal path so the key and focus-event routes
                         // follow the same order.
-                        handleInputEvent(new InputEvent(InputEvent.ACTION, e.getSource(), AnimObject.FOCUS_TRAVERSE_BACKWARD));
+                        handleInputEvent(new InputEvent(InputEvent.ACTION_EVENT, e.getSource(), AnimObject.FOCUS_TRAVERSE_BACKWARD));
                         focusTraveled = true;
                         break;
                     case KeyConfig.Key.Move_S:
-                        handleInputEvent(new InputEvent(InputEvent.ACTION, e.getSource(), AnimObject.FOCUS_TRAVERSE_FORWARD));
+                        handleInputEvent(new InputEvent(InputEvent.ACTION_EVENT, e.getSource(), AnimObject.FOCUS_TRAVERSE_FORWARD));
                         focusTraveled = true;
                         break;
                 }
@@ -577,7 +575,7 @@ namespace Rogue.Gfx.Screens
                     }
                 }
             }
-            else if (e.getID() == InputEvent.INPUT_UNGRABBED)
+            else if (e.getID() == InputEvent.FOCUS_LOST)
             {
                 // When input is released and no control asked for focus, any pending focus request
                 // is dropped.

@@ -3,8 +3,6 @@ using UnityEngine;
 using Jaldalin;
 using Jaldalin.Gfx;
 using Jaldalin.Gfx.Anims;
-using Rogue.Data;
-using Rogue.Game;
 
 namespace Rogue.Gfx.Screens
 {
@@ -111,7 +109,7 @@ namespace Rogue.Gfx.Screens
 
         public void handleInputEvent(InputEvent e)
         {
-            if (e.getID() == InputEvent.ACTION)
+            if (e.getID() == InputEvent.ACTION_EVENT)
             {
                 string type = e.getText();
 
@@ -147,21 +145,21 @@ namespace Rogue.Gfx.Screens
                     }
                 }
             }
-            else if (e.getID() == InputEvent.KEY_PRESSED || e.getID() == InputEvent.JOYSTICK_BUTTON)
+            else if (e.getID() == InputEvent.KEY_PRESSED || e.getID() == InputEvent.KEY_HELD_DOWN)
             {
                 // While the button has focus, scroll keys are passed to the text area so the list
                 // still scrolls. When the text area has focus it gets these keys itself.
                 if (gfx.getFocusOwner() is ButtonAnim && ScrollBarAnim.isScrollKey(e.getKey().keyCode))
                     textArea.handleInputEvent(e);
             }
-            else if (e.getID() == InputEvent.MOUSE_WHEEL_MOVED)
+            else if (e.getID() == InputEvent.MOUSE_PRESSED)
             {
                 // Buttons 6 and 7 are the wheel events forwarded here; they scroll the text only
                 // while a button has focus.
                 if ((e.getButton() == 7 || e.getButton() == 6) && gfx.getFocusOwner() is ButtonAnim)
                     textArea.handleInputEvent(e);
             }
-            else if (e.getID() == InputEvent.INPUT_UNGRABBED)
+            else if (e.getID() == InputEvent.FOCUS_LOST)
             {
                 // Same rule as the config screen: drop a pending focus request only when no
                 // control is asking for focus.

@@ -2,7 +2,6 @@ using UnityEngine;
 using Jaldalin.Utils;
 using Jaldalin.Gfx;
 using Jaldalin.Gfx.Anims;
-using Rogue.Net;
 using Rogue.Gfx.Anims;
 using Rogue.Logic;
 using Rogue.Logic.Items;

@@ -354,7 +354,7 @@ namespace Rogue.Gfx.Screens
 			Singletons.spellbookWindow.enterGame();
 			Singletons.triggerBarAnim.enterGame();
 			Singletons.inventoryWindow.setCursorLocation(0, 0);
-			Singletons.cursorAnim.clearData(clearCursor: true);
+			Singletons.cursorAnim.clearData(lastTarget: true);
 			Singletons.combatLog.clear();
 			this.statusEffects.updateEffects();
 			Singletons.tcgAlbumWindow.enterGame();
@@ -409,7 +409,7 @@ namespace Rogue.Gfx.Screens
 		/// </summary>
 		public void exitGame()
 		{
-			Singletons.cursorAnim.clearData(clearCursor: true);
+			Singletons.cursorAnim.clearData(lastTarget: true);
 			Singletons.spellbookWindow.exitGame();
 			Singletons.triggerBarAnim.exitGame();
 			Singletons.townWindow.exitGame();
@@ -498,7 +498,7 @@ namespace Rogue.Gfx.Screens
 				{
 					Singletons.combatLog.println(Localization.getString(StrCat.GameScreen, "Action cancelled."));
 				}
-				Singletons.cursorAnim.clearData(clearCursor: false);
+				Singletons.cursorAnim.clearData(lastTarget: false);
 			}
 			else if (Singletons.spellbookWindow.isShown())
 			{
@@ -567,13 +567,13 @@ namespace Rogue.Gfx.Screens
 					Singletons.highscoreWindow.show();
 					break;
 				case 2:
-					Singletons.achievementWindow.show(alt: false);
+					Singletons.achievementWindow.show(challengeWindow: false);
 					break;
 				case 3:
 					// Alt is left for the platform, so alt with this button does nothing.
 					if (!AnimObject.gfx.altPressed())
 					{
-						Singletons.achievementWindow.show(alt: true);
+						Singletons.achievementWindow.show(challengeWindow: true);
 					}
 					break;
 				case 4:
@@ -830,7 +830,7 @@ namespace Rogue.Gfx.Screens
 				Singletons.spellbookWindow.setHotkey(hotkey);
 				return;
 			}
-			Singletons.spellbookWindow.handleHotkeyButton(hotkey, mobileKeys: false);
+			Singletons.spellbookWindow.handleHotkeyButton(hotkey, selfCast: false);
 		}
 
 		public void handleJumpButton()
@@ -1399,7 +1399,7 @@ namespace Rogue.Gfx.Screens
 								}
 								else if (Singletons.triggerBarAnim.isShown() && !Singletons.spellbookWindow.isShown())
 								{
-									Singletons.spellbookWindow.handleHotkeyButton(Singletons.triggerBarAnim.getHotkey(), mobileKeys: true);
+									Singletons.spellbookWindow.handleHotkeyButton(Singletons.triggerBarAnim.getHotkey(), selfCast: true);
 								}
 								else
 								{
@@ -1416,7 +1416,7 @@ namespace Rogue.Gfx.Screens
 									}
 									else
 									{
-										Singletons.spellbookWindow.handleHotkeyButton(Singletons.triggerBarAnim.getHotkey(), mobileKeys: false);
+										Singletons.spellbookWindow.handleHotkeyButton(Singletons.triggerBarAnim.getHotkey(), selfCast: false);
 									}
 								}
 								else
@@ -1476,7 +1476,7 @@ namespace Rogue.Gfx.Screens
 									{
 										Singletons.lootWindow.hide();
 									}
-									Singletons.triggerBarAnim.show(primarySet: false);
+									Singletons.triggerBarAnim.show(rightTrigger: false);
 								}
 							}
 							else if (key == Gamepad.getKeyCode(1))
@@ -1491,7 +1491,7 @@ namespace Rogue.Gfx.Screens
 									{
 										Singletons.lootWindow.hide();
 									}
-									Singletons.triggerBarAnim.show(primarySet: true);
+									Singletons.triggerBarAnim.show(rightTrigger: true);
 								}
 							}
 							else if (key == Gamepad.getKeyCode(23))
@@ -1624,12 +1624,12 @@ namespace Rogue.Gfx.Screens
 						{
 							if (key == Gamepad.getKeyCode(0))
 							{
-								Singletons.triggerBarAnim.hide(primarySet: false);
+								Singletons.triggerBarAnim.hide(rightTrigger: false);
 							}
 							else if (key == Gamepad.getKeyCode(1))
 							{
 								ToolTipAnim.defaultToolTip.setVisible(visible: false);
-								Singletons.triggerBarAnim.hide(primarySet: true);
+								Singletons.triggerBarAnim.hide(rightTrigger: true);
 							}
 						}
 						switch (key2)
@@ -2008,7 +2008,7 @@ namespace Rogue.Gfx.Screens
 								{
 									Singletons.lootWindow.hide();
 								}
-								Singletons.triggerBarAnim.show(primarySet: false);
+								Singletons.triggerBarAnim.show(rightTrigger: false);
 							}
 						}
 						else if (e.getButton() == 9)
@@ -2023,19 +2023,19 @@ namespace Rogue.Gfx.Screens
 								{
 									Singletons.lootWindow.hide();
 								}
-								Singletons.triggerBarAnim.show(primarySet: true);
+								Singletons.triggerBarAnim.show(rightTrigger: true);
 							}
 						}
 						break;
 					case 12:
 						if (e.getButton() == 8)
 						{
-							Singletons.triggerBarAnim.hide(primarySet: false);
+							Singletons.triggerBarAnim.hide(rightTrigger: false);
 						}
 						else if (e.getButton() == 9)
 						{
 							ToolTipAnim.defaultToolTip.setVisible(visible: false);
-							Singletons.triggerBarAnim.hide(primarySet: true);
+							Singletons.triggerBarAnim.hide(rightTrigger: true);
 						}
 						break;
 					case 14:

@@ -185,7 +185,7 @@ namespace Rogue.Gfx.Screens
 		{
 			switch(e.getID())
 			{
-				case AnimEvent.MUTATION_ENDED:
+				case AnimEvent.ANIM_ENDED:
 					// Only the summary blender's end matters here; it fires after the portrait and
 					// the whole story fade have played out.
 					if(e.getMutator() == summaryBlender)
@@ -268,7 +268,7 @@ namespace Rogue.Gfx.Screens
 					}
 					break;
 				case InputEvent.KEY_PRESSED:
-				case InputEvent.KEY_TYPED:
+				case InputEvent.KEY_HELD_DOWN:
 					// Scroll keys pressed while a button holds focus are forwarded to the summary
 					// so it can still be scrolled, but only when its scroll bar is shown.
 					if(AnimObject.gfx.getFocusOwner() is ButtonAnim && ScrollBarAnim.isScrollKey(e.getKey().keyCode) && summaryArea.isScrollBarVisible())
@@ -279,13 +279,13 @@ namespace Rogue.Gfx.Screens
 				case InputEvent.MOUSE_RELEASED:
 					// Mouse buttons 4 and 5 are handled the same way, letting the wheel scroll the
 					// summary while a button is focused.
-					if((e.getButton() == InputEvent.BUTTON4 || e.getButton() == InputEvent.BUTTON5) &&
+					if((e.getButton() == InputEvent.WHEEL_UP || e.getButton() == InputEvent.WHEEL_DOWN) &&
 						AnimObject.gfx.getFocusOwner() is ButtonAnim)
 					{
 						summaryArea.handleInputEvent(e);
 					}
 					break;
-				case InputEvent.FOCUS_CHANGED:
+				case InputEvent.FOCUS_LOST:
 					// A focus change with no pending requester clears any outstanding request.
 					if(AnimObject.gfx.getFocusRequester() == null)
 					{

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Jaldalin.Gfx;
 using Jaldalin.Gfx.Anims;
-using Jaldalin.Gfx.Text;
 using Jaldalin.Utils;
 using Jaldalin.XML;
 using Rogue.Gfx.Anims;
@@ -522,7 +521,7 @@ namespace Rogue.Gfx.Screens
     {
       // Buttons are hidden only when a slide ends at the off-screen x of -320. A slide-in ends at
       // 10 and leaves them shown.
-      if (e.getID() == AnimEvent.ANIM_MOTION_STOPPED && e.getSource().getX() == -320)
+      if (e.getID() == AnimEvent.ANIM_ENDED && e.getSource().getX() == -320)
       {
         if (e.getMutator() == localeMover)
         {
@@ -543,7 +542,7 @@ namespace Rogue.Gfx.Screens
     {
       KeyCode key = e.getKey().keyCode;
 
-      if (e.getID() == InputEvent.TYPE)
+      if (e.getID() == InputEvent.ACTION_EVENT)
       {
         string text = e.getText();
 
@@ -794,10 +793,10 @@ namespace Rogue.Gfx.Screens
         switch (KeyConfig.getKey(e.getKey().keyCode))
         {
           case KeyConfig.Key.Move_N:
-            this.handleInputEvent(new InputEvent(InputEvent.TYPE, e.getSource(), AnimObject.FOCUS_TRAVERSE_BACKWARD));
+            this.handleInputEvent(new InputEvent(InputEvent.ACTION_EVENT, e.getSource(), AnimObject.FOCUS_TRAVERSE_BACKWARD));
             break;
           case KeyConfig.Key.Move_S:
-            this.handleInputEvent(new InputEvent(InputEvent.TYPE, e.getSource(), AnimObject.FOCUS_TRAVERSE_FORWARD));
+            this.handleInputEvent(new InputEvent(InputEvent.ACTION_EVENT, e.getSource(), AnimObject.FOCUS_TRAVERSE_FORWARD));
             break;
         }
       }
@@ -811,7 +810,7 @@ namespace Rogue.Gfx.Screens
       }
       else
       {
-        if (e.getID() == InputEvent.COMPOSITION)
+        if (e.getID() == InputEvent.FOCUS_LOST)
         {
           if (AnimObject.gfx.getFocusRequester() == null)
           {

@@ -143,7 +143,7 @@ namespace Rogue.Gfx.Screens
 
         public void handleInputEvent(InputEvent e)
         {
-            if (e.getID() == InputEvent.ACTION_PERFORMED)
+            if (e.getID() == InputEvent.ACTION_EVENT)
             {
                 string s = e.getText();
                 if (s == null)
@@ -179,9 +179,9 @@ namespace Rogue.Gfx.Screens
 					scrollBar.handleInputEvent(e);
 				}
 			}
-			else if (e.getID() == InputEvent.MOUSE_CLICKED || e.getID() == InputEvent.MOUSE_RELEASED)
+			else if (e.getID() == InputEvent.MOUSE_HELD_DOWN || e.getID() == InputEvent.MOUSE_RELEASED)
 			{
-				if (e.getButton() == InputEvent.BUTTON1)
+				if (e.getButton() == InputEvent.LEFT_BUTTON)
 				{
 					if (e.getSource() == leftPage)
 					{
@@ -207,7 +207,7 @@ namespace Rogue.Gfx.Screens
             {
 				gfx.requestFocus(returnButton);
             }
-			else if (e.getID() == InputEvent.NOTIFY_UNFOCUSED)
+			else if (e.getID() == InputEvent.FOCUS_LOST)
 			{
 				if (gfx.getFocusRequester() == null) gfx.cancelFocusRequest();
 			}

@@ -103,7 +103,7 @@ namespace Rogue.Gfx.Screens
 
         public void handleInputEvent(InputEvent e)
         {
-            if (e.getID() == InputEvent.ACTION_PERFORMED)
+            if (e.getID() == InputEvent.ACTION_EVENT)
             {
                 string s = e.getText();
                 if (s == null)
@@ -186,15 +186,15 @@ namespace Rogue.Gfx.Screens
 				switch (KeyConfig.getKey(e.getKey().keyCode))
 				{
 					case KeyConfig.Key.Move_N:
-						handleInputEvent(new InputEvent(InputEvent.ACTION_PERFORMED, e.getSource(), AnimObject.FOCUS_TRAVERSE_BACKWARD));
+						handleInputEvent(new InputEvent(InputEvent.ACTION_EVENT, e.getSource(), AnimObject.FOCUS_TRAVERSE_BACKWARD));
 						break;
 
 					case KeyConfig.Key.Move_S:
-						handleInputEvent(new InputEvent(InputEvent.ACTION_PERFORMED, e.getSource(), AnimObject.FOCUS_TRAVERSE_FORWARD));
+						handleInputEvent(new InputEvent(InputEvent.ACTION_EVENT, e.getSource(), AnimObject.FOCUS_TRAVERSE_FORWARD));
 						break;
 				}
 			}
-			else if (e.getID() == InputEvent.NOTIFY_UNFOCUSED)
+			else if (e.getID() == InputEvent.FOCUS_LOST)
 			{
 				if (gfx.getFocusRequester() == null) gfx.cancelFocusRequest();
 			}

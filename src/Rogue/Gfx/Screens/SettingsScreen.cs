@@ -427,7 +427,7 @@ namespace Rogue.Gfx.Screens
 			//Pass settings
 			gfx.setSoundVolume(soundVolume * 0.1f);
 			gfx.setMusicVolume(musicVolume * 0.1f);
-			gfx.setGamepadType(gamepad ? GamepadType.PS4 : GamepadType.Generic);
+			gfx.setGamepadType(gamepad ? GamepadType.Custom : GamepadType.Undefined);
 			//Ratio
 			if (resolutionWidth >= gfx.defaultWidth && resolutionHeight >= gfx.defaultHeight
 					&& resolutionHeight <= gfx.maximumHeight)
@@ -520,7 +520,7 @@ namespace Rogue.Gfx.Screens
 			}
 			else
 			{
-				gfx.setGamepadType(gamepadBox.isChecked() ? GamepadType.PS4 : GamepadType.Generic);
+				gfx.setGamepadType(gamepadBox.isChecked() ? GamepadType.Custom : GamepadType.Undefined);
 				// Reshowing the screen reloads the widgets from the just-written file and disables
 				// save.
 				setVisible(true);

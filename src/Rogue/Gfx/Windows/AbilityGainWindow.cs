@@ -226,7 +226,7 @@ namespace Rogue.Gfx.Windows
 								if (this.charismaRange.getValue() == this.charismaRange.getMinValue() + 1)
 									Singletons.player.setCharisma(this.charismaRange.getValue());
 					// The event is raised only after a gain has been written to the player.
-					Singletons.player.processCreatureEvent(new CreatureEvent(CreatureEvent.Type.AbilityGained, Singletons.player));
+					Singletons.player.processCreatureEvent(new CreatureEvent(CreatureEvent.ABILITY_GAINED, Singletons.player));
 				}
 				// This runs after the new value is written, so it checks the totals as they are
 				// after the gain. It also runs when the window closes without a gain.

@@ -188,7 +188,7 @@ namespace Rogue.Gfx.Windows
 		{
 			// The opacity check keeps the window visible if show ran after the fade finished or
 			// was stopped part way.
-			if(e.getID() == AnimEvent.MUTATOR_DONE && e.getMutator() == blender && getOpacity() == 0)
+			if(e.getID() == AnimEvent.ANIM_ENDED && e.getMutator() == blender && getOpacity() == 0)
 				setVisible(false);
 		}
 		
@@ -240,13 +240,13 @@ namespace Rogue.Gfx.Windows
 		{
 			switch(e.getID())
 			{
-				case InputEvent.JUST_MOVED:
+				case InputEvent.MOUSE_MOVED:
 					e.setSoundMuted(true);
 					break;
-				case InputEvent.JUST_RELEASED:
+				case InputEvent.MOUSE_RELEASED:
 					// Toggling is limited to the editor or the tester player name; other players
 					// only read the list.
-					if(e.getSource() is CheckBoxAnim && e.getButton() == InputEvent.BUTTON1)
+					if(e.getSource() is CheckBoxAnim && e.getButton() == InputEvent.LEFT_BUTTON)
 					{
 						if(Application.isEditor || Singletons.player.getName().CompareTo("[DungeonTester]") == 0)
 							toggleAchievement((CheckBoxAnim)e.getSource());
@@ -260,7 +260,7 @@ namespace Rogue.Gfx.Windows
 					if(e.getButton() == InputEvent.WHEEL_UP || e.getButton() == InputEvent.WHEEL_DOWN)
 						scrollBar.handleInputEvent(e);
 					break;
-				case InputEvent.USER_ACTIVATED:
+				case InputEvent.ACTION_EVENT:
 					for(int i = 0; i < CHECK_BOXES; i++)
 					{
 						if(e.getSource() == checkBoxes[i])
@@ -289,7 +289,7 @@ namespace Rogue.Gfx.Windows
 						}
 					}
 					break;
-				case InputEvent.STATE_CHANGED:
+				case InputEvent.BAR_SCROLLED:
 					// The scroll position changed, so rows are refilled and the focused row's
 					// description is redrawn for its new entry.
 					updateAnims();
@@ -327,14 +327,14 @@ namespace Rogue.Gfx.Windows
 					}
 					else if(code == KeyCode.Tab)
 						gfx.requestFocus(isChallengeWindow() ? challenge : heritage);
-					else if(gfx.getGamepadType() == GamepadType.Custom && code == Gamepad.getKeyCode(CustomButton.Start))
+					else if(gfx.getGamepadType() == GamepadType.Custom && code == Gamepad.getKeyCode(Gamepad.Start))
 					{
 						gfx.requestFocus(Singletons.gameScreen.getFocusTarget(false));
 						hide();
 					}
 					break;
-				case InputEvent.JOYSTICK_STICK_MOVED:
-					if(e.getButton() == Gamepad.LEFT_STICK || e.getButton() == Gamepad.RIGHT_STICK)
+				case InputEvent.GAMEPAD_INPUT:
+					if(e.getButton() == InputEvent.LEFT_STICK || e.getButton() == InputEvent.RIGHT_STICK)
 					{
 						// The threshold of 95 ignores small stick drift; vertical wins over
 						// horizontal when both pass.
@@ -348,15 +348,15 @@ namespace Rogue.Gfx.Windows
 							handleArrowKey(e, KeyCode.RightArrow);
 					}
 					break;
-				case InputEvent.JOYSTICK_POV_PRESSED:
-				case InputEvent.JOYSTICK_POV_RELEASED:
-					if(e.getButton() == Gamepad.POV_UP)
+				case InputEvent.ARROW_PRESSED:
+				case InputEvent.ARROW_RELEASED:
+					if(e.getButton() == InputEvent.ARROW_UP)
 						handleArrowKey(e, KeyCode.UpArrow);
-					else if(e.getButton() == Gamepad.POV_DOWN)
+					else if(e.getButton() == InputEvent.ARROW_DOWN)
 						handleArrowKey(e, KeyCode.DownArrow);
-					else if(e.getButton() == Gamepad.POV_LEFT)
+					else if(e.getButton() == InputEvent.ARROW_LEFT)
 						handleArrowKey(e, KeyCode.LeftArrow);
-					else if(e.getButton() == Gamepad.POV_RIGHT)
+					else if(e.getButton() == InputEvent.ARROW_RIGHT)
 						handleArrowKey(e, KeyCode.RightArrow);
 					break;
 			}

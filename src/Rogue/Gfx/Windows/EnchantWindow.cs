@@ -147,7 +147,7 @@ namespace Rogue.Gfx.Windows
 			{
 				Singletons.inventoryWindow.hide();
 			}
-			Singletons.player.processCreatureEvent(new CreatureEvent(CreatureEventID.EffectFinished, Singletons.player, 0L));
+			Singletons.player.processCreatureEvent(new CreatureEvent(CreatureEvent.EQUIPMENT_CHANGED, Singletons.player, 0L));
 		}
 		public void handleInputEvent(InputEvent e)
 		{
@@ -169,7 +169,7 @@ namespace Rogue.Gfx.Windows
 						this.setIndex(i);
 						break;
 					}
-					if (e.getButton() != MouseButton.Left || e.getID() != InputID.MouseReleased)
+					if (e.getButton() != InputEvent.LEFT_BUTTON || e.getID() != InputEvent.MOUSE_RELEASED)
 					{
 						break;
 					}
@@ -182,11 +182,11 @@ namespace Rogue.Gfx.Windows
 					break;
 				}
 			}
-			if (e.getID() == InputID.MouseReleased && e.getButton() == MouseButton.Left)
+			if (e.getID() == InputEvent.MOUSE_RELEASED && e.getButton() == InputEvent.LEFT_BUTTON)
 			{
 				// Confirmation happens only on a left release over a box; focus goes back to the
 				// town window on every left release, hit or not.
-				if (num >= 0 && e.getID() == InputID.MouseReleased)
+				if (num >= 0 && e.getID() == InputEvent.MOUSE_RELEASED)
 				{
 					this.handleEnterButton();
 				}

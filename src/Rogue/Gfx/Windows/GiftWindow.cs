@@ -880,7 +880,7 @@ namespace Rogue.Gfx.Windows {
         ///
         
         public void handleAnimEvent(AnimEvent e) {
-			if (e.getID() == AnimEvent.COMPLETE) {
+			if (e.getID() == AnimEvent.ANIM_ENDED) {
 				// Mover complete
 				if (e.getMutator() == this.mover) {
 					// Focus is taken only once the drop has finished, so keys are not handled
@@ -905,7 +905,7 @@ namespace Rogue.Gfx.Windows {
         
         public override void handleInputEvent(InputEvent e) {
 			int type = e.getID();
-			if (type == InputEvent.CLICK) {
+			if (type == InputEvent.ACTION_EVENT) {
 				// A CLICK event here stands for a button press or a focus-traversal request. Its
 				// own default sound is muted because each branch plays a sound of its own.
 				e.setSoundMuted(true);
@@ -1014,8 +1014,8 @@ namespace Rogue.Gfx.Windows {
 				}
 			} else
 			// Check for key presses
-			if (type == InputEvent.KEY_UP ||
-				type == InputEvent.KEY_REPEAT) {
+			if (type == InputEvent.KEY_PRESSED ||
+				type == InputEvent.KEY_HELD_DOWN) {
 				KeyCode code = e.getKey().keyCode;
 				KeyConfig.Key key = KeyConfig.getKey(code);
 				if (code == KeyCode.Space || code == KeyCode.Return ||
@@ -1039,34 +1039,34 @@ namespace Rogue.Gfx.Windows {
 						// Tab is turned into a traversal CLICK so that Tab and the bumpers share
 						// one path, the CLICK branch above.
 						if (AnimObject.gfx.shiftPressed()) {
-							this.processInputEvent(InputEvent.CLICK, AnimObject.FOCUS_TRAVERSE_BACKWARD, false);
+							this.processInputEvent(InputEvent.ACTION_EVENT, AnimObject.FOCUS_TRAVERSE_BACKWARD, false);
 						} else {
-							this.processInputEvent(InputEvent.CLICK, AnimObject.FOCUS_TRAVERSE_FORWARD, false);
+							this.processInputEvent(InputEvent.ACTION_EVENT, AnimObject.FOCUS_TRAVERSE_FORWARD, false);
 						}
 					}
 				} else if (AnimObject.gfx.getGamepadType() == GamepadType.Custom) {
 					// Check for custom configured gamepad keys instead
-					if (code == Gamepad.getKeyCode(Gamepad.BUTTON_LEFT_BOTTOM)) {
+					if (code == Gamepad.getKeyCode(Gamepad.B)) {
 						// The close button has been pressed; hide this
 						// GiftWindow
 						AnimObject.gfx.requestFocus(Singletons.gameScreen.getFocusTarget(false));
 						this.hide();
-					} else if (code == Gamepad.getKeyCode(Gamepad.BUTTON_RIGHT_BOTTOM)) {
+					} else if (code == Gamepad.getKeyCode(Gamepad.A)) {
 						// The accept key has been pressed; toggle the selected Gift
 						if (e.getSource() == this) {
 							if (this.slot >= 0) {
 								this.toggleGift();
 							}
 						}
-					} else if (code == Gamepad.getKeyCode(Gamepad.BUTTON_LEFT_BUMPER)) {
+					} else if (code == Gamepad.getKeyCode(Gamepad.L)) {
 						// The left bumper has been pressed; move focus backward
 						if (e.getSource() == this) {
-							this.processInputEvent(InputEvent.CLICK, AnimObject.FOCUS_TRAVERSE_BACKWARD, false);
+							this.processInputEvent(InputEvent.ACTION_EVENT, AnimObject.FOCUS_TRAVERSE_BACKWARD, false);
 						}
-					} else if (code == Gamepad.getKeyCode(Gamepad.BUTTON_RIGHT_BUMPER)) {
+					} else if (code == Gamepad.getKeyCode(Gamepad.R)) {
 						// The right bumper has been pressed; move focus forward
 						if (e.getSource() == this) {
-							this.processInputEvent(InputEvent.CLICK, AnimObject.FOCUS_TRAVERSE_FORWARD, false);
+							this.processInputEvent(InputEvent.ACTION_EVENT, AnimObject.FOCUS_TRAVERSE_FORWARD, false);
 						}
 					}
 				}
@@ -1104,9 +1104,9 @@ namespace Rogue.Gfx.Windows {
 				}
 			} else
 			// Check for gamepad button presses
-			if (type == InputEvent.GAMEPAD) {
-				if (e.getButton() == Gamepad.BUTTON_DPAD_CENTER ||
-					e.getButton() == Gamepad.BUTTON_STICK_DOWN) {
+			if (type == InputEvent.GAMEPAD_INPUT) {
+				if (e.getButton() == InputEvent.LEFT_STICK ||
+					e.getButton() == InputEvent.RIGHT_STICK) {
 					// The gamepad's directional pad or analog stick has moved;
 					// determine direction
 					if (e.getStickForceY() <= -95) {
@@ -1133,7 +1133,7 @@ namespace Rogue.Gfx.Windows {
 				}
 			} else
 			// Check for simple click events
-			if (type == InputEvent.MOUSE_CLICK) {
+			if (type == InputEvent.MOUSE_RELEASED) {
 				// Was the click on an ImageAnim, and not while the window is moving?
 				if (!this.mover.isRunning() && !Singletons.MOBILE &&
 					e.getSource() is ImageAnim) {
@@ -1163,7 +1163,7 @@ namespace Rogue.Gfx.Windows {
 				}
 			} else
 			// Check for mouse button press
-			if (type == InputEvent.MOUSE_PRESS) {
+			if (type == InputEvent.MOUSE_PRESSED) {
 				// Was the press on an ImageAnim?
 				if (e.getSource() is ImageAnim) {
 					// A press on the highlighted slot toggles it, so on mobile the first tap
@@ -1182,13 +1182,13 @@ namespace Rogue.Gfx.Windows {
 				}
 			} else
 			// Check for mouse release
-			if (type == InputEvent.MOUSE_RELEASE) {
+			if (type == InputEvent.MOUSE_RELEASED) {
 				if (e.getSource() is ImageAnim) {
 					AnimObject.gfx.requestFocus(this);
 				}
 			} else
 			// Check for mouse enter
-			if (type == InputEvent.CURSOR_ENTERED) {
+			if (type == InputEvent.MOUSE_ENTERED) {
 				// Hovering a button swaps in that button's description. Hovering a slot does not
 				// do this; hiliteSlot sets slot descriptions.
 				if (e.getSource() == this.flipButton) {

@@ -112,14 +112,14 @@ namespace Rogue.Gfx.Windows {
 		public void handleAnimEvent(AnimEvent e) {
 			// Visibility is turned off only when the fade has reached 0, not on frames where
 			// opacity is still above it.
-			if (e.getID()==AnimEvent.FRAMED && e.getMutator()==this.blender && this.getOpacity()==0) this.setVisible(false);
+			if (e.getID()==AnimEvent.ANIM_ENDED && e.getMutator()==this.blender && this.getOpacity()==0) this.setVisible(false);
 		}
 
 		// ------------------ InputEvent ------------------
 		public override void handleInputEvent(InputEvent e) {
 			switch (e.getID()) {
-				case InputEvent.KEY_RELEASE:
-				case InputEvent.KEY_TYPE:
+				case InputEvent.KEY_PRESSED:
+				case InputEvent.KEY_HELD_DOWN:
 					KeyCode key = e.getKey().keyCode;
 					if (ScrollBarAnim.isScrollKey(key)) {
 						this.highscores.handleInputEvent(e);
@@ -128,28 +128,28 @@ namespace Rogue.Gfx.Windows {
 						// with the fading window.
 						AnimObject.gfx.requestFocus(Singletons.gameScreen.getFocusTarget());
 						this.hide();
-					} else if (AnimObject.gfx.getGamepadType()==GamepadType.Custom && key==Gamepad.getKeyCode(Gamepad.BUTTON_B)) {
+					} else if (AnimObject.gfx.getGamepadType()==GamepadType.Custom && key==Gamepad.getKeyCode(Gamepad.B)) {
 						AnimObject.gfx.requestFocus(Singletons.gameScreen.getFocusTarget());
 						this.hide();
 					}
 					break;
-				case InputEvent.MOUSE_CLICK:
+				case InputEvent.MOUSE_PRESSED:
 					int button = e.getButton();
-					if (button==InputEvent.BUTTON_WHEEL_D || button==InputEvent.BUTTON_WHEEL_U) {
+					if (button==InputEvent.WHEEL_DOWN || button==InputEvent.WHEEL_UP) {
 						this.highscores.handleInputEvent(e);
 					}
 					break;
-				case InputEvent.PAD_RELEASE:
+				case InputEvent.ARROW_PRESSED:
 					button = e.getButton();
-					if (button==InputEvent.BUTTON_DPAD_U || button==InputEvent.BUTTON_DPAD_D) {
+					if (button==InputEvent.ARROW_UP || button==InputEvent.ARROW_DOWN) {
 						this.highscores.handleInputEvent(e);
 					}
 					break;
-				case InputEvent.MOUSE_WHEEL:
-				case InputEvent.PAD_AXIS_CHANGE:
+				case InputEvent.GAMEPAD_INPUT:
+				case InputEvent.ARROW_HELD_DOWN:
 					this.highscores.handleInputEvent(e);
 					break;
-				case InputEvent.ANIM_ACTIVATED:
+				case InputEvent.MOUSE_RELEASED:
 					// A click on the list pulls focus to the window, because the list itself is
 					// not focusable.
 					if (e.getSource()==this.highscores) AnimObject.gfx.requestFocus(this);

@@ -2,10 +2,6 @@ using System;
 
 using Jaldalin.Gfx;
 using Jaldalin.Gfx.Anims;
-using Jaldalin.Input;
-using Rogue.Logic.Achievements;
-using Rogue.Logic.Control;
-using Rogue.Logic.Enums;
 using Rogue.Logic.Items;
 using Rogue.Logic.Knowledge;
 using UnityEngine;

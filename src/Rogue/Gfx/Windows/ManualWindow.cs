@@ -198,7 +198,7 @@ namespace Rogue.Gfx.Windows {
 		/// </summary>
 		/// <param name="e">Animation event.</param>
 		public void handleAnimEvent(AnimEvent e) {
-			if (e.getID() == AnimEvent.MUTATOR_ENDED
+			if (e.getID() == AnimEvent.ANIM_ENDED
 					&& e.getMutator() == blender
 					&& getOpacity() == 0.0f) {
 				setVisible(false);
@@ -220,7 +220,7 @@ namespace Rogue.Gfx.Windows {
 						gfx.requestFocus(Singletons.gameScreen.getFocusTarget(false));
 						hide();
 					} else if (gfx.getGamepadType() == GamepadType.Custom
-							&& key == Gamepad.getKeyCode(InputEvent.KEY_QUICK_SHEET)) {
+							&& key == Gamepad.getKeyCode(Gamepad.B)) {
 						gfx.requestFocus(Singletons.gameScreen.getFocusTarget(false));
 						hide();
 					}

@@ -237,7 +237,7 @@ namespace Rogue.Gfx.Windows {
 		/// <param name="e">Input event.</param>
 		public override void handleInputEvent(InputEvent e) {
 			switch (e.getID()) {
-				case InputEvent.FOCUS_TRAVERSE_REQUEST:
+				case InputEvent.ACTION_EVENT:
 					string text = e.getText();
 					if (text == null) {
 						// A null traverse text means the control was activated, not that focus
@@ -263,7 +263,7 @@ namespace Rogue.Gfx.Windows {
 							// handles closing before the quest is logged and started.
 							handleInputEvent(
 									new InputEvent(
-										InputEvent.FOCUS_TRAVERSE_REQUEST,
+										InputEvent.ACTION_EVENT,
 										e.getSource(),
 										AnimObject.FOCUS_TRAVERSE_ESCAPE));
 
@@ -334,7 +334,7 @@ namespace Rogue.Gfx.Windows {
 							case KeyConfig.Key.Move_N:
 								handleInputEvent(
 										new InputEvent(
-											InputEvent.FOCUS_TRAVERSE_REQUEST,
+											InputEvent.ACTION_EVENT,
 											e.getSource(),
 											AnimObject.FOCUS_TRAVERSE_BACKWARD));
 								break;
@@ -342,7 +342,7 @@ namespace Rogue.Gfx.Windows {
 							case KeyConfig.Key.Move_S:
 								handleInputEvent(
 										new InputEvent(
-											InputEvent.FOCUS_TRAVERSE_REQUEST,
+											InputEvent.ACTION_EVENT,
 											e.getSource(),
 											AnimObject.FOCUS_TRAVERSE_FORWARD));
 								break;
@@ -363,7 +363,7 @@ namespace Rogue.Gfx.Windows {
 					break;
 
 				case InputEvent.MOUSE_RELEASED:
-					if (e.getButton() == InputEvent.MOUSE_BUTTON_LEFT) {
+					if (e.getButton() == InputEvent.LEFT_BUTTON) {
 						// A left release at or past a per-button X limit closes the town's current
 						// window; prev uses 475, next 85 and anything else 400.
 						int limit = (e.getSource() == prevButton ? 475 : (e.getSource() == nextButton ? 85 : 400));

@@ -1,20 +1,8 @@
 using System.Collections.Generic;
 using Jaldalin.Gfx.Anims;
 using Jaldalin.Gfx;
-using Jaldalin.Logic;
-using Rogue.Logic.Animations;
-using Rogue.Gfx.Entities;
-using Rogue.Logic.Creatures.AI;
 using Rogue.Logic.Creatures;
-using Rogue.Logic.Inputs;
 using Rogue.Logic.Items;
-using Rogue.Logic.Items.Inventory;
-using Rogue.Logic.Meta;
-using Rogue.Logic.Objects;
-using Rogue.Logic.Quests;
-using Rogue.Logic.Utils;
-using Rogue.Logic.Maps;
-using Rogue.Logic.Triggers;
 using GameEvent = Rogue.Logic.Creatures.Player.GameEvent;
 
 namespace Rogue.Gfx.Windows;
@@ -68,7 +56,7 @@ public class ResetWindow : ServiceWindow, InputListener
 		setVisible(visible: true);
 		// The box is cleared here rather than on hide, so the window never opens already
 		// confirmed.
-		confirmBox.setChecked(isChecked: false);
+		confirmBox.setChecked(state: false);
 		// The reset button is disabled again on every show, so a reset always needs a fresh tick
 		// in the same visit. The tick from an earlier visit never carries over.
 		resetButton.setEnabled(enabled: false);

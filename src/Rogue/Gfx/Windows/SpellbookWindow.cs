@@ -4,7 +4,6 @@ using Jaldalin.Gfx.Anims;
 using Jaldalin.Utils;
 using Rogue.Gfx.Anims;
 using Rogue.Logic;
-using Rogue.Logic.Dungeon;
 using Rogue.Logic.Items;
 using Rogue.Logic.Knowledge;
 using UnityEngine;
@@ -607,7 +606,7 @@ namespace Rogue.Gfx.Windows
                             mobileButtons[6].setVisible(true);
                         }
                     }
-                    else if (GameLogic.getGameState() == GameState.Game)
+                    else if (GameLogic.getGameState() == GameState.WaitForInput)
                     {
                         // The attack button appears only with a positive attack radius, and the
                         // focus button only when the player has friends.

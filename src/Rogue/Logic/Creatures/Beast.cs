@@ -1,9 +1,6 @@
 using System;
-using Rogue.Logic.AI;
 using Rogue.Logic.Items;
-using Rogue.Logic.Magic;
 using Jaldalin.XML;
-using Rogue.Logic.Generation;
 using Rogue.Logic.Knowledge;
 
 namespace Rogue.Logic.Creatures
@@ -47,7 +44,7 @@ namespace Rogue.Logic.Creatures
             // Starts from the ferocious bite and adds an enchantment, so the sharpened fangs are
             // an upgraded copy of the level 9 weapon.
             Weapon FANGS = Weapon.createFerociousBite();
-            FANGS.setEnchant(Knowledge.Enchantments.RIGHT_CLOAK);
+            FANGS.setEnchant(Knowledge.Enchants.RIGHT_CLOAK);
             return FANGS;
         }
 
@@ -207,7 +204,7 @@ namespace Rogue.Logic.Creatures
         /// Everything comes from the saved node.
         /// </summary>
         public Beast(XMLNode node)
-            : base(Creature.CreatureType.Beast)
+            : base(CreatureType.Beast)
         {
             fromXMLNode(node);
         }
@@ -289,7 +286,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("killexp", "5");
             // The sound enum is stored as its integer value, so reordering SoundEffects changes
             // which sound a saved tree refers to.
-            temp.addAttribute("movesnd", ((int)SoundEffects.SND_WOLF_MOVE).ToString());
+            temp.addAttribute("movesnd", ((int)Sound.WolfMove).ToString());
             temp.addAttribute("texture", "0");
             // The level keys jump by three after level 2 (1, 2, 5, 8, … 20). Between those, the
             // row for the nearest lower key presumably applies, so a level 4 dog uses the level2
@@ -313,7 +310,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("type", "Melee,Small,Beast,Fast,Hostile");
             temp.addAttribute("rolls", "3,4,5,6");
             temp.addAttribute("killexp", "8");
-            temp.addAttribute("movesnd", ((int)SoundEffects.SND_DOG_MOVE).ToString());
+            temp.addAttribute("movesnd", ((int)Sound.DogMove).ToString());
             temp.addAttribute("texture", "2");
             temp.addAttribute("level1", "6,7,7,6,0,0,0,0,0,0");
             temp.addAttribute("level2", "6,7,8,6,0,0,0,0,0,0");
@@ -334,7 +331,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("type", "Melee,Small,Beast,Fast,Winged,Hostile");
             temp.addAttribute("rolls", "1,2,3,4,5,6");
             temp.addAttribute("killexp", "5");
-            temp.addAttribute("movesnd", ((int)SoundEffects.SND_BAT_MOVE).ToString());
+            temp.addAttribute("movesnd", ((int)Sound.BatMove).ToString());
             temp.addAttribute("texture", "4");
             temp.addAttribute("level1", "5,7,6,6,0,0,0,0,0,1");
             temp.addAttribute("level2", "5,7,7,6,0,0,0,0,0,1");
@@ -354,7 +351,7 @@ namespace Rogue.Logic.Creatures
             // that reads this table has to cope when the attribute is absent.
             temp.addAttribute("type", "Melee,Beast,Fast,Hostile");
             temp.addAttribute("killexp", "12");
-            temp.addAttribute("movesnd", ((int)SoundEffects.SND_DOG_MOVE).ToString());
+            temp.addAttribute("movesnd", ((int)Sound.DogMove).ToString());
             temp.addAttribute("texture", "6");
             temp.addAttribute("level1", "6,8,8,6,0,0,0,0,0,0");
             temp.addAttribute("level2", "6,8,9,6,0,0,0,0,0,0");
@@ -376,7 +373,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("type", "Melee,Small,Beast,Hostile");
             temp.addAttribute("rolls", "1,2,3,4,5,6");
             temp.addAttribute("killexp", "5");
-            temp.addAttribute("movesnd", ((int)SoundEffects.SND_RAT_MOVE).ToString());
+            temp.addAttribute("movesnd", ((int)Sound.RatMove).ToString());
             temp.addAttribute("texture", "8");
             temp.addAttribute("level1", "7,5,6,6,0,0,0,0,1,3");
             temp.addAttribute("level2", "7,5,7,6,0,0,0,0,1,3");
@@ -395,7 +392,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("type", "Melee,Small,Beast,Slow");
             temp.addAttribute("rolls", "1,2,3,4,5,6");
             temp.addAttribute("killexp", "3");
-            temp.addAttribute("movesnd", ((int)SoundEffects.SND_SNAIL_MOVE).ToString());
+            temp.addAttribute("movesnd", ((int)Sound.SnailMove).ToString());
             temp.addAttribute("texture", "10");
             temp.addAttribute("level1", "6,6,7,5,1,1,1,1,1,1");
             temp.addAttribute("level2", "6,6,8,5,1,1,1,1,1,1");
@@ -414,7 +411,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("type", "Melee,Small,Beast,Hostile");
             temp.addAttribute("rolls", "1,2,3,4,5,6");
             temp.addAttribute("killexp", "5");
-            temp.addAttribute("movesnd", ((int)SoundEffects.SND_SNAKE_MOVE).ToString());
+            temp.addAttribute("movesnd", ((int)Sound.SnakeMove).ToString());
             temp.addAttribute("texture", "12");
             temp.addAttribute("level1", "5,7,6,6,0,0,0,0,1,0");
             temp.addAttribute("level2", "5,7,7,6,0,0,0,0,1,0");
@@ -433,7 +430,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("type", "Melee,Small,Beast,Strider,Hostile");
             temp.addAttribute("rolls", "1,2,3,4,5,6");
             temp.addAttribute("killexp", "5");
-            temp.addAttribute("movesnd", ((int)SoundEffects.SND_SPIDER_MOVE).ToString());
+            temp.addAttribute("movesnd", ((int)Sound.SpiderMove).ToString());
             temp.addAttribute("texture", "14");
             temp.addAttribute("level1", "7,5,6,6,0,0,0,0,1,0");
             temp.addAttribute("level2", "7,5,7,6,0,0,0,0,1,0");
@@ -455,7 +452,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("type", "Melee,Medium,Beast,Swarm,Winged,Hostile");
             temp.addAttribute("rolls", "1,2,3");
             temp.addAttribute("killexp", "10");
-            temp.addAttribute("movesnd", ((int)SoundEffects.SND_BAT_MOVE).ToString());
+            temp.addAttribute("movesnd", ((int)Sound.BatMove).ToString());
             temp.addAttribute("texture", "0");
             temp.addAttribute("level1", "7,7,8,6,0,0,0,0,0,1");
             temp.addAttribute("level2", "7,7,9,6,0,0,0,0,0,1");
@@ -478,7 +475,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("type", "Melee,Medium,Beast,Swarm,Hostile");
             temp.addAttribute("rolls", "1,2,3");
             temp.addAttribute("killexp", "10");
-            temp.addAttribute("movesnd", ((int)SoundEffects.SND_RAT_MOVE).ToString());
+            temp.addAttribute("movesnd", ((int)Sound.RatMove).ToString());
             temp.addAttribute("texture", "4");
             temp.addAttribute("level1", "7,7,8,6,0,0,0,0,1,3");
             temp.addAttribute("level2", "7,7,9,6,0,0,0,0,1,3");
@@ -499,7 +496,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("type", "Melee,Medium,Beast,Swarm,Hostile");
             temp.addAttribute("rolls", "1,2,3");
             temp.addAttribute("killexp", "10");
-            temp.addAttribute("movesnd", ((int)SoundEffects.SND_SNAKE_MOVE).ToString());
+            temp.addAttribute("movesnd", ((int)Sound.SnakeMove).ToString());
             temp.addAttribute("texture", "8");
             temp.addAttribute("level1", "7,7,8,6,0,0,0,0,1,0");
             temp.addAttribute("level2", "7,7,9,6,0,0,0,0,1,0");
@@ -520,7 +517,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("type", "Melee,Medium,Beast,Strider,Swarm,Hostile");
             temp.addAttribute("rolls", "1,2,3");
             temp.addAttribute("killexp", "10");
-            temp.addAttribute("movesnd", ((int)SoundEffects.SND_SPIDER_MOVE).ToString());
+            temp.addAttribute("movesnd", ((int)Sound.SpiderMove).ToString());
             temp.addAttribute("texture", "12");
             temp.addAttribute("level1", "7,7,8,6,0,0,0,0,1,3");
             temp.addAttribute("level2", "7,7,9,6,0,0,0,0,1,3");
@@ -542,7 +539,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("type", "Melee,Medium,Beast,Slow,Swarm");
             temp.addAttribute("rolls", "1,2,3");
             temp.addAttribute("killexp", "6");
-            temp.addAttribute("movesnd", ((int)SoundEffects.SND_SNAIL_MOVE).ToString());
+            temp.addAttribute("movesnd", ((int)Sound.SnailMove).ToString());
             temp.addAttribute("texture", "16");
             temp.addAttribute("level1", "7,7,8,6,1,1,1,1,1,1");
             temp.addAttribute("level2", "7,7,9,6,1,1,1,1,1,1");
@@ -563,7 +560,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("type", "Melee,Small,Beast,Fast,Hostile");
             temp.addAttribute("killexp", "10");
             temp.addAttribute("lightrd", "1");
-            temp.addAttribute("movesnd", ((int)SoundEffects.SND_DOG_MOVE).ToString());
+            temp.addAttribute("movesnd", ((int)Sound.DogMove).ToString());
             temp.addAttribute("texture", "30");
             temp.addAttribute("level1", "6,7,7,6,0,0,0,0,0,0");
             temp.addAttribute("level2", "6,7,8,6,0,0,0,0,0,0");
@@ -588,7 +585,7 @@ namespace Rogue.Logic.Creatures
                 temp.addAttribute("rolls", "1,2,3,4,5,6");
                 temp.addAttribute("killexp", "5");
                 temp.addAttribute("lightrd", "1");
-                temp.addAttribute("movesnd", ((int)SoundEffects.SND_LAVAWURM_MOVE).ToString());
+                temp.addAttribute("movesnd", ((int)Sound.FireWurmMove).ToString());
                 temp.addAttribute("texture", "32");
                 temp.addAttribute("level1", "5,7,6,6,0,0,0,0,1,0");
                 temp.addAttribute("level2", "5,7,7,6,0,0,0,0,1,0");
@@ -608,7 +605,7 @@ namespace Rogue.Logic.Creatures
                 temp.addAttribute("type", "Melee,Small,Beast,Hostile");
                 temp.addAttribute("rolls", "1,2,3,4,5,6");
                 temp.addAttribute("killexp", "5");
-                temp.addAttribute("movesnd", ((int)SoundEffects.SND_CAVECRAB_MOVE).ToString());
+                temp.addAttribute("movesnd", ((int)Sound.CaveCrabMove).ToString());
                 temp.addAttribute("texture", "36");
                 temp.addAttribute("level1", "7,5,6,6,3,1,1,1,1,1");
                 temp.addAttribute("level2", "7,5,7,6,3,1,1,1,1,1");
@@ -627,7 +624,7 @@ namespace Rogue.Logic.Creatures
                 temp.addAttribute("name", "Plague bat");
                 temp.addAttribute("type", "Melee,Small,Beast,DiseaseAura,Fast,Winged,Hostile");
                 temp.addAttribute("killexp", "10");
-                temp.addAttribute("movesnd", ((int)SoundEffects.SND_BAT_MOVE).ToString());
+                temp.addAttribute("movesnd", ((int)Sound.BatMove).ToString());
                 temp.addAttribute("texture", "48");
                 temp.addAttribute("level1", "6,7,7,6,0,0,0,0,0,0");
                 temp.addAttribute("level2", "6,7,8,6,0,0,0,0,0,0");

@@ -3,14 +3,12 @@ using System;
 using Jaldalin.XML;
 
 using Rogue.Logic.Items;
-using Rogue.Logic.Areas;
 using Rogue.Logic.Knowledge;
-using Rogue.Logic.Effects.Sounds;
 
 using static Rogue.Logic.Creatures.Player;
 using static Rogue.Logic.Knowledge.Spells;
 
-using StrCat = Rogue.Logic.Localization.StringCatalog;
+using StrCat = Rogue.StrCat;
 
 namespace Rogue.Logic.Creatures
 {

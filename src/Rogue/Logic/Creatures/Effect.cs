@@ -105,7 +105,7 @@ namespace Rogue.Logic.Creatures
 
                         // Rituals
                     case Effects.AMPLIFY_MAGIC: handleAmplifyMagic(); break;
-                    case Effects.ENLARGE_MAGIC_ORB: handleEnlargeOrb(); break;
+                    case Effects.ENLARGE_ORB: handleEnlargeOrb(); break;
                     case Effects.ILLUMINATION: handleIllumination(); break;
                     case Effects.MAGE_ARMOUR: handleMageArmour(); break;
                     case Effects.MIRROR_IMAGE: handleMirrorImage(); break;
@@ -141,11 +141,11 @@ namespace Rogue.Logic.Creatures
                     case Effects.SLOWING_POISON: handleSlowingPoison(); break;
 
                         // Diseases
-                    case Effects.ACHING_MUSCLE_DISEASE: handleAchingMuscleDisease(); break;
-                    case Effects.BLOODY_FLUX_DISEASE: handleBloodyFluxDisease(); break;
-                    case Effects.BONE_PLAGUE_DISEASE: handleBonePlagueDisease(); break;
-                    case Effects.BURNING_LUNG_DISEASE: handleBurningLungDisease(); break;
-                    case Effects.GENERIC_DISEASE:
+                    case Effects.ACHING_MUSCLE: handleAchingMuscleDisease(); break;
+                    case Effects.BLOODY_FLUX: handleBloodyFluxDisease(); break;
+                    case Effects.BONE_PLAGUE: handleBonePlagueDisease(); break;
+                    case Effects.BURNING_LUNG: handleBurningLungDisease(); break;
+                    case Effects.DUNGEON_FEVER:
                         // One of the eight disease handlers is picked afresh on every tick, so a
                         // generic disease can show different symptoms from turn to turn. The cases
                         // cover 0 to 7.
@@ -162,10 +162,10 @@ namespace Rogue.Logic.Creatures
                         }
 
                         break;
-                    case Effects.ITCHING_GROIN_DISEASE: handleItchingGroinDisease(); break;
-                    case Effects.PUTRID_BREATH_DISEASE: handlePutridBreathDisease(); break;
-                    case Effects.SWOLLEN_JOINT_DISEASE: handleSwollenJointDisease(); break;
-                    case Effects.ROTTING_FLESH_DISEASE: handleRottingFleshDisease(); break;
+                    case Effects.ITCHING_GROIN: handleItchingGroinDisease(); break;
+                    case Effects.PUTRID_BREATH: handlePutridBreathDisease(); break;
+                    case Effects.SWOLLEN_JOINT: handleSwollenJointDisease(); break;
+                    case Effects.ROTTING_FLESH: handleRottingFleshDisease(); break;
 
                         // Misc effects
                     case Effects.ON_FIRE: handleOnFire(); break;
@@ -792,7 +792,7 @@ namespace Rogue.Logic.Creatures
             // This poison may blind the target.
             if (Dice.roll("2D6") <= 2 + powerLevel + creature.getCriticalFailureModifier())
             {
-                creature.getEffects().addStatusEffect(Effects.BLIND, Dice.roll("D6"), powerLevel, source, false);
+                creature.getEffects().addStatusEffect(Effects.BLINDED, Dice.roll("D6"), powerLevel, source, false);
             }
         }
 
@@ -856,7 +856,7 @@ namespace Rogue.Logic.Creatures
             // This poison may deafen the target.
             if (Dice.roll("2D6") <= 2 + powerLevel + creature.getCriticalFailureModifier())
             {
-                creature.getEffects().addStatusEffect(Effects.DEAF, Dice.roll("D6"), powerLevel, source, false);
+                creature.getEffects().addStatusEffect(Effects.DEAFENED, Dice.roll("D6"), powerLevel, source, false);
             }
         }
 
@@ -922,7 +922,7 @@ namespace Rogue.Logic.Creatures
             // This poison may paralyze the target.
             if (Dice.roll("2D6") <= 2 + powerLevel + creature.getCriticalFailureModifier())
             {
-                creature.getEffects().addStatusEffect(Effects.PARALYSIS, Dice.roll("D6"), powerLevel, source, false);
+                creature.getEffects().addStatusEffect(Effects.PARALYSED, Dice.roll("D6"), powerLevel, source, false);
             }
         }
 
@@ -983,7 +983,7 @@ namespace Rogue.Logic.Creatures
                 {
                     Singletons.combatLog.println(Localization.getString(StrCat.EffectLogs, "Your muscles ache badly."), false);
                 }
-                creature.getEffects().addStatusEffect(Effects.SLOW, Dice.roll("D6"), powerLevel, source, true);
+                creature.getEffects().addStatusEffect(Effects.SLOWED, Dice.roll("D6"), powerLevel, source, true);
             }
         }
 
@@ -1049,7 +1049,7 @@ namespace Rogue.Logic.Creatures
                 {
                     Singletons.combatLog.println(Localization.getString(StrCat.EffectLogs, "Your bones feel plagued."), false);
                 }
-                creature.getEffects().addStatusEffect(Effects.PARALYSIS, Dice.roll("D6"), powerLevel, source, true);
+                creature.getEffects().addStatusEffect(Effects.PARALYSED, Dice.roll("D6"), powerLevel, source, true);
             }
         }
 
@@ -1089,7 +1089,7 @@ namespace Rogue.Logic.Creatures
                 {
                     Singletons.combatLog.println(Localization.getString(StrCat.EffectLogs, "Your groin feels itchy."), false);
                 }
-                creature.getEffects().addDamageEffect(Effects.DEXTERITY_DAMAGE, 0, powerLevel, source);
+                creature.getEffects().addDamageEffect(Effects.AGILITY_DAMAGE, 0, powerLevel, source);
             }
 
             if (Dice.roll("2D6") <= 2 + powerLevel + creature.getCriticalFailureModifier())
@@ -1098,7 +1098,7 @@ namespace Rogue.Logic.Creatures
                 {
                     Singletons.combatLog.println(Localization.getString(StrCat.EffectLogs, "Your groin feels itchy."), false);
                 }
-                creature.getEffects().addStatusEffect(Effects.BLIND, Dice.roll("D6"), powerLevel, source, true);
+                creature.getEffects().addStatusEffect(Effects.BLINDED, Dice.roll("D6"), powerLevel, source, true);
             }
         }
 
@@ -1112,7 +1112,7 @@ namespace Rogue.Logic.Creatures
                 {
                     Singletons.combatLog.println(Localization.getString(StrCat.EffectLogs, "Your breath smells putrid."), false);
                 }
-                creature.getEffects().addDamageEffect(Effects.SPELL_DAMAGE, 0, powerLevel, source);
+                creature.getEffects().addDamageEffect(Effects.CHARISMA_DAMAGE, 0, powerLevel, source);
             }
 
             if (Dice.roll("2D6") <= 2 + powerLevel + creature.getCriticalFailureModifier())
@@ -1135,7 +1135,7 @@ namespace Rogue.Logic.Creatures
                 {
                     Singletons.combatLog.println(Localization.getString(StrCat.EffectLogs, "Your joints feel swollen."), false);
                 }
-                creature.getEffects().addDamageEffect(Effects.DEXTERITY_DAMAGE, 0, powerLevel, source);
+                creature.getEffects().addDamageEffect(Effects.AGILITY_DAMAGE, 0, powerLevel, source);
             }
 
             if (Dice.roll("2D6") <= 2 + powerLevel + creature.getCriticalFailureModifier())
@@ -1158,7 +1158,7 @@ namespace Rogue.Logic.Creatures
                 {
                     Singletons.combatLog.println(Localization.getString(StrCat.EffectLogs, "Your flesh feels rotten."), false);
                 }
-                creature.getEffects().addDamageEffect(Effects.SPELL_DAMAGE, 0, powerLevel, source);
+                creature.getEffects().addDamageEffect(Effects.CHARISMA_DAMAGE, 0, powerLevel, source);
             }
 
             if (Dice.roll("2D6") <= 2 + powerLevel + creature.getCriticalFailureModifier())
@@ -1269,7 +1269,7 @@ namespace Rogue.Logic.Creatures
                 // More bites give a longer and stronger disease: (1 + bites)D6 ticks at power
                 // (bites - 1) / 2. Four bites give 5D6 ticks at power 1, and one or two bites give
                 // power 0.
-                creature.getEffects().addDiseaseEffect(Effects.GENERIC_DISEASE, Dice.roll((1 + bites) + "D6"), (bites - 1) / 2, null, true);
+                creature.getEffects().addDiseaseEffect(Effects.DUNGEON_FEVER, Dice.roll((1 + bites) + "D6"), (bites - 1) / 2, null, true);
             }
         }
     }

@@ -1,19 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Jaldalin.Math;
-using Jaldalin.Sound;
 using Jaldalin.XML;
-using Jaldalin.Scripting;
-using Rogue.UI;
-using Rogue.UI.Windows;
 using Rogue.Logic;
 using Rogue.Logic.Items;
 using Rogue.Logic.Creatures;
-using Rogue.Logic.Combat;
-using Rogue.Data;
-using Rogue.Data.Sounds;
-using Rogue.Data.Messages;
 using Rogue.Logic.Knowledge;
 
 #pragma warning disable 1591,469,108,114,628

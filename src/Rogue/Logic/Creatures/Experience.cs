@@ -1,7 +1,3 @@
-using Rogue.Logic.Abilities;
-using Rogue.Logic.Data;
-using Rogue.Logic.Data.Assets;
-using Rogue.Logic.Modes;
 
 namespace Rogue.Logic.Creatures
 {

@@ -26,7 +26,7 @@ namespace Rogue.Logic.Creatures
 		// The ID of the parent-creature, used in serialization.
 		private string parentID;
 		
-		private Illusion(string name) : base(Creature.CreatureType.Illusion)
+		private Illusion(string name) : base(CreatureType.Illusion)
 		{
 			setName(name);
 			
@@ -37,7 +37,7 @@ namespace Rogue.Logic.Creatures
 			}
 		}
 		
-		public Illusion(Creature parent) : base(Creature.CreatureType.Illusion)
+		public Illusion(Creature parent) : base(CreatureType.Illusion)
 		{
 			setName("Illusion");
 			this.parent = parent;
@@ -97,7 +97,7 @@ namespace Rogue.Logic.Creatures
 		/// The parent itself is not restored here, only its ID, so getParent has to resolve it
 		/// later.
 		/// </summary>
-		public Illusion(XMLNode node) : base(Creature.CreatureType.Illusion)
+		public Illusion(XMLNode node) : base(CreatureType.Illusion)
 		{
 			fromXMLNode(node);
 		}

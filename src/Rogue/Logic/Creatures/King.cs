@@ -15,7 +15,7 @@ namespace Rogue.Logic.Creatures
 	/// </summary>
 	public class King : Creature
 	{
-		public King() : base(Creature.CreatureType.King)
+		public King() : base(CreatureType.King)
 		{
 			setName("King");
 			setLevel(20);
@@ -49,7 +49,7 @@ namespace Rogue.Logic.Creatures
 			initEquipment();
 		}
 		
-		public King(XMLNode node) : base(Creature.CreatureType.King)
+		public King(XMLNode node) : base(CreatureType.King)
 		{
 			fromXMLNode(node);
 			// Loading a King from XML registers it as the global king, which the other

@@ -1,16 +1,9 @@
-using Jaldalin.Animations;
-using Jaldalin.Particles;
 using Jaldalin.Utils;
 using Jaldalin.XML;
 
-using Rogue.Logic.Attributes;
-using Rogue.Logic.Containers;
 using Rogue.Logic.Dungeons;
 using Rogue.Logic.Items;
 using Rogue.Logic.Knowledge;
-using Rogue.Logic.Languages;
-using Rogue.Logic.Missions;
-using Rogue.UI.Screens;
 
 namespace Rogue.Logic.Creatures
 {
@@ -448,7 +441,7 @@ namespace Rogue.Logic.Creatures
 								undead.addEnemy(Singletons.player);
 
 								Singletons.area.addCreature(undead, location.x, location.y);
-								ParticleEffects.showSpellEffect(Animation.DAEMON, location.x, location.y, false);
+								ParticleEffects.showSpellEffect(DAEMON, location.x, location.y, false);
 								SoundDefines.playSound(Sound.SpawnUndead);
 							}
 						}
@@ -494,7 +487,7 @@ namespace Rogue.Logic.Creatures
 							{
 								rat.getEffects().addStatusEffect(67, 1, 0);
 
-								ParticleEffects.showSpellEffect(Animation.RIGHT_CLOAK, location.x, location.y, false);
+								ParticleEffects.showSpellEffect(RIGHT_CLOAK, location.x, location.y, false);
 
 								// The rat is made a friend before it is added to the area, so it
 								// never appears on the map unallied.
@@ -532,7 +525,7 @@ namespace Rogue.Logic.Creatures
 
 							triggeredDemonrat.getEffects().addStatusEffect(67, 1, 0);
 							
-							ParticleEffects.showSpellEffect(Animation.RIGHT_CLOAK, getX(), getY(), false);
+							ParticleEffects.showSpellEffect(RIGHT_CLOAK, getX(), getY(), false);
 
 							Singletons.area.addCreature(triggeredDemonrat, getX(), getY());
 							SoundDefines.playSound(Sound.TriggerDemonrat);
@@ -573,7 +566,7 @@ namespace Rogue.Logic.Creatures
 									skeleton.addEnemy(Singletons.player);
 
 									Singletons.area.addCreature(skeleton, x, y);
-									ParticleEffects.showSpellEffect(Animation.RIGHT_CLOAK, x, y, false);
+									ParticleEffects.showSpellEffect(RIGHT_CLOAK, x, y, false);
 									skeleton.getEffects().addStatusEffect(67, 1, 0);
 
 									spawned = true;
@@ -790,7 +783,7 @@ namespace Rogue.Logic.Creatures
 							mouth.addEnemy(Singletons.player);
 
 							Singletons.area.addCreature(mouth, location.x, location.y);
-							ParticleEffects.showSpellEffect(Animation.RIGHT_CLOAK, location.x, location.y, false);
+							ParticleEffects.showSpellEffect(RIGHT_CLOAK, location.x, location.y, false);
 
 							mouth.getEffects().addStatusEffect(67, 1, 0);
 						}
@@ -817,7 +810,7 @@ namespace Rogue.Logic.Creatures
 			caveBear.addAttribute("type", "Melee,Large,Beast,Monster,Fast,Hostile");
 			caveBear.addAttribute("rolls", "1,2,3,4,5,6");
 			caveBear.addAttribute("killexp", "20");
-			caveBear.addAttribute("movesnd", Sound.Bear.ToString());
+			caveBear.addAttribute("movesnd", Sound.BearMove.ToString());
 			caveBear.addAttribute("texture", "0");
 			// Each levelN row has ten comma-separated stats, and entries exist only for levels 1,
 			// 2, 5, 8, 11, 14, 17 and 20.
@@ -847,7 +840,7 @@ namespace Rogue.Logic.Creatures
 			drake.addAttribute("type", "Caster,Large,Beast,Monster,Fast,Hostile");
 			drake.addAttribute("rolls", "3,4,5,6");
 			drake.addAttribute("killexp", "20");
-			drake.addAttribute("movesnd", Sound.Drake.ToString());
+			drake.addAttribute("movesnd", Sound.DrakeMove.ToString());
 			drake.addAttribute("texture", "2");
 			drake.addAttribute("lightrd", "2");
 			drake.addAttribute("level1", "8,8,9,7,2,1,3,1,1,1");
@@ -877,7 +870,7 @@ namespace Rogue.Logic.Creatures
 			floater.addAttribute("type", "Caster,Large,Beast,Monster,Charming,Fast,Hostile");
 			floater.addAttribute("rolls", "3,4,5,6");
 			floater.addAttribute("killexp", "20");
-			floater.addAttribute("movesnd", Sound.Floater.ToString());
+			floater.addAttribute("movesnd", Sound.FloaterMove.ToString());
 			floater.addAttribute("texture", "4");
 			floater.addAttribute("lightrd", "2");
 			floater.addAttribute("level1", "8,8,9,7,2,1,1,1,1,1");
@@ -906,7 +899,7 @@ namespace Rogue.Logic.Creatures
 			floaty.addAttribute("name", "Floaty");
 			floaty.addAttribute("type", "Caster,Large,Monster,Charming,Fast,Hostile,Sentry");
 			floaty.addAttribute("killexp", "20");
-			floaty.addAttribute("movesnd", Sound.Floater.ToString());
+			floaty.addAttribute("movesnd", Sound.FloaterMove.ToString());
 			floaty.addAttribute("texture", "4");
 			floaty.addAttribute("lightrd", "2");
 			floaty.addAttribute("level1", "8,8,9,7,2,1,1,1,1,1");
@@ -936,7 +929,7 @@ namespace Rogue.Logic.Creatures
 			glutopod.addAttribute("type", "Melee,Large,Beast,Monster,Fast,Hostile");
 			glutopod.addAttribute("rolls", "3,4,5,6");
 			glutopod.addAttribute("killexp", "20");
-			glutopod.addAttribute("movesnd", Sound.Glutopod.ToString());
+			glutopod.addAttribute("movesnd", Sound.GlutopodMove.ToString());
 			glutopod.addAttribute("texture", "6");
 			glutopod.addAttribute("level1", "8,8,10,6,3,1,1,1,3,3");
 			glutopod.addAttribute("level2", "8,8,10,7,3,1,1,1,3,3");
@@ -964,7 +957,7 @@ namespace Rogue.Logic.Creatures
 			mamalob.addAttribute("type", "Melee,Large,Beast,Monster,Fast,Strider,Hostile"); // Mamalob doesn't fit in the "Boss" category as there is 2 of them
 			mamalob.addAttribute("rolls", "3,4,5,6");
 			mamalob.addAttribute("killexp", "20");
-			mamalob.addAttribute("movesnd", Sound.Lobo.ToString());
+			mamalob.addAttribute("movesnd", Sound.MamalobMove.ToString());
 			mamalob.addAttribute("texture", "8");
 			mamalob.addAttribute("level1", "8,8,10,6,2,1,1,1,3,1");
 			mamalob.addAttribute("level2", "9,8,10,6,2,1,1,1,3,1");
@@ -992,7 +985,7 @@ namespace Rogue.Logic.Creatures
 			papalob.addAttribute("name", "Papalob");
 			papalob.addAttribute("type", "Melee,Large,Beast,Monster,Fast,Strider,Hostile");
 			papalob.addAttribute("killexp", "20");
-			papalob.addAttribute("movesnd", Sound.Lobo.ToString());
+			papalob.addAttribute("movesnd", Sound.MamalobMove.ToString());
 			papalob.addAttribute("texture", "10");
 			papalob.addAttribute("level1", "8,8,10,6,3,1,1,1,3,1");
 			papalob.addAttribute("level2", "9,8,10,6,3,1,1,1,3,1");
@@ -1020,7 +1013,7 @@ namespace Rogue.Logic.Creatures
 			infernal.addAttribute("type", "Melee,Large,Daemon,Monster,Fast,Hostile");
 			infernal.addAttribute("rolls", "3,4,5,6");
 			infernal.addAttribute("killexp", "20");
-			infernal.addAttribute("movesnd", Sound.Infernal.ToString());
+			infernal.addAttribute("movesnd", Sound.InfernalMove.ToString());
 			infernal.addAttribute("texture", "12");
 			infernal.addAttribute("lightrd", "2");
 			infernal.addAttribute("level1", "9,7,10,6,2,3,1,1,3,3");
@@ -1051,7 +1044,7 @@ namespace Rogue.Logic.Creatures
 			darkPrince.addAttribute("alias", "Prince Altren");
 			darkPrince.addAttribute("type", "Melee,Large,Daemon,Winged,Monster,Fast,Hostile,QuestBoss");
 			darkPrince.addAttribute("killexp", "20");
-			darkPrince.addAttribute("movesnd", Sound.Infernal.ToString());
+			darkPrince.addAttribute("movesnd", Sound.InfernalMove.ToString());
 			darkPrince.addAttribute("texture", "14");
 			darkPrince.addAttribute("lightrd", "2");
 			darkPrince.addAttribute("level1", "9,7,10,6,2,3,1,1,3,3");
@@ -1081,7 +1074,7 @@ namespace Rogue.Logic.Creatures
 			troll.addAttribute("type", "Melee,Large,Monster,Hostile");
 			troll.addAttribute("rolls", "1,2,3,4");
 			troll.addAttribute("killexp", "20");
-			troll.addAttribute("movesnd", Sound.Troll.ToString());
+			troll.addAttribute("movesnd", Sound.TrollMove.ToString());
 			troll.addAttribute("texture", "16");
 			troll.addAttribute("lightrd", "2");
 			troll.addAttribute("level1", "9,7,10,6,3,0,3,3,3,3");
@@ -1114,7 +1107,7 @@ namespace Rogue.Logic.Creatures
 			treeman.addAttribute("name", "Treeman");
 			treeman.addAttribute("type", "Melee,Large,Elemental,PoisonAura,Monster,Hostile");
 			treeman.addAttribute("killexp", "20");
-			treeman.addAttribute("movesnd", Sound.Treeman.ToString());
+			treeman.addAttribute("movesnd", Sound.TreemanMove.ToString());
 			treeman.addAttribute("texture", "18");
 			treeman.addAttribute("lightrd", "2");
 			treeman.addAttribute("level1", "9,8,9,6,1,1,1,1,1,1");
@@ -1142,7 +1135,7 @@ namespace Rogue.Logic.Creatures
 			wraith.addAttribute("type", "Melee,Large,Undead,Monster,Fast,Ethereal,Hostile");
 			wraith.addAttribute("rolls", "4,5,6");
 			wraith.addAttribute("killexp", "20");
-			wraith.addAttribute("movesnd", Sound.Wraith.ToString());
+			wraith.addAttribute("movesnd", Sound.WraithMove.ToString());
 			wraith.addAttribute("texture", "20");
 			wraith.addAttribute("lightrd", "2");
 			wraith.addAttribute("level1", "8,8,10,6,1,1,1,1,1,1");
@@ -1171,7 +1164,7 @@ namespace Rogue.Logic.Creatures
 			banshee.addAttribute("type", "Melee,Large,Undead,Monster,Fast,Ethereal,Hostile");
 			banshee.addAttribute("rolls", "4,5,6");
 			banshee.addAttribute("killexp", "20");
-			banshee.addAttribute("movesnd", Sound.Wraith.ToString());
+			banshee.addAttribute("movesnd", Sound.WraithMove.ToString());
 			banshee.addAttribute("texture", "22");
 			banshee.addAttribute("lightrd", "2");
 			banshee.addAttribute("level1", "8,8,10,6,1,1,1,1,1,1");
@@ -1199,7 +1192,7 @@ namespace Rogue.Logic.Creatures
 			lasher.addAttribute("name", "Lasher");
 			lasher.addAttribute("type", "Melee,Large,Beast,Monster,Immobile,Hostile");
 			lasher.addAttribute("killexp", "10");
-			lasher.addAttribute("movesnd", Sound.Lasher.ToString());
+			lasher.addAttribute("movesnd", Sound.LasherMove.ToString());
 			lasher.addAttribute("texture", "24");
 			lasher.addAttribute("lightrd", "2");
 			lasher.addAttribute("level1", "8,8,8,6,1,1,1,1,1,1");
@@ -1222,7 +1215,7 @@ namespace Rogue.Logic.Creatures
 			slicer.addAttribute("name", "Slicer");
 			slicer.addAttribute("type", "Melee,Large,Beast,Monster,Immobile,Hostile");
 			slicer.addAttribute("killexp", "10");
-			slicer.addAttribute("movesnd", Sound.Lasher.ToString());
+			slicer.addAttribute("movesnd", Sound.LasherMove.ToString());
 			slicer.addAttribute("texture", "26");
 			slicer.addAttribute("lightrd", "2");
 			slicer.addAttribute("level1", "8,8,8,6,1,1,1,1,1,1");
@@ -1245,7 +1238,7 @@ namespace Rogue.Logic.Creatures
 			dweller.addAttribute("name", "Dweller");
 			dweller.addAttribute("type", "Melee,Large,Beast,Monster,Immobile,Strider,Hostile");
 			dweller.addAttribute("killexp", "10");
-			dweller.addAttribute("movesnd", Sound.Lasher.ToString());
+			dweller.addAttribute("movesnd", Sound.LasherMove.ToString());
 			dweller.addAttribute("texture", "28");
 			dweller.addAttribute("lightrd", "2");
 			dweller.addAttribute("level1", "8,8,8,6,1,1,1,1,1,1");
@@ -1268,7 +1261,7 @@ namespace Rogue.Logic.Creatures
 			lurker.addAttribute("name", "Lurker");
 			lurker.addAttribute("type", "Melee,Large,Beast,Monster,Immobile,Strider,Hostile");
 			lurker.addAttribute("killexp", "10");
-			lurker.addAttribute("movesnd", Sound.Lasher.ToString());
+			lurker.addAttribute("movesnd", Sound.LasherMove.ToString());
 			lurker.addAttribute("texture", "30");
 			lurker.addAttribute("lightrd", "2");
 			lurker.addAttribute("level1", "8,8,8,6,1,1,1,1,1,1");
@@ -1292,7 +1285,7 @@ namespace Rogue.Logic.Creatures
 			airElemental.addAttribute("type", "Melee,Large,Elemental,ShockAura,Monster,Strider,Hostile");
 			airElemental.addAttribute("rolls", "3,4,5,6");
 			airElemental.addAttribute("killexp", "20");
-			airElemental.addAttribute("movesnd", Sound.AirPref.ToString());
+			airElemental.addAttribute("movesnd", Sound.AirMove.ToString());
 			airElemental.addAttribute("texture", "32");
 			airElemental.addAttribute("lightrd", "2");
 			airElemental.addAttribute("level1", "9,8,9,6,1,1,1,1,1,1");
@@ -1320,7 +1313,7 @@ namespace Rogue.Logic.Creatures
 			earthElemental.addAttribute("type", "Melee,Large,Elemental,DiseaseAura,Monster,Hostile");
 			earthElemental.addAttribute("rolls", "3,4,5,6");
 			earthElemental.addAttribute("killexp", "20");
-			earthElemental.addAttribute("movesnd", Sound.Earth.ToString());
+			earthElemental.addAttribute("movesnd", Sound.EarthMove.ToString());
 			earthElemental.addAttribute("texture", "34");
 			earthElemental.addAttribute("lightrd", "2");
 			earthElemental.addAttribute("level1", "9,8,9,6,1,1,1,1,1,1");
@@ -1348,7 +1341,7 @@ namespace Rogue.Logic.Creatures
 			fireElemental.addAttribute("type", "Melee,Large,Elemental,FireAura,Monster,Strider,Hostile");
 			fireElemental.addAttribute("rolls", "3,4,5,6");
 			fireElemental.addAttribute("killexp", "20");
-			fireElemental.addAttribute("movesnd", Sound.FirePref.ToString());
+			fireElemental.addAttribute("movesnd", Sound.FireMove.ToString());
 			fireElemental.addAttribute("texture", "36");
 			fireElemental.addAttribute("lightrd", "2");
 			fireElemental.addAttribute("level1", "9,8,9,6,1,1,1,1,1,1");
@@ -1376,7 +1369,7 @@ namespace Rogue.Logic.Creatures
 			waterElemental.addAttribute("type", "Melee,Large,Elemental,FrostAura,Monster,Hostile");
 			waterElemental.addAttribute("rolls", "3,4,5,6");
 			waterElemental.addAttribute("killexp", "20");
-			waterElemental.addAttribute("movesnd", Sound.WaterPref.ToString());
+			waterElemental.addAttribute("movesnd", Sound.WaterMove.ToString());
 			waterElemental.addAttribute("texture", "38");
 			waterElemental.addAttribute("lightrd", "2");
 			waterElemental.addAttribute("level1", "9,8,9,6,1,1,1,1,1,1");
@@ -1404,7 +1397,7 @@ namespace Rogue.Logic.Creatures
 			demonrat.addAttribute("type", "Melee,Large,Beast,Monster,Fast,Hostile");
 			demonrat.addAttribute("rolls", "3,4,5,6");
 			demonrat.addAttribute("killexp", "20");
-			demonrat.addAttribute("movesnd", Sound.Rat.ToString());
+			demonrat.addAttribute("movesnd", Sound.DemonratMove.ToString());
 			demonrat.addAttribute("texture", "40");
 			demonrat.addAttribute("lightrd", "2");
 			demonrat.addAttribute("level1", "8,8,10,6,2,1,1,1,3,3");
@@ -1435,7 +1428,7 @@ namespace Rogue.Logic.Creatures
 			dreadlordNabon.addAttribute("dialogue", "sideQuestDreadLord");
 			dreadlordNabon.addAttribute("type", "Caster,Large,Undead,Monster,Fast,Chatty,Sentry,Ethereal,Hostile,QuestBoss");
 			dreadlordNabon.addAttribute("killexp", "100");
-			dreadlordNabon.addAttribute("movesnd", Sound.Wraith.ToString());
+			dreadlordNabon.addAttribute("movesnd", Sound.WraithMove.ToString());
 			dreadlordNabon.addAttribute("texture", "44");
 			dreadlordNabon.addAttribute("lightrd", "2");
 			dreadlordNabon.addAttribute("level1", "8,8,10,8,3,3,3,3,3,3");
@@ -1473,7 +1466,7 @@ namespace Rogue.Logic.Creatures
 			triggeredDemonrat.addAttribute("name", "Triggered Demonrat");
 			triggeredDemonrat.addAttribute("type", "Melee,Large,Beast,Monster,Fast,Hostile,QuestBoss");
 			triggeredDemonrat.addAttribute("killexp", "100");
-			triggeredDemonrat.addAttribute("movesnd", Sound.Rat.ToString());
+			triggeredDemonrat.addAttribute("movesnd", Sound.DemonratMove.ToString());
 			triggeredDemonrat.addAttribute("texture", "42");
 			triggeredDemonrat.addAttribute("lightrd", "2");
 			triggeredDemonrat.addAttribute("level1", "8,8,10,6,3,3,3,3,3,3");
@@ -1502,7 +1495,7 @@ namespace Rogue.Logic.Creatures
 			abyssalClaw.addAttribute("name", "Abyssal claw");
 			abyssalClaw.addAttribute("type", "Caster,Large,Undead,Monster,Immobile,Hostile");
 			abyssalClaw.addAttribute("killexp", "10");
-			abyssalClaw.addAttribute("movesnd", Sound.Claw.ToString());
+			abyssalClaw.addAttribute("movesnd", Sound.AbyssalClawMove.ToString());
 			abyssalClaw.addAttribute("texture", "46");
 			abyssalClaw.addAttribute("lightrd", "2");
 			abyssalClaw.addAttribute("level1", "8,8,8,6,1,1,1,1,1,1");
@@ -1530,7 +1523,7 @@ namespace Rogue.Logic.Creatures
 			dancingWeapon.addAttribute("name", "Dancing weapon");
 			dancingWeapon.addAttribute("type", "Melee,Large,Monster,Fast,Hostile");
 			dancingWeapon.addAttribute("killexp", "20");
-			dancingWeapon.addAttribute("movesnd", Sound.DancingAxe.ToString());
+			dancingWeapon.addAttribute("movesnd", Sound.DancingWeaponMove.ToString());
 			dancingWeapon.addAttribute("texture", "48");
 			dancingWeapon.addAttribute("lightrd", "2");
 			dancingWeapon.addAttribute("level1", "9,10,7,6,3,3,3,3,3,3");
@@ -1561,7 +1554,7 @@ namespace Rogue.Logic.Creatures
 			skaldir.addAttribute("dialogue", "sideQuestSkaldir");
 			skaldir.addAttribute("type", "Melee,Large,Undead,Monster,Fast,Chatty,Sentry,Hostile,QuestBoss");
 			skaldir.addAttribute("killexp", "100");
-			skaldir.addAttribute("movesnd", Sound.Dwarf.ToString());
+			skaldir.addAttribute("movesnd", Sound.SkaldirMove.ToString());
 			skaldir.addAttribute("texture", "50");
 			skaldir.addAttribute("lightrd", "2");
 			skaldir.addAttribute("level1", "8,8,10,8,3,3,3,3,3,3");
@@ -1594,7 +1587,7 @@ namespace Rogue.Logic.Creatures
 			calfaxx.addAttribute("alias", "Calfaxx");
 			calfaxx.addAttribute("type", "Melee,Large,Elemental,DiseaseAura,ShockAura,Monster,Fast,Strider,Sentry,Hostile,QuestBoss");
 			calfaxx.addAttribute("killexp", "100");
-			calfaxx.addAttribute("movesnd", Sound.Earth.ToString());
+			calfaxx.addAttribute("movesnd", Sound.EarthMove.ToString());
 			calfaxx.addAttribute("texture", "52");
 			calfaxx.addAttribute("lightrd", "2");
 			calfaxx.addAttribute("level1", "8,8,10,8,3,3,3,3,3,3");
@@ -1662,7 +1655,7 @@ namespace Rogue.Logic.Creatures
 			peargele.addAttribute("dialogue", "sideQuestPeargele");
 			peargele.addAttribute("type", "Melee,Large,Daemon,Monster,Fast,Chatty,Sentry,Hostile,QuestBoss");
 			peargele.addAttribute("killexp", "100");
-			peargele.addAttribute("movesnd", Sound.Glowstick.ToString());
+			peargele.addAttribute("movesnd", Sound.PeargeleMove.ToString());
 			peargele.addAttribute("texture", "56");
 			peargele.addAttribute("lightrd", "2");
 			peargele.addAttribute("level1", "8,8,10,8,3,3,3,3,3,3");

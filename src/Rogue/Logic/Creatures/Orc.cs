@@ -1,12 +1,10 @@
 using System;
 
 using Jaldalin.Utils;
-using Jaldalin.NameGenerator;
 
 using Jaldalin.XML;
 
 using Rogue.Logic.Knowledge;
-using Rogue.Logic.StatusEffects;
 
 using Rogue.Logic.Items;
 
@@ -109,7 +107,7 @@ namespace Rogue.Logic.Creatures
 					// chance, so both are enchanted in 1 of 4 bosses and neither in 1 of 4.
 					if( weapon != null && Dice.roll("D6") >= 4 )
 					{
-						Enchants.applyRandomEnchant( weapon, false);
+						Enchants.applyRandomEnchant( (Enchantable)weapon, false);
 						// Enchanted boss gear is always left undamaged, whatever state the item
 						// had before the enchant.
 						weapon.setDamaged(false);
@@ -117,7 +115,7 @@ namespace Rogue.Logic.Creatures
 					
 					if( shield != null && Dice.roll("D6") >= 4 )
 					{
-						Enchants.applyRandomEnchant( shield, false);
+						Enchants.applyRandomEnchant( (Enchantable)shield, false);
 						shield.setDamaged(false);
 					}
 				}
@@ -127,7 +125,7 @@ namespace Rogue.Logic.Creatures
 					// Singletons.player is never consulted, because && stops at the first false
 					// term.
 					if( Singletons.BLOODLINES &&
-						Singletons.player.hasBloodline(BloodlineType.RIGHT_CLOAK) &&
+						Singletons.player.hasBloodline(Bloodlines.RIGHT_CLOAK) &&
 						!Achievements.isCompleted( Heritage.RUNE_GRINDER, false) &&
 						Achievements.isCompleted( Heritage.CRAFTALICIOUS, false) &&
 						Achievements.isCompleted( Challenge.DWARFAGEDDON ) )
@@ -234,7 +232,7 @@ namespace Rogue.Logic.Creatures
 				if( creature.isInstanceOf("dog") ||
 					creature.isInstanceOf("loot hoarder") ||
 					creature.isInstanceOf("winged statue") ||
-					creature.hasBloodline( BloodlineType.RIGHT_CLOAK ) )
+					creature.hasBloodline( Bloodlines.RIGHT_CLOAK ) )
 					return false;
 				
 				// The player is spared while this orc is not hostile, and two creatures that are

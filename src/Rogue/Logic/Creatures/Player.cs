@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using Jaldalin.Utils;
 using Jaldalin.XML;
 using Rogue.Logic.Dungeons;
-using Rogue.Logic.Events;
 using Rogue.Logic.Items;
 using Rogue.Logic.Knowledge;
-using Rogue.Logic.Steam;
 
 namespace Rogue.Logic.Creatures
 {
@@ -2771,11 +2769,11 @@ namespace Rogue.Logic.Creatures
             
             if (!known && state)
             {
-                this.processCreatureEvent(new CreatureEvent(CreatureEvent.EventType.sSpellLearned, this, spell));
+                this.processCreatureEvent(new CreatureEvent(CreatureEvent.SPELL_LEARNED, this, spell));
             }
             else if (known && !state)
             {
-                this.processCreatureEvent(new CreatureEvent(CreatureEvent.EventType.sSpellForgotten, this, spell));
+                this.processCreatureEvent(new CreatureEvent(CreatureEvent.SPELL_FORGOTTEN, this, spell));
             }
         }
         
@@ -2827,7 +2825,7 @@ namespace Rogue.Logic.Creatures
             
             if (!known && state)
             {
-                this.processCreatureEvent(new CreatureEvent(CreatureEvent.EventType.sTalentLearned, this, talent));
+                this.processCreatureEvent(new CreatureEvent(CreatureEvent.TALENT_LEARNED, this, talent));
                 
                 // Learning any druid talent resets the spirit-guide counter.
                 if ((talent & Achievements.DRUID_MASK) > 0)
@@ -2837,7 +2835,7 @@ namespace Rogue.Logic.Creatures
             }
             else if (known && !state)
             {
-                this.processCreatureEvent(new CreatureEvent(CreatureEvent.EventType.sTalentForgotten, this, talent));
+                this.processCreatureEvent(new CreatureEvent(CreatureEvent.TALENT_FORGOTTEN, this, talent));
             }
         }
         
@@ -2848,7 +2846,7 @@ namespace Rogue.Logic.Creatures
             // all of them.
             this.getKnownTalents().setValue(this.isTalentKnown(QUEST_BOSS) ? QUEST_BOSS : 0);
             this.updateChecksum();
-            this.processCreatureEvent(new CreatureEvent(CreatureEvent.EventType.sTalentForgotten, this, 0));
+            this.processCreatureEvent(new CreatureEvent(CreatureEvent.TALENT_FORGOTTEN, this, 0));
         }
         
         public void setCompleted(GameEvent gameEvent, bool state)
@@ -2879,7 +2877,7 @@ namespace Rogue.Logic.Creatures
                     
                     if (gameEvent == GameEvent.IS_IN_TOWN)
                     {
-                        this.processCreatureEvent(new CreatureEvent(CreatureEvent.EventType.sIsInTown, this, 0));
+                        this.processCreatureEvent(new CreatureEvent(CreatureEvent.TOWN_ENTERED, this, 0));
                     }
                     
                     if (gameEvent == GameEvent.GURMUR_KILLED || gameEvent == GameEvent.BADAKATH_KILLED)
@@ -2895,7 +2893,7 @@ namespace Rogue.Logic.Creatures
                     
                     if (gameEvent == GameEvent.IS_IN_TOWN)
                     {
-                        this.processCreatureEvent(new CreatureEvent(CreatureEvent.EventType.sNoLongerInTown, this, 0));
+                        this.processCreatureEvent(new CreatureEvent(CreatureEvent.TOWN_EXITED, this, 0));
                     }
                 }
             }
@@ -3344,7 +3342,7 @@ namespace Rogue.Logic.Creatures
             }
             
             Achievements.checkAchievements();
-            this.processCreatureEvent(new CreatureEvent(CreatureEvent.EventType.sNewTurn, this, 0));
+            this.processCreatureEvent(new CreatureEvent(CreatureEvent.TURN_STARTED, this, 0));
             
             Item grail = getItemArray().getFirstItem("Blood Grail", false);
             

@@ -158,7 +158,7 @@ namespace Rogue.Logic.Creatures
                 // held in place by immobility.
                 if (name.StartsWith("Winged statue"))
                 {
-                    getEffects().addStatusEffect(StatusEffect.IMMOBILITY, 6000, 0, null, false);
+                    getEffects().addStatusEffect(Effects.IMMOBILITY, 6000, 0, null, false);
                 }
             }
         }

@@ -1,7 +1,7 @@
 using Jaldalin.Utils;
 using Jaldalin.XML;
 using Rogue.Logic.Creatures;
-using Rogue.Logic.Creatures.Player;
+using static Rogue.Logic.Creatures.Player;
 using Rogue.Logic.Items;
 
 namespace Rogue.Logic.Dungeons

@@ -1,5 +1,5 @@
 using Jaldalin.XML;
-using Rogue.Logic.Creatures.Player;
+using static Rogue.Logic.Creatures.Player;
 using Rogue.Logic.Items;
 
 namespace Rogue.Logic.Dungeons

@@ -3,7 +3,6 @@ using Jaldalin.XML;
 using Jaldalin.Gfx.Anims;
 using Jaldalin.Utils;
 using static Rogue.Logic.Creatures.Player;
-using static Rogue.Logic.Creatures.Player.Bloodline;
 
 namespace Rogue.Logic.Dungeons {
 	/// <summary>
@@ -62,7 +61,7 @@ namespace Rogue.Logic.Dungeons {
 		public override int getImageIndex() {
 			// Sunlight overlay tiles use images 16 slots higher. Each direction has an unlit/lit
 			// pair 8 apart, for example North gives 96 or 104.
-			int overlay = Singletons.area.getOverlayType() == Area.OverlayType.Sunlight && Singletons.area.isOverlay(getX(), getY())? 16: 0;
+			int overlay = Singletons.area.getOverlayType() == OverlayType.Default && Singletons.area.isOverlay(getX(), getY())? 16: 0;
 			switch((Direction)getSubType()) {
 				case Direction.North:	return lamp.getLightRadius() > 0? 104 + overlay: 96 + overlay;
 				case Direction.South:	return lamp.getLightRadius() > 0? 106 + overlay: 98 + overlay;

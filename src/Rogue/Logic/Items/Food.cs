@@ -265,26 +265,26 @@ namespace Rogue.Logic.Items
 						{
 							if (creature.getEquipment().hasRingEffect(Jewelry.INSPECTED, false))
 							{
-								Item junk = creature.getEquippedItem(Creature.SLOT_LEFT_RING);
+								Item junk = creature.getEquippedItem((int)EquipmentSlots.Ring);
 								// An unequip that fails drops the ring instead, so both ring slots
 								// end up empty either way.
 								if (junk != null && Actions.unequipItem(creature, junk, false, true) == false)
 									Actions.dropItem(creature, junk, true);
-								junk = creature.getEquippedItem(Creature.SLOT_RIGHT_RING);
+								junk = creature.getEquippedItem((int)EquipmentSlots.RightRing);
 								if (junk != null && Actions.unequipItem(creature, junk, false, true) == false)
 									Actions.dropItem(creature, junk, true);
 							}
 						}
-						else if (foodName.CompareTo("Grass") == 0 && creature.isAffectedBy(StatusEffect.GRASSLESS))
+						else if (foodName.CompareTo("Grass") == 0 && creature.isAffectedBy(Effects.WOUNDED))
 						{
 							Singletons.combatLog.println(Localization.getString(StrCat.FoodLogs, "You apply some grass over your wound and stop the bleeding."));
-							creature.getEffects().removeEffect(creature.getEffects().findEffect(StatusEffect.GRASSLESS));
-							Singletons.combatLog.println(Effects.getRemoveString(creature, StatusEffect.GRASSLESS));
+							creature.getEffects().removeEffect(creature.getEffects().findEffect(Effects.WOUNDED));
+							Singletons.combatLog.println(Effects.getRemoveString(creature, Effects.WOUNDED));
 							// Early return leaves useCount untouched and reports the item as used
 							// up, so the grass is removed without hunger gain.
 							return true;
 						}
-						else if (foodName.CompareTo("Cheese") == 0 && creature.hasBloodline(Bloodline.BROKEN))
+						else if (foodName.CompareTo("Cheese") == 0 && creature.hasBloodline(Bloodlines.CHEESED))
 						{
 							// Cursed cheese gives the largest effect for a broken bloodline: 3
 							// thirds of max health and three bonus stacks, blessed gives one third
@@ -294,7 +294,7 @@ namespace Rogue.Logic.Items
 							int heal = individual * creature.getMaxHealth() / 3;
 							creature.adjustHealth(heal);
 							for (int i = 0; i < individual; i++)
-								creature.getEffects().addBonusEffect(BonusEffect.BRAWNY_FISH, 360, individual, getID());
+								creature.getEffects().addBonusEffect(Effects.STRENGTH_BONUS, 360, individual, getID());
 							ParticleEffects.showPrefab(creature.getX(), creature.getY(), 0, PrefabColor.Blood, PrefabEffect.Buff1);
 							return true;
 						}
@@ -319,21 +319,21 @@ namespace Rogue.Logic.Items
 								Singletons.combatLog.println(Localization.getString(StrCat.FoodLogs, "You eat %s and it tastes rotten.", getPrefixedName(false)));
 							else
 								Singletons.combatLog.println(Localization.getString(StrCat.FoodLogs, "You eat %s.", getPrefixedName(false)));
-							if (foodName.CompareTo("Meat") == 0 && Singletons.player.isRedShirt() && !Achievements.isCompleted(Heritage.HEALTHY_DIET, false) && Singletons.player.getEquippedItem(Creature.SLOT_BODY) == null)
+							if (foodName.CompareTo("Meat") == 0 && Singletons.player.isRedShirt() && !Achievements.isCompleted(Heritage.HEALTHY_DIET, false) && Singletons.player.getEquippedItem((int)EquipmentSlots.Chest) == null)
 								Actions.handleShirtEncounter(ShirtColor.Red);
 							if (foodName.CompareTo("Death Cap") == 0)
 							{
-								creature.getEffects().addPoisonEffect(StatusEffect.POISON1, 360, 5);
-								creature.getEffects().addPoisonEffect(StatusEffect.POISON2, 360, 5);
-								creature.getEffects().addPoisonEffect(StatusEffect.POISON3, 360, 5);
-								creature.getEffects().addPoisonEffect(StatusEffect.POISON4, 360, 5);
-								creature.getEffects().addPoisonEffect(StatusEffect.POISON5, 360, 5);
-								creature.getEffects().addPoisonEffect(StatusEffect.POISON6, 360, 5);
-								creature.getEffects().addPoisonEffect(StatusEffect.POISON7, 360, 5);
-								creature.getEffects().addPoisonEffect(StatusEffect.POISON8, 360, 5);
-								creature.getEffects().addPoisonEffect(StatusEffect.POISON9, 360, 5);
-								creature.getEffects().addPoisonEffect(StatusEffect.POISON10, 360, 5);
-								creature.getEffects().addPoisonEffect(StatusEffect.POISON11, 360, 5);
+								creature.getEffects().addPoisonEffect(Effects.BLINDING_POISON, 360, 5);
+								creature.getEffects().addPoisonEffect(Effects.CHARMING_POISON, 360, 5);
+								creature.getEffects().addPoisonEffect(Effects.CONFUSING_POISON, 360, 5);
+								creature.getEffects().addPoisonEffect(Effects.DEADLY_POISON, 360, 5);
+								creature.getEffects().addPoisonEffect(Effects.DEAFENING_POISON, 360, 5);
+								creature.getEffects().addPoisonEffect(Effects.DRAINING_POISON, 360, 5);
+								creature.getEffects().addPoisonEffect(Effects.LEECHING_POISON, 360, 5);
+								creature.getEffects().addPoisonEffect(Effects.PARALYTIC_POISON, 360, 5);
+								creature.getEffects().addPoisonEffect(Effects.SILENCING_POISON, 360, 5);
+								creature.getEffects().addPoisonEffect(Effects.SLEEPING_POISON, 360, 5);
+								creature.getEffects().addPoisonEffect(Effects.SLOWING_POISON, 360, 5);
 								creature.hasThirdLegEffect(Jewelry.INSPECTED);
 							}
 							if (foodName.CompareTo("Fish") == 0)
@@ -350,39 +350,39 @@ namespace Rogue.Logic.Items
 							{
 								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.BRAWNY_FISH_EATEN, true);
-								creature.getEffects().addBonusEffect(BonusEffect.BRAWNY_FISH, isBlessed() ? 1000 : 360, 1, getID());
+								creature.getEffects().addBonusEffect(Effects.STRENGTH_BONUS, isBlessed() ? 1000 : 360, 1, getID());
 							}
 							else if (foodName.CompareTo("Nimble Fish") == 0)
 							{
 								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.NIMBLE_FISH_EATEN, true);
-								creature.getEffects().addBonusEffect(BonusEffect.NIMBLE_FISH, isBlessed() ? 1000 : 360, 1, getID());
+								creature.getEffects().addBonusEffect(Effects.AGILITY_BONUS, isBlessed() ? 1000 : 360, 1, getID());
 							}
 							else if (foodName.CompareTo("Fattie Fish") == 0)
 							{
 								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.FATTIE_FISH_EATEN, true);
-								creature.getEffects().addBonusEffect(BonusEffect.FATTIE_FISH, isBlessed() ? 1000 : 360, 1, getID());
+								creature.getEffects().addBonusEffect(Effects.STAMINA_BONUS, isBlessed() ? 1000 : 360, 1, getID());
 							}
 							else if (foodName.CompareTo("Fluffy Fish") == 0)
 							{
 								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.FLUFFY_FISH_EATEN, true);
-								creature.getEffects().addBonusEffect(BonusEffect.FLUFFY_FISH, isBlessed() ? 1000 : 360, 1, getID());
+								creature.getEffects().addBonusEffect(Effects.CHARISMA_BONUS, isBlessed() ? 1000 : 360, 1, getID());
 							}
 							else if (foodName.CompareTo("Ballsack Fish") == 0)
 							{
 								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.BALLSACK_FISH_EATEN, true);
-								creature.getEffects().addPoisonEffect(StatusEffect.POISON10, 360, isBlessed() ? 5 : 3);
-								creature.getEffects().addPoisonEffect(StatusEffect.POISON11, 360, isBlessed() ? 5 : 3);
+								creature.getEffects().addPoisonEffect(Effects.SLEEPING_POISON, 360, isBlessed() ? 5 : 3);
+								creature.getEffects().addPoisonEffect(Effects.SLOWING_POISON, 360, isBlessed() ? 5 : 3);
 							}
 							else if (foodName.CompareTo("Crazyeye Fish") == 0)
 							{
 								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.CRAZYEYE_FISH_EATEN, true);
-								creature.getEffects().addPoisonEffect(StatusEffect.POISON3, 360, isBlessed() ? 5 : 3);
-								creature.getEffects().addPoisonEffect(StatusEffect.POISON9, 360, isBlessed() ? 5 : 3);
+								creature.getEffects().addPoisonEffect(Effects.CONFUSING_POISON, 360, isBlessed() ? 5 : 3);
+								creature.getEffects().addPoisonEffect(Effects.SILENCING_POISON, 360, isBlessed() ? 5 : 3);
 							}
 							else if (foodName.CompareTo("Zoomali Fish") == 0)
 							{
@@ -399,8 +399,8 @@ namespace Rogue.Logic.Items
 							{
 								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.ORNSTAR_FISH_EATEN, true);
-								creature.getEffects().addPoisonEffect(StatusEffect.POISON1, 360, isBlessed() ? 5 : 3);
-								creature.getEffects().addPoisonEffect(StatusEffect.POISON2, 360, isBlessed() ? 5 : 3);
+								creature.getEffects().addPoisonEffect(Effects.BLINDING_POISON, 360, isBlessed() ? 5 : 3);
+								creature.getEffects().addPoisonEffect(Effects.CHARMING_POISON, 360, isBlessed() ? 5 : 3);
 							}
 							checkSousShiChef();
 						}
@@ -409,10 +409,10 @@ namespace Rogue.Logic.Items
 					{
 						if (foodName.IndexOf("Blood Cap") == -1)
 							Singletons.player.setCompleted(Player.GameEvent.STRANGE_TRIP_FAILED, true);
-						if (foodName.CompareTo("Water Flask") == 0 && creature.isAffectedBy(StatusEffect.WATERLESS))
+						if (foodName.CompareTo("Water Flask") == 0 && creature.isAffectedBy(Effects.ON_FIRE))
 						{
 							SoundDefines.playSound(Sound.DouseTorch);
-							Effect matchMeta = creature.getEffects().findEffect(StatusEffect.WATERLESS);
+							Effect matchMeta = creature.getEffects().findEffect(Effects.ON_FIRE);
 							int matchLevel = matchMeta.getPowerLevel();
 							// Each power level of the fire costs one use plus one. Example: 4 uses
 							// against level 2 removes the fire and leaves 1 use; 2 uses against
@@ -526,17 +526,17 @@ namespace Rogue.Logic.Items
 							switch (Dice.roll("D6"))
 							{
 								case 1:
-									creature.getEffects().addStatusEffect(StatusEffect.CONFUSION, Dice.roll("4D6"));
+									creature.getEffects().addStatusEffect(Effects.CONFUSED, Dice.roll("4D6"));
 									break;
 								case 2:
 									creature.getEffects().addStatusEffect(StatusEffect.HALLUCINATION, Dice.roll("4D6"));
 									break;
 								case 3:
-									creature.getEffects().addStatusEffect(StatusEffect.LEVITATION, Dice.roll("4D6"));
+									creature.getEffects().addStatusEffect(Effects.LEVITATED, Dice.roll("4D6"));
 									break;
 								case 4:
 								case 5:
-									creature.getEffects().addStatusEffect(StatusEffect.SLEEP, Dice.roll("4D6"));
+									creature.getEffects().addStatusEffect(Effects.ASLEEP, Dice.roll("4D6"));
 									break;
 							}
 						}

@@ -556,15 +556,15 @@ namespace Rogue.Logic.Items
 				// integer. It is added to the child that was just appended.
 				if (Spells.getSchool(spell) == SpellSchool.Arcane)
 				{
-					xml.getRoot().getLastChild().addAttribute("heritage", (int)Heritage.MustHave_Spell_Book_ARCANE + "");
+					xml.getRoot().getLastChild().addAttribute("heritage", (int)Heritage.SECOND_AMENDMENT + "");
 				}
 				else if (Spells.getSchool(spell) == SpellSchool.Bestial)
 				{
-					xml.getRoot().getLastChild().addAttribute("heritage", (int)Heritage.MustHave_Spell_Book_BESTIAL + "");
+					xml.getRoot().getLastChild().addAttribute("heritage", (int)Heritage.RISE_OF_FAIRIES + "");
 				}
 				else if (Spells.getSchool(spell) == SpellSchool.Abyssal)
 				{
-					xml.getRoot().getLastChild().addAttribute("heritage", (int)Heritage.MustHave_Spell_Book_ABYSSAL + "");
+					xml.getRoot().getLastChild().addAttribute("heritage", (int)Heritage.WESTER_WORSHIPPER + "");
 				}
 			}
 

@@ -4,11 +4,7 @@ using Jaldalin;
 using Jaldalin.XML;
 using Jaldalin.Utils;
 using Rogue.Logic.Creatures;
-using Rogue.Logic.Effects;
-using Rogue.Logic.Events;
 using Rogue.Logic.Knowledge;
-using Rogue.Logic.Locations;
-using Rogue.View;
 
 namespace Rogue.Logic.Items
 {

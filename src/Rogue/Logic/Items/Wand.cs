@@ -115,7 +115,7 @@ public class Wand : Item {
         if (Singletons.player.isWandKnown(effect) || isIdentified()) {
             return Wands.getDesc(effect);
         }
-        if (Singletons.player.isTalentKnown(Talents.UNIQUE)) {
+        if (Singletons.player.isTalentKnown(Talents.LITERACY_COMMON)) {
             return Localization.getString(StrCat.WandDescs, "WandDescLiterate");
         }
         return Localization.getString(StrCat.WandDescs, "WandDesc");
@@ -150,10 +150,10 @@ public class Wand : Item {
     public int getMaxCharges() {
         switch (effect) {
             case 4L:
-            case BitDefines.CURSED:
-            case BitDefines.DAMAGABLE:
+            case Wands.EXCAVATION:
+            case Wands.SHIFTING:
                 return 6;
-            case BitDefines.FREEZABLE:
+            case Wands.WISHING:
                 return 1;
             default:
                 return 3;
@@ -251,7 +251,7 @@ public class Wand : Item {
         // A depleted wand is only usable by a creature with this bloodline: it pays a rolled
         // percentage of max health, rounded up, for one charge. Example: a roll of 34 on 100 max
         // health costs 34 health. The charge is then spent below in the same call.
-        if (charges == 0 && creature.hasBloodline(BitDefines.DISPELLABLE)) {
+        if (charges == 0 && creature.hasBloodline(Bloodlines.SPINAL_TAP)) {
             int damage = (int) Math.Ceiling((double) (Dice.rollD66() * creature.getMaxHealth()) / 100);
             creature.adjustHealth(-damage, creature.getID());
             charges = 1;

@@ -1,9 +1,6 @@
 using System;
 using Jaldalin.Utils;
 using Jaldalin.XML;
-using Rogue.Logic.Actors;
-using Rogue.Logic.Randoms;
-using Rogue.Logic.Maps;
 using Rogue.Logic.Knowledge;
 
 namespace Rogue.Logic.Items

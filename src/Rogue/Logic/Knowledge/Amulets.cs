@@ -369,7 +369,7 @@ namespace Rogue.Logic.Knowledge
 						// This check is always true inside this method, because the outer
 						// condition already requires the player.
 						if (ReferenceEquals(src, Singletons.player))
-							src.processCreatureEvent(new CreatureEvent(CreatureEvent.Type.Unmemorize, src, amulet.getImbuedSpell()));
+							src.processCreatureEvent(new CreatureEvent(CreatureEvent.SPELL_FORGOTTEN, src, amulet.getImbuedSpell()));
 						
 						// Passing null as the new item makes the necromancy check treat the amulet
 						// as gone with no replacement.
@@ -1035,7 +1035,7 @@ namespace Rogue.Logic.Knowledge
 						{
 							// A void chasm type is switched to water before placing the chasm, so
 							// the area's chasm type changes for every chasm in it.
-							if (Singletons.area.getChasmType() == ChasmType.Void)
+							if (Singletons.area.getChasmType() == ChasmType.None)
 								Singletons.area.setChasmType(ChasmType.Water);
 							
 							Singletons.area.setChasm(x, y, true);
@@ -1138,14 +1138,14 @@ namespace Rogue.Logic.Knowledge
 					Amulet amulet = (Amulet)oldItem;
 					long spell = getImbuedSpell(amulet.getEffect());
 					
-					if (spell != 0 && creature.getEquippedItem(EquipSlot.Amulet) == null &&
+					if (spell != 0 && creature.getEquippedItem(EquipmentSlot.Amulet) == null &&
 						!Singletons.player.getKnownSpells().contains(getImbuedSpell(amulet.getEffect())))
 					{
 						Singletons.combatLog.println("$6" + Localization.getString(StrCat.SpellLogs, "You forget how to cast %s.", new object[] {
 							Spells.getLowerCaseName(spell)
 						}));
 						
-						creature.processCreatureEvent(new CreatureEvent(CreatureEvent.Type.Unmemorize, creature, spell));
+						creature.processCreatureEvent(new CreatureEvent(CreatureEvent.SPELL_FORGOTTEN, creature, spell));
 					}
 				}
 				
@@ -1160,7 +1160,7 @@ namespace Rogue.Logic.Knowledge
 							Spells.getLowerCaseName(spell)
 						}));
 						
-						creature.processCreatureEvent(new CreatureEvent(CreatureEvent.Type.Memorize, creature, spell));
+						creature.processCreatureEvent(new CreatureEvent(CreatureEvent.SPELL_LEARNED, creature, spell));
 					}
 				}
 			}

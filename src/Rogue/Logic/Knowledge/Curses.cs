@@ -1,5 +1,4 @@
 using System;
-using Jaldalin.Annotations;
 using Jaldalin.Utils;
 
 namespace Rogue.Logic.Knowledge {

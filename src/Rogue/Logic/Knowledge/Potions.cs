@@ -4,7 +4,6 @@ using Jaldalin.Utils;
 
 using Rogue.Logic.Items;
 using Rogue.Logic.Creatures;
-using Rogue.Logic.Creatures.CreatureTypes;
 
 namespace Rogue.Logic.Knowledge
 {
@@ -195,17 +194,17 @@ namespace Rogue.Logic.Knowledge
                 // 0 even if the mask test passes.
                 switch (potion)
                 {
-                    case BLINDNESS: return Poisons.BLINDNESS;
-                    case CHARMING: return Poisons.CHARMING;
-                    case CONFUSION: return Poisons.CONFUSION;
-                    case DEAFNESS: return Poisons.DEAFNESS;
-                    case DEATH: return Poisons.DEATH;
-                    case DRAINING: return Poisons.DRAINING;
-                    case LEECHING: return Poisons.LEECHING;
-                    case PARALYSIS: return Poisons.PARALYSIS;
-                    case SILENCING: return Poisons.SILENCING;
-                    case SLEEPING: return Poisons.SLEEPING;
-                    case SLOWNESS: return Poisons.SLOWNESS;
+                    case BLINDNESS: return Poisons.BLINDING_POISON;
+                    case CHARMING: return Poisons.CHARMING_POISON;
+                    case CONFUSION: return Poisons.CONFUSING_POISON;
+                    case DEAFNESS: return Poisons.DEAFENING_POISON;
+                    case DEATH: return Poisons.DEADLY_POISON;
+                    case DRAINING: return Poisons.DRAINING_POISON;
+                    case LEECHING: return Poisons.LEECHING_POISON;
+                    case PARALYSIS: return Poisons.PARALYTIC_POISON;
+                    case SILENCING: return Poisons.SILENCING_POISON;
+                    case SLEEPING: return Poisons.SLEEPING_POISON;
+                    case SLOWNESS: return Poisons.SLOWING_POISON;
                 }
             }
             // Also reached for poison mask bits with no case here.
@@ -222,7 +221,7 @@ namespace Rogue.Logic.Knowledge
             {
                 switch (potion)
                 {
-                    case SICKNESS: return Diseases.SICKNESS;
+                    case SICKNESS: return Diseases.DUNGEON_FEVER;
                 }
             }
             return 0;
@@ -268,7 +267,7 @@ namespace Rogue.Logic.Knowledge
                                 potency = 3;
                             poisonable.addPoison(poison, potency);
                             // Poisoning consumes a turn!
-                            creature.processCreatureEvent(new CreatureEvent(CreatureEvent.END_TURN, creature));
+                            creature.processCreatureEvent(new CreatureEvent(CreatureEvent.TURN_FINISHED, creature));
                             // Display events
                             if (creature == Singletons.player)
                             {
@@ -276,7 +275,7 @@ namespace Rogue.Logic.Knowledge
                                 SoundDefines.playLootSound(potion);
                                 // The achievement is checked only for the player applying death
                                 // poison.
-                                if (poison == Poisons.DEATH)
+                                if (poison == Poisons.DEADLY_POISON)
                                 {
                                     // Make sure to register the achievement
                                     if (potion.isBlessed() || potion.isPotent())
@@ -370,10 +369,10 @@ namespace Rogue.Logic.Knowledge
                 case TROLL_BLOOD: handleTrollBlood(creature, potion, target); break;
                 case WILLPOWER: handleTalentEffect(creature, potion, WILLPOWER, target); break;
                 case WOLF_FORM: handleTalentEffect(creature, potion, STRENGTH, target); break;
-                case STRENGTH: handleAbilityEffect(creature, potion, CreatureEvent.CALC_STR_BONUS, Effects.STRENGTH_DECREASED, target); break;
-                case AGILITY: handleAbilityEffect(creature, potion, CreatureEvent.CALC_AGL_BONUS, Effects.AGILITY_DECREASED, target); break;
-                case STAMINA: handleAbilityEffect(creature, potion, CreatureEvent.CALC_STA_BONUS, Effects.STAMINA_DECREASED, target); break;
-                case CHARISMA: handleAbilityEffect(creature, potion, CreatureEvent.CALC_CHA_BONUS, Effects.CHARISMA_DECREASED, target); break;
+                case STRENGTH: handleAbilityEffect(creature, potion, Effects.STRENGTH_BONUS, Effects.STRENGTH_DAMAGE, target); break;
+                case AGILITY: handleAbilityEffect(creature, potion, Effects.AGILITY_BONUS, Effects.AGILITY_DAMAGE, target); break;
+                case STAMINA: handleAbilityEffect(creature, potion, Effects.STAMINA_BONUS, Effects.STAMINA_DAMAGE, target); break;
+                case CHARISMA: handleAbilityEffect(creature, potion, Effects.CHARISMA_BONUS, Effects.CHARISMA_DAMAGE, target); break;
                 case CLOTTING: handleClotting(creature, potion, target); break;
                 case FLOATING: handleFloating(creature, potion, target); break;
             }
@@ -503,10 +502,10 @@ namespace Rogue.Logic.Knowledge
                 int effectType = -1;
                 switch (talent)
                 {
-                    case INSIGHT: effectType = Effects.INSIGHT; break;
-                    case SWIFTNESS: effectType = Effects.SWIFTNESS; break;
-                    case WILLPOWER: effectType = Effects.WILLPOWER; break;
-                    case STRENGTH: effectType = Effects.STRENGTH; break;
+                    case INSIGHT: effectType = Effects.LITERATE; break;
+                    case SWIFTNESS: effectType = Effects.INFORMED; break;
+                    case WILLPOWER: effectType = Effects.FEARLESS; break;
+                    case STRENGTH: effectType = Effects.BESTIAL; break;
                 }
                 // Talents already known give no effect, as do talent constants without a case.
                 if (effectType >= 0 && !target.isTalentKnown(talent))
@@ -518,7 +517,7 @@ namespace Rogue.Logic.Knowledge
                     if (target.getEffects().addStatusEffect(effectType, duration, potion.getPotency(), creature.getID()))
                     {
                         if (target == Singletons.player)
-                            Singletons.player.processCreatureEvent(new CreatureEvent(CreatureEvent.CALC_MAX_SPELLPOINTS, Singletons.player));
+                            Singletons.player.processCreatureEvent(new CreatureEvent(CreatureEvent.EFFECTS_CHANGED, Singletons.player));
                     }
                     else
                         Localization.printRefreshedByPotion(target, potion, Effects.getLowerCaseName(effectType));
@@ -636,9 +635,9 @@ namespace Rogue.Logic.Knowledge
                 {
                     // Make him lose all energy
                     target.adjustEnergy(-target.getEnergy());
-                    string effectName = Effects.getLowerCaseName(Effects.ENERGY_DRAINED);
+                    string effectName = Effects.getLowerCaseName(Effects.DRAINING_POISON);
                     int duration = potion.getPotency() > 0 ? potion.getPotency() : 1;
-                    if (target.getEffects().addPoisonEffect(Effects.ENERGY_DRAINED, duration * 20, potion.getPotency(), creature.getID()))
+                    if (target.getEffects().addPoisonEffect(Effects.DRAINING_POISON, duration * 20, potion.getPotency(), creature.getID()))
                         Localization.printAffectedByPotion(target, potion, effectName);
                 }
                 else
@@ -649,7 +648,7 @@ namespace Rogue.Logic.Knowledge
                 int energy = (potion.getPotency() > 0 ? potion.getPotency() : 1);
                 // A target with the floating gift is fully restored rather than gaining potency
                 // energy.
-                if (target.hasGift(Gifts.FLOATING))
+                if (target.hasGift(Gifts.FULL_RESTORE_POTIONS))
                     target.adjustEnergy(target.getMaxEnergy());
                 else
                     target.adjustEnergy(energy);
@@ -676,7 +675,7 @@ namespace Rogue.Logic.Knowledge
                 // Heals a tenth of max health per potency, rounded up, plus potency D6, e.g.
                 // potency 2 on 45 max health gives 9 plus 2D6.
                 int constant = (int)Math.Ceiling(times * 0.1 * target.getMaxHealth());
-                if (target.hasGift(Gifts.FLOATING))
+                if (target.hasGift(Gifts.FULL_RESTORE_POTIONS))
                     target.adjustHealth(target.getMaxHealth(), null);
                 else
                     target.adjustHealth(constant + Dice.roll(times + "D6"), null);
@@ -724,9 +723,9 @@ namespace Rogue.Logic.Knowledge
             {
                 if (!target.isImmuneToPoison())
                 {
-                    string effectName = Effects.getLowerCaseName(Effects.SIGHT);
+                    string effectName = Effects.getLowerCaseName(Effects.BLINDING_POISON);
                     int duration = potion.getPotency() > 0 ? potion.getPotency() : 1;
-                    if (target.getEffects().addPoisonEffect(Effects.SIGHT, duration * 20, potion.getPotency(), creature.getID()))
+                    if (target.getEffects().addPoisonEffect(Effects.BLINDING_POISON, duration * 20, potion.getPotency(), creature.getID()))
                         Localization.printAffectedByPotion(target, potion, effectName);
                 }
                 else
@@ -736,7 +735,7 @@ namespace Rogue.Logic.Knowledge
             {
                 int time = getDefaultDuration(potion);
                 // The gift is checked on the user, not the target, and fixes the duration at 6000.
-                if (creature.hasGift(Gifts.INSIGHTFUL_DRINKER))
+                if (creature.hasGift(Gifts.INFINITE_INSIGHT))
                     time = 6000;
                 if (!target.getEffects().addStatusEffect(Effects.INSIGHTFUL, time, potion.getPotency(), creature.getID()))
                     Localization.printRefreshedByPotion(target, potion, Localization.getString(StrCat.PotionLogs, "insightful effect"));
@@ -763,7 +762,7 @@ namespace Rogue.Logic.Knowledge
                     Localization.printRefreshedByPotion(target, potion, effectName);
                                     
                 // Starts from the sickness bit so that disease is not picked again.
-                long bits = Diseases.SICKNESS;
+                long bits = Diseases.DUNGEON_FEVER;
                 for (int i = 0; i < times; ++i)
                 {
                     // Picks an unused disease bit; a negative result means none are left and the
@@ -796,9 +795,9 @@ namespace Rogue.Logic.Knowledge
             {
                 if (!target.isImmuneToPoison())
                 {
-                    string effectName = Effects.getLowerCaseName(Effects.SWIFTNESS_DECREASED);
+                    string effectName = Effects.getLowerCaseName(Effects.SLOWING_POISON);
                     int duration = potion.getPotency() > 0 ? potion.getPotency() : 1;
-                    if (target.getEffects().addPoisonEffect(Effects.SWIFTNESS_DECREASED, duration * 20, potion.getPotency(), creature.getID()))
+                    if (target.getEffects().addPoisonEffect(Effects.SLOWING_POISON, duration * 20, potion.getPotency(), creature.getID()))
                         Localization.printAffectedByPotion(target, potion, effectName);
                     else
                         Localization.printRefreshedByPotion(target, potion, effectName);
@@ -834,7 +833,7 @@ namespace Rogue.Logic.Knowledge
             }
             else
             {
-                if (!target.getEffects().addStatusEffect(Effects.REGENERATION, getDefaultDuration(potion), potion.getPotency(), creature.getID()))
+                if (!target.getEffects().addStatusEffect(Effects.REVITALISED, getDefaultDuration(potion), potion.getPotency(), creature.getID()))
                     Localization.printRefreshedByPotion(target, potion, Localization.getString(StrCat.PotionLogs, "regeneration effect"));
             }
         }
@@ -850,7 +849,7 @@ namespace Rogue.Logic.Knowledge
                 if (!target.isImmuneToBleed())
                 {
                     int duration = potion.getPotency() > 0 ? potion.getPotency() : 1;
-                    if (!target.getEffects().addStatusEffect(Effects.BLEED, duration * 10, potion.getPotency(), creature.getID()))
+                    if (!target.getEffects().addStatusEffect(Effects.WOUNDED, duration * 10, potion.getPotency(), creature.getID()))
                         Localization.printRefreshedByPotion(target, potion, Localization.getString(StrCat.PotionLogs, "bleed effect"));
                 }
                 else
@@ -864,7 +863,7 @@ namespace Rogue.Logic.Knowledge
                 Effects elist = target.getEffects();              
                 int effectsRemoved = 0;
                 
-                Effect bleed = elist.findEffect(Effects.BLEED);
+                Effect bleed = elist.findEffect(Effects.WOUNDED);
                 if (bleed != null)
                 {
                     Singletons.combatLog.println(Effects.getRemoveString(target, bleed.getType()));
@@ -876,8 +875,8 @@ namespace Rogue.Logic.Knowledge
                 // message appears only if no bleed was removed.
                 if (!target.isImmuneToPoison() && !potion.isBlessed())
                 {  
-                    string effectName = Effects.getLowerCaseName(Effects.ENERGY_DRAINED);
-                    if (target.getEffects().addPoisonEffect(Effects.ENERGY_DRAINED, getInverseDuration(potion), potency, creature.getID()))
+                    string effectName = Effects.getLowerCaseName(Effects.DRAINING_POISON);
+                    if (target.getEffects().addPoisonEffect(Effects.DRAINING_POISON, getInverseDuration(potion), potency, creature.getID()))
                         Localization.printAffectedByPotion(target, potion, effectName);
                     else
                         Localization.printRefreshedByPotion(target, potion, effectName);
@@ -896,13 +895,13 @@ namespace Rogue.Logic.Knowledge
             if (potion.isCursed())
             {
                 if (!target.isImmuneToStun())
-                    target.getEffects().addStatusEffect(Effects.PHASED, 12, 5, creature.getID());
+                    target.getEffects().addStatusEffect(Effects.STUNNED, 12, 5, creature.getID());
                 else
                     Localization.printPotionHasNoEffect(target, potion);
             }
             else
             {
-                if (!target.getEffects().addStatusEffect(Effects.FLOATING, getDefaultDuration(potion), potion.getPotency(), creature.getID()))
+                if (!target.getEffects().addStatusEffect(Effects.LEVITATED, getDefaultDuration(potion), potion.getPotency(), creature.getID()))
                     Localization.printRefreshedByPotion(target, potion, Localization.getString(StrCat.PotionLogs, "levitation effect"));
             }
         }

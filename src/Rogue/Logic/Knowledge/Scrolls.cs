@@ -85,7 +85,7 @@ namespace Rogue.Logic.Knowledge
 		/// <summary>
 		/// Fallback row for any value that maps to no entry, such as zero or a combination of bits.
 		/// </summary>
-		private static SpellData BLANK_SCROLL = new SpellData("Blank Scroll", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 10, 5, TargetType.None, CastModifier.Stamina);
+		private static SpellData BLANK_SCROLL = new SpellData("Blank Scroll", StrCat.ScrollNames, StrCat.ScrollDescs, 10, 5, TargetType.None, CastModifier.Stamina);
 		/// <summary>
 		/// Only valid after initStaticData has run; until then it stays 0 and DATA is null.
 		/// </summary>
@@ -100,36 +100,36 @@ namespace Rogue.Logic.Knowledge
 		{
 			var array = new SpellData[]
 			{
-				new SpellData("Scroll of Aggravation", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 10, 2, TargetType.Self, CastModifier.Stamina),
-				new SpellData("Scroll of Amnesia", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 0, 2, TargetType.Self, CastModifier.Stamina),
-				new SpellData("Scroll of Animation", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 100, 1, TargetType.Cursor, CastModifier.Stamina),
-				new SpellData("Scroll of Banishment", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 75, 3, TargetType.Self, CastModifier.Stamina),
-				new SpellData("Scroll of Blessing", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 50, 5, TargetType.Select, CastModifier.Stamina),
-				new SpellData("Scroll of Darkness", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 0, 2, TargetType.Self, CastModifier.Stamina),
-				new SpellData("Scroll of Detection", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 25, 2, TargetType.Self, CastModifier.Stamina),
-				new SpellData("Scroll of Dislocation", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 50, 3, TargetType.Cursor, CastModifier.Stamina),
-				new SpellData("Scroll of Dispel", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 40, 5, TargetType.Select, CastModifier.Stamina),
-				new SpellData("Scroll of Enchanting", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 40, 1, TargetType.Item, CastModifier.Stamina),
-				new SpellData("Scroll of Identify", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 10, 5, TargetType.Item, CastModifier.Stamina),
-				new SpellData("Scroll of Invisibility", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 75, 2, TargetType.Cursor, CastModifier.Stamina),
-				new SpellData("Scroll of Knowledge", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 100, 1, TargetType.Self, CastModifier.Stamina),
-				new SpellData("Scroll of Levitation", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 25, 3, TargetType.Cursor, CastModifier.Stamina),
-				new SpellData("Scroll of Light", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 10, 5, TargetType.Self, CastModifier.Stamina),
-				new SpellData("Scroll of Polymorph", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 50, 3, TargetType.Cursor, CastModifier.Stamina),
-				new SpellData("Scroll of Recharging", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 100, 1, TargetType.Item, CastModifier.Stamina),
-				new SpellData("Scroll of Summoning", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 50, 3, TargetType.Cursor, CastModifier.Stamina),
-				new SpellData("Scroll of Teleport", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 50, 3, TargetType.Cursor, CastModifier.Stamina),
-				new SpellData("Scroll of Turning", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 75, 3, TargetType.Self, CastModifier.Stamina),
-				new SpellData("Scroll of Boomshroom", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 75, 2, TargetType.Cursor, CastModifier.Stamina),
-				new SpellData("Scroll of Cultivation", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 75, 2, TargetType.Cursor, CastModifier.Stamina),
-				new SpellData("Scroll of Disorder", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 75, 2, TargetType.Cursor, CastModifier.Stamina),
-				new SpellData("Scroll of Distraction", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 75, 2, TargetType.Self, CastModifier.Stamina),
-				new SpellData("Scroll of Entangling", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 75, 2, TargetType.Cursor, CastModifier.Stamina),
-				new SpellData("Scroll of First Aid", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 50, 5, TargetType.Self, CastModifier.Stamina),
-				new SpellData("Scroll of Forestation", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 100, 1, TargetType.Cursor, CastModifier.Stamina),
-				new SpellData("Scroll of Gimmiedat", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 100, 1, TargetType.Cursor, CastModifier.Stamina),
-				new SpellData("Scroll of Soothing", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 50, 3, TargetType.Self, CastModifier.Stamina),
-				new SpellData("Scroll of Time Warp", global::StrCat.ScrollNames, global::StrCat.ScrollDescs, 100, 1, TargetType.Self, CastModifier.Stamina)
+				new SpellData("Scroll of Aggravation", StrCat.ScrollNames, StrCat.ScrollDescs, 10, 2, TargetType.Self, CastModifier.Stamina),
+				new SpellData("Scroll of Amnesia", StrCat.ScrollNames, StrCat.ScrollDescs, 0, 2, TargetType.Self, CastModifier.Stamina),
+				new SpellData("Scroll of Animation", StrCat.ScrollNames, StrCat.ScrollDescs, 100, 1, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Scroll of Banishment", StrCat.ScrollNames, StrCat.ScrollDescs, 75, 3, TargetType.Self, CastModifier.Stamina),
+				new SpellData("Scroll of Blessing", StrCat.ScrollNames, StrCat.ScrollDescs, 50, 5, TargetType.Select, CastModifier.Stamina),
+				new SpellData("Scroll of Darkness", StrCat.ScrollNames, StrCat.ScrollDescs, 0, 2, TargetType.Self, CastModifier.Stamina),
+				new SpellData("Scroll of Detection", StrCat.ScrollNames, StrCat.ScrollDescs, 25, 2, TargetType.Self, CastModifier.Stamina),
+				new SpellData("Scroll of Dislocation", StrCat.ScrollNames, StrCat.ScrollDescs, 50, 3, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Scroll of Dispel", StrCat.ScrollNames, StrCat.ScrollDescs, 40, 5, TargetType.Select, CastModifier.Stamina),
+				new SpellData("Scroll of Enchanting", StrCat.ScrollNames, StrCat.ScrollDescs, 40, 1, TargetType.Item, CastModifier.Stamina),
+				new SpellData("Scroll of Identify", StrCat.ScrollNames, StrCat.ScrollDescs, 10, 5, TargetType.Item, CastModifier.Stamina),
+				new SpellData("Scroll of Invisibility", StrCat.ScrollNames, StrCat.ScrollDescs, 75, 2, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Scroll of Knowledge", StrCat.ScrollNames, StrCat.ScrollDescs, 100, 1, TargetType.Self, CastModifier.Stamina),
+				new SpellData("Scroll of Levitation", StrCat.ScrollNames, StrCat.ScrollDescs, 25, 3, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Scroll of Light", StrCat.ScrollNames, StrCat.ScrollDescs, 10, 5, TargetType.Self, CastModifier.Stamina),
+				new SpellData("Scroll of Polymorph", StrCat.ScrollNames, StrCat.ScrollDescs, 50, 3, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Scroll of Recharging", StrCat.ScrollNames, StrCat.ScrollDescs, 100, 1, TargetType.Item, CastModifier.Stamina),
+				new SpellData("Scroll of Summoning", StrCat.ScrollNames, StrCat.ScrollDescs, 50, 3, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Scroll of Teleport", StrCat.ScrollNames, StrCat.ScrollDescs, 50, 3, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Scroll of Turning", StrCat.ScrollNames, StrCat.ScrollDescs, 75, 3, TargetType.Self, CastModifier.Stamina),
+				new SpellData("Scroll of Boomshroom", StrCat.ScrollNames, StrCat.ScrollDescs, 75, 2, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Scroll of Cultivation", StrCat.ScrollNames, StrCat.ScrollDescs, 75, 2, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Scroll of Disorder", StrCat.ScrollNames, StrCat.ScrollDescs, 75, 2, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Scroll of Distraction", StrCat.ScrollNames, StrCat.ScrollDescs, 75, 2, TargetType.Self, CastModifier.Stamina),
+				new SpellData("Scroll of Entangling", StrCat.ScrollNames, StrCat.ScrollDescs, 75, 2, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Scroll of First Aid", StrCat.ScrollNames, StrCat.ScrollDescs, 50, 5, TargetType.Self, CastModifier.Stamina),
+				new SpellData("Scroll of Forestation", StrCat.ScrollNames, StrCat.ScrollDescs, 100, 1, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Scroll of Gimmiedat", StrCat.ScrollNames, StrCat.ScrollDescs, 100, 1, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Scroll of Soothing", StrCat.ScrollNames, StrCat.ScrollDescs, 50, 3, TargetType.Self, CastModifier.Stamina),
+				new SpellData("Scroll of Time Warp", StrCat.ScrollNames, StrCat.ScrollDescs, 100, 1, TargetType.Self, CastModifier.Stamina)
 			};
 			// ENTRIES follows the array length, so getEntries on instances always matches the
 			// table size.
@@ -321,7 +321,7 @@ namespace Rogue.Logic.Knowledge
 			var effect = scroll.getEffect();
 			if (src == Singletons.player)
 			{
-				Singletons.combatLog.println(Localization.getString(global::StrCat.CastLogs, "You cast %s on %s.", scroll.getTheName(), item.getPrefixedName()));
+				Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "You cast %s on %s.", scroll.getTheName(), item.getPrefixedName()));
 			}
 
 			ParticleEffects.showScrollEffect(effect, src.getX(), src.getY());
@@ -383,7 +383,7 @@ namespace Rogue.Logic.Knowledge
 				{
 					if (hasEffect)
 					{
-						Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "You feel less threatened for some reason."));
+						Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "You feel less threatened for some reason."));
 					}
 					else
 					{
@@ -426,15 +426,15 @@ namespace Rogue.Logic.Knowledge
 					// be tested first.
 					if (newEnemies && upsetFriends)
 					{
-						Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "You feel that you have upset your friends and made new enemies."));
+						Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "You feel that you have upset your friends and made new enemies."));
 					}
 					else if (newEnemies)
 					{
-						Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "You feel that you have made new enemies."));
+						Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "You feel that you have made new enemies."));
 					}
 					else if (upsetFriends)
 					{
-						Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "You feel that you have upset your friends."));
+						Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "You feel that you have upset your friends."));
 					}
 					else
 					{
@@ -463,7 +463,7 @@ namespace Rogue.Logic.Knowledge
 				{
 					if (hasEffect)
 					{
-						Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "You feel that you have made new enemies."));
+						Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "You feel that you have made new enemies."));
 					}
 					else
 					{
@@ -495,7 +495,7 @@ namespace Rogue.Logic.Knowledge
 					var effect = Singletons.player.getKnownTalents().getRandomBit();
 					if (effect > 0L)
 					{
-						Singletons.combatLog.println("$6" + Localization.getString(global::StrCat.ItemLogs, "You feel that you have forgotten something."));
+						Singletons.combatLog.println("$6" + Localization.getString(StrCat.ItemLogs, "You feel that you have forgotten something."));
 						Singletons.player.setTalentKnown(effect, false);
 					}
 					else
@@ -509,7 +509,7 @@ namespace Rogue.Logic.Knowledge
 					var effect = Singletons.player.getKnownSpells().getRandomBit();
 					if (effect > 0L)
 					{
-						Singletons.combatLog.println("$6" + Localization.getString(global::StrCat.ItemLogs, "You feel that you have forgotten something."));
+						Singletons.combatLog.println("$6" + Localization.getString(StrCat.ItemLogs, "You feel that you have forgotten something."));
 						Singletons.player.setSpellKnown(effect, false);
 					}
 					else
@@ -554,7 +554,7 @@ namespace Rogue.Logic.Knowledge
 						var effect = storage.getRandomBit();
 						if (effect > 0L)
 						{
-							Singletons.combatLog.println("$6" + Localization.getString(global::StrCat.ItemLogs, "You feel that you have forgotten something."));
+							Singletons.combatLog.println("$6" + Localization.getString(StrCat.ItemLogs, "You feel that you have forgotten something."));
 							// Forgetting goes through the matching player setter instead of
 							// clearing the bit in storage directly; the storage reference picks
 							// the setter.
@@ -760,7 +760,7 @@ namespace Rogue.Logic.Knowledge
 			{
 				if (src == Singletons.player)
 				{
-					Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "You feel daemon blood in your veins."));
+					Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "You feel daemon blood in your veins."));
 				}
 
 				// The daemon flag is set only for the length of one banish call and then cleared,
@@ -891,7 +891,7 @@ namespace Rogue.Logic.Knowledge
 
 				if (src == Singletons.player)
 				{
-					Singletons.combatLog.println(Localization.getString(global::StrCat.ItemLogs, "%s is no longer cursed.", item.getTheName(true)));
+					Singletons.combatLog.println(Localization.getString(StrCat.ItemLogs, "%s is no longer cursed.", item.getTheName(true)));
 				}
 			}
 			else if (item.isDamaged())
@@ -1022,7 +1022,7 @@ namespace Rogue.Logic.Knowledge
 							}
 						}
 
-						Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "You feel that everything is hidden."));
+						Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "You feel that everything is hidden."));
 					}
 					else
 					{
@@ -1063,7 +1063,7 @@ namespace Rogue.Logic.Knowledge
 							}
 						}
 
-						Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "You feel that nothing is hidden anymore."));
+						Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "You feel that nothing is hidden anymore."));
 					}
 				}
 			}
@@ -1134,11 +1134,11 @@ namespace Rogue.Logic.Knowledge
 
 						if (src == Singletons.player && creature != Singletons.player)
 						{
-							Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "Poof, %s has been dislocated.", creature.getTheName()));
+							Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "Poof, %s has been dislocated.", creature.getTheName()));
 						}
 						else if (creature == Singletons.player)
 						{
-							Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "Poof, you have been dislocated."));
+							Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "Poof, you have been dislocated."));
 						}
 						// Tile entry is handled right after moving so traps and triggers at the
 						// destination fire.
@@ -1232,7 +1232,7 @@ namespace Rogue.Logic.Knowledge
 
 				if (src == Singletons.player)
 				{
-					Singletons.combatLog.println(Localization.getString(global::StrCat.ItemLogs, "%s is no longer blessed.", item.getTheName(true)));
+					Singletons.combatLog.println(Localization.getString(StrCat.ItemLogs, "%s is no longer blessed.", item.getTheName(true)));
 				}
 			}
 			else
@@ -1257,7 +1257,7 @@ namespace Rogue.Logic.Knowledge
 			{
 				if (scroll.isCursed())
 				{
-					Singletons.combatLog.println(Localization.getString(global::StrCat.ItemLogs, "%s glows black for a moment.", item.getTheName(true)));
+					Singletons.combatLog.println(Localization.getString(StrCat.ItemLogs, "%s glows black for a moment.", item.getTheName(true)));
 					item.setBlessed(false);
 					item.setCursed(true);
 					((Enchantable) item).setEnchant(0);
@@ -1292,7 +1292,7 @@ namespace Rogue.Logic.Knowledge
 				// Tools are identified without a log line.
 				if (src == Singletons.player && !(item is Tool))
 				{
-					Singletons.combatLog.println(Localization.getString(global::StrCat.ItemLogs, "You have identified %s as %s.", lower, item.getPrefixedName()));
+					Singletons.combatLog.println(Localization.getString(StrCat.ItemLogs, "You have identified %s as %s.", lower, item.getPrefixedName()));
 				}
 			}
 			else
@@ -1349,7 +1349,7 @@ namespace Rogue.Logic.Knowledge
 					// blocked with a message and nothing else happens.
 					if (Singletons.player.isCompleted(Player.GameEvent.FINAL_PHASE_3) && src == Singletons.player && !Singletons.king.isDead())
 					{
-						Singletons.combatLog.println("$1" + Localization.getString(global::StrCat.ScrollLogs, "%s yells: Your trickery is useless here!", Singletons.king.getTheName(true)));
+						Singletons.combatLog.println("$1" + Localization.getString(StrCat.ScrollLogs, "%s yells: Your trickery is useless here!", Singletons.king.getTheName(true)));
 						return;
 					}
 
@@ -1367,7 +1367,7 @@ namespace Rogue.Logic.Knowledge
 					{
 						if (creature != Singletons.player && Singletons.area.canBeSeen(Singletons.player.getX(), Singletons.player.getY(), creature.getX(), creature.getY()))
 						{
-							Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "%s turns invisible.", name));
+							Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "%s turns invisible.", name));
 						}
 					}
 					else
@@ -1410,7 +1410,7 @@ namespace Rogue.Logic.Knowledge
 					var effect = Singletons.player.getKnownTalents().getRandomBit();
 					if (effect > 0L)
 					{
-						Singletons.combatLog.println("$6" + Localization.getString(global::StrCat.ItemLogs, "You feel that you have forgotten something."));
+						Singletons.combatLog.println("$6" + Localization.getString(StrCat.ItemLogs, "You feel that you have forgotten something."));
 						Singletons.player.setTalentKnown(effect, false);
 					}
 					else
@@ -1426,7 +1426,7 @@ namespace Rogue.Logic.Knowledge
 					if (!Singletons.player.isTalentKnown(0x4000000000000000L) && (hasAll || Dice.roll("D6") == 6))
 					{
 						Singletons.player.setTalentKnown(0x4000000000000000L, true);
-						Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "You suddenly feel more talented than ever."));
+						Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "You suddenly feel more talented than ever."));
 						// Event 20 is raised so listeners can react to the new talent.
 						Singletons.player.processCreatureEvent(new CreatureEvent(20, Singletons.player, 0L));
 					}
@@ -1437,7 +1437,7 @@ namespace Rogue.Logic.Knowledge
 							var effect = Singletons.player.getKnownSpells().getRandomZeroBit();
 							if (effect > 0L)
 							{
-								Singletons.combatLog.println("$6" + Localization.getString(global::StrCat.SpellLogs, "You learn how to cast %s.", Spells.getLowerCaseName(effect)));
+								Singletons.combatLog.println("$6" + Localization.getString(StrCat.SpellLogs, "You learn how to cast %s.", Spells.getLowerCaseName(effect)));
 								Singletons.player.setSpellKnown(effect, true);
 								Singletons.player.setTomeKnown(effect, true);
 							}
@@ -1492,32 +1492,32 @@ namespace Rogue.Logic.Knowledge
 						{
 							if (storage == Singletons.player.getKnownAmulets())
 							{
-								Singletons.combatLog.println("$6" + Localization.getString(global::StrCat.ItemLogs, "You gain knowledge about %s.", Amulets.getLowerCaseName(effect)));
+								Singletons.combatLog.println("$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", Amulets.getLowerCaseName(effect)));
 								Singletons.player.setAmuletKnown(effect, true);
 							}
 							else if (storage == Singletons.player.getKnownRings())
 							{
-								Singletons.combatLog.println("$6" + Localization.getString(global::StrCat.ItemLogs, "You gain knowledge about %s.", Rings.getLowerCaseName(effect)));
+								Singletons.combatLog.println("$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", Rings.getLowerCaseName(effect)));
 								Singletons.player.setRingKnown(effect, true);
 							}
 							else if (storage == Singletons.player.getKnownWands())
 							{
-								Singletons.combatLog.println("$6" + Localization.getString(global::StrCat.ItemLogs, "You gain knowledge about %s.", Wands.getLowerCaseName(effect)));
+								Singletons.combatLog.println("$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", Wands.getLowerCaseName(effect)));
 								Singletons.player.setWandKnown(effect, true);
 							}
 							else if (storage == Singletons.player.getKnownScrolls())
 							{
-								Singletons.combatLog.println("$6" + Localization.getString(global::StrCat.ItemLogs, "You gain knowledge about %s.", getLowerCaseName(effect)));
+								Singletons.combatLog.println("$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", getLowerCaseName(effect)));
 								Singletons.player.setScrollKnown(effect, true);
 							}
 							else if (storage == Singletons.player.getKnownPotions())
 							{
-								Singletons.combatLog.println("$6" + Localization.getString(global::StrCat.ItemLogs, "You gain knowledge about %s.", Potions.getLowerCaseName(effect)));
+								Singletons.combatLog.println("$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", Potions.getLowerCaseName(effect)));
 								Singletons.player.setPotionKnown(effect, true);
 							}
 							else if (storage == Singletons.player.getKnownTomes())
 							{
-								Singletons.combatLog.println("$6" + Localization.getString(global::StrCat.ItemLogs, "You gain knowledge about %s.", Spells.getLowerCaseName(effect)));
+								Singletons.combatLog.println("$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", Spells.getLowerCaseName(effect)));
 								Singletons.player.setTomeKnown(effect, true);
 							}
 						}
@@ -1587,7 +1587,7 @@ namespace Rogue.Logic.Knowledge
 					{
 						if (creature != Singletons.player && Singletons.area.canBeSeen(Singletons.player.getX(), Singletons.player.getY(), creature.getX(), creature.getY()))
 						{
-							Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "%s starts to levitate.", creature.getTheName(true)));
+							Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "%s starts to levitate.", creature.getTheName(true)));
 						}
 					}
 					else
@@ -1632,7 +1632,7 @@ namespace Rogue.Logic.Knowledge
 
 				if (src == Singletons.player)
 				{
-					Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "The world seems somewhat stranger now."));
+					Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "The world seems somewhat stranger now."));
 				}
 
 				src.getEffects().addStatusEffect(STATUS_CONFUSION, Dice.roll("5D6"), scroll.getMastery(), src.getID());
@@ -1683,7 +1683,7 @@ namespace Rogue.Logic.Knowledge
 					}
 				}
 
-				Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "The world seems somewhat brighter now."));
+				Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "The world seems somewhat brighter now."));
 
 				// Mastery above 3 read by the player imbues this legendary effect.
 				if (level > 3 && src == Singletons.player)
@@ -1728,7 +1728,7 @@ namespace Rogue.Logic.Knowledge
 						if (src == Singletons.player && src.hasBloodline(LEVITATION) && src.getTalentChoices() > src.getNumberOfKnownTalents())
 						{
 							Singletons.player.setTalentKnown(0x80000000L, true);
-							Singletons.combatLog.println("$6" + Localization.getString(global::StrCat.SpellLogs, "You have learned a new talent."));
+							Singletons.combatLog.println("$6" + Localization.getString(StrCat.SpellLogs, "You have learned a new talent."));
 							Achievements.setCompleted(Heritage.SCAVENGER, true, true);
 						}
 						src.getEffects().addStatusEffect(STATUS_POLYMORPH, Dice.roll(level.ToString() + "D6") * 10, level, src.getID());
@@ -1756,7 +1756,7 @@ namespace Rogue.Logic.Knowledge
 					{
 						if (creature != Singletons.player && Singletons.area.canBeSeen(Singletons.player.getX(), Singletons.player.getY(), creature.getX(), creature.getY()))
 						{
-							Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "%s is polymorphed.", creature.getTheName(true)));
+							Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "%s is polymorphed.", creature.getTheName(true)));
 						}
 
 						// When this named caster polymorphs the player, one named creature spawns
@@ -1803,7 +1803,7 @@ namespace Rogue.Logic.Knowledge
 				{
 					if (src == Singletons.player)
 					{
-						Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "%s shimmers brightly before shattering to pieces.", item.getTheName(true)));
+						Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "%s shimmers brightly before shattering to pieces.", item.getTheName(true)));
 					}
 				}
 				return;
@@ -1898,7 +1898,7 @@ namespace Rogue.Logic.Knowledge
 
 						if (src == Singletons.player && !tile.isHidden())
 						{
-							Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "%s vanishes before you teleport on it.", tile.getTheName(true)));
+							Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "%s vanishes before you teleport on it.", tile.getTheName(true)));
 						}
 					}
 				}
@@ -1917,7 +1917,7 @@ namespace Rogue.Logic.Knowledge
 
 					if (src == Singletons.player)
 					{
-						Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "%s appears before you teleport on it.", trap.getPrefixedName(true)));
+						Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "%s appears before you teleport on it.", trap.getPrefixedName(true)));
 					}
 				}
 				else
@@ -1934,7 +1934,7 @@ namespace Rogue.Logic.Knowledge
 			{
 				if (src == Singletons.player)
 				{
-					Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "You teleport to a new location."));
+					Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "You teleport to a new location."));
 					Singletons.cursorAnim.clearData(true);
 				}
 				src.setLocation(x, y);
@@ -1967,7 +1967,7 @@ namespace Rogue.Logic.Knowledge
 			{
 				if (src == Singletons.player)
 				{
-					Singletons.combatLog.println(Localization.getString(global::StrCat.ScrollLogs, "You feel death chill in your bones."));
+					Singletons.combatLog.println(Localization.getString(StrCat.ScrollLogs, "You feel death chill in your bones."));
 				}
 
 				src.setUndead(true);
@@ -2100,7 +2100,7 @@ namespace Rogue.Logic.Knowledge
 									target.adjustHealth(-damage, src.getID());
 									if (target.isDead() && target == Singletons.player)
 									{
-										Singletons.player.setCauseOfDeath(Localization.getString(global::StrCat.CauseOfDeath, global::Localization.COD_BOOMSHROOM, Localization.getPronounString(Pronoun.He)));
+										Singletons.player.setCauseOfDeath(Localization.getString(StrCat.CauseOfDeath, Localization.COD_BOOMSHROOM, Localization.getPronounString(Pronoun.He)));
 									}
 
 									if (damage > 0)
@@ -2552,7 +2552,7 @@ namespace Rogue.Logic.Knowledge
 
 					if (src == Singletons.player)
 					{
-						Singletons.combatLog.println(Localization.getString(global::StrCat.UseLogs, "You equip %s.", club.getPrefixedName()));
+						Singletons.combatLog.println(Localization.getString(StrCat.UseLogs, "You equip %s.", club.getPrefixedName()));
 					}
 				}
 				else
@@ -2577,11 +2577,11 @@ namespace Rogue.Logic.Knowledge
 						{
 							if (creature == Singletons.player)
 							{
-								Singletons.combatLog.println(Localization.getString(global::StrCat.ItemLogs, "Your %s slips from your hand and is stolen by %s.", offhand.getLowerCaseName(), src.getTheName()));
+								Singletons.combatLog.println(Localization.getString(StrCat.ItemLogs, "Your %s slips from your hand and is stolen by %s.", offhand.getLowerCaseName(), src.getTheName()));
 							}
 							else if (src == Singletons.player)
 							{
-								Singletons.combatLog.println(Localization.getString(global::StrCat.ItemLogs, "%s's %s slips and is stolen by you", creature.getTheName(true), offhand.getLowerCaseName()));
+								Singletons.combatLog.println(Localization.getString(StrCat.ItemLogs, "%s's %s slips and is stolen by you", creature.getTheName(true), offhand.getLowerCaseName()));
 							}
 
 							creature.removeItem(offhand);
@@ -2593,11 +2593,11 @@ namespace Rogue.Logic.Knowledge
 						{
 							if (creature == Singletons.player)
 							{
-								Singletons.combatLog.println(Localization.getString(global::StrCat.ItemLogs, "Your %s slips from your hand and is stolen by %s.", mainhand.getLowerCaseName(), src.getTheName()));
+								Singletons.combatLog.println(Localization.getString(StrCat.ItemLogs, "Your %s slips from your hand and is stolen by %s.", mainhand.getLowerCaseName(), src.getTheName()));
 							}
 							else if (src == Singletons.player)
 							{
-								Singletons.combatLog.println(Localization.getString(global::StrCat.ItemLogs, "%s's %s slips and is stolen by you", creature.getTheName(true), mainhand.getLowerCaseName()));
+								Singletons.combatLog.println(Localization.getString(StrCat.ItemLogs, "%s's %s slips and is stolen by you", creature.getTheName(true), mainhand.getLowerCaseName()));
 							}
 
 							creature.removeItem(mainhand);
@@ -2675,19 +2675,19 @@ namespace Rogue.Logic.Knowledge
 
 				if (scroll.isCursed() && src == Singletons.player)
 				{
-					Singletons.combatLog.println("$6" + Localization.getString(global::StrCat.ItemLogs, "You feel that you have forgotten something."));
+					Singletons.combatLog.println("$6" + Localization.getString(StrCat.ItemLogs, "You feel that you have forgotten something."));
 					Singletons.player.forgetAllTalents();
 				}
 
 				if (scroll.isBlessed())
 				{
-					Singletons.combatLog.println("$6" + Localization.getString(global::StrCat.ScrollLogs, "You suddenly feel as if you've traveled 88 mph."));
+					Singletons.combatLog.println("$6" + Localization.getString(StrCat.ScrollLogs, "You suddenly feel as if you've traveled 88 mph."));
 					Singletons.player.finishEncounter();
 					Singletons.player.finishQuest(false);
 				}
 				else
 				{
-					Singletons.combatLog.println("$6" + Localization.getString(global::StrCat.ScrollLogs, "You suddenly get a strange deja vu feeling."));
+					Singletons.combatLog.println("$6" + Localization.getString(StrCat.ScrollLogs, "You suddenly get a strange deja vu feeling."));
 					Singletons.player.finishEncounter();
 					Singletons.player.cancelQuest();
 				}

@@ -67,36 +67,36 @@ namespace Rogue.Logic.Knowledge
 		{
 			SpellData[] data = new SpellData[]
 			{
-				new SpellData("Wand of Blizzard",      StrCat.WandNames, StrCat.WandDescs, 200, 3, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Burning",       StrCat.WandNames, StrCat.WandDescs, 100, 5, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Channeling",    StrCat.WandNames, StrCat.WandDescs,  75, 5, TargetType.Self,   Spells.CastModifier.Stamina),
-				new SpellData("Wand of Chilling",      StrCat.WandNames, StrCat.WandDescs, 100, 5, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Corruption",    StrCat.WandNames, StrCat.WandDescs, 200, 3, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Crippling",     StrCat.WandNames, StrCat.WandDescs, 100, 5, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Crushing",      StrCat.WandNames, StrCat.WandDescs, 150, 1, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Entrapment",    StrCat.WandNames, StrCat.WandDescs, 200, 2, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Excavation",    StrCat.WandNames, StrCat.WandDescs, 150, 3, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Freezing",      StrCat.WandNames, StrCat.WandDescs, 150, 2, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Infection",     StrCat.WandNames, StrCat.WandDescs, 200, 3, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Inferno",       StrCat.WandNames, StrCat.WandDescs, 200, 3, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Knocking",      StrCat.WandNames, StrCat.WandDescs, 200, 2, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Maelstrom",     StrCat.WandNames, StrCat.WandDescs, 200, 1, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Melting",       StrCat.WandNames, StrCat.WandDescs, 150, 2, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Pollution",     StrCat.WandNames, StrCat.WandDescs, 200, 3, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Shifting",      StrCat.WandNames, StrCat.WandDescs,  75, 5, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Shocking",      StrCat.WandNames, StrCat.WandDescs, 100, 5, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Tempest",       StrCat.WandNames, StrCat.WandDescs, 200, 3, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Wishing",       StrCat.WandNames, StrCat.WandDescs, 500, 5, TargetType.Self,   Spells.CastModifier.Stamina),
-				new SpellData("Wand of Wonders",       StrCat.WandNames, StrCat.WandDescs, 250, 1, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Zapping",       StrCat.WandNames, StrCat.WandDescs, 150, 2, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Baffling",      StrCat.WandNames, StrCat.WandDescs, 200, 3, TargetType.Self,   Spells.CastModifier.Stamina),
-				new SpellData("Wand of Bloodletting",  StrCat.WandNames, StrCat.WandDescs, 200, 3, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Disarming",     StrCat.WandNames, StrCat.WandDescs, 150, 2, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Ensnaring",     StrCat.WandNames, StrCat.WandDescs, 100, 3, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Gobsmacking",   StrCat.WandNames, StrCat.WandDescs, 100, 3, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Rituals",       StrCat.WandNames, StrCat.WandDescs, 100, 2, TargetType.Cursor, Spells.CastModifier.Stamina),
-				new SpellData("Wand of Scripting",     StrCat.WandNames, StrCat.WandDescs, 250, 2, TargetType.Item,   Spells.CastModifier.Stamina),
-				new SpellData("Wand of Torture",       StrCat.WandNames, StrCat.WandDescs, 150, 2, TargetType.Cursor, Spells.CastModifier.Stamina)
+				new SpellData("Wand of Blizzard",      StrCat.WandNames, StrCat.WandDescs, 200, 3, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Burning",       StrCat.WandNames, StrCat.WandDescs, 100, 5, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Channeling",    StrCat.WandNames, StrCat.WandDescs,  75, 5, TargetType.Self,   CastModifier.Stamina),
+				new SpellData("Wand of Chilling",      StrCat.WandNames, StrCat.WandDescs, 100, 5, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Corruption",    StrCat.WandNames, StrCat.WandDescs, 200, 3, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Crippling",     StrCat.WandNames, StrCat.WandDescs, 100, 5, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Crushing",      StrCat.WandNames, StrCat.WandDescs, 150, 1, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Entrapment",    StrCat.WandNames, StrCat.WandDescs, 200, 2, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Excavation",    StrCat.WandNames, StrCat.WandDescs, 150, 3, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Freezing",      StrCat.WandNames, StrCat.WandDescs, 150, 2, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Infection",     StrCat.WandNames, StrCat.WandDescs, 200, 3, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Inferno",       StrCat.WandNames, StrCat.WandDescs, 200, 3, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Knocking",      StrCat.WandNames, StrCat.WandDescs, 200, 2, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Maelstrom",     StrCat.WandNames, StrCat.WandDescs, 200, 1, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Melting",       StrCat.WandNames, StrCat.WandDescs, 150, 2, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Pollution",     StrCat.WandNames, StrCat.WandDescs, 200, 3, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Shifting",      StrCat.WandNames, StrCat.WandDescs,  75, 5, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Shocking",      StrCat.WandNames, StrCat.WandDescs, 100, 5, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Tempest",       StrCat.WandNames, StrCat.WandDescs, 200, 3, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Wishing",       StrCat.WandNames, StrCat.WandDescs, 500, 5, TargetType.Self,   CastModifier.Stamina),
+				new SpellData("Wand of Wonders",       StrCat.WandNames, StrCat.WandDescs, 250, 1, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Zapping",       StrCat.WandNames, StrCat.WandDescs, 150, 2, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Baffling",      StrCat.WandNames, StrCat.WandDescs, 200, 3, TargetType.Self,   CastModifier.Stamina),
+				new SpellData("Wand of Bloodletting",  StrCat.WandNames, StrCat.WandDescs, 200, 3, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Disarming",     StrCat.WandNames, StrCat.WandDescs, 150, 2, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Ensnaring",     StrCat.WandNames, StrCat.WandDescs, 100, 3, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Gobsmacking",   StrCat.WandNames, StrCat.WandDescs, 100, 3, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Rituals",       StrCat.WandNames, StrCat.WandDescs, 100, 2, TargetType.Cursor, CastModifier.Stamina),
+				new SpellData("Wand of Scripting",     StrCat.WandNames, StrCat.WandDescs, 250, 2, TargetType.Item,   CastModifier.Stamina),
+				new SpellData("Wand of Torture",       StrCat.WandNames, StrCat.WandDescs, 150, 2, TargetType.Cursor, CastModifier.Stamina)
 			};
 
 			DATA = data;
@@ -477,12 +477,12 @@ namespace Rogue.Logic.Knowledge
 									{
 										// Blindness lasts a flat 2D6 turns. The other statuses add
 										// mastery to their duration.
-										case 1: if (!dst.isImmuneToBlind())      dst.getEffects().addStatusEffect(Effects.Status.BLIND,       Dice.roll("2D6"),          mastery, src.getID(), false); break;
-										case 2: if (!dst.isImmuneToConfusion())  dst.getEffects().addStatusEffect(Effects.Status.CONFUSED,    Dice.roll("2D6") + mastery, mastery, src.getID(), false); break;
-										case 3: if (!dst.isImmuneToDeafen())     dst.getEffects().addStatusEffect(Effects.Status.DEAFENED,    Dice.roll("2D6") + mastery, mastery, src.getID(), false); break;
-										case 4: if (!dst.isImmuneToParalysis())  dst.getEffects().addStatusEffect(Effects.Status.PARALYZED,   Dice.roll("2D6") + mastery, mastery, src.getID(), false); break;
-										case 5: if (!dst.isImmuneToSilence())    dst.getEffects().addStatusEffect(Effects.Status.SILENCED,    Dice.roll("2D6") + mastery, mastery, src.getID(), false); break;
-										case 6: if (!dst.isImmuneToSleep())      dst.getEffects().addStatusEffect(Effects.Status.SLEEPING,    Dice.roll("2D6") + mastery, mastery, src.getID(), false); break;
+										case 1: if (!dst.isImmuneToBlind())      dst.getEffects().addStatusEffect(Effects.BLINDED,       Dice.roll("2D6"),          mastery, src.getID(), false); break;
+										case 2: if (!dst.isImmuneToConfusion())  dst.getEffects().addStatusEffect(Effects.CONFUSED,    Dice.roll("2D6") + mastery, mastery, src.getID(), false); break;
+										case 3: if (!dst.isImmuneToDeafen())     dst.getEffects().addStatusEffect(Effects.DEAFENED,    Dice.roll("2D6") + mastery, mastery, src.getID(), false); break;
+										case 4: if (!dst.isImmuneToParalysis())  dst.getEffects().addStatusEffect(Effects.PARALYSED,   Dice.roll("2D6") + mastery, mastery, src.getID(), false); break;
+										case 5: if (!dst.isImmuneToSilence())    dst.getEffects().addStatusEffect(Effects.SILENCED,    Dice.roll("2D6") + mastery, mastery, src.getID(), false); break;
+										case 6: if (!dst.isImmuneToSleep())      dst.getEffects().addStatusEffect(Effects.ASLEEP,    Dice.roll("2D6") + mastery, mastery, src.getID(), false); break;
 									}
 								}
 							}
@@ -931,7 +931,7 @@ namespace Rogue.Logic.Knowledge
 							Actions.handleTileEntry(src, newLocation.x, newLocation.y);
 							ParticleEffects.showWandEffect(SHIFTING, newLocation.x, newLocation.y, 0);
 							// SHIFTED lasts 2 turns, or D3+2 when the creature is hasted.
-							src.getEffects().addStatusEffect(Effects.Status.SHIFTED, src.getNumberOfHasteEffects() > 0 ? Dice.roll("D3+2") : 2, wand.getMastery(), src.getID(), false);
+							src.getEffects().addStatusEffect(Effects.DISORIENTED, src.getNumberOfHasteEffects() > 0 ? Dice.roll("D3+2") : 2, wand.getMastery(), src.getID(), false);
 						}
 					}
 					else
@@ -955,8 +955,8 @@ namespace Rogue.Logic.Knowledge
 
 						ParticleEffects.showWandEffect(SHIFTING, x, y, 0);
 						ParticleEffects.showWandEffect(SHIFTING, sx, sy, 0);
-						src.getEffects().addStatusEffect(Effects.Status.SHIFTED, src.getNumberOfHasteEffects() > 0 ? Dice.roll("D3+2") : 2, wand.getMastery(), src.getID(), false);
-						target.getEffects().addStatusEffect(Effects.Status.SHIFTED, target.getNumberOfHasteEffects() > 0 ? Dice.roll("D3+2") : 2, wand.getMastery(), src.getID(), false);
+						src.getEffects().addStatusEffect(Effects.DISORIENTED, src.getNumberOfHasteEffects() > 0 ? Dice.roll("D3+2") : 2, wand.getMastery(), src.getID(), false);
+						target.getEffects().addStatusEffect(Effects.DISORIENTED, target.getNumberOfHasteEffects() > 0 ? Dice.roll("D3+2") : 2, wand.getMastery(), src.getID(), false);
 					}
 				}
 				else
@@ -975,7 +975,7 @@ namespace Rogue.Logic.Knowledge
 
 						Actions.handleTileEntry(src, x, y);
 						ParticleEffects.showWandEffect(SHIFTING, x, y, 0);
-						src.getEffects().addStatusEffect(Effects.Status.SHIFTED, src.getNumberOfHasteEffects() > 0 ? Dice.roll("D3+2") : 2, wand.getMastery(), src.getID(), false);
+						src.getEffects().addStatusEffect(Effects.DISORIENTED, src.getNumberOfHasteEffects() > 0 ? Dice.roll("D3+2") : 2, wand.getMastery(), src.getID(), false);
 					}
 					else
 					{
@@ -1167,8 +1167,8 @@ namespace Rogue.Logic.Knowledge
 				{
 					Actions.handleTileEntry(creatures[i], locations[i].x, locations[i].y);
 					// Confusion is given no source ID, unlike SHIFTED, which records the caster.
-					creatures[i].getEffects().addStatusEffect(Effects.Status.CONFUSED, Dice.roll("D3") + wand.getMastery(), wand.getMastery(), null, false);
-					creatures[i].getEffects().addStatusEffect(Effects.Status.SHIFTED, creatures[i].getNumberOfHasteEffects() > 0 ? Dice.roll("D3+2") : 2, wand.getMastery(), src.getID(), false);
+					creatures[i].getEffects().addStatusEffect(Effects.CONFUSED, Dice.roll("D3") + wand.getMastery(), wand.getMastery(), null, false);
+					creatures[i].getEffects().addStatusEffect(Effects.DISORIENTED, creatures[i].getNumberOfHasteEffects() > 0 ? Dice.roll("D3+2") : 2, wand.getMastery(), src.getID(), false);
 					ParticleEffects.showWandEffect(BAFFLING, locations[i].x, locations[i].y, 0);
 				}
 			}
@@ -1201,7 +1201,7 @@ namespace Rogue.Logic.Knowledge
 						// Bleeding lasts mastery * 6 turns, with mastery 0 treated as 1, so the
 						// minimum is 6 turns.
 						int turns = wand.getMastery() > 0 ? wand.getMastery() : 1;
-						target.getEffects().addStatusEffect(Effects.Status.BLEEDING, turns * 6, wand.getMastery(), src.getID(), false);
+						target.getEffects().addStatusEffect(Effects.WOUNDED, turns * 6, wand.getMastery(), src.getID(), false);
 					}
 					else Localization.printWandHasNoEffect(src, wand, target);
 				}

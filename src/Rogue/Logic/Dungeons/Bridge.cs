@@ -1,0 +1,15 @@
+using Jaldalin.XML;
+
+namespace Rogue.Logic.Dungeons
+{
+	// ==============================================================================
+	public class Bridge : Tile, Triggerable
+	{
+		// ==========================================================================
+		public Bridge(XMLNode node)
+			: base(TileType.Bridge)
+		{
+			fromXMLNode(node);
+		}
+	}
+}

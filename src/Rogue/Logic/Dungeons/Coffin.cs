@@ -1,0 +1,15 @@
+using Jaldalin.XML;
+
+namespace Rogue.Logic.Dungeons
+{
+	// ==============================================================================
+	public class Coffin : Tile
+	{
+		// ==========================================================================
+		public Coffin(XMLNode node)
+			: base(TileType.Coffin)
+		{
+			fromXMLNode(node);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace Rogue.Logic.Dungeons
+{
+	// ==============================================================================
+	public static class MapUtils
+	{
+	}
+}

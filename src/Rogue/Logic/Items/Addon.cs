@@ -1,0 +1,11 @@
+namespace Rogue.Logic.Items
+{
+
+	public class Addon : Item
+	{
+		public Addon() : base(ItemType.Addon)
+		{
+		}
+	}
+
+}

@@ -1,0 +1,11 @@
+namespace Rogue.Logic.Items
+{
+
+	/// <summary>
+	/// The items a creature has equipped, indexed by EquipmentSlots.
+	/// </summary>
+	public class Equipment
+	{
+	}
+
+}

@@ -1,0 +1,11 @@
+namespace Rogue.Logic.Items
+{
+
+	public class Potion : Item
+	{
+		public Potion() : base(ItemType.Potion)
+		{
+		}
+	}
+
+}

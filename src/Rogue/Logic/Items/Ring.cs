@@ -1,0 +1,11 @@
+namespace Rogue.Logic.Items
+{
+
+	public class Ring : Item
+	{
+		public Ring() : base(ItemType.Ring)
+		{
+		}
+	}
+
+}

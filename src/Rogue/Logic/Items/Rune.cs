@@ -1,0 +1,11 @@
+namespace Rogue.Logic.Items
+{
+
+	public class Rune : Item
+	{
+		public Rune() : base(ItemType.Rune)
+		{
+		}
+	}
+
+}
