@@ -323,7 +323,7 @@ namespace Main
 				FileManager.BASE_PATH = "";
 				sessionID = FileManager.getSessionID(FileManager.getApplicationPath());
 				machineID = SystemInfo.deviceUniqueIdentifier;
-				Debugger.debugLevel = (Application.isEditor ? DebugLevel.Normal : DebugLevel.Full);
+				Debugger.debugLevel = (Application.isEditor ? DebugLevel.DEBUG : DebugLevel.FLOOD);
 				if (SystemInfo.operatingSystemFamily == OperatingSystemFamily.Windows)
 					FileManager.BASE_PATH = FileManager.getDocumentPath("/Rogue's Tale/2.0/");
 				else if (SystemInfo.operatingSystemFamily == OperatingSystemFamily.Linux)
@@ -571,11 +571,11 @@ namespace Main
 				Singletons.loadIconAnim.setZOffset(3);
 				Singletons.loadIconAnim.setVisible(false);
 				screenRoot.addChild(Singletons.loadIconAnim);
-				Singletons.dndLayer = new DragAndDropLayer("DragAndDropLayer");
+				Singletons.dndLayer = new DragAndDropLayer("DragAndDropLayer", 0, 0);
 				Singletons.dndLayer.setZOffset(4);
 				Singletons.dndLayer.setVisible(false);
 				screenRoot.addChild(Singletons.dndLayer);
-				Singletons.dndItem = new ItemAnim("DragAndDropItem");
+				Singletons.dndItem = new ItemAnim("DragAndDropItem", 0, 0, AnimObject.Align.Center);
 				Singletons.dndLayer.addChild(Singletons.dndItem);
 				if (Singletons.RETINA)
 					Singletons.dndItem.setScale(1.25f);
@@ -1172,7 +1172,7 @@ namespace Main
 		 */
 		public void handleInputEvent (InputEvent e)
 		{
-			if (e.getID() == InputEventId.ButtonAction)
+			if (e.getID() == InputEvent.ACTION_EVENT)
 			{
 				if (e.getText() != null)
 				{
@@ -1248,7 +1248,7 @@ namespace Main
 
 		public void handleTimerEvent (TimerEvent e)
 		{
-			if (e.getSource() == pingTimer && e.getID() == TimerEventId.Trigger)
+			if (e.getSource() == pingTimer && e.getID() == TimerEvent.TIMER_TICKED)
 			{
 				if (socket != null)
 				{
@@ -2676,7 +2676,7 @@ namespace Main
 						{
 							if (Achievements.isCompleted(Heritage.THE_PINK_ORDER, false) == false &&
 								Singletons.player.isPinkShirt() &&
-								Singletons.player.getEquippedItem(EquipSlot.Shirt) == null)
+								Singletons.player.getEquippedItem((int)EquipmentSlot.Armour) == null)
 							{
 								global::Rogue.Logic.Actions.handleShirtEncounter(ShirtColor.Pink);
 								Singletons.areaAnim.repaint();
@@ -2736,27 +2736,27 @@ namespace Main
 									// applied, in this fixed order. Deafen and silence are added
 									// independently afterwards.
 									if (Singletons.player.isImmuneToBlind() == false)
-										Singletons.player.getEffects().addStatusEffect(StatusEffectId.Blind, 12, 5, null);
+										Singletons.player.getEffects().addStatusEffect(Effects.BLINDED, 12, 5, null);
 									else if (Singletons.player.isImmuneToConfusion() == false)
-										Singletons.player.getEffects().addStatusEffect(StatusEffectId.Confused, 12, 5, null);
+										Singletons.player.getEffects().addStatusEffect(Effects.CONFUSED, 12, 5, null);
 									else if (Singletons.player.isImmuneToPolymorph() == false)
-										Singletons.player.getEffects().addStatusEffect(StatusEffectId.Polymorph, 12, 5, null);
+										Singletons.player.getEffects().addStatusEffect(Effects.POLYMORPHED, 12, 5, null);
 									else if (Singletons.player.isImmuneToFear() == false)
-										Singletons.player.getEffects().addStatusEffect(StatusEffectId.Feared, 12, 5, null);
+										Singletons.player.getEffects().addStatusEffect(Effects.AFRAID, 12, 5, null);
 									else if (Singletons.player.isImmuneToCharm() == false)
-										Singletons.player.getEffects().addStatusEffect(StatusEffectId.Charmed, 12, 5, null);
+										Singletons.player.getEffects().addStatusEffect(Effects.CHARMED, 12, 5, null);
 									else if (Singletons.player.isImmuneToFrost() == false)
-										Singletons.player.getEffects().addStatusEffect(StatusEffectId.Slowed, 12, 5, null);
+										Singletons.player.getEffects().addStatusEffect(Effects.SLOWED, 12, 5, null);
 									else if (Singletons.player.isImmuneToShock() == false)
-										Singletons.player.getEffects().addStatusEffect(StatusEffectId.Hasted, 12, 5, null);
+										Singletons.player.getEffects().addStatusEffect(Effects.HASTENED, 12, 5, null);
 									else if (Singletons.player.isImmuneToParalysis() == false)
-										Singletons.player.getEffects().addStatusEffect(StatusEffectId.Paralyzed, 12, 5, null);
+										Singletons.player.getEffects().addStatusEffect(Effects.PARALYSED, 12, 5, null);
 									else if (Singletons.player.isImmuneToStun() == false)
-										Singletons.player.getEffects().addStatusEffect(StatusEffectId.Stunned, 12, 5, null);
+										Singletons.player.getEffects().addStatusEffect(Effects.STUNNED, 12, 5, null);
 									if (Singletons.player.isImmuneToDeafen() == false)
-										Singletons.player.getEffects().addStatusEffect(StatusEffectId.Deafened, 12, 5, null);
+										Singletons.player.getEffects().addStatusEffect(Effects.DEAFENED, 12, 5, null);
 									if (Singletons.player.isImmuneToSilence() == false)
-										Singletons.player.getEffects().addStatusEffect(StatusEffectId.Silenced, 12, 5, null);
+										Singletons.player.getEffects().addStatusEffect(Effects.SILENCED, 12, 5, null);
 									Statistics.set(Statistic.TROLLS_KILLED, 0);
 									Statistics.inc(Statistic.TROLLS_SPAWNED, 1);
 									global::Rogue.Logic.GameLogic.skipTurn(0);
@@ -2765,8 +2765,8 @@ namespace Main
 						}
 						else if (message.CompareTo(Localization.getString(StrCat.Achievements, "Mike is rite!")) == 0)
 						{
-							if (Singletons.player.isAffectedBy(StatusEffectId.NoAuthority) == false && Achievements.isCompleted(Challenge.DWARFAGEDDON) == false)
-								Singletons.player.getEffects().addStatusEffect(StatusEffectId.NoAuthority, 6000, 5, null);
+							if (Singletons.player.isAffectedBy(Effects.INFORMED) == false && Achievements.isCompleted(Challenge.DWARFAGEDDON) == false)
+								Singletons.player.getEffects().addStatusEffect(Effects.INFORMED, 6000, 5, null);
 						}
 
 						// secret puzzle value

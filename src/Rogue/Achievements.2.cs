@@ -2,6 +2,7 @@ using UnityEngine;
 using Jaldalin.Utils;
 using System.Collections.Generic;
 using Rogue.Logic.Items;
+using Rogue.Logic.Knowledge;
 
 namespace Rogue
 {    
@@ -290,17 +291,17 @@ namespace Rogue
                                             {
                                                 case 0:
                                                 {
-                                                    weapon.setEnchant(Enchant.MIND_CONTROL);
+                                                    weapon.setEnchant(Enchants.MIND_CONTROL);
                                                     break;
                                                 }
                                                 case 1:
                                                 {
-                                                    weapon.setEnchant(Enchant.ASSAIL);
+                                                    weapon.setEnchant(Enchants.ASSAIL);
                                                     break;
                                                 }
                                                 case 2:
                                                 {
-                                                    weapon.setEnchant(Enchant.RECHARGE);
+                                                    weapon.setEnchant(Enchants.RECHARGE);
                                                     break;
                                                 }
                                             }
@@ -311,37 +312,37 @@ namespace Rogue
                                             {
                                                 case 0:
                                                 {
-                                                    weapon.setEnchant(Enchant.ADEPT_ASSASSIN);
+                                                    weapon.setEnchant(Enchants.ADEPT_ASSASSIN);
                                                     break;
                                                 }
                                                 case 1:
                                                 {
-                                                    weapon.setEnchant(Enchant.CRUSE);
+                                                    weapon.setEnchant(Enchants.CRUSE);
                                                     break;
                                                 }
                                                 case 2:
                                                 {
-                                                    weapon.setEnchant(Enchant.PARASITE);
+                                                    weapon.setEnchant(Enchants.PARASITE);
                                                     break;
                                                 }
                                                 case 3:
                                                 {
-                                                    weapon.setEnchant(Enchant.LIFESTEALTH);
+                                                    weapon.setEnchant(Enchants.LIFESTEALTH);
                                                     break;
                                                 }
                                                 case 4:
                                                 {
-                                                    weapon.setEnchant(Enchant.HARVEST);
+                                                    weapon.setEnchant(Enchants.HARVEST);
                                                     break;
                                                 }
                                                 case 5:
                                                 {
-                                                    weapon.setEnchant(Enchant.EXECUTIONERS_SMILE);
+                                                    weapon.setEnchant(Enchants.EXECUTIONERS_SMILE);
                                                     break;
                                                 }
                                                 case 6:
                                                 {
-                                                    weapon.setEnchant(Enchant.FRUGALITY);
+                                                    weapon.setEnchant(Enchants.FRUGALITY);
                                                     break;
                                                 }
                                             }
@@ -349,7 +350,7 @@ namespace Rogue
                                         else if (weapon.isDigger())
                                         {
                                             // Diggers always get MOLE, with no random draw.
-                                            weapon.setEnchant(Enchant.MOLE);
+                                            weapon.setEnchant(Enchants.MOLE);
                                         }
                                         else
                                         {
@@ -364,52 +365,52 @@ namespace Rogue
                                                     // strength, so a tie gives POWERFUL.
                                                     if (Singletons.player.getAgility() > Singletons.player.getStrength() || weapon.isRanged())
                                                     {
-                                                        weapon.setEnchant(Enchant.QUICK);
+                                                        weapon.setEnchant(Enchants.QUICK);
                                                     }
                                                     else
                                                     {
-                                                        weapon.setEnchant(Enchant.POWERFUL);
+                                                        weapon.setEnchant(Enchants.POWERFUL);
                                                     }
                                                     break;
                                                 }
                                                 case 1:
                                                 {
-                                                    weapon.setEnchant(Enchant.ADEPT_ASSASSIN);
+                                                    weapon.setEnchant(Enchants.ADEPT_ASSASSIN);
                                                     break;
                                                 }
                                                 case 2:
                                                 {
-                                                    weapon.setEnchant(Enchant.CRUSE);
+                                                    weapon.setEnchant(Enchants.CRUSE);
                                                     break;
                                                 }
                                                 case 3:
                                                 {
-                                                    weapon.setEnchant(Enchant.PARASITE);
+                                                    weapon.setEnchant(Enchants.PARASITE);
                                                     break;
                                                 }
                                                 case 4:
                                                 {
-                                                    weapon.setEnchant(Enchant.LIFESTEALTH);
+                                                    weapon.setEnchant(Enchants.LIFESTEALTH);
                                                     break;
                                                 }
                                                 case 5:
                                                 {
-                                                    weapon.setEnchant(Enchant.HARVEST);
+                                                    weapon.setEnchant(Enchants.HARVEST);
                                                     break;
                                                 }
                                                 case 6:
                                                 {
-                                                    weapon.setEnchant(Enchant.EXECUTIONERS_SMILE);
+                                                    weapon.setEnchant(Enchants.EXECUTIONERS_SMILE);
                                                     break;
                                                 }
                                                 case 7:
                                                 {
-                                                    weapon.setEnchant(Enchant.ASSAIL);
+                                                    weapon.setEnchant(Enchants.ASSAIL);
                                                     break;
                                                 }
                                                 case 8:
                                                 {
-                                                    weapon.setEnchant(Enchant.FRUGALITY);
+                                                    weapon.setEnchant(Enchants.FRUGALITY);
                                                     break;
                                                 }
                                             }
@@ -426,42 +427,42 @@ namespace Rogue
                                             {
                                                 case 0:
                                                 {
-                                                    shield.setEnchant(Enchant.INERTIA);
+                                                    shield.setEnchant(Enchants.INERTIA);
                                                     break;
                                                 }
                                                 case 1:
                                                 {
-                                                    shield.setEnchant(Enchant.ADEPT_ASSASSIN);
+                                                    shield.setEnchant(Enchants.ADEPT_ASSASSIN);
                                                     break;
                                                 }
                                                 case 2:
                                                 {
-                                                    shield.setEnchant(Enchant.CRUSE);
+                                                    shield.setEnchant(Enchants.CRUSE);
                                                     break;
                                                 }
                                                 case 3:
                                                 {
-                                                    shield.setEnchant(Enchant.PARASITE);
+                                                    shield.setEnchant(Enchants.PARASITE);
                                                     break;
                                                 }
                                                 case 4:
                                                 {
-                                                    shield.setEnchant(Enchant.LIFESTEALTH);
+                                                    shield.setEnchant(Enchants.LIFESTEALTH);
                                                     break;
                                                 }
                                                 case 5:
                                                 {
-                                                    shield.setEnchant(Enchant.HARVEST);
+                                                    shield.setEnchant(Enchants.HARVEST);
                                                     break;
                                                 }
                                                 case 6:
                                                 {
-                                                    shield.setEnchant(Enchant.RECHARGE);
+                                                    shield.setEnchant(Enchants.RECHARGE);
                                                     break;
                                                 }
                                                 case 7:
                                                 {
-                                                    shield.setEnchant(Enchant.FRUGALITY);
+                                                    shield.setEnchant(Enchants.FRUGALITY);
                                                     break;
                                                 }
                                             }
@@ -479,63 +480,63 @@ namespace Rogue
                                                     // or POWERFUL, with ties going to POWERFUL.
                                                     case 0:
                                                     {
-                                                        if (Singletons.player.isTalentKnown(Talent.UNARMED))
+                                                        if (Singletons.player.isTalentKnown(Talents.UNARMED))
                                                         {
                                                             if (RNG.random(2) == 1)
                                                             {
-                                                                armour.setEnchant(Enchant.ONE_STRIKE);
+                                                                armour.setEnchant(Enchants.ONE_STRIKE);
                                                             }
                                                             else
                                                             {
-                                                                armour.setEnchant(Enchant.FIST_STRIKE);
+                                                                armour.setEnchant(Enchants.FIST_STRIKE);
                                                             }
                                                         }
                                                         else
                                                         {
                                                             if (Singletons.player.getAgility() > Singletons.player.getStrength())
                                                             {
-                                                                armour.setEnchant(Enchant.QUICK);
+                                                                armour.setEnchant(Enchants.QUICK);
                                                             }
                                                             else
                                                             {
-                                                                armour.setEnchant(Enchant.POWERFUL);
+                                                                armour.setEnchant(Enchants.POWERFUL);
                                                             }
                                                         }
                                                         break;
                                                     }
                                                     case 1:
                                                     {
-                                                        armour.setEnchant(Enchant.ADEPT_ASSASSIN);
+                                                        armour.setEnchant(Enchants.ADEPT_ASSASSIN);
                                                         break;
                                                     }
                                                     case 2:
                                                     {
-                                                        armour.setEnchant(Enchant.CRUSE);
+                                                        armour.setEnchant(Enchants.CRUSE);
                                                         break;
                                                     }
                                                     case 3:
                                                     {
-                                                        armour.setEnchant(Enchant.PARASITE);
+                                                        armour.setEnchant(Enchants.PARASITE);
                                                         break;
                                                     }
                                                     case 4:
                                                     {
-                                                        armour.setEnchant(Enchant.LIFESTEALTH);
+                                                        armour.setEnchant(Enchants.LIFESTEALTH);
                                                         break;
                                                     }
                                                     case 5:
                                                     {
-                                                        armour.setEnchant(Enchant.HARVEST);
+                                                        armour.setEnchant(Enchants.HARVEST);
                                                         break;
                                                     }
                                                     case 6:
                                                     {
-                                                        armour.setEnchant(Enchant.RECHARGE);
+                                                        armour.setEnchant(Enchants.RECHARGE);
                                                         break;
                                                     }
                                                     case 7:
                                                     {
-                                                        armour.setEnchant(Enchant.FRUGALITY);
+                                                        armour.setEnchant(Enchants.FRUGALITY);
                                                         break;
                                                     }
                                                 }
@@ -550,63 +551,63 @@ namespace Rogue
                                                     {
                                                         case 0:
                                                         {
-                                                            if (Singletons.player.isTalentKnown(Talent.UNARMED))
+                                                            if (Singletons.player.isTalentKnown(Talents.UNARMED))
                                                             {
                                                                 if (RNG.random(2) == 1)
                                                                 {
-                                                                    addon.setEnchant(Enchant.ONE_STRIKE);
+                                                                    addon.setEnchant(Enchants.ONE_STRIKE);
                                                                 }
                                                                 else
                                                                 {
-                                                                    addon.setEnchant(Enchant.FIST_STRIKE);
+                                                                    addon.setEnchant(Enchants.FIST_STRIKE);
                                                                 }
                                                             }
                                                             else
                                                             {
                                                                 if (Singletons.player.getAgility() > Singletons.player.getStrength())
                                                                 {
-                                                                    addon.setEnchant(Enchant.QUICK);
+                                                                    addon.setEnchant(Enchants.QUICK);
                                                                 }
                                                                 else
                                                                 {
-                                                                    addon.setEnchant(Enchant.POWERFUL);
+                                                                    addon.setEnchant(Enchants.POWERFUL);
                                                                 }
                                                             }
                                                             break;
                                                         }
                                                         case 1:
                                                         {
-                                                            addon.setEnchant(Enchant.ADEPT_ASSASSIN);
+                                                            addon.setEnchant(Enchants.ADEPT_ASSASSIN);
                                                             break;
                                                         }
                                                         case 2:
                                                         {
-                                                            addon.setEnchant(Enchant.CRUSE);
+                                                            addon.setEnchant(Enchants.CRUSE);
                                                             break;
                                                         }
                                                         case 3:
                                                         {
-                                                            addon.setEnchant(Enchant.PARASITE);
+                                                            addon.setEnchant(Enchants.PARASITE);
                                                             break;
                                                         }
                                                         case 4:
                                                         {
-                                                            addon.setEnchant(Enchant.LIFESTEALTH);
+                                                            addon.setEnchant(Enchants.LIFESTEALTH);
                                                             break;
                                                         }
                                                         case 5:
                                                         {
-                                                            addon.setEnchant(Enchant.HARVEST);
+                                                            addon.setEnchant(Enchants.HARVEST);
                                                             break;
                                                         }
                                                         case 6:
                                                         {
-                                                            addon.setEnchant(Enchant.RECHARGE);
+                                                            addon.setEnchant(Enchants.RECHARGE);
                                                             break;
                                                         }
                                                         case 7:
                                                         {
-                                                            addon.setEnchant(Enchant.FRUGALITY);
+                                                            addon.setEnchant(Enchants.FRUGALITY);
                                                             break;
                                                         }
                                                     }

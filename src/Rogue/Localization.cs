@@ -6,17 +6,13 @@ using UnityEngine;
 using Jaldalin.XML;
 using Jaldalin.Utils;
 
-using Rogue.Interfaces;
 using Rogue.Gfx;
 using Rogue.Gfx.Anims;
-using Rogue.Gfx.Menus;
 using Rogue.Logic;
 using Rogue.Logic.Creatures;
-using Rogue.Logic.Creatures.Modes;
 using Rogue.Logic.Dungeons;
 using Rogue.Logic.Items;
 using Rogue.Logic.Knowledge;
-using Rogue.Logic.Dungeons.Rooms;
 
 namespace Rogue
 {
@@ -57,7 +53,7 @@ namespace Rogue
 			Potions.initStaticData();
 			Wands.initStaticData();
 
-			Rune.initStaticData();
+			Logic.Items.Rune.initStaticData();
 
 			EffectAnim.initStaticData();
 		}

@@ -128,7 +128,7 @@ namespace Rogue
 		public static XMLTree toXMLTree()
 		{
 			// Combine all objects that need to be saved into one XMLTree that can be written as one file.
-			XMLTree tree = new XMLTree("<singletons\"/>\n");
+			XMLTree tree = new XMLTree("<singletons/>\n");
 			tree.getRoot().addAttribute("amuletmask", ArrayUtils.arrayToString(amuletMask, ','));
 			tree.getRoot().addAttribute("ringmask", ArrayUtils.arrayToString(ringMask, ','));
 			tree.getRoot().addAttribute("wandmask", ArrayUtils.arrayToString(wandMask, ','));
@@ -767,7 +767,7 @@ namespace Rogue
 					setArea(newArea, location, true);
 
 					// Some events have immediate path completion
-					if (questData.gameEvent != Player.GameEvent.NONE)
+					if (questData.gameEvent != Player.GameEvent.UNDEFINED)
 						player.setCompleted(questData.gameEvent, true);
 					// Dungeon specific spawns and rewards
 					if (questData.type != QuestType.Artificer)
@@ -987,11 +987,11 @@ namespace Rogue
 						{
 							// Boss battle
 						}
-						else if (questData.type == QuestType.Zombert)
+						else if (questData.type == QuestType.Cemetery)
 						{
 							// Cave entry and mongrel check is handled in Area.canCenterMove..
 						}
-						else if (questData.type == QuestType.Commerce)
+						else if (questData.type == QuestType.Salesman)
 						{
 						}
 					}
@@ -1056,7 +1056,7 @@ namespace Rogue
 			}
 			else
 			{
-				if (gameType == TcgGameType.Tragedy)
+				if (gameType == TcgGameType.Tutorial)
 				{
 					Achievements.setCompleted(Heritage.TRAGICAL_GATHERING, true, false);
 					// Clean up the Tragical Album if it's important for Meat Luncheon

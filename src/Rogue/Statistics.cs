@@ -1,7 +1,6 @@
 using Rogue.Logic.Items;
 using Jaldalin.Utils;
 using Jaldalin.XML;
-using Rogue.Logic.CharGen;
 
 namespace Rogue
 {

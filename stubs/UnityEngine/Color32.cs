@@ -9,9 +9,5 @@ namespace UnityEngine {
 		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
 		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-		public static implicit operator Color32(Color c) {
-			return new Color32(toByte(c.r), toByte(c.g), toByte(c.b), toByte(c.a));
-		}
-		private static byte toByte(float f) { return (byte) System.Math.Round(System.Math.Clamp(f, 0f, 1f) * 255f); }
 	}
 }

@@ -15,9 +15,8 @@ namespace UnityEngine {
 
 		public static Object Load(string path, Type type) {
 			if (type == typeof(TextAsset)) return loadText(path);
-			if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(TEXTURE_SIZE, TEXTURE_SIZE) { name = path };
+			if (type == typeof(Texture2D)) return new Texture2D(TEXTURE_SIZE, TEXTURE_SIZE) { name = path };
 			if (type == typeof(GameObject)) return new GameObject(path);
-			if (type == typeof(Shader)) return new Shader { name = path };
 			if (type == typeof(Material)) return new Material((Shader) null) { name = path };
 			Object placeholder = (Object) Activator.CreateInstance(type);
 			placeholder.name = path;

@@ -230,7 +230,7 @@ namespace Tcg.Logic
                 }
 
                 cards.Add(card);
-                processTcgEvent(new TcgEvent(TcgEvent.ADD_CARD, this));
+                processTcgEvent(new TcgEvent(TcgEvent.CARD_ADDED, this));
             }
         }
 
@@ -241,7 +241,7 @@ namespace Tcg.Logic
             if (cards.Contains(card))
             {
                 cards.Remove(card);
-                processTcgEvent(new TcgEvent(TcgEvent.REMOVE_CARD, this));
+                processTcgEvent(new TcgEvent(TcgEvent.CARD_REMOVED, this));
             }
         }
 
@@ -253,7 +253,7 @@ namespace Tcg.Logic
                 // Same removal as removeCard, but with a different event type; listeners tell the
                 // two apart by it.
                 cards.Remove(card);
-                processTcgEvent(new TcgEvent(TcgEvent.EXHAUST_CARD, this));
+                processTcgEvent(new TcgEvent(TcgEvent.CARD_EXHAUSTED, this));
             }
         }
 

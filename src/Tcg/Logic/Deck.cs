@@ -163,7 +163,7 @@ namespace Tcg.Logic {
             if (card != null) {
                 bool added = false;
 
-                if (type == DeckType.Main) {
+                if (type == DeckType.Draft) {
                     for (int a = 0; a < cards.Count; ++a) {
                         if (((int)card.getCardID()) < ((int)cards[a].getCardID())) {
                             cards.Insert(a, card);

@@ -4,7 +4,6 @@ using System.Text;
 using Jaldalin.XML;
 
 using Rogue;
-using Rogue.Utils;
 
 namespace Tcg.Logic {
     /// <summary>

@@ -388,7 +388,7 @@ namespace Rogue.Logic.Items
 							{
 								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.ZOOMALI_FISH_EATEN, true);
-								creature.getEffects().addDiseaseEffect(StatusEffect.SLOWNESS, 360, isBlessed() ? 3 : 1);
+								creature.getEffects().addDiseaseEffect(Effects.ACHING_MUSCLE, 360, isBlessed() ? 3 : 1);
 							}
 							else if (foodName.CompareTo("Deadsea Fish") == 0)
 							{
@@ -434,10 +434,10 @@ namespace Rogue.Logic.Items
 								return true;
 							}
 						}
-						else if (foodName.CompareTo("Milk") == 0 && creature.isAffectedBy(StatusEffect.GUT_ROT))
+						else if (foodName.CompareTo("Milk") == 0 && creature.isAffectedBy(Effects.DUNGEON_FEVER))
 						{
-							creature.getEffects().removeEffect(creature.getEffects().findEffect(StatusEffect.GUT_ROT));
-							Singletons.combatLog.println(Effects.getRemoveString(creature, StatusEffect.GUT_ROT));
+							creature.getEffects().removeEffect(creature.getEffects().findEffect(Effects.DUNGEON_FEVER));
+							Singletons.combatLog.println(Effects.getRemoveString(creature, Effects.DUNGEON_FEVER));
 							return true;
 						}
 						else if (foodName.CompareTo("Cowrain Extra") == 0 && creature == Singletons.player)
@@ -543,7 +543,7 @@ namespace Rogue.Logic.Items
 					}
 					else if (isInfected())
 					{
-						creature.getEffects().addDiseaseEffect(StatusEffect.GUT_ROT, Dice.roll("6D6"));
+						creature.getEffects().addDiseaseEffect(Effects.DUNGEON_FEVER, Dice.roll("6D6"));
 						if (creature == Singletons.player)
 							Singletons.combatLog.println(Localization.getString(StrCat.FoodLogs, "You feel a burning stomach ache and your bowel hurts."));
 						infected = true;
@@ -592,7 +592,7 @@ namespace Rogue.Logic.Items
 					// so.
 					if (isInfected() && !infected)
 					{
-						creature.getEffects().addDiseaseEffect(StatusEffect.GUT_ROT, Dice.roll("6D6"));
+						creature.getEffects().addDiseaseEffect(Effects.DUNGEON_FEVER, Dice.roll("6D6"));
 						if (creature == Singletons.player)
 							Singletons.combatLog.println(Localization.getString(StrCat.FoodLogs, "You feel a burning stomach ache and your bowel hurts."));
 					}

@@ -14,6 +14,11 @@ namespace Rogue.Logic.Items
 		int getImageCount(bool world);
 
 		void setItemCount(int itemCount);
+
+		/// <summary>
+		/// Stacks with the same id merge; Item supplies it.
+		/// </summary>
+		string getStackID();
 	}
 
 }

@@ -3,7 +3,6 @@ using Jaldalin.Gfx;
 using Jaldalin.Gfx.Anims;
 using Jaldalin.Utils;
 using Rogue;
-using Tcg.Data;
 using Tcg.Logic;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Jaldalin.Gfx;
 using Jaldalin.Gfx.Anims;
-using Jaldalin.Logic;
 using Jaldalin.Utils;
 using Jaldalin.XML;
 using Rogue;
@@ -3155,7 +3154,7 @@ namespace Tcg.Gfx.Screens
 		/// </summary>
 		public void handleAnimEvent (AnimEvent e)
 		{
-			if (e.getID() == AnimEvent.Mutation)
+			if (e.getID() == AnimEvent.ANIM_ENDED)
 			{
 				if (e.getMutator() == cardBurnBlender)
 				{
@@ -3169,7 +3168,7 @@ namespace Tcg.Gfx.Screens
 					proceedGame();
 				}
 			}
-			else if (e.getID() == AnimEvent.Trigger)
+			else if (e.getID() == AnimEvent.TRIGGERED)
 			{
 				if (e.getSource() == cardAnim)
 				{
@@ -3723,7 +3722,7 @@ namespace Tcg.Gfx.Screens
 			
 			switch (e.getID())
 			{
-				case InputEvent.Click:
+				case InputEvent.ACTION_EVENT:
 					if (e.getSource() == menuIcon)
 					{
 						if (gameState == TcgGameState.PlayCards)
@@ -3746,7 +3745,7 @@ namespace Tcg.Gfx.Screens
 						}
 					}
 					break;
-				case InputEvent.Press:
+				case InputEvent.MOUSE_PRESSED:
 					if (e.getButton() == InputEvent.LEFT_BUTTON)
 					{
 						if (e.getSource() is NPCAnim)
@@ -3772,13 +3771,13 @@ namespace Tcg.Gfx.Screens
 						}
 					}
 					break;
-				case InputEvent.Button:
+				case InputEvent.MOUSE_RELEASED:
 					if (e.getSource() is ButtonAnim)
 					{
 						gfx.requestFocus(healthAnim);
 					}
 					break;
-				case InputEvent.Focus:
+				case InputEvent.MOUSE_ENTERED:
 					if (!Singletons.MOBILE)
 					{
 						if (e.getSource() is NPCAnim)
@@ -3791,8 +3790,8 @@ namespace Tcg.Gfx.Screens
 						}
 					}
 					break;
-				case InputEvent.KeyDown:
-				case InputEvent.KeyHeld:
+				case InputEvent.KEY_PRESSED:
+				case InputEvent.KEY_HELD_DOWN:
 				{
 					KeyCode key = e.getKey().keyCode;
 
@@ -3879,48 +3878,48 @@ namespace Tcg.Gfx.Screens
 					}
 				}
 					break;
-				case InputEvent.ClickMove:
-					if (e.getButton() == InputEvent.LEFT_STICK_BUTTON  ||  e.getButton() == InputEvent.RIGHT_STICK_BUTTON)
+				case InputEvent.GAMEPAD_INPUT:
+					if (e.getButton() == InputEvent.LEFT_STICK  ||  e.getButton() == InputEvent.RIGHT_STICK)
 					{
-						if (e.getStickForceY() <= -Joystick.HIGH_FORCE)
+						if (e.getStickForceY() <= -Gamepad.HIGH_FORCE)
 						{
 							handleMoveNorth(e);
 						}
-						else if (e.getStickForceY() >= Joystick.HIGH_FORCE)
+						else if (e.getStickForceY() >= Gamepad.HIGH_FORCE)
 						{
 							handleMoveSouth(e);
 						}
-						else if (e.getStickForceX() <= -Joystick.HIGH_FORCE)
+						else if (e.getStickForceX() <= -Gamepad.HIGH_FORCE)
 						{
 							handleMoveWest(e);
 						}
-						else if (e.getStickForceX() >= Joystick.HIGH_FORCE)
+						else if (e.getStickForceX() >= Gamepad.HIGH_FORCE)
 						{
 							handleMoveEast(e);
 						}
 						
 					}
 					break;
-				case InputEvent.Move:
-				case InputEvent.Scroll:
-					if (e.getButton() == InputEvent.DPAD_UP_BUTTON)
+				case InputEvent.ARROW_PRESSED:
+				case InputEvent.ARROW_HELD_DOWN:
+					if (e.getButton() == InputEvent.ARROW_UP)
 					{
 						handleMoveNorth(e);
 					}
-					else if (e.getButton() == InputEvent.DPAD_DOWN_BUTTON)
+					else if (e.getButton() == InputEvent.ARROW_DOWN)
 					{
 						handleMoveSouth(e);
 					}
-					else if (e.getButton() == InputEvent.DPAD_LEFT_BUTTON)
+					else if (e.getButton() == InputEvent.ARROW_LEFT)
 					{
 						handleMoveWest(e);
 					}
-					else if (e.getButton() == InputEvent.DPAD_RIGHT_BUTTON)
+					else if (e.getButton() == InputEvent.ARROW_RIGHT)
 					{
 						handleMoveEast(e);
 					}
 					break;
-				case InputEvent.Enter:
+				case InputEvent.FOCUS_GAINED:
 					if (e.getSource() is CardAnim)
 					{
 						SoundDefines.playSound(Sound.SelectSpell);
@@ -3933,7 +3932,7 @@ namespace Tcg.Gfx.Screens
 						}
 					}
 					break;
-				case InputEvent.Exit:
+				case InputEvent.FOCUS_LOST:
 					if (gfx.getFocusRequester() == null)
 					{
 						gfx.cancelFocusRequest();
@@ -4159,7 +4158,7 @@ namespace Tcg.Gfx.Screens
 		{
 			switch (e.getID())
 			{
-				case Tcg.Logic.TcgEvent.Remove:
+				case Tcg.Logic.TcgEvent.CARD_REMOVED:
 					if (e.getSource() == TcgPlayer.dump)
 					{
 						proceedGame();
@@ -4176,7 +4175,7 @@ namespace Tcg.Gfx.Screens
 						}
 					}
 					break;
-				case Tcg.Logic.TcgEvent.Clear:
+				case Tcg.Logic.TcgEvent.DATA_CHANGED:
 				{
 					// multipleDiscard is lowered only long enough for the hand to redraw.
 					// canUpdateHandAnim reads it, so the value is restored before continuing.

@@ -357,7 +357,7 @@ public class TcgAlbumWindow : WindowAnim, AnimListener, InputListener {
 	}
 
 	public void handleAnimEvent(AnimEvent e) {
-		if (e.getID() == AnimEvent.COMPLETED) {
+		if (e.getID() == AnimEvent.ANIM_ENDED) {
 			if (e.getMutator() == mover) {
 				waitForAnim = false;
 				// After the drop-in, focus moves to the first card unless a card already has it,
@@ -611,7 +611,7 @@ public class TcgAlbumWindow : WindowAnim, AnimListener, InputListener {
 
 		switch (e.getID()) {
 
-		case InputEvent.FOCUS_GAINED:
+		case InputEvent.ACTION_EVENT:
 			e.setSoundMuted(true);
 			var dir = e.getText();
 			if (dir == null) {
@@ -667,15 +667,15 @@ public class TcgAlbumWindow : WindowAnim, AnimListener, InputListener {
 			}
 			break;
 			
-		case InputEvent.MOUSE_CLICKED:
+		case InputEvent.MOUSE_PRESSED:
 			if (e.getSource() is ButtonAnim) {
-				if (e.getButton() == InputEvent.MOUSE_WHEEL_DOWN || e.getButton() == InputEvent.MOUSE_WHEEL_UP) {
+				if (e.getButton() == InputEvent.WHEEL_DOWN || e.getButton() == InputEvent.WHEEL_UP) {
 					deckScrollBar.handleInputEvent(e);
 				}
 			} else if (e.getSource() is CardAnim) {
-				if (e.getButton() == InputEvent.MOUSE_WHEEL_DOWN || e.getButton() == InputEvent.MOUSE_WHEEL_UP) {
+				if (e.getButton() == InputEvent.WHEEL_DOWN || e.getButton() == InputEvent.WHEEL_UP) {
 					cardScrollBar.handleInputEvent(e);
-				} else if (e.getButton() == InputEvent.MOUSE_PRIMARY_BUTTON) {
+				} else if (e.getButton() == InputEvent.LEFT_BUTTON) {
 					// On mobile, the first tap on a card only selects it, and a second tap toggles
 					// or unlocks it.
 					if (Singletons.MOBILE && e.getSource() != focusedCard) {
@@ -700,7 +700,7 @@ public class TcgAlbumWindow : WindowAnim, AnimListener, InputListener {
 			break;
 			
 		case InputEvent.KEY_PRESSED:
-		case InputEvent.KEY_TYPED:
+		case InputEvent.KEY_HELD_DOWN:
 			 var keyCode = e.getKey().keyCode;
 			if (keyCode == KeyCode.Keypad8 || keyCode == KeyCode.UpArrow)
 				handleMoveNorth(e);
@@ -733,17 +733,17 @@ public class TcgAlbumWindow : WindowAnim, AnimListener, InputListener {
 				} else if (keyCode == Gamepad.getKeyCode(Gamepad.A)) {
 					if (e.getSource() is CardAnim)
 						handleEnterButton(((CardAnim)e.getSource()).getCard());
-				} else if (keyCode == Gamepad.getKeyCode(Gamepad.L1)) {
+				} else if (keyCode == Gamepad.getKeyCode(Gamepad.L)) {
 					if (e.getSource() is CardAnim)
 						handleTabButton(e, true);
-				} else if (keyCode == Gamepad.getKeyCode(Gamepad.R1)) {
+				} else if (keyCode == Gamepad.getKeyCode(Gamepad.R)) {
 					if (e.getSource() is CardAnim)
 						handleTabButton(e, false);
 				}
 			}
 			break;
 			
-		case InputEvent.JOYSTICK_MOVED:
+		case InputEvent.GAMEPAD_INPUT:
 			// Only stick IDs 10 and 11 count. A direction needs a push of at least 95 along one
 			// axis, and vertical takes priority.
 			if (e.getButton() == 10 || e.getButton() == 11) {
@@ -758,19 +758,19 @@ public class TcgAlbumWindow : WindowAnim, AnimListener, InputListener {
 			}
 			break;
 			
-		case InputEvent.CONTROLLER_BUTTON_PRESSED:
-		case InputEvent.CONTROLLER_BUTTON_RELEASED:
-			if (e.getButton() == Gamepad.DPAD_UP)
+		case InputEvent.ARROW_PRESSED:
+		case InputEvent.ARROW_RELEASED:
+			if (e.getButton() == InputEvent.ARROW_UP)
 				handleMoveNorth(e);
-			else if (e.getButton() == Gamepad.DPAD_DOWN)
+			else if (e.getButton() == InputEvent.ARROW_DOWN)
 				handleMoveSouth(e);
-			else if (e.getButton() == Gamepad.DPAD_LEFT)
+			else if (e.getButton() == InputEvent.ARROW_LEFT)
 				handleMoveWest(e);
-			else if (e.getButton() == Gamepad.DPAD_RIGHT)
+			else if (e.getButton() == InputEvent.ARROW_RIGHT)
 				handleMoveEast(e);
 			break;
 			
-		case InputEvent.FOCUS_REQUESTED:
+		case InputEvent.FOCUS_GAINED:
 			if (e.getSource() == this) {
 				AnimObject.gfx.requestFocus(cardScrollBar);
 				focusedButton = null;

@@ -1,0 +1,9 @@
+namespace Rogue
+{
+	/// <summary>
+	/// The fonts of the game's texts.
+	/// </summary>
+	public static class FontDefines
+	{
+	}
+}

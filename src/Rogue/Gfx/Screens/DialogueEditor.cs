@@ -1,0 +1,15 @@
+using Jaldalin.Gfx;
+using Jaldalin.Gfx.Anims;
+
+namespace Rogue.Gfx.Screens
+{
+	/// <summary>
+	/// The editor build's screen for editing dialogues.
+	/// </summary>
+	public class DialogueEditor : LayerAnim
+	{
+		public DialogueEditor() : base("DialogueEditor", 0, 0, LayerType.Screen, AnimObject.Align.TopLeft)
+		{
+		}
+	}
+}
