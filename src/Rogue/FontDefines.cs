@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace Rogue
 {
 	/// <summary>
@@ -5,5 +7,9 @@ namespace Rogue
 	/// </summary>
 	public static class FontDefines
 	{
+		/// <summary>
+		/// The framework's sans serif font, which its texts also take when given none.
+		/// </summary>
+		public static readonly Font DEFAULT_FONT = Resources.Load("jaldalin/fonts/SourceSansPro-Regular") as Font;
 	}
 }

@@ -5,8 +5,15 @@ namespace Rogue
 	/// </summary>
 	public struct RewardData
 	{
+		public string steamID;
+		public string name;
+		public string desc;
+
 		public RewardData(string steamID, string icon, string name, string desc)
 		{
+			this.steamID = steamID;
+			this.name = name;
+			this.desc = desc;
 		}
 	}
 }

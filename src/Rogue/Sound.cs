@@ -278,6 +278,13 @@ namespace Rogue
 		DummyMove,
 		AbominationMove,
 		BebeMove,
-		HooklerMove
+		HooklerMove,
+
+		// Undead bosses
+		/// <summary>
+		/// Appended last, so no earlier value (some creature data stores move sounds as numbers)
+		/// shifts.
+		/// </summary>
+		Zombie
 	}
 }

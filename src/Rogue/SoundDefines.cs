@@ -240,7 +240,8 @@ namespace Rogue
 			new SoundDefines.SoundData(Sound.DummyMove, "tcg/dummyMove", 1, false, true, false),
 			new SoundDefines.SoundData(Sound.AbominationMove, "tcg/abominationMove", 2, false, true, true),
 			new SoundDefines.SoundData(Sound.BebeMove, "tcg/bebeMove", 2, false, true, true),
-			new SoundDefines.SoundData(Sound.HooklerMove, "tcg/hooklerMove", 2, false, true, true)
+			new SoundDefines.SoundData(Sound.HooklerMove, "tcg/hooklerMove", 2, false, true, true),
+			new SoundDefines.SoundData(Sound.Zombie, "actions/zombieMove", 2, false, true, true)
 		};
 		/// <summary>
 		/// MUSICS is indexed by the integer value of Music, so it must list tracks in enum order.
@@ -443,7 +444,7 @@ namespace Rogue
 		/// </summary>
 		public static void playMusic(Music music)
 		{
-			Debugger.debug("SoundDefines.playMusic(" + music.ToString() + ");", new object[0]);
+			Debugger.debug("SoundDefines.playMusic(" + music.ToString() + ");");
 			if (music != Music.Undefined && music != currentMusic)
 			{
 				// The previous track is stopped first, so only one track plays at a time.

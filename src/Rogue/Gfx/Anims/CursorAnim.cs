@@ -145,7 +145,7 @@ public class CursorAnim: ImageAnim
 		this.item = item;
 	}
 
-	public void setData(CursorType type, int dx, int dy, int maxRadius, long talent, long spell, Item item)
+	public void setData(CursorType type, int dx, int dy, int maxRadius, long talent, long spell, Item item=null)
 	{
 		this.type = type;
 		this.maxRadius = maxRadius;

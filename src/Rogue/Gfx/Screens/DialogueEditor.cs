@@ -10,6 +10,8 @@ namespace Rogue.Gfx.Screens
 	{
 		public DialogueEditor() : base("DialogueEditor", 0, 0, LayerType.Screen, AnimObject.Align.TopLeft)
 		{
+			// Hidden until Main/Rogue.cs shows it; it checks isVisible to route Return.
+			setVisible(false);
 		}
 	}
 }

@@ -44,7 +44,7 @@ namespace Rogue.Logic.Creatures
             // Starts from the ferocious bite and adds an enchantment, so the sharpened fangs are
             // an upgraded copy of the level 9 weapon.
             Weapon FANGS = Weapon.createFerociousBite();
-            FANGS.setEnchant(Knowledge.Enchants.RIGHT_CLOAK);
+            FANGS.setEnchant(Creature.RIGHT_CLOAK);
             return FANGS;
         }
 
@@ -175,7 +175,7 @@ namespace Rogue.Logic.Creatures
                     setEquippedItem(8, Beast.EPIC_BREED_RING);
                     if (base.getLevel() >= 6)
                     {
-                        setTalentKnown(Talents.MISS_TURN, true);
+                        setTalentKnown(Creature.MISS_TURN, true);
                     }
                 }
                 // Health is refilled last. Armour, rings and talents may raise the maximum health,
@@ -300,7 +300,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("level17", "6,9,9,6,2,0,0,0,0,0");
             temp.addAttribute("level20", "6,10,9,6,2,0,0,0,0,0");
             temp.addAttribute("talent0", Talents.getName(2097152L));
-            temp.addAttribute("talent1", Talents.getName(Talents.CAN_BLOCK));
+            temp.addAttribute("talent1", Talents.getName(Creature.CAN_BLOCK));
             temp.addAttribute("pri_mh*", Weapon.VICIOUS_BITE.getName());
             temp.addAttribute("rawmeat", "D2-1");
 
@@ -421,7 +421,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("level14", "6,9,8,6,2,0,0,0,3,0");
             temp.addAttribute("level17", "6,9,9,6,2,0,0,0,3,0");
             temp.addAttribute("level20", "7,9,9,6,2,0,0,0,3,0");
-            temp.addAttribute("talent0", Talents.getName(Talents.MONSTER));
+            temp.addAttribute("talent0", Talents.getName(Creature.MONSTER));
             temp.addAttribute("pri_mh*", Weapon.VENOMOUS_BITE.getName());
 
             tree.getRoot().addChild(new XMLNode("class"));
@@ -463,7 +463,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("level17", "9,9,10,6,2,0,0,0,0,3");
             temp.addAttribute("level20", "9,9,11,6,2,0,0,0,0,3");
             temp.addAttribute("talent0", Talents.getName(2097152L));
-            temp.addAttribute("talent1", Talents.getName(Talents.CHATTY));
+            temp.addAttribute("talent1", Talents.getName(Creature.CHATTY));
             temp.addAttribute("pri_mh*", Weapon.SKITTERING_BITE.getName());
             // Swarms carry the same bite in both the main and off hand, so each gets two weapon
             // attacks.
@@ -486,7 +486,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("level17", "9,9,10,6,2,0,0,0,3,8");
             temp.addAttribute("level20", "9,9,11,6,2,0,0,0,3,8");
             temp.addAttribute("talent0", Talents.getName(2097152L));
-            temp.addAttribute("talent1", Talents.getName(Talents.CHATTY));
+            temp.addAttribute("talent1", Talents.getName(Creature.CHATTY));
             temp.addAttribute("pri_mh*", Weapon.SKITTERING_BITE.getName());
             temp.addAttribute("pri_oh*", Weapon.SKITTERING_BITE.getName());
 
@@ -507,7 +507,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("level17", "9,9,10,6,2,0,0,0,3,0");
             temp.addAttribute("level20", "9,9,11,6,2,0,0,0,3,0");
             temp.addAttribute("talent0", Talents.getName(2097152L));
-            temp.addAttribute("talent1", Talents.getName(Talents.CHATTY));
+            temp.addAttribute("talent1", Talents.getName(Creature.CHATTY));
             temp.addAttribute("pri_mh*", Weapon.SKITTERING_BITE.getName());
             temp.addAttribute("pri_oh*", Weapon.SKITTERING_BITE.getName());
 
@@ -528,7 +528,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("level17", "9,9,10,6,2,0,0,0,3,8");
             temp.addAttribute("level20", "9,9,11,6,2,0,0,0,3,8");
             temp.addAttribute("talent0", Talents.getName(2097152L));
-            temp.addAttribute("talent1", Talents.getName(Talents.CHATTY));
+            temp.addAttribute("talent1", Talents.getName(Creature.CHATTY));
             temp.addAttribute("pri_mh*", Weapon.SKITTERING_BITE.getName());
             temp.addAttribute("pri_oh*", Weapon.SKITTERING_BITE.getName());
             temp.addAttribute("flexes", "2D6,10");
@@ -550,7 +550,7 @@ namespace Rogue.Logic.Creatures
             temp.addAttribute("level17", "9,9,10,6,3,3,3,3,3,3");
             temp.addAttribute("level20", "9,9,11,6,3,3,3,3,3,3");
             temp.addAttribute("talent0", Talents.getName(2097152L));
-            temp.addAttribute("talent1", Talents.getName(Talents.CHATTY));
+            temp.addAttribute("talent1", Talents.getName(Creature.CHATTY));
             temp.addAttribute("pri_mh*", Weapon.SKITTERING_BITE.getName());
             temp.addAttribute("pri_oh*", Weapon.SKITTERING_BITE.getName());
 

@@ -125,7 +125,7 @@ namespace Rogue.Logic.Creatures
 					// Singletons.player is never consulted, because && stops at the first false
 					// term.
 					if( Singletons.BLOODLINES &&
-						Singletons.player.hasBloodline(Bloodlines.RIGHT_CLOAK) &&
+						Singletons.player.hasBloodline(Creature.RIGHT_CLOAK) &&
 						!Achievements.isCompleted( Heritage.RUNE_GRINDER, false) &&
 						Achievements.isCompleted( Heritage.CRAFTALICIOUS, false) &&
 						Achievements.isCompleted( Challenge.DWARFAGEDDON ) )
@@ -232,7 +232,7 @@ namespace Rogue.Logic.Creatures
 				if( creature.isInstanceOf("dog") ||
 					creature.isInstanceOf("loot hoarder") ||
 					creature.isInstanceOf("winged statue") ||
-					creature.hasBloodline( Bloodlines.RIGHT_CLOAK ) )
+					creature.hasBloodline( Creature.RIGHT_CLOAK ) )
 					return false;
 				
 				// The player is spared while this orc is not hostile, and two creatures that are
@@ -350,7 +350,7 @@ namespace Rogue.Logic.Creatures
 			ranged.addAttribute("level17", ArrayUtils.arrayToString( RANGED_ABILITIES[6].values, ','));
 			ranged.addAttribute("level20", ArrayUtils.arrayToString( RANGED_ABILITIES[7].values, ','));
 			
-			ranged.addAttribute("talent1", Talents.getName(Talents.HIDDEN));
+			ranged.addAttribute("talent1", Talents.getName(Creature.HIDDEN));
 			ranged.addAttribute("talent2", Talents.getName(8L));
 			ranged.addAttribute("talent3", Talents.getName(1L));
 			
@@ -408,13 +408,13 @@ namespace Rogue.Logic.Creatures
 			caster.addAttribute("level17", ArrayUtils.arrayToString( CASTER_ABILITIES[6].values, ','));
 			caster.addAttribute("level20", ArrayUtils.arrayToString( CASTER_ABILITIES[7].values, ','));
 			
-			caster.addAttribute("talent1", Talents.getName(Talents.RANGED));
-			caster.addAttribute("talent2", Talents.getName(Talents.CASTER));
+			caster.addAttribute("talent1", Talents.getName(Creature.RANGED));
+			caster.addAttribute("talent2", Talents.getName(Creature.CASTER));
 			caster.addAttribute("talent3", Talents.getName(2097152L));
 			
-			caster.addAttribute("spell0", Spells.getName(Spells.MONSTER));
-			caster.addAttribute("spell1", Spells.getName(Spells.RANGED));
-			caster.addAttribute("spell2", Spells.getName(Spells.BEAST));
+			caster.addAttribute("spell0", Spells.getName(Creature.MONSTER));
+			caster.addAttribute("spell1", Spells.getName(Creature.RANGED));
+			caster.addAttribute("spell2", Spells.getName(Creature.BEAST));
 			
 			caster.addAttribute("pri_mh*", "Staff");
 			
@@ -464,11 +464,11 @@ namespace Rogue.Logic.Creatures
 			boss.addAttribute("level17", ArrayUtils.arrayToString( MELEE_ABILITIES[6].values, ','));
 			boss.addAttribute("level20", ArrayUtils.arrayToString( MELEE_ABILITIES[7].values, ','));
 			
-			boss.addAttribute("talent0", Talents.getName(Talents.CHATTY));
+			boss.addAttribute("talent0", Talents.getName(Creature.CHATTY));
 			boss.addAttribute("talent1", Talents.getName(64L));
 			boss.addAttribute("talent2", Talents.getName(128L));
-			boss.addAttribute("talent3", Talents.getName(Talents.BEAST));
-			boss.addAttribute("talent4", Talents.getName(Talents.MISS_TURN));
+			boss.addAttribute("talent3", Talents.getName(Creature.BEAST));
+			boss.addAttribute("talent4", Talents.getName(Creature.MISS_TURN));
 			
 			boss.addAttribute("pri_mh*", "Axe");
 			boss.addAttribute("pri_oh*", "Axe");
@@ -511,7 +511,7 @@ namespace Rogue.Logic.Creatures
 			miner.addAttribute("level17", ArrayUtils.arrayToString( MELEE_ABILITIES[6].values, ','));
 			miner.addAttribute("level20", ArrayUtils.arrayToString( MELEE_ABILITIES[7].values, ','));
 			
-			miner.addAttribute("talent1", Talents.getName(Talents.MISS_TURN));
+			miner.addAttribute("talent1", Talents.getName(Creature.MISS_TURN));
 			
 			miner.addAttribute("pri_mh*", "Digger");
 			
@@ -574,11 +574,11 @@ namespace Rogue.Logic.Creatures
 				chief.addAttribute("level17", "12,9,13,8,3,8,8,8,8,8");
 				chief.addAttribute("level20", "13,9,13,8,3,8,8,8,8,8");
 				
-				chief.addAttribute("talent0", Talents.getName(Talents.CHATTY));
+				chief.addAttribute("talent0", Talents.getName(Creature.CHATTY));
 				chief.addAttribute("talent1", Talents.getName(64L));
 				chief.addAttribute("talent2", Talents.getName(128L));
-				chief.addAttribute("talent3", Talents.getName(Talents.BEAST));
-				chief.addAttribute("talent4", Talents.getName(Talents.MISS_TURN));
+				chief.addAttribute("talent3", Talents.getName(Creature.BEAST));
+				chief.addAttribute("talent4", Talents.getName(Creature.MISS_TURN));
 				
 				// Both effects are added with the same two trailing numbers; only the effect index
 				// differs.

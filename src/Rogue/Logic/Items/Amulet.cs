@@ -196,6 +196,11 @@ namespace Rogue.Logic.Items
 			return effect;
 		}
 
+		public override long getImbuedSpell()
+		{
+			return Amulets.getImbuedSpell(effect);
+		}
+
 		public long getEnchant()
 		{
 			return enchant;

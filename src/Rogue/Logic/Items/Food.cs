@@ -263,7 +263,7 @@ namespace Rogue.Logic.Items
 							Singletons.player.setCompleted(Player.GameEvent.STRANGE_TRIP_FAILED, true);
 						if (foodName.CompareTo("Death Cap") == 0)
 						{
-							if (creature.getEquipment().hasRingEffect(Jewelry.INSPECTED, false))
+							if (creature.getEquipment().hasRingEffect(INSPECTED, false))
 							{
 								Item junk = creature.getEquippedItem((int)EquipmentSlots.Ring);
 								// An unequip that fails drops the ring instead, so both ring slots
@@ -294,7 +294,7 @@ namespace Rogue.Logic.Items
 							int heal = individual * creature.getMaxHealth() / 3;
 							creature.adjustHealth(heal);
 							for (int i = 0; i < individual; i++)
-								creature.getEffects().addBonusEffect(Effects.STRENGTH_BONUS, 360, individual, getID());
+								creature.getEffects().addBonusEffect(Effects.STRENGTH_BONUS, 360, individual, creature.getID());
 							ParticleEffects.showPrefab(creature.getX(), creature.getY(), 0, PrefabColor.Blood, PrefabEffect.Buff1);
 							return true;
 						}
@@ -334,7 +334,7 @@ namespace Rogue.Logic.Items
 								creature.getEffects().addPoisonEffect(Effects.SILENCING_POISON, 360, 5);
 								creature.getEffects().addPoisonEffect(Effects.SLEEPING_POISON, 360, 5);
 								creature.getEffects().addPoisonEffect(Effects.SLOWING_POISON, 360, 5);
-								creature.hasThirdLegEffect(Jewelry.INSPECTED);
+								creature.hasThirdLegEffect(INSPECTED);
 							}
 							if (foodName.CompareTo("Fish") == 0)
 							{
@@ -350,25 +350,25 @@ namespace Rogue.Logic.Items
 							{
 								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.BRAWNY_FISH_EATEN, true);
-								creature.getEffects().addBonusEffect(Effects.STRENGTH_BONUS, isBlessed() ? 1000 : 360, 1, getID());
+								creature.getEffects().addBonusEffect(Effects.STRENGTH_BONUS, isBlessed() ? 1000 : 360, 1, creature.getID());
 							}
 							else if (foodName.CompareTo("Nimble Fish") == 0)
 							{
 								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.NIMBLE_FISH_EATEN, true);
-								creature.getEffects().addBonusEffect(Effects.AGILITY_BONUS, isBlessed() ? 1000 : 360, 1, getID());
+								creature.getEffects().addBonusEffect(Effects.AGILITY_BONUS, isBlessed() ? 1000 : 360, 1, creature.getID());
 							}
 							else if (foodName.CompareTo("Fattie Fish") == 0)
 							{
 								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.FATTIE_FISH_EATEN, true);
-								creature.getEffects().addBonusEffect(Effects.STAMINA_BONUS, isBlessed() ? 1000 : 360, 1, getID());
+								creature.getEffects().addBonusEffect(Effects.STAMINA_BONUS, isBlessed() ? 1000 : 360, 1, creature.getID());
 							}
 							else if (foodName.CompareTo("Fluffy Fish") == 0)
 							{
 								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.FLUFFY_FISH_EATEN, true);
-								creature.getEffects().addBonusEffect(Effects.CHARISMA_BONUS, isBlessed() ? 1000 : 360, 1, getID());
+								creature.getEffects().addBonusEffect(Effects.CHARISMA_BONUS, isBlessed() ? 1000 : 360, 1, creature.getID());
 							}
 							else if (foodName.CompareTo("Ballsack Fish") == 0)
 							{

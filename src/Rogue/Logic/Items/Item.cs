@@ -151,6 +151,11 @@ namespace Rogue.Logic.Items
 			}
 		}
 
+		internal ItemType getType()
+		{
+			return type;
+		}
+
 		/*===============
 		 * Names and texts
 		 ===============*/
@@ -904,7 +909,7 @@ namespace Rogue.Logic.Items
 		{
 			Tcg.Logic.Card card = Tcg.TcgData.getCard((Tcg.CardID)(cardIndex + Tcg.CardID.Hack - 1));
 			Tool tool = (Tool)createItem(card.getColor() + " Card", true);
-			tool.setCardIndex(cardIndex);
+			tool?.setCardIndex(cardIndex);
 			return makeCurio(tool, cost);
 		}
 

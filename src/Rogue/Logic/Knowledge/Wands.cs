@@ -350,7 +350,7 @@ namespace Rogue.Logic.Knowledge
 							// The target cell gets no blast prefab, since the hit message already
 							// covers it. The i * 100 delay makes the blasts ripple outward from
 							// the caster.
-							if (location.x != x || location.y != y) ParticleEffects.showPrefab(location.x, location.y, i * 100, ParticleEffects2.PrefabColor.Fire, ParticleEffects2.PrefabEffect.Blast, ParticleEffects2.Variation.Default, false);
+							if (location.x != x || location.y != y) ParticleEffects.showPrefab(location.x, location.y, i * 100, PrefabColor.Fire, PrefabEffect.Blast, Variation.Default, false);
 						}
 					}
 					// Must be reset after the loop so later spells are not amplified.
@@ -398,7 +398,7 @@ namespace Rogue.Logic.Knowledge
 									Spells.handleTileBreak(src, tile, wand.isBlessed());
 								}
 							}
-							if (location.x != x || location.y != y) ParticleEffects.showPrefab(location.x, location.y, i * 100, ParticleEffects2.PrefabColor.Frost, ParticleEffects2.PrefabEffect.Blast, ParticleEffects2.Variation.Default, false);
+							if (location.x != x || location.y != y) ParticleEffects.showPrefab(location.x, location.y, i * 100, PrefabColor.Frost, PrefabEffect.Blast, Variation.Default, false);
 						}
 					}
 					Spells.amplified = false;
@@ -486,7 +486,7 @@ namespace Rogue.Logic.Knowledge
 									}
 								}
 							}
-							if (location.x != x || location.y != y) ParticleEffects.showPrefab(location.x, location.y, i * 100, ParticleEffects2.PrefabColor.Poison, ParticleEffects2.PrefabEffect.Blast, ParticleEffects2.Variation.Default, false);
+							if (location.x != x || location.y != y) ParticleEffects.showPrefab(location.x, location.y, i * 100, PrefabColor.Poison, PrefabEffect.Blast, Variation.Default, false);
 						}
 					}
 					Spells.amplified = false;
@@ -1022,7 +1022,7 @@ namespace Rogue.Logic.Knowledge
 									Spells.handleTileBreak(src, tile, wand.isBlessed());
 								}
 							}
-							if (location.x != x || location.y != y) ParticleEffects.showPrefab(location.x, location.y, i * 100, ParticleEffects2.PrefabColor.Shock, ParticleEffects2.PrefabEffect.Blast, ParticleEffects2.Variation.Default, false);
+							if (location.x != x || location.y != y) ParticleEffects.showPrefab(location.x, location.y, i * 100, PrefabColor.Shock, PrefabEffect.Blast, Variation.Default, false);
 						}
 					}
 					Spells.amplified = false;
@@ -1353,14 +1353,14 @@ namespace Rogue.Logic.Knowledge
 						Singletons.area.addTile(new Decal(6), x, y + 1, false);
 						Singletons.area.addTile(new Decal(7), x + 1, y + 1, false);
 
-						ParticleEffects.showPrefab(x - 1, y - 1, 0, ParticleEffects2.PrefabColor.Blood, ParticleEffects2.PrefabEffect.Blast, ParticleEffects2.Variation.Default, false);
-						ParticleEffects.showPrefab(x,     y - 1, 0, ParticleEffects2.PrefabColor.Blood, ParticleEffects2.PrefabEffect.Blast, ParticleEffects2.Variation.Default, false);
-						ParticleEffects.showPrefab(x + 1, y - 1, 0, ParticleEffects2.PrefabColor.Blood, ParticleEffects2.PrefabEffect.Blast, ParticleEffects2.Variation.Default, false);
-						ParticleEffects.showPrefab(x - 1, y,     0, ParticleEffects2.PrefabColor.Blood, ParticleEffects2.PrefabEffect.Blast, ParticleEffects2.Variation.Default, false);
-						ParticleEffects.showPrefab(x + 1, y,     0, ParticleEffects2.PrefabColor.Blood, ParticleEffects2.PrefabEffect.Blast, ParticleEffects2.Variation.Default, false);
-						ParticleEffects.showPrefab(x - 1, y + 1, 0, ParticleEffects2.PrefabColor.Blood, ParticleEffects2.PrefabEffect.Blast, ParticleEffects2.Variation.Default, false);
-						ParticleEffects.showPrefab(x,     y + 1, 0, ParticleEffects2.PrefabColor.Blood, ParticleEffects2.PrefabEffect.Blast, ParticleEffects2.Variation.Default, false);
-						ParticleEffects.showPrefab(x + 1, y + 1, 0, ParticleEffects2.PrefabColor.Blood, ParticleEffects2.PrefabEffect.Blast, ParticleEffects2.Variation.Default, false);
+						ParticleEffects.showPrefab(x - 1, y - 1, 0, PrefabColor.Blood, PrefabEffect.Blast, Variation.Default, false);
+						ParticleEffects.showPrefab(x,     y - 1, 0, PrefabColor.Blood, PrefabEffect.Blast, Variation.Default, false);
+						ParticleEffects.showPrefab(x + 1, y - 1, 0, PrefabColor.Blood, PrefabEffect.Blast, Variation.Default, false);
+						ParticleEffects.showPrefab(x - 1, y,     0, PrefabColor.Blood, PrefabEffect.Blast, Variation.Default, false);
+						ParticleEffects.showPrefab(x + 1, y,     0, PrefabColor.Blood, PrefabEffect.Blast, Variation.Default, false);
+						ParticleEffects.showPrefab(x - 1, y + 1, 0, PrefabColor.Blood, PrefabEffect.Blast, Variation.Default, false);
+						ParticleEffects.showPrefab(x,     y + 1, 0, PrefabColor.Blood, PrefabEffect.Blast, Variation.Default, false);
+						ParticleEffects.showPrefab(x + 1, y + 1, 0, PrefabColor.Blood, PrefabEffect.Blast, Variation.Default, false);
 					}
 					else Localization.printWandHasNoEffect(src, wand, x, y);
 				}
