@@ -291,17 +291,17 @@ namespace Rogue
                                             {
                                                 case 0:
                                                 {
-                                                    weapon.setEnchant(Enchants.MIND_CONTROL);
+                                                    weapon.setEnchant(Enchants.SEAL_OF_CHARMING);
                                                     break;
                                                 }
                                                 case 1:
                                                 {
-                                                    weapon.setEnchant(Enchants.ASSAIL);
+                                                    weapon.setEnchant(Enchants.SYMBOL_OF_POWER);
                                                     break;
                                                 }
                                                 case 2:
                                                 {
-                                                    weapon.setEnchant(Enchants.RECHARGE);
+                                                    weapon.setEnchant(Enchants.SYMBOL_OF_VIGOR);
                                                     break;
                                                 }
                                             }
@@ -312,37 +312,37 @@ namespace Rogue
                                             {
                                                 case 0:
                                                 {
-                                                    weapon.setEnchant(Enchants.ADEPT_ASSASSIN);
+                                                    weapon.setEnchant(Enchants.SEAL_OF_SILENCING);
                                                     break;
                                                 }
                                                 case 1:
                                                 {
-                                                    weapon.setEnchant(Enchants.CRUSE);
+                                                    weapon.setEnchant(Enchants.SIGIL_OF_CURSE);
                                                     break;
                                                 }
                                                 case 2:
                                                 {
-                                                    weapon.setEnchant(Enchants.PARASITE);
+                                                    weapon.setEnchant(Enchants.SEAL_OF_DRAINING);
                                                     break;
                                                 }
                                                 case 3:
                                                 {
-                                                    weapon.setEnchant(Enchants.LIFESTEALTH);
+                                                    weapon.setEnchant(Enchants.SEAL_OF_LEECHING);
                                                     break;
                                                 }
                                                 case 4:
                                                 {
-                                                    weapon.setEnchant(Enchants.HARVEST);
+                                                    weapon.setEnchant(Enchants.SYMBOL_OF_LIFE);
                                                     break;
                                                 }
                                                 case 5:
                                                 {
-                                                    weapon.setEnchant(Enchants.EXECUTIONERS_SMILE);
+                                                    weapon.setEnchant(Enchants.SYMBOL_OF_DEATH);
                                                     break;
                                                 }
                                                 case 6:
                                                 {
-                                                    weapon.setEnchant(Enchants.FRUGALITY);
+                                                    weapon.setEnchant(Enchants.SYMBOL_OF_LUCK);
                                                     break;
                                                 }
                                             }
@@ -350,7 +350,7 @@ namespace Rogue
                                         else if (weapon.isDigger())
                                         {
                                             // Diggers always get MOLE, with no random draw.
-                                            weapon.setEnchant(Enchants.MOLE);
+                                            weapon.setEnchant(Enchants.SYMBOL_OF_LIGHT);
                                         }
                                         else
                                         {
@@ -365,52 +365,52 @@ namespace Rogue
                                                     // strength, so a tie gives POWERFUL.
                                                     if (Singletons.player.getAgility() > Singletons.player.getStrength() || weapon.isRanged())
                                                     {
-                                                        weapon.setEnchant(Enchants.QUICK);
+                                                        weapon.setEnchant(Enchants.MARK_OF_AGILITY);
                                                     }
                                                     else
                                                     {
-                                                        weapon.setEnchant(Enchants.POWERFUL);
+                                                        weapon.setEnchant(Enchants.MARK_OF_STRENGTH);
                                                     }
                                                     break;
                                                 }
                                                 case 1:
                                                 {
-                                                    weapon.setEnchant(Enchants.ADEPT_ASSASSIN);
+                                                    weapon.setEnchant(Enchants.SEAL_OF_SILENCING);
                                                     break;
                                                 }
                                                 case 2:
                                                 {
-                                                    weapon.setEnchant(Enchants.CRUSE);
+                                                    weapon.setEnchant(Enchants.SIGIL_OF_CURSE);
                                                     break;
                                                 }
                                                 case 3:
                                                 {
-                                                    weapon.setEnchant(Enchants.PARASITE);
+                                                    weapon.setEnchant(Enchants.SEAL_OF_DRAINING);
                                                     break;
                                                 }
                                                 case 4:
                                                 {
-                                                    weapon.setEnchant(Enchants.LIFESTEALTH);
+                                                    weapon.setEnchant(Enchants.SEAL_OF_LEECHING);
                                                     break;
                                                 }
                                                 case 5:
                                                 {
-                                                    weapon.setEnchant(Enchants.HARVEST);
+                                                    weapon.setEnchant(Enchants.SYMBOL_OF_LIFE);
                                                     break;
                                                 }
                                                 case 6:
                                                 {
-                                                    weapon.setEnchant(Enchants.EXECUTIONERS_SMILE);
+                                                    weapon.setEnchant(Enchants.SYMBOL_OF_DEATH);
                                                     break;
                                                 }
                                                 case 7:
                                                 {
-                                                    weapon.setEnchant(Enchants.ASSAIL);
+                                                    weapon.setEnchant(Enchants.SYMBOL_OF_POWER);
                                                     break;
                                                 }
                                                 case 8:
                                                 {
-                                                    weapon.setEnchant(Enchants.FRUGALITY);
+                                                    weapon.setEnchant(Enchants.SYMBOL_OF_LUCK);
                                                     break;
                                                 }
                                             }
@@ -427,42 +427,42 @@ namespace Rogue
                                             {
                                                 case 0:
                                                 {
-                                                    shield.setEnchant(Enchants.INERTIA);
+                                                    shield.setEnchant(Enchants.SEAL_OF_KNOCKING);
                                                     break;
                                                 }
                                                 case 1:
                                                 {
-                                                    shield.setEnchant(Enchants.ADEPT_ASSASSIN);
+                                                    shield.setEnchant(Enchants.SEAL_OF_SILENCING);
                                                     break;
                                                 }
                                                 case 2:
                                                 {
-                                                    shield.setEnchant(Enchants.CRUSE);
+                                                    shield.setEnchant(Enchants.SIGIL_OF_CURSE);
                                                     break;
                                                 }
                                                 case 3:
                                                 {
-                                                    shield.setEnchant(Enchants.PARASITE);
+                                                    shield.setEnchant(Enchants.SEAL_OF_DRAINING);
                                                     break;
                                                 }
                                                 case 4:
                                                 {
-                                                    shield.setEnchant(Enchants.LIFESTEALTH);
+                                                    shield.setEnchant(Enchants.SEAL_OF_LEECHING);
                                                     break;
                                                 }
                                                 case 5:
                                                 {
-                                                    shield.setEnchant(Enchants.HARVEST);
+                                                    shield.setEnchant(Enchants.SYMBOL_OF_LIFE);
                                                     break;
                                                 }
                                                 case 6:
                                                 {
-                                                    shield.setEnchant(Enchants.RECHARGE);
+                                                    shield.setEnchant(Enchants.SYMBOL_OF_VIGOR);
                                                     break;
                                                 }
                                                 case 7:
                                                 {
-                                                    shield.setEnchant(Enchants.FRUGALITY);
+                                                    shield.setEnchant(Enchants.SYMBOL_OF_LUCK);
                                                     break;
                                                 }
                                             }
@@ -480,63 +480,63 @@ namespace Rogue
                                                     // or POWERFUL, with ties going to POWERFUL.
                                                     case 0:
                                                     {
-                                                        if (Singletons.player.isTalentKnown(Talents.UNARMED))
+                                                        if (Singletons.player.isTalentKnown(Talents.BESTIAL_WRATH))
                                                         {
                                                             if (RNG.random(2) == 1)
                                                             {
-                                                                armour.setEnchant(Enchants.ONE_STRIKE);
+                                                                armour.setEnchant(Enchants.SEAL_OF_PARALYSIS);
                                                             }
                                                             else
                                                             {
-                                                                armour.setEnchant(Enchants.FIST_STRIKE);
+                                                                armour.setEnchant(Enchants.SYMBOL_OF_MIGHT);
                                                             }
                                                         }
                                                         else
                                                         {
                                                             if (Singletons.player.getAgility() > Singletons.player.getStrength())
                                                             {
-                                                                armour.setEnchant(Enchants.QUICK);
+                                                                armour.setEnchant(Enchants.MARK_OF_AGILITY);
                                                             }
                                                             else
                                                             {
-                                                                armour.setEnchant(Enchants.POWERFUL);
+                                                                armour.setEnchant(Enchants.MARK_OF_STRENGTH);
                                                             }
                                                         }
                                                         break;
                                                     }
                                                     case 1:
                                                     {
-                                                        armour.setEnchant(Enchants.ADEPT_ASSASSIN);
+                                                        armour.setEnchant(Enchants.SEAL_OF_SILENCING);
                                                         break;
                                                     }
                                                     case 2:
                                                     {
-                                                        armour.setEnchant(Enchants.CRUSE);
+                                                        armour.setEnchant(Enchants.SIGIL_OF_CURSE);
                                                         break;
                                                     }
                                                     case 3:
                                                     {
-                                                        armour.setEnchant(Enchants.PARASITE);
+                                                        armour.setEnchant(Enchants.SEAL_OF_DRAINING);
                                                         break;
                                                     }
                                                     case 4:
                                                     {
-                                                        armour.setEnchant(Enchants.LIFESTEALTH);
+                                                        armour.setEnchant(Enchants.SEAL_OF_LEECHING);
                                                         break;
                                                     }
                                                     case 5:
                                                     {
-                                                        armour.setEnchant(Enchants.HARVEST);
+                                                        armour.setEnchant(Enchants.SYMBOL_OF_LIFE);
                                                         break;
                                                     }
                                                     case 6:
                                                     {
-                                                        armour.setEnchant(Enchants.RECHARGE);
+                                                        armour.setEnchant(Enchants.SYMBOL_OF_VIGOR);
                                                         break;
                                                     }
                                                     case 7:
                                                     {
-                                                        armour.setEnchant(Enchants.FRUGALITY);
+                                                        armour.setEnchant(Enchants.SYMBOL_OF_LUCK);
                                                         break;
                                                     }
                                                 }
@@ -551,63 +551,63 @@ namespace Rogue
                                                     {
                                                         case 0:
                                                         {
-                                                            if (Singletons.player.isTalentKnown(Talents.UNARMED))
+                                                            if (Singletons.player.isTalentKnown(Talents.BESTIAL_WRATH))
                                                             {
                                                                 if (RNG.random(2) == 1)
                                                                 {
-                                                                    addon.setEnchant(Enchants.ONE_STRIKE);
+                                                                    addon.setEnchant(Enchants.SEAL_OF_PARALYSIS);
                                                                 }
                                                                 else
                                                                 {
-                                                                    addon.setEnchant(Enchants.FIST_STRIKE);
+                                                                    addon.setEnchant(Enchants.SYMBOL_OF_MIGHT);
                                                                 }
                                                             }
                                                             else
                                                             {
                                                                 if (Singletons.player.getAgility() > Singletons.player.getStrength())
                                                                 {
-                                                                    addon.setEnchant(Enchants.QUICK);
+                                                                    addon.setEnchant(Enchants.MARK_OF_AGILITY);
                                                                 }
                                                                 else
                                                                 {
-                                                                    addon.setEnchant(Enchants.POWERFUL);
+                                                                    addon.setEnchant(Enchants.MARK_OF_STRENGTH);
                                                                 }
                                                             }
                                                             break;
                                                         }
                                                         case 1:
                                                         {
-                                                            addon.setEnchant(Enchants.ADEPT_ASSASSIN);
+                                                            addon.setEnchant(Enchants.SEAL_OF_SILENCING);
                                                             break;
                                                         }
                                                         case 2:
                                                         {
-                                                            addon.setEnchant(Enchants.CRUSE);
+                                                            addon.setEnchant(Enchants.SIGIL_OF_CURSE);
                                                             break;
                                                         }
                                                         case 3:
                                                         {
-                                                            addon.setEnchant(Enchants.PARASITE);
+                                                            addon.setEnchant(Enchants.SEAL_OF_DRAINING);
                                                             break;
                                                         }
                                                         case 4:
                                                         {
-                                                            addon.setEnchant(Enchants.LIFESTEALTH);
+                                                            addon.setEnchant(Enchants.SEAL_OF_LEECHING);
                                                             break;
                                                         }
                                                         case 5:
                                                         {
-                                                            addon.setEnchant(Enchants.HARVEST);
+                                                            addon.setEnchant(Enchants.SYMBOL_OF_LIFE);
                                                             break;
                                                         }
                                                         case 6:
                                                         {
-                                                            addon.setEnchant(Enchants.RECHARGE);
+                                                            addon.setEnchant(Enchants.SYMBOL_OF_VIGOR);
                                                             break;
                                                         }
                                                         case 7:
                                                         {
-                                                            addon.setEnchant(Enchants.FRUGALITY);
+                                                            addon.setEnchant(Enchants.SYMBOL_OF_LUCK);
                                                             break;
                                                         }
                                                     }

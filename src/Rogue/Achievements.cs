@@ -15,6 +15,11 @@ namespace Rogue {
         public const long ARCHER_MASK =      0b_0000_0000_0000_0100_0000_0000_0000_0111L;
         public const long WIZARD_MASK =      0b_0000_0000_0000_0000_1111_0000_0000_0000L;
         public const long ASSASSIN_MASK =    0b_0000_0000_0000_1000_0000_1000_0011_0000L;
+        /// <summary>
+        /// Shapeshift: Wolf, Shapeshift: Bear and Bestial Wrath, the talents the Spiritual Guidance
+        /// heritage lists.
+        /// </summary>
+        public const long DRUID_MASK =       0b_0000_0111_0000_0000_0000_0000_0000_0000L;
 
         // Feat Thresholds
         public const int  ANTIDOTE_THRESHOLD =      7;

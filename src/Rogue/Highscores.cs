@@ -14,14 +14,15 @@ namespace Rogue
 		/// <summary>
 		/// HighscoreAnim scrolls over 99 lines.
 		/// </summary>
-		public const int MAX_ENTRIES = 99;
+		private const int MAX_ENTRIES = 99;
 
 		private static List<Highscore> local = new List<Highscore>();
 		private static List<Highscore> network = new List<Highscore>();
 		/// <summary>
-		/// Game time of the last network list, so the client asks the server at most every 10 s.
+		/// Game time of the last network list, so the client asks the server at most every 10 s;
+		/// it starts 10 s back, so the first request is not held back.
 		/// </summary>
-		private static long updateTime = 0;
+		private static long updateTime = -10000L;
 
 		/// <summary>
 		/// Empties the local list, for a profile that has none saved yet.

@@ -86,7 +86,7 @@ namespace Rogue.Logic
                 }
                 if (creature == Singletons.player)
                 {
-                    if (creature.hasBloodline(Bloodlines.AURORA))
+                    if (creature.hasBloodline(Bloodlines.ATHLETICS))
                     {
                         return leapAt(creature, x, y, printLog);
                     }
@@ -189,7 +189,7 @@ namespace Rogue.Logic
                     int result = Dice.sneakCheck(creature, 6 + sneakBonus);
                     // The stealth amulet overrides the roll to 1 after it is made, so the roll
                     // still happens and any RNG use is kept.
-                    if (creature.getEquipment().hasAmuletEffect((long)Amulets.STEALTH_ENHANCER))
+                    if (creature.getEquipment().hasAmuletEffect((long)Amulets.GHOST_FORM))
                     {
                         result = 1;
                     }
@@ -226,7 +226,7 @@ namespace Rogue.Logic
         {
             if (src != null && weapon != null)
             {
-                if (src.isTalentKnown(Talents.LONGSHOT))
+                if (src.isTalentKnown(Talents.KEEN_EYE))
                 {
                     rangeModifier /= 2;
                 }
@@ -247,7 +247,7 @@ namespace Rogue.Logic
                 bool rerollSuccess = Dice.rerollSuccessfulRangedToHitRolls(src);
                 // POINT_BLANK and HEAVY_ARCHERY shots always reroll a failure, on top of any
                 // reroll the creature already has.
-                if (talent == Talents.POINT_BLANK || talent == Talents.SLOW_AND_STEADY)
+                if (talent == Talents.AIMED_SHOT || talent == Talents.SLOW_AND_STEADY)
                 {
                     rerollFailure = true;
                 }
@@ -344,14 +344,14 @@ namespace Rogue.Logic
         {
             if (src != null)
             {
-                if (src.isTalentKnown(Talents.LONGSHOT))
+                if (src.isTalentKnown(Talents.KEEN_EYE))
                 {
                     rangeModifier /= 2;
                 }
                 int qualityModifier = src.getAgilityModifier();
                 int rangedModifier = src.getRangedHitModifier();
                 int qualitySum = qualityModifier + rangedModifier;
-                if (src.isTalentKnown(Talents.QUICK_AIM))
+                if (src.isTalentKnown(Talents.DEADLY_THROW))
                 {
                     int strengthModifier = src.getStrengthModifier();
                     if (strengthModifier > qualityModifier)
@@ -379,7 +379,7 @@ namespace Rogue.Logic
         {
             if (src != null)
             {
-                if (src.isTalentKnown(Talents.LONGSHOT))
+                if (src.isTalentKnown(Talents.KEEN_EYE))
                 {
                     rangeModifier /= 2;
                 }
@@ -637,7 +637,7 @@ namespace Rogue.Logic
                     // one for PRECISE_MOVEMENTS. This mirrors thrownToHitCheck with the stats
                     // swapped.
                     int quality = src.getStrengthModifier();
-                    if (src.isTalentKnown(Talents.QUICK_AIM))
+                    if (src.isTalentKnown(Talents.DEADLY_THROW))
                     {
                         int agilityModifier = src.getAgilityModifier();
                         if (agilityModifier > quality)
@@ -688,11 +688,11 @@ namespace Rogue.Logic
                             printThrownHits(src, target, item, result2, result, heal);
                             // A thrown potion applies its effect to the target only when it did
                             // damage, heals, or carries the hostile vapor bit.
-                            if (result2.getCombinedDamage() > 0 || heal || (((Potion)item).getEffect() & Potions.HOSTILE_VAPOR) > 0)
+                            if (result2.getCombinedDamage() > 0 || heal || (((Potion)item).getEffect() & Potions.POISON_MASK) > 0)
                             {
                                 Potions.usePotion(src, (Potion)item, target);
                             }
-                            if ((((Potion)item).getEffect() & Potions.RAGE_VAPOR) > 0)
+                            if ((((Potion)item).getEffect() & Potions.DAMAGE_MASK) > 0)
                             {
                                 result2.setChallenge(Challenge.BOTTLED_RAGE);
                             }

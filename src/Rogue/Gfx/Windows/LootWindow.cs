@@ -243,7 +243,7 @@ namespace Rogue.Gfx.Windows
 							// The inventory side is active, so Enter here does nothing.
 							break;
 						default:
-							// As a drag onto the backpack does, looting takes no turn delay.
+							// Looting ends the turn, as a drag onto the backpack does.
 							if (Actions.lootItem(Singletons.player, item, this.getLocation(), true)) {
 								this.updateItemAnims();
 								Singletons.inventoryWindow.updateItemAnims(false);

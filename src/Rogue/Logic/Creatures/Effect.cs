@@ -1243,7 +1243,7 @@ namespace Rogue.Logic.Creatures
                     {
                         Singletons.player.setCauseOfDeath(Localization.getString(StrCat.CauseOfDeath, Localization.COD_BLEEDING_WOUND, Localization.getPronounString(Pronoun.He)));
                     }
-                    if (creature.hasBloodline(Bloodlines.VAMPIRIC))
+                    if (creature.hasBloodline(Bloodlines.BLOODBORN))
                     {
                         // Creatures of the vampiric bloodline stop bleeding after one tick of
                         // damage. A duration of 0 makes processEffect expire the effect on this

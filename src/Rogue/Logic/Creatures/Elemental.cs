@@ -185,8 +185,8 @@ namespace Rogue.Logic.Creatures
             node.addAttribute("level14", "10,7,10,6,3,3,3,3,3,3");
             node.addAttribute("level17", "10,7,11,6,3,3,3,3,3,3");
             node.addAttribute("level20", "11,7,11,6,3,3,3,3,3,3");
-            node.addAttribute("talent0", Talents.getName(Talents.BODY_OF_AIR));
-            node.addAttribute("talent2", Talents.getName(Talents.REGENERATOR));
+            node.addAttribute("talent0", Talents.getName(Talents.SILENT_MOVE));
+            node.addAttribute("talent2", Talents.getName(Talents.STRONG_WILL));
             node.addAttribute("pri_mh*", Weapon.ELECTRIC_FIST.getName());
             node.addAttribute("jaldalin", "2D6,11");
             node.addAttribute("cores", "D6,6");
@@ -210,8 +210,8 @@ namespace Rogue.Logic.Creatures
             // Living earth reaches 4 on the last six stats at level 20, where air, fire and water
             // stop at 3.
             node.addAttribute("level20", "11,7,11,6,4,4,4,4,4,4");
-            node.addAttribute("talent0", Talents.getName(Talents.BODY_OF_AIR));
-            node.addAttribute("talent2", Talents.getName(Talents.REGENERATOR));
+            node.addAttribute("talent0", Talents.getName(Talents.SILENT_MOVE));
+            node.addAttribute("talent2", Talents.getName(Talents.STRONG_WILL));
             node.addAttribute("pri_mh*", Weapon.VIRULENT_FIST.getName());
             node.addAttribute("jaldalin", "2D6,11");
             node.addAttribute("cores", "D6,6");
@@ -233,8 +233,8 @@ namespace Rogue.Logic.Creatures
             node.addAttribute("level14", "10,7,10,6,3,3,3,3,3,3");
             node.addAttribute("level17", "10,7,11,6,3,3,3,3,3,3");
             node.addAttribute("level20", "11,7,11,6,3,3,3,3,3,3");
-            node.addAttribute("talent0", Talents.getName(Talents.BODY_OF_AIR));
-            node.addAttribute("talent2", Talents.getName(Talents.REGENERATOR));
+            node.addAttribute("talent0", Talents.getName(Talents.SILENT_MOVE));
+            node.addAttribute("talent2", Talents.getName(Talents.STRONG_WILL));
             node.addAttribute("pri_mh*", Weapon.FLAMING_FIST.getName());
             node.addAttribute("jaldalin", "2D6,11");
             node.addAttribute("cores", "D6,6");
@@ -256,8 +256,8 @@ namespace Rogue.Logic.Creatures
             node.addAttribute("level14", "10,7,10,6,3,3,3,3,3,3");
             node.addAttribute("level17", "10,7,11,6,3,3,3,3,3,3");
             node.addAttribute("level20", "11,7,11,6,3,3,3,3,3,3");
-            node.addAttribute("talent0", Talents.getName(Talents.BODY_OF_AIR));
-            node.addAttribute("talent2", Talents.getName(Talents.REGENERATOR));
+            node.addAttribute("talent0", Talents.getName(Talents.SILENT_MOVE));
+            node.addAttribute("talent2", Talents.getName(Talents.STRONG_WILL));
             node.addAttribute("pri_mh*", Weapon.FROZEN_FIST.getName());
             node.addAttribute("jaldalin", "2D6,11");
             node.addAttribute("cores", "D6,6");
@@ -281,7 +281,7 @@ namespace Rogue.Logic.Creatures
                 node.addAttribute("level14", "10,7,10,6,3,3,3,3,3,3");
                 node.addAttribute("level17", "10,7,11,6,3,3,3,3,3,3");
                 node.addAttribute("level20", "11,7,11,6,4,4,4,4,4,4");
-                node.addAttribute("talent0", Talents.getName(Talents.REGENERATOR));
+                node.addAttribute("talent0", Talents.getName(Talents.STRONG_WILL));
                 node.addAttribute("pri_mh*", Weapon.VENOMOUS_BRANCH.getName());
                 node.addAttribute("jaldalin", "2D6,11");
                 node.addAttribute("cores", "D6,6");
@@ -306,8 +306,8 @@ namespace Rogue.Logic.Creatures
             node.addAttribute("level14", "10,7,10,6,3,3,3,3,3,3");
             node.addAttribute("level17", "10,7,11,6,3,3,3,3,3,3");
             node.addAttribute("level20", "11,7,11,6,4,4,4,4,4,4");
-            node.addAttribute("talent0", Talents.getName(Talents.BODY_OF_AIR));
-            node.addAttribute("talent2", Talents.getName(Talents.REGENERATOR));
+            node.addAttribute("talent0", Talents.getName(Talents.SILENT_MOVE));
+            node.addAttribute("talent2", Talents.getName(Talents.STRONG_WILL));
             node.addAttribute("pri_mh*", Weapon.ELECTRIC_FIST.getName());
             node.addAttribute("jaldalin", "2D6,11");
             node.addAttribute("cores", "D6,6");

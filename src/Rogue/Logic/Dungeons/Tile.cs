@@ -203,7 +203,7 @@ namespace Rogue.Logic.Dungeons
 			return Localization.getString(StrCat.TileNames, name);
 		}
 	
-		public virtual string getTheName(bool uppercase)
+		public virtual string getTheName(bool uppercase = false)
 		{
 			string name = getLocalizedName();
 			// A null or empty localized name is returned unchanged. Otherwise, "Door" becomes "the
@@ -222,7 +222,7 @@ namespace Rogue.Logic.Dungeons
 			return name;
 		}
 	
-		public virtual string getPrefixedName(bool uppercase)
+		public virtual string getPrefixedName(bool uppercase = false)
 		{
 			string name = getLocalizedName();
 			if(name != null && name.Length > 0) {

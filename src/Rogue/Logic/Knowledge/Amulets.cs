@@ -403,7 +403,7 @@ namespace Rogue.Logic.Knowledge
 					
 					// addMagicEffect returns false when the effect is already present. That is why
 					// the else branch reports a refresh instead of a gain.
-					if (src.getEffects().addMagicEffect(MagicEffect.Type.DamageResistance, 12 * 60, 5, src.getID()))
+					if (src.getEffects().addMagicEffect(Effects.DIVINE_MIGHT, 12 * 60, 5, src.getID()))
 					{
 						if (ReferenceEquals(src, Singletons.player))
 							Singletons.combatLog.println(Localization.getString(StrCat.SpellLogs, "You have gained %s.", new object[] {
@@ -418,7 +418,7 @@ namespace Rogue.Logic.Knowledge
 							}));
 					}
 					
-					if (src.getEffects().addMagicEffect(MagicEffect.Type.Invulnerability, 12 * 60, 5, src.getID()))
+					if (src.getEffects().addMagicEffect(Effects.DIVINE_GRACE, 12 * 60, 5, src.getID()))
 					{
 						if (ReferenceEquals(src, Singletons.player))
 							Singletons.combatLog.println(Localization.getString(StrCat.SpellLogs, "You have gained %s.", new object[] {
@@ -434,7 +434,7 @@ namespace Rogue.Logic.Knowledge
 					}
 				}
 				
-				if (src.getEffects().addMagicEffect(MagicEffect.Type.UndeadProtection, duration, 5, src.getID()))
+				if (src.getEffects().addMagicEffect(Effects.DIVINE_SHIELD, duration, 5, src.getID()))
 				{
 					if (ReferenceEquals(src, Singletons.player))
 						Singletons.combatLog.println(Localization.getString(StrCat.SpellLogs, "You have gained %s.", new object[] {
@@ -493,7 +493,7 @@ namespace Rogue.Logic.Knowledge
 					
 					int duration = Dice.roll("5D6") * 10;
 					
-					if (src.getEffects().addMagicEffect(MagicEffect.Type.UndeadProtection, duration, 5, src.getID()))
+					if (src.getEffects().addMagicEffect(Effects.DIVINE_SHIELD, duration, 5, src.getID()))
 					{
 						if (ReferenceEquals(src, Singletons.player))
 							Singletons.combatLog.println("$4" + Localization.getString(StrCat.SpellLogs, "You have gained %s.", new object[] {
@@ -754,7 +754,7 @@ namespace Rogue.Logic.Knowledge
 						src.copyEnemiesToFriend(copy);
 						src.addFriend(copy);
 						
-						copy.getEffects().addMagicEffect(MagicEffect.Type.Illusion, Dice.roll("5D6") * 10, 5, null);
+						copy.getEffects().addMagicEffect(Effects.MIRROR_IMAGE, Dice.roll("5D6") * 10, 5, null);
 						Singletons.area.addCreature(copy, loc.x, loc.y);
 						
 						ParticleEffects.showAmuletEffect(ILLUSION, loc.x, loc.y);
@@ -778,7 +778,7 @@ namespace Rogue.Logic.Knowledge
 								src.copyEnemiesToFriend(copy);
 								src.addFriend(copy);
 								
-								copy.getEffects().addMagicEffect(MagicEffect.Type.Illusion, Dice.roll("5D6") * 10, 5, null);
+								copy.getEffects().addMagicEffect(Effects.MIRROR_IMAGE, Dice.roll("5D6") * 10, 5, null);
 								Singletons.area.addCreature(copy, loc.x, loc.y);
 								
 								ParticleEffects.showAmuletEffect(ILLUSION, loc.x, loc.y);

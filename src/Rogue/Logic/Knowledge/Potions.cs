@@ -490,7 +490,7 @@ namespace Rogue.Logic.Knowledge
                     if (talent == INSIGHT)
                     {
                         Singletons.combatLog.println("$6" + Localization.getString(StrCat.SpellLogs, "You have learned a new talent."));
-                        Singletons.player.setTalentKnown(Player.NEW_TALENT, true);
+                        Singletons.player.setTalentKnown(Talents.SEVENTH_TALENT, true);
                         SoundDefines.playSound(Sound.TalentGained);
                     }
                 }
@@ -555,9 +555,9 @@ namespace Rogue.Logic.Knowledge
             {
                 if (!target.isImmuneToPoison())
                 {
-                    string effectName = Effects.getLowerCaseName(Effects.SICK);
+                    string effectName = Effects.getLowerCaseName(Effects.DEADLY_POISON);
                     int duration = potion.getPotency() > 0 ? potion.getPotency() : 1;
-                    if (target.getEffects().addPoisonEffect(Effects.SICK, duration * 20, potion.getPotency(), creature.getID()))
+                    if (target.getEffects().addPoisonEffect(Effects.DEADLY_POISON, duration * 20, potion.getPotency(), creature.getID()))
                         Localization.printAffectedByPotion(target, potion, effectName);
                     else
                         Localization.printRefreshedByPotion(target, potion, effectName);                              
@@ -821,9 +821,9 @@ namespace Rogue.Logic.Knowledge
             {
                 if (!target.isImmuneToPoison())
                 {
-                    string effectName = Effects.getLowerCaseName(Effects.SICK);
+                    string effectName = Effects.getLowerCaseName(Effects.DEADLY_POISON);
                     int duration = potion.getPotency() > 0 ? potion.getPotency() : 1;
-                    if (target.getEffects().addPoisonEffect(Effects.SICK, duration * 20, potion.getPotency(), creature.getID()))
+                    if (target.getEffects().addPoisonEffect(Effects.DEADLY_POISON, duration * 20, potion.getPotency(), creature.getID()))
                         Localization.printAffectedByPotion(target, potion, effectName);
                     else
                         Localization.printRefreshedByPotion(target, potion, effectName);

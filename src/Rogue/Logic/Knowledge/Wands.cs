@@ -430,12 +430,12 @@ namespace Rogue.Logic.Knowledge
 						{
 							// Curse strength is (2D6 + mastery) * 10. A roll of 7 at mastery 3
 							// gives 100. Each curse rolls independently.
-							dst.getEffects().addCurseEffect(Effects.Curse.ARMOR, (Dice.roll("2D6") + mastery) * 10, mastery, src.getID(), false);
+							dst.getEffects().addCurseEffect(Effects.CURSE_OF_PRIDE, (Dice.roll("2D6") + mastery) * 10, mastery, src.getID(), false);
 							// Blessed wands add damage and skill curses on top of the armor curse.
 							if (wand.isBlessed())
 							{
-								dst.getEffects().addCurseEffect(Effects.Curse.DAMAGE, (Dice.roll("2D6") + mastery) * 10, mastery, src.getID(), false);
-								dst.getEffects().addCurseEffect(Effects.Curse.SKILL, (Dice.roll("2D6") + mastery) * 10, mastery, src.getID(), false);
+								dst.getEffects().addCurseEffect(Effects.CURSE_OF_AGONY, (Dice.roll("2D6") + mastery) * 10, mastery, src.getID(), false);
+								dst.getEffects().addCurseEffect(Effects.CURSE_OF_SLOTH, (Dice.roll("2D6") + mastery) * 10, mastery, src.getID(), false);
 							}
 						}
 						// The effect is shown on every cell of the area, occupied or not.
@@ -1272,7 +1272,7 @@ namespace Rogue.Logic.Knowledge
 						{
 							creature.setSummoned(true);
 							// Summons start with CONFOUNDED for 1 turn.
-							creature.getEffects().addStatusEffect(Effects.Status.CONFOUNDED, 1, 0, null, false);
+							creature.getEffects().addStatusEffect(Effects.STUNNED, 1, 0, null, false);
 
 							Singletons.area.addCreature(creature, location.x, location.y);
 							ParticleEffects.showWandEffect(ENSNARING, location.x, location.y, 0);
@@ -1295,9 +1295,9 @@ namespace Rogue.Logic.Knowledge
 				if (target != null)
 				{
 					Localization.printWandHits(src, wand, target);
-					if (wand.isBlessed() && !src.isFriend(target)) target.getEffects().addStatusEffect(Effects.Status.CONFOUNDED, 60, wand.getMastery(), src.getID(), false);
-					else if (src.isFriend(target)) target.getEffects().addStatusEffect(Effects.Status.CONFOUNDED, 6000, wand.getMastery(), src.getID(), false);
-					else if (src == target) target.getEffects().addStatusEffect(Effects.Status.CONFOUNDED, 12, wand.getMastery(), src.getID(), false);
+					if (wand.isBlessed() && !src.isFriend(target)) target.getEffects().addStatusEffect(Effects.STUNNED, 60, wand.getMastery(), src.getID(), false);
+					else if (src.isFriend(target)) target.getEffects().addStatusEffect(Effects.STUNNED, 6000, wand.getMastery(), src.getID(), false);
+					else if (src == target) target.getEffects().addStatusEffect(Effects.STUNNED, 12, wand.getMastery(), src.getID(), false);
 					else Localization.printWandHasNoEffect(src, wand, target);
 				}
 				else
