@@ -58,6 +58,43 @@ namespace Rogue
 			EffectAnim.initStaticData();
 		}
 
+		/// <summary>
+		/// Loads the strings: the locale chosen in locale.xml from mods/locales, or else the
+		/// built-in English ones, then fills the tables that are built from strings.
+		/// </summary>
+		public static void initialize(string version)
+		{
+			Debugger.debug("Localization.initialize(" + version + ");");
+			string data = null;
+			XMLTree locale = new XMLTree(FileManager.readFile("locale.xml"));
+			localeFile = locale.getRoot() != null ? locale.getRoot().getAttribute("file") : null;
+			if (localeFile != null)
+			{
+				data = FileManager.readFile("mods/locales/" + localeFile + ".xml");
+			}
+			if (data == null)
+			{
+				localeFile = null;
+				data = ((TextAsset)Resources.Load("rogue/locales/English")).text;
+			}
+			strings = new XMLTree(data);
+			initStaticData();
+		}
+
+		/// <summary>
+		/// The pronoun for the creature, or for the player when none is given: the female forms
+		/// for a female, the male ones for the player and humans, and "it" for any other creature.
+		/// </summary>
+		public static string getPronounString(Pronoun pronoun, Creature creature = null)
+		{
+			if (creature == null)
+			{
+				creature = Singletons.player;
+			}
+			int row = creature.isFemale() ? 1 : (creature is Player || creature is Human) ? 0 : 2;
+			return getString(StrCat.Grammar, PRONOUNS[row, (int)pronoun]);
+		}
+
 		public static bool isCustomLocale()
 		{
 			return (localeFile != null);

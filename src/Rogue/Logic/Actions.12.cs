@@ -14,7 +14,7 @@ namespace Rogue.Logic
 		/// run passive searches, and reveal nearby hidden triggers. Does nothing for a null or dead
 		/// creature.
 		/// </summary>
-		public static void handleFreeActions(Creature creature, bool rested)
+		public static void handleFreeActions(Creature creature, bool rested = true)
 		{
 			if ((creature != null) && (!creature.isDead()))
 			{

@@ -431,7 +431,7 @@ namespace Rogue.Logic
             return ActionState.FinishAction;
         }
 
-        public static void handleMeleeAttack(Creature src, Creature dst, Weapon weapon, long talent, bool offhand)
+        public static void handleMeleeAttack(Creature src, Creature dst, Weapon weapon, long talent, bool offhand = false)
         {
             if (weapon == null || !weapon.isMelee()) // IF we have no melee weapon, use fists
             {

@@ -469,7 +469,7 @@ namespace Rogue.Logic
                             }
                             if (item.getName().CompareTo("Meat") == 0)
                             {
-                                target.getEffects().addMagicEffect(Effects.HEAL, Dice.roll("D3+2"));
+                                target.getEffects().addMagicEffect(Effects.RENEWING_TOUCH, Dice.roll("D3+2"));
                                 target.getEffects().addStatusEffect(Effects.EMPATHIC, 60, 2);
                             }
                             if (src == Singletons.player)
@@ -967,7 +967,7 @@ namespace Rogue.Logic
         /// second step; durable ones need a D6 of 1 or less plus the modifier. Wear removes the
         /// blessing first, then marks the weapon damaged, then breaks it.
         /// </summary>
-        public static void handleDamageToWeapon(Creature owner, Weapon weapon, bool thrown)
+        public static void handleDamageToWeapon(Creature owner, Weapon weapon, bool thrown = false)
         {
             if (owner != null
                 && weapon != null

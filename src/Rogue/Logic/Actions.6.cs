@@ -703,7 +703,7 @@ namespace Rogue.Logic
 			}
 			return false;
 		}
-		public static ActionState search( Creature creature, bool automatic)
+		public static ActionState search( Creature creature, bool automatic = false)
 		{
 			if (creature != null)
 			{

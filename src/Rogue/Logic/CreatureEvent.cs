@@ -92,7 +92,7 @@ namespace Rogue.Logic {
         /// <summary>
         /// oldValue holds the value from before the change; its meaning depends on the id.
         /// </summary>
-        public CreatureEvent(int id, Creature source, long oldValue) {
+        public CreatureEvent(int id, Creature source, long oldValue = 0) {
             this.id = id;
             this.source = source;
             this.oldValue = oldValue;

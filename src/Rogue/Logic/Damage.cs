@@ -1104,7 +1104,7 @@ namespace Rogue.Logic
 		/// when src, dst or the weapon is missing. An illusion without the listed property deals an
 		/// empty result.
 		/// </summary>
-		public static Result getWeaponDamage(Creature src, Creature dst, Weapon weapon, Arrow arrow, long talent, int modifier, bool critical, bool thrownWeapon, bool pairThrown)
+		public static Result getWeaponDamage(Creature src, Creature dst, Weapon weapon, Arrow arrow, long talent, int modifier, bool critical, bool thrownWeapon = false, bool pairThrown = false)
 		{
 			if (src != null && dst != null && weapon != null) {
 				if (src.isIllusion() && !src.getProperty(1125899906842624L)) {

@@ -14,6 +14,11 @@ namespace Rogue.Logic {
         /// overlaps none of the other results, so isSuccess and isFailure are both false for it.
         /// </summary>
         public const int IMPOSSIBLE = 16;
+        /// <summary>
+        /// A critical success with a further bit on top: it passes isSuccess and isCriticalSuccess,
+        /// and a throw with this result may wear the thrown weapon.
+        /// </summary>
+        public const int OVER_CRITICAL = 35;
 
         /// <summary>
         /// Parser states for roll. They are separate from the result flags and the difficulty

@@ -308,7 +308,8 @@ namespace Rogue.Logic.Creatures
 		}
 
 		/// <summary>
-		/// Restores a saved creature; the element name is its CreatureType.
+		/// Restores a saved creature; the element name is its CreatureType. The player is not
+		/// kept in areas, so it is not among them.
 		/// </summary>
 		public static Creature createSubClass(XMLNode node)
 		{
@@ -328,7 +329,6 @@ namespace Rogue.Logic.Creatures
 				case CreatureType.Boss: return new Boss(node);
 				case CreatureType.King: return new King(node);
 				case CreatureType.Illusion: return new Illusion(node);
-				case CreatureType.Player: return new Player(node);
 			}
 			return null;
 		}
@@ -430,7 +430,7 @@ namespace Rogue.Logic.Creatures
 			if (cls.getAttribute("alias") != null)
 			{
 				if (dialogue == null)
-					setDialogue(new Dialogue(null));
+					setDialogue(new Dialogue((string)null));
 				dialogue.setAlias(Localization.getString(StrCat.CreatureNames, cls.getAttribute("alias")));
 				setKnown(true);
 			}
@@ -470,8 +470,11 @@ namespace Rogue.Logic.Creatures
 				for (int i = Dice.roll("2D6"); i > 0; i--)
 				{
 					Item item = Item.createRandomItem();
-					Item.applyMerchantProperties(item, false);
-					merchandise.addItem(item);
+					if (item != null)
+					{
+						Item.applyMerchantProperties(item, false);
+						merchandise.addItem(item);
+					}
 				}
 			}
 			health = getMaxHealth();
@@ -646,11 +649,12 @@ namespace Rogue.Logic.Creatures
 		 ===============*/
 
 		/// <summary>
-		/// The element is named after the type, so createSubClass can rebuild the subclass.
+		/// The element is named after the type in lower case, as items and tiles are, so
+		/// createSubClass can rebuild the subclass.
 		/// </summary>
 		public virtual XMLTree toXMLTree()
 		{
-			XMLNode root = new XMLNode(type.ToString());
+			XMLNode root = new XMLNode(type.ToString().ToLower());
 			root.addAttribute("id", id);
 			if (name != null)
 				root.addAttribute("name", name);
@@ -871,7 +875,7 @@ namespace Rogue.Logic.Creatures
 		/// <summary>
 		/// "the orc", as Tile.getTheName does it; a known creature's own name takes no article.
 		/// </summary>
-		public virtual string getTheName(bool uppercase)
+		public virtual string getTheName(bool uppercase = false)
 		{
 			string localized = getLocalizedName();
 			if (isKnown() || this is Player || localized == null || localized.Length == 0)
@@ -883,7 +887,7 @@ namespace Rogue.Logic.Creatures
 		/// <summary>
 		/// "an orc" or "a human", as Tile.getPrefixedName does it.
 		/// </summary>
-		public virtual string getPrefixedName(bool uppercase)
+		public virtual string getPrefixedName(bool uppercase = false)
 		{
 			string localized = getLocalizedName();
 			if (isKnown() || this is Player || localized == null || localized.Length == 0)
@@ -1995,8 +1999,8 @@ namespace Rogue.Logic.Creatures
 		}
 
 		/// <summary>
-		/// The equipped items whose names begin with the set's name, the uncursed ones only when
-		/// asked.
+		/// The equipped items whose names hold the set's name (as LootTipWindow finds set items),
+		/// the uncursed ones only when asked.
 		/// </summary>
 		public int getSetItemCount(string set, bool uncursed = false)
 		{
@@ -2004,7 +2008,7 @@ namespace Rogue.Logic.Creatures
 			for (int slot = 0; slot < 13; slot++)
 			{
 				Item item = equipment.getItem(slot);
-				if (item != null && item.getName() != null && item.getName().StartsWith(set) && (!uncursed || !item.isCursed()))
+				if (item != null && item.getName() != null && item.getName().IndexOf(set) >= 0 && (!uncursed || !item.isCursed()))
 					count++;
 			}
 			return count;

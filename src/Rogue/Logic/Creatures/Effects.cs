@@ -109,7 +109,11 @@ public class Effects: Jaldalin.XML.Extensible
             new EffectData("Zombie Pox", StrCat.EffectNames),
             new EffectData("Zombie Pox", StrCat.EffectNames),
             new EffectData("Zombie Pox", StrCat.EffectNames),
-            new EffectData("Annoying", StrCat.EffectNames)
+            new EffectData("Annoying", StrCat.EffectNames),
+            new EffectData("Empathic", StrCat.EffectNames),
+            new EffectData("Gluttonous", StrCat.EffectNames),
+            new EffectData("Proud", StrCat.EffectNames),
+            new EffectData("Immobility", StrCat.EffectNames)
         };
         ENTRIES = DATA.Length;
     }
@@ -283,7 +287,7 @@ public class Effects: Jaldalin.XML.Extensible
     
     public static bool isStatusEffect (int type)
     {
-        if ((type >= AFRAID && type <= BESTIAL) || type == WOUNDED || type == EXHAUSTED || type == DISORIENTED || type == ANNOYING)
+        if ((type >= AFRAID && type <= BESTIAL) || type == WOUNDED || type == EXHAUSTED || type == DISORIENTED || type == ANNOYING || type >= EMPATHIC)
             return true;
         else
             return false;
@@ -759,7 +763,7 @@ public class Effects: Jaldalin.XML.Extensible
         return false;
     }
     
-    public bool addMagicEffect (int effect, int duration, int powerLevel, string source)
+    public bool addMagicEffect (int effect, int duration, int powerLevel = 5, string source = null)
     {
         if (isMagicEffect(effect))
         {
@@ -838,7 +842,7 @@ public class Effects: Jaldalin.XML.Extensible
         return false;
     }
     
-    public bool addPoisonEffect (int effect, int duration, int powerLevel, string source, bool forceEffect = false)
+    public bool addPoisonEffect (int effect, int duration, int powerLevel = 5, string source = null, bool forceEffect = false)
     {
         if (isPoisonEffect(effect))
         {
@@ -876,7 +880,7 @@ public class Effects: Jaldalin.XML.Extensible
         return false;
     }
     
-    public bool addDiseaseEffect (int effect, int duration, int powerLevel, string source, bool forceEffect = false)
+    public bool addDiseaseEffect (int effect, int duration, int powerLevel = 5, string source = null, bool forceEffect = false)
     {
         if (isDiseaseEffect(effect))
         {
@@ -910,7 +914,7 @@ public class Effects: Jaldalin.XML.Extensible
         return false;
     }
     
-    public bool addStatusEffect (int effect, int duration, int powerLevel, string source, bool forceEffect = false)
+    public bool addStatusEffect (int effect, int duration, int powerLevel = 5, string source = null, bool forceEffect = false)
     {
         if (isStatusEffect(effect))
         {
@@ -1705,6 +1709,14 @@ public class Effects: Jaldalin.XML.Extensible
     public const int ZOMBIE_POX_3 = 88;
     public const int ZOMBIE_POX_4 = 89;
     public const int ANNOYING = 90;
+    /// <summary>
+    /// Status effects added after the table's last row, so no saved id shifts; isStatusEffect
+    /// takes every id from EMPATHIC on.
+    /// </summary>
+    public const int EMPATHIC = 91;
+    public const int GLUTTONOUS = 92;
+    public const int PROUD = 93;
+    public const int IMMOBILITY = 94;
     
     /// <summary>
     /// This holds the table length, set only by initStaticData. It stays 0 until then, so the name

@@ -58,7 +58,7 @@ namespace Rogue.Logic.Creatures
                 {
                     // Ghosts get transparency with the same 6000 and 4 that the Immortal class
                     // gives its effects in the table.
-                    getEffects().addMagicEffect(Effects.TRANSPARENCY, 6000, 4, null);
+                    getEffects().addMagicEffect(Effects.INVISIBLE, 6000, 4, null);
                     return;
                 }
 
@@ -918,9 +918,9 @@ namespace Rogue.Logic.Creatures
             classNode14.addAttribute("talent5", Talents.getName(BEAST));
             // Effect values are written as name, 6000 and 4. This is the same pair the constructor
             // uses for ghost transparency.
-            classNode14.addAttribute("effect0", Effects.getName(Effects.SHIELD) + "," + 6000 + ",4");
-            classNode14.addAttribute("effect1", Effects.getName(Effects.BATTLE_BLESSING) + "," + 6000 + ",4");
-            classNode14.addAttribute("effect2", Effects.getName(Effects.TRANSPARENCY) + "," + 6000 + ",4");
+            classNode14.addAttribute("effect0", Effects.getName(Effects.DIVINE_SHIELD) + "," + 6000 + ",4");
+            classNode14.addAttribute("effect1", Effects.getName(Effects.DIVINE_MIGHT) + "," + 6000 + ",4");
+            classNode14.addAttribute("effect2", Effects.getName(Effects.INVISIBLE) + "," + 6000 + ",4");
             classNode14.addAttribute("tileset", "creatures/undeads");
             classNode14.addAttribute("pri_mh*", "Fine Sword");
             classNode14.addAttribute("pri_oh*", "Fine Sword");

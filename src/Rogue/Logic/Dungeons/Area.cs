@@ -1472,7 +1472,7 @@ namespace Rogue.Logic.Dungeons
 				{
 					for (int x = line[i].x - radius; x <= line[i].x + radius; x++)
 					{
-						if ((x == line[i].x && y == line[i].y) || (isTransparent(x, y) && !path.Exists(location => location.x == x && location.y == y)))
+						if (((x == line[i].x && y == line[i].y) || isTransparent(x, y)) && !path.Exists(location => location.x == x && location.y == y))
 						{
 							path.Add(new Location(x, y));
 						}
