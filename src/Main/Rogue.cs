@@ -2676,7 +2676,7 @@ namespace Main
 						{
 							if (Achievements.isCompleted(Heritage.THE_PINK_ORDER, false) == false &&
 								Singletons.player.isPinkShirt() &&
-								Singletons.player.getEquippedItem((int)EquipmentSlot.Armour) == null)
+								Singletons.player.getEquippedItem((int)EquipmentSlots.Chest) == null)
 							{
 								global::Rogue.Logic.Actions.handleShirtEncounter(ShirtColor.Pink);
 								Singletons.areaAnim.repaint();

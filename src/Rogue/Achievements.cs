@@ -156,7 +156,7 @@ namespace Rogue {
 
         // Tables, built by initialize once the strings are loaded
         private static RewardData[]     HERITAGES;
-        private static string[]         HEROES;
+        public static string[]          HEROES;
         private static RewardData[]     CHALLENGES;
         private static SchemaData[]     SCHEMATICS;
 

@@ -14,7 +14,7 @@ namespace Jaldalin.Gfx {
 		/** <summary>Slots of the left and right bumper, the button pad (north Y, east B, south A, west X) and the info and options buttons.</summary> */
 		public const int L = 2, R = 3, Y = 18, B = 19, A = 20, X = 21, Select = 22, Start = 23;
 
-		/** <summary>Stick force (of 100) on one axis that counts as a deliberate push.</summary> */
+		/** <summary>Stick force on one axis that counts as a deliberate push.</summary> */
 		public const int HIGH_FORCE = 95;
 
 		/** <summary>Axis sign that pushes each slot: the north and west steps are calibrated at -1.</summary> */

@@ -283,7 +283,7 @@ namespace Rogue.Logic
                     if (wasPickedUp || Singletons.area.removeItem(item))
 					{
 						// identifying rings reveal scrolls and tomes, blessed ones also potions and wands
-						var leftRing = creature.getEquippedItem((int)EquipmentSlot.Ring_1);
+						var leftRing = creature.getEquippedItem((int)EquipmentSlots.Ring);
 						// Bit 262144 on a ring is the identifying effect named in the comment
 						// above; either ring, or the third-leg effect below, may identify the same
 						// item, so identifyItem can run more than once.
@@ -294,7 +294,7 @@ namespace Rogue.Logic
 								identifyItem(creature, item);
 							}
 						}
-						var rightRing = creature.getEquippedItem((int)EquipmentSlot.Ring_2);
+						var rightRing = creature.getEquippedItem((int)EquipmentSlots.RightRing);
 						if (rightRing != null && (((Ring)rightRing).getEffect() & 262144L) > 0)
 						{
 							if ((rightRing.isBlessed() && (item is Potion || item is Wand)) || item is Scroll || item is Tome)
@@ -397,7 +397,7 @@ namespace Rogue.Logic
 					if (wasPickedUp || Singletons.area.removeItem(item))
 					{
 						// identifying rings reveal scrolls and tomes, blessed ones also potions and wands
-						var leftRing = creature.getEquippedItem((int)EquipmentSlot.Ring_1);
+						var leftRing = creature.getEquippedItem((int)EquipmentSlots.Ring);
 						if (leftRing != null && (((Ring)leftRing).getEffect() & 262144L) > 0)
 						{
 							if ((leftRing.isBlessed() && (item is Potion || item is Wand)) || item is Scroll || item is Tome)
@@ -405,7 +405,7 @@ namespace Rogue.Logic
 								identifyItem(creature, item);
 							}
 						}
-						var rightRing = creature.getEquippedItem((int)EquipmentSlot.Ring_2);
+						var rightRing = creature.getEquippedItem((int)EquipmentSlots.RightRing);
 						if (rightRing != null && (((Ring)rightRing).getEffect() & 262144L) > 0)
 						{
 							if ((rightRing.isBlessed() && (item is Potion || item is Wand)) || item is Scroll || item is Tome)
@@ -586,30 +586,30 @@ namespace Rogue.Logic
 					{
 						if ((item as Armour).isHelmet())
 						{
-							code = (int)EquipmentSlot.Helmet;
+							code = (int)EquipmentSlots.Helm;
 						}
 						else
 						{
-							code = (int)EquipmentSlot.Armour;
+							code = (int)EquipmentSlots.Chest;
 						}
 					}
 					else if (item is Addon)
 					{
 						if ((item as Addon).isSpaulders())
 						{
-							code = (int)EquipmentSlot.Spaulders;
+							code = (int)EquipmentSlots.Spaulders;
 						}
 						else if ((item as Addon).isVambraces())
 						{
-							code = (int)EquipmentSlot.Vambraces;
+							code = (int)EquipmentSlots.Vambraces;
 						}
 						else if ((item as Addon).isGloves())
 						{
-							code = (int)EquipmentSlot.Gloves;
+							code = (int)EquipmentSlots.Gloves;
 						}
 						else if ((item as Addon).isBoots())
 						{
-							code = (int)EquipmentSlot.Boots;
+							code = (int)EquipmentSlots.Boots;
 						}
 					}
 					else if (item is Weapon)
@@ -618,22 +618,22 @@ namespace Rogue.Logic
 						{
 							if (secondary)
 							{
-								code = (int)EquipmentSlot.Offhand;
+								code = (int)EquipmentSlots.OffHand;
 							}
 							else
 							{
-								code = (int)EquipmentSlot.MainHand;
+								code = (int)EquipmentSlots.MainHand;
 							}
 						}
 						else
 						{
 							if (secondary)
 							{
-								code = (int)EquipmentSlot.SecondaryWeaponSetOffhand;
+								code = (int)EquipmentSlots.Ammo;
 							}
 							else
 							{
-								code = (int)EquipmentSlot.SecondaryWeaponSetMainhand;
+								code = (int)EquipmentSlots.Ranged;
 							}
 						}
 					}
@@ -642,26 +642,26 @@ namespace Rogue.Logic
 					{
 						if (equipment.isPrimaryWeaponSet())
 						{
-							code = (int)EquipmentSlot.Offhand;
+							code = (int)EquipmentSlots.OffHand;
 						}
 						else
 						{
-							code = (int)EquipmentSlot.SecondaryWeaponSetOffhand;
+							code = (int)EquipmentSlots.Ammo;
 						}
 					}
 					else if (item is Amulet)
 					{
-						code = (int)EquipmentSlot.Amulet;
+						code = (int)EquipmentSlots.Amulet;
 					}
 					else if (item is Ring)
 					{
 						if (secondary)
 						{
-							code = (int)EquipmentSlot.Ring_2;
+							code = (int)EquipmentSlots.RightRing;
 						}
 						else
 						{
-							code = (int)EquipmentSlot.Ring_1;
+							code = (int)EquipmentSlots.Ring;
 						}
 					}
 				}
@@ -723,8 +723,8 @@ namespace Rogue.Logic
 							// no alternate location, so reset
 							else
 							{
-								if (code == (int)EquipmentSlot.Offhand ||
-                                    code == (int)EquipmentSlot.SecondaryWeaponSetOffhand)
+								if (code == (int)EquipmentSlots.OffHand ||
+                                    code == (int)EquipmentSlots.Ammo)
                                 {
                                     if (removedItem is Weapon && (removedItem as Weapon).isTwoHanded())
                                     {
@@ -807,7 +807,7 @@ namespace Rogue.Logic
 				// fairly simple removal by reference
 				if (removed)
 				{
-					for (int i = 0; i < (int)EquipmentSlot.Undefined; i++)
+					for (int i = 0; i < (int)EquipmentSlots.Boots + 1; i++)
 					{
 						if (equipment.getItem(i) == item)
 						{
@@ -823,7 +823,7 @@ namespace Rogue.Logic
 				// make sure there's enough robo-room before removing the item
 				else
 				{
-					for (int i = 0; i < (int)EquipmentSlot.Undefined; i++)
+					for (int i = 0; i < (int)EquipmentSlots.Boots + 1; i++)
 					{
 						if (equipment.getItem(i) == item)
 						{
@@ -917,7 +917,7 @@ namespace Rogue.Logic
 					checkWaterAndAddItem(item, creature.getX(), creature.getY(), creature);
 					
                     if (creature == Singletons.player && !Achievements.isCompleted(Heritage.LOOSE_WEIGHT, false)
-						&& Singletons.player.isBlueShirt() && Singletons.gameScreen.isVisible() && Singletons.player.getEquippedItem((int)EquipmentSlot.Armour) == null)
+						&& Singletons.player.isBlueShirt() && Singletons.gameScreen.isVisible() && Singletons.player.getEquippedItem((int)EquipmentSlots.Chest) == null)
                     {
                         var tile = Singletons.area.getTile(creature.getX(), creature.getY());
                         // Trap subtype 4 with no snare immunity, while the player has no body
@@ -959,7 +959,7 @@ namespace Rogue.Logic
 					bool foundPocket = false;
 					// Only a gloved creature keeps the item in its pack; without gloves, or with
 					// no room, it falls onto the tile.
-					if (dst.getEquippedItem((int)EquipmentSlot.Gloves) != null)
+					if (dst.getEquippedItem((int)EquipmentSlots.Gloves) != null)
 					{
 						if (dst.getItemArray().addItem(item))
 						{

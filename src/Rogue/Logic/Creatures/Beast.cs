@@ -129,7 +129,7 @@ namespace Rogue.Logic.Creatures
             // path.
             if (name.CompareTo("Woof") == 0)
             {
-                Dialogue dialogue = new Dialogue(null);
+                Dialogue dialogue = new Dialogue((string)null);
                 dialogue.setAlias(Localization.getString(StrCat.CreatureNames, "Woof"));
                 setDialogue(dialogue);
                 setKnown(true);

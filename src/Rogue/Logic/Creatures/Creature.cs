@@ -455,10 +455,10 @@ namespace Rogue.Logic.Creatures
 					itemArray.addGoldCoins(count);
 				else
 					for (int i = 0; i < count; i++)
-						itemArray.addItem(Item.createItem(loot.Value, true));
+						addToBackpack(Item.createItem(loot.Value, true));
 			}
 			for (int i = rollLoot(cls.getAttribute("cores")); i > 0; i--)
-				itemArray.addItem(Item.createItem(CORES[RNG.random(CORES.Length)], true));
+				addToBackpack(Item.createItem(CORES[RNG.random(CORES.Length)], true));
 			if (rollLoot(cls.getAttribute("bandit")) > 0)
 			{
 				setFaceCover(true);
@@ -547,13 +547,17 @@ namespace Rogue.Logic.Creatures
 			for (int i = rollLoot(value); i > 0; i--)
 			{
 				Item item = Item.createRandomItem(kind);
-				if (item == null)
-					continue;
-				if (slot >= 0 && equipment.getItem(slot) == null)
+				if (item != null && slot >= 0 && equipment.getItem(slot) == null)
 					equipment.setItem(slot, item);
 				else
-					itemArray.addItem(item);
+					addToBackpack(item);
 			}
+		}
+
+		private void addToBackpack(Item item)
+		{
+			if (item != null)
+				itemArray.addItem(item);
 		}
 
 		private static long getSpellByName(string name)
@@ -639,9 +643,7 @@ namespace Rogue.Logic.Creatures
 
 		protected void createPotionOfHealing()
 		{
-			Item potion = Item.createItem("Potion of Healing", true);
-			if (potion != null)
-				itemArray.addItem(potion);
+			addToBackpack(Item.createItem("Potion of Healing", true));
 		}
 
 		/*===============

@@ -821,7 +821,7 @@ namespace Rogue.Logic.Creatures
             {
                 Potion potion = (Potion) Item.createItem("Potion of Antidote", true);
                 getItemArray().addItem(potion);
-                potion.setPotency((int) PotionPotency.Enhanced);
+                potion.setPotency(4);
                 potion.setIdentified(true);
                     
                 setPotionKnown(1L, true);
@@ -831,7 +831,7 @@ namespace Rogue.Logic.Creatures
             {
                 Potion potion = (Potion) Item.createItem("Potion of Healing", true);
                 getItemArray().addItem(potion);
-                potion.setPotency((int) PotionPotency.Enhanced);
+                potion.setPotency(4);
                 potion.setIdentified(true);
                     
                 setPotionKnown(HUMANOID, true);

@@ -147,7 +147,7 @@ namespace Rogue.Logic.Creatures
                     // The cast assumes that the named item is created as a Ring.
                     Ring ring = (Ring)Item.createItem("Ring of Brutality", true);
                     Equipment equip = getEquipment();
-                    equip.setItem(EquipmentSlot.RIGHT_HAND, ring);
+                    equip.setItem((int)EquipmentSlots.RightRing, ring);
                     // setAllItemsStatic is called after the ring is equipped, so the ring is
                     // included. Moving the equip below this call would leave the ring out.
                     setAllItemsStatic();

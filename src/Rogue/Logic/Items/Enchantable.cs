@@ -9,6 +9,7 @@ namespace Rogue.Logic.Items
 	{
 
 		bool isEnchanted();
+		bool isBlessed();
 		long getEnchant();
 		void setEnchant(long enchant);
 

@@ -1138,7 +1138,7 @@ namespace Rogue.Logic.Knowledge
 					Amulet amulet = (Amulet)oldItem;
 					long spell = getImbuedSpell(amulet.getEffect());
 					
-					if (spell != 0 && creature.getEquippedItem(EquipmentSlot.Amulet) == null &&
+					if (spell != 0 && creature.getEquippedItem((int)EquipmentSlots.Amulet) == null &&
 						!Singletons.player.getKnownSpells().contains(getImbuedSpell(amulet.getEffect())))
 					{
 						Singletons.combatLog.println("$6" + Localization.getString(StrCat.SpellLogs, "You forget how to cast %s.", new object[] {
