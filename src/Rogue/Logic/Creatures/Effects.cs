@@ -113,7 +113,11 @@ public class Effects: Jaldalin.XML.Extensible
             new EffectData("Empathic", StrCat.EffectNames),
             new EffectData("Gluttonous", StrCat.EffectNames),
             new EffectData("Proud", StrCat.EffectNames),
-            new EffectData("Immobility", StrCat.EffectNames)
+            new EffectData("Immobility", StrCat.EffectNames),
+            new EffectData("Midas Bag", StrCat.EffectNames),
+            new EffectData("Gutless", StrCat.EffectNames),
+            new EffectData("Hallucination", StrCat.EffectNames),
+            new EffectData("Alcoholic", StrCat.EffectNames)
         };
         ENTRIES = DATA.Length;
     }
@@ -1717,6 +1721,10 @@ public class Effects: Jaldalin.XML.Extensible
     public const int GLUTTONOUS = 92;
     public const int PROUD = 93;
     public const int IMMOBILITY = 94;
+    public const int MIDAS_BAG = 95;
+    public const int GUTLESS = 96;
+    public const int HALLUCINATION = 97;
+    public const int ALCOHOLIC = 98;
     
     /// <summary>
     /// This holds the table length, set only by initStaticData. It stays 0 until then, so the name

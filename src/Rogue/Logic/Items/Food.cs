@@ -338,66 +338,66 @@ namespace Rogue.Logic.Items
 							}
 							if (foodName.CompareTo("Fish") == 0)
 							{
-								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
+								if (Singletons.player.isAffectedBy(Effects.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.NORMAL_FISH_EATEN, true);
 							}
 							else if (foodName.CompareTo("Goldback Fish") == 0)
 							{
-								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
+								if (Singletons.player.isAffectedBy(Effects.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.GOLDBACK_FISH_EATEN, true);
 							}
 							else if (foodName.CompareTo("Brawny Fish") == 0)
 							{
-								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
+								if (Singletons.player.isAffectedBy(Effects.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.BRAWNY_FISH_EATEN, true);
 								creature.getEffects().addBonusEffect(Effects.STRENGTH_BONUS, isBlessed() ? 1000 : 360, 1, creature.getID());
 							}
 							else if (foodName.CompareTo("Nimble Fish") == 0)
 							{
-								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
+								if (Singletons.player.isAffectedBy(Effects.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.NIMBLE_FISH_EATEN, true);
 								creature.getEffects().addBonusEffect(Effects.AGILITY_BONUS, isBlessed() ? 1000 : 360, 1, creature.getID());
 							}
 							else if (foodName.CompareTo("Fattie Fish") == 0)
 							{
-								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
+								if (Singletons.player.isAffectedBy(Effects.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.FATTIE_FISH_EATEN, true);
 								creature.getEffects().addBonusEffect(Effects.STAMINA_BONUS, isBlessed() ? 1000 : 360, 1, creature.getID());
 							}
 							else if (foodName.CompareTo("Fluffy Fish") == 0)
 							{
-								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
+								if (Singletons.player.isAffectedBy(Effects.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.FLUFFY_FISH_EATEN, true);
 								creature.getEffects().addBonusEffect(Effects.CHARISMA_BONUS, isBlessed() ? 1000 : 360, 1, creature.getID());
 							}
 							else if (foodName.CompareTo("Ballsack Fish") == 0)
 							{
-								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
+								if (Singletons.player.isAffectedBy(Effects.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.BALLSACK_FISH_EATEN, true);
 								creature.getEffects().addPoisonEffect(Effects.SLEEPING_POISON, 360, isBlessed() ? 5 : 3);
 								creature.getEffects().addPoisonEffect(Effects.SLOWING_POISON, 360, isBlessed() ? 5 : 3);
 							}
 							else if (foodName.CompareTo("Crazyeye Fish") == 0)
 							{
-								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
+								if (Singletons.player.isAffectedBy(Effects.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.CRAZYEYE_FISH_EATEN, true);
 								creature.getEffects().addPoisonEffect(Effects.CONFUSING_POISON, 360, isBlessed() ? 5 : 3);
 								creature.getEffects().addPoisonEffect(Effects.SILENCING_POISON, 360, isBlessed() ? 5 : 3);
 							}
 							else if (foodName.CompareTo("Zoomali Fish") == 0)
 							{
-								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
+								if (Singletons.player.isAffectedBy(Effects.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.ZOOMALI_FISH_EATEN, true);
 								creature.getEffects().addDiseaseEffect(Effects.ACHING_MUSCLE, 360, isBlessed() ? 3 : 1);
 							}
 							else if (foodName.CompareTo("Deadsea Fish") == 0)
 							{
-								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
+								if (Singletons.player.isAffectedBy(Effects.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.DEADSEA_FISH_EATEN, true);
 							}
 							else if (foodName.CompareTo("Ornstar Fish") == 0)
 							{
-								if (Singletons.player.isAffectedBy(StatusEffect.MIDAS_BAG))
+								if (Singletons.player.isAffectedBy(Effects.MIDAS_BAG))
 									Singletons.player.setCompleted(Player.GameEvent.ORNSTAR_FISH_EATEN, true);
 								creature.getEffects().addPoisonEffect(Effects.BLINDING_POISON, 360, isBlessed() ? 5 : 3);
 								creature.getEffects().addPoisonEffect(Effects.CHARMING_POISON, 360, isBlessed() ? 5 : 3);
@@ -491,7 +491,7 @@ namespace Rogue.Logic.Items
 				bool blessed = false;
 				// The GUTLESS effect lets hunger and thirst rise past the usual cap and at any
 				// hunger or thirst level.
-				if (creature.getEffects().findEffect(StatusEffect.GUTLESS) != null)
+				if (creature.getEffects().findEffect(Effects.GUTLESS) != null)
 					blessed = true;
 				if (!hungerRegen.isNull())
 				{
@@ -529,7 +529,7 @@ namespace Rogue.Logic.Items
 									creature.getEffects().addStatusEffect(Effects.CONFUSED, Dice.roll("4D6"));
 									break;
 								case 2:
-									creature.getEffects().addStatusEffect(StatusEffect.HALLUCINATION, Dice.roll("4D6"));
+									creature.getEffects().addStatusEffect(Effects.HALLUCINATION, Dice.roll("4D6"));
 									break;
 								case 3:
 									creature.getEffects().addStatusEffect(Effects.LEVITATED, Dice.roll("4D6"));
@@ -564,13 +564,13 @@ namespace Rogue.Logic.Items
 					// duration.
 					if (isAlcoholic() && hunger > 0)
 					{
-						if (creature.getEffects().addMagicEffect(Spell.ALCOHOLIC, hunger, 5, creature.getID()))
+						if (creature.getEffects().addStatusEffect(Effects.ALCOHOLIC, hunger, 5, creature.getID()))
 						{
 							if (creature == Singletons.player)
-								Singletons.combatLog.println(Localization.getString(StrCat.SpellLogs, "You have gained %s.", Spells.getLowerCaseName(Spell.ALCOHOLIC)));
+								Singletons.combatLog.println(Localization.getString(StrCat.SpellLogs, "You have gained %s.", Effects.getLowerCaseName(Effects.ALCOHOLIC)));
 						}
 						else if (creature == Singletons.player)
-							Singletons.combatLog.println(Localization.getString(StrCat.SpellLogs, "Your %s is refreshed.", Spells.getLowerCaseName(Spell.ALCOHOLIC)));
+							Singletons.combatLog.println(Localization.getString(StrCat.SpellLogs, "Your %s is refreshed.", Effects.getLowerCaseName(Effects.ALCOHOLIC)));
 					}
 				}
 				if (!thirstRegen.isNull())
