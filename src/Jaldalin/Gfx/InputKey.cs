@@ -1,8 +1,8 @@
 using UnityEngine;
 
 namespace Jaldalin.Gfx {
-	/** <summary>The key of a key event.</summary> */
-	public class InputKey {
+	/** <summary>The key of a key event; KeyCode.None in other events.</summary> */
+	public struct InputKey {
 		public KeyCode keyCode;
 
 		public InputKey(KeyCode keyCode) {

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Jaldalin.Gfx;
+using Rogue;
+using Rogue.Logic.Creatures;
+using UnityEngine;
+using Xunit;
+
+/** Game tests share the game's statics, so they run one at a time. */
+[CollectionDefinition("Game")]
+public class GameCollection
+{
+}
+
+/** Loads the game once as its scene does: Main.Rogue's Update runs its load states, with HOME in a temporary folder. */
+public static class GameSetup
+{
+	private static Main.Rogue rogue;
+	private static Sequencer sequencer;
+
+	public static void initialize()
+	{
+		if (rogue != null)
+			return;
+		Environment.SetEnvironmentVariable("HOME", Directory.CreateTempSubdirectory("rogue").FullName);
+		GameObject scene = new GameObject("Scene");
+		sequencer = scene.AddComponent<Sequencer>();
+		sequencer.Awake();
+		rogue = scene.AddComponent<Main.Rogue>();
+		rogue.sequencer = sequencer;
+		MethodInfo update = typeof(Main.Rogue).GetMethod("Update", BindingFlags.Instance | BindingFlags.NonPublic);
+		while (Singletons.loadIconAnim == null)
+			update.Invoke(rogue, null);
+	}
+
+	/** One frame of the scene: time goes on and the sequencer steps its anims. */
+	public static void frame()
+	{
+		Time.time += 1f / 60f;
+		sequencer.Update();
+	}
+
+	/** A new hero as HeroScreen.getPlayer makes one, with average abilities and full health. */
+	public static Player createHero(string name, List<Heritage> heritages)
+	{
+		Player player = new Player(name, heritages, Player.HeroType.NormalRogue);
+		player.setCompleted(Player.GameEvent.VERSION_218, true);
+		player.setStrength(7);
+		player.setAgility(7);
+		player.setStamina(7);
+		player.setCharisma(7);
+		player.adjustHealth(player.getMaxHealth() - player.getHealth(), null);
+		player.adjustEnergy(player.getMaxEnergy() - player.getEnergy());
+		return player;
+	}
+}
