@@ -38,10 +38,13 @@ namespace Host {
 			components = new Component[] { sequencer, rogue };
 			call("Awake");
 			call("Start");
+			call("OnApplicationFocus", true);
 		}
 
 		public void feed(string line) {
-			lines.Enqueue(line.Trim());
+			if (line.Trim().Length > 0) {
+				lines.Enqueue(line.Trim());
+			}
 		}
 
 		/** <summary>Whether every fed line has been pressed and released.</summary> */
@@ -73,11 +76,7 @@ namespace Host {
 		}
 
 		private bool isReady(string line) {
-			string[] words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-			if (words.Length == 0) {
-				lines.Dequeue();
-				return false;
-			}
+			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (words[0] == "click") {
 				if (!moved) {
 					Input.mousePosition = new Vector3(int.Parse(words[1]), Screen.height - int.Parse(words[2]), 0f);
@@ -116,10 +115,11 @@ namespace Host {
 		}
 
 		/** <summary>Calls the named engine message (public or private) on each component that defines it.</summary> */
-		private void call(string message) {
+		private void call(string message, params object[] args) {
+			Type[] types = Array.ConvertAll(args, a => a.GetType());
 			foreach (Component c in components) {
-				MethodInfo method = c.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
-				method?.Invoke(c, null);
+				MethodInfo method = c.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, types);
+				method?.Invoke(c, args);
 			}
 		}
 	}

@@ -9,6 +9,7 @@ using Jaldalin.Net;
 using UnityEngine;
 using Xunit;
 
+[Collection("Game")]
 public class ClientSocketTests : SocketListener
 {
 	private List<SocketEvent> events = new List<SocketEvent>();

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Rogue;
 using Rogue.Logic;
@@ -18,6 +19,10 @@ public class CombatTests
 		Singletons.gameScreen.enterGame();
 		Singletons.gameScreen.setVisible(true);
 		Player player = Singletons.player;
+		// only the two of them are left in the area, so no one else deals the damage
+		for (int i = Singletons.area.getCreatureCount() - 1; i >= 0; i--)
+			if (Singletons.area.getCreature(i) != player)
+				Singletons.area.removeCreature(Singletons.area.getCreature(i));
 		Location location = Singletons.area.getRandomAdjacentLocation(player.getX(), player.getY(), allowActor: false);
 		Creature monster = Creature.createNamedCreature("Giant rat", true);
 		Singletons.area.addCreature(monster, location.x, location.y);
@@ -25,9 +30,9 @@ public class CombatTests
 		int playerHealth = player.getHealth(), monsterHealth = monster.getHealth();
 		for (int i = 0; i < 20000 && player.getHealth() >= playerHealth && monster.getHealth() >= monsterHealth; i++)
 		{
-			// the player's move key into the monster is a melee attack; the monster's AI answers in the creature loop
+			// the move key towards the monster is the player's melee attack; the monster's AI answers in the creature loop
 			if (GameLogic.getGameState() == GameState.WaitForInput)
-				GameLogic.move(monster.getX() - player.getX(), monster.getY() - player.getY());
+				GameLogic.move(Math.Sign(monster.getX() - player.getX()), Math.Sign(monster.getY() - player.getY()));
 			GameSetup.frame();
 		}
 		Assert.True(player.getHealth() < playerHealth || monster.getHealth() < monsterHealth);

@@ -14,7 +14,7 @@ public class GameCollection
 {
 }
 
-/** Loads the game once as its scene does: Main.Rogue's Update runs its load states, with HOME in a temporary folder. */
+/** Loads the game as its scene does: Main.Rogue's Update runs its load states, with HOME in a temporary folder; again when another scene (the host's) took over. */
 public static class GameSetup
 {
 	private static Main.Rogue rogue;
@@ -22,7 +22,7 @@ public static class GameSetup
 
 	public static void initialize()
 	{
-		if (rogue != null)
+		if (rogue != null && Singletons.client == rogue)
 			return;
 		Environment.SetEnvironmentVariable("HOME", Directory.CreateTempSubdirectory("rogue").FullName);
 		GameObject scene = new GameObject("Scene");
@@ -31,7 +31,8 @@ public static class GameSetup
 		rogue = scene.AddComponent<Main.Rogue>();
 		rogue.sequencer = sequencer;
 		MethodInfo update = typeof(Main.Rogue).GetMethod("Update", BindingFlags.Instance | BindingFlags.NonPublic);
-		while (Singletons.loadIconAnim == null)
+		FieldInfo state = typeof(Main.Rogue).GetField("mainState", BindingFlags.Instance | BindingFlags.NonPublic);
+		while (state.GetValue(rogue).ToString() != "WaitFor500ms")
 			update.Invoke(rogue, null);
 	}
 

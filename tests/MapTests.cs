@@ -13,18 +13,19 @@ public class MapTests
 	[Fact]
 	public void NewLevelsJoinTheirEntrancesByAWalkablePath()
 	{
-		// a new lower level, as GameLogic.enter makes one, for both layouts and all sizes
-		for (int i = 0; i < 12; i++)
+		// new lower levels, as GameLogic.enter makes them, of both layouts and all sizes
+		for (int i = 0; i < 30; i++)
 		{
 			Area area = MapUtils.createArea(MapType.Random, MapSize.Random, 2, true);
 			Location up = area.getEntranceUp();
 			Location down = area.getEntranceDown(true);
 			Assert.NotNull(up);
 			Assert.NotNull(down);
+			// creatures move and traps only hurt, so neither closes the way
 			List<Location> path = area.getShortestPath(up.x, up.y, down.x, down.y, ignoreTraps: true, ignoreFriends: true);
 			Assert.NotNull(path);
 			foreach (Location step in path)
-				Assert.True(area.isPassable(step.x, step.y, true), "blocked at " + step.x + "," + step.y);
+				Assert.True(area.isPassable(step.x, step.y));
 		}
 	}
 }

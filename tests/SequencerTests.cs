@@ -4,6 +4,7 @@ using Jaldalin.Gfx.Anims;
 using UnityEngine;
 using Xunit;
 
+[Collection("Game")]
 public class SequencerTests : InputListener, TimerListener
 {
 	private List<InputEvent> inputEvents = new List<InputEvent>();

@@ -3,7 +3,9 @@ using System.IO;
 using Host;
 using Jaldalin.Gfx;
 using Jaldalin.Gfx.Anims;
+using Jaldalin.Utils;
 using Rogue;
+using Rogue.Logic.Creatures;
 using Steamworks;
 using UnityEngine;
 using Xunit;
@@ -45,8 +47,8 @@ public class StartTests
 		runUntil(() => DialogAnim.defaultDialog != null && DialogAnim.defaultDialog.isVisible());
 		Assert.Equal("Steam must be running to play this game.", getDialogText());
 		host.feed("Return");
-		for (int i = 0; i < 10 && host.frame(); i++)
-			;
+		for (int i = 0; i < 10 && !Application.quitRequested; i++)
+			host.frame();
 		Assert.True(Application.quitRequested);
 	}
 
@@ -55,10 +57,36 @@ public class StartTests
 	{
 		SteamManager.setInitializedForTest(true);
 		host.start();
-		runUntil(() => host.sequencer.getFocusOwner() != null);
-		Console.WriteLine("FOCUS " + host.sequencer.getFocusOwner());
+		// The login screen opens on the offline server with the focus on Play; the first save slot is empty.
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "PlayGameButton");
 		host.feed("Return");
-		runUntil(() => Singletons.player != null || host.sequencer.getFocusOwner()?.getName() == "HeroNameInput");
-		Console.WriteLine("FOCUS " + host.sequencer.getFocusOwner());
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "HeroNameInput");
+		// Name the hero, pick the first casual class (right half of the class field), accept.
+		host.feed("type Hero");
+		host.feed("click 1050 552");
+		host.feed("click 960 760");
+		runUntil(() => Singletons.gameScreen.isVisible());
+		Creature player = Singletons.player;
+		Assert.Equal("Hero", player.getName());
+		Assert.True(Singletons.area.isFloor(player.getX(), player.getY()));
+		Assert.Same(player, Singletons.area.getCreature(player.getX(), player.getY()));
+
+		// What creating the hero wrote goes, so that only the save can bring the files back.
+		foreach (string file in Directory.GetFiles(FileManager.BASE_PATH + "users", "profile0.*"))
+			File.Delete(file);
+		// Escape opens the menu on its key bindings; the next button is "Select rogue", which saves offline.
+		host.feed("Escape");
+		host.feed("Tab");
+		host.feed("Return");
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "PlayGameButton");
+		foreach (string kind in new[] { "herodata", "singletons", "achievements", "highscores", "keyconfig", "statistics" })
+			Assert.True(File.Exists(FileManager.BASE_PATH + "users/profile0." + kind), kind);
+
+		// A fresh start lists the saved hero in the first slot, one key up from Play.
+		host.start();
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "PlayGameButton");
+		host.feed("UpArrow");
+		runUntil(() => host.sequencer.getFocusOwner() is SelectAnim);
+		Assert.Equal("Hero (Level 1)", ((SelectAnim) host.sequencer.getFocusOwner()).getSelection());
 	}
 }

@@ -35,6 +35,7 @@ namespace Jaldalin.Gfx {
 		private bool focusRequested;
 		private int mouseX = -1, mouseY = -1;
 		private Dictionary<KeyCode, long> keyRepeats = new Dictionary<KeyCode, long>();
+		private Dictionary<KeyCode, AnimObject> keyTargets = new Dictionary<KeyCode, AnimObject>();
 		private long[] mouseRepeats = new long[3];
 		private bool[] padDown = new bool[6];
 		private long[] padRepeats = new long[6];
@@ -211,11 +212,12 @@ namespace Jaldalin.Gfx {
 			}
 		}
 
-		/** <summary>Pressed, repeated while held, released; then the text typed this frame.</summary> */
+		/** <summary>Pressed, repeated while held, released (to the anim that got the press); then the text typed this frame.</summary> */
 		private void processKeys(long now) {
 			foreach (KeyCode key in KEY_CODES) {
 				if (Input.GetKeyDown(key)) {
 					keyRepeats[key] = now + REPEAT_DELAY;
+					keyTargets[key] = focusOwner;
 					sendKey(InputEvent.KEY_PRESSED, key);
 				} else if (Input.GetKey(key) && keyRepeats.TryGetValue(key, out long repeat) && now >= repeat) {
 					keyRepeats[key] = now + REPEAT_INTERVAL;
@@ -223,7 +225,12 @@ namespace Jaldalin.Gfx {
 				}
 				if (Input.GetKeyUp(key)) {
 					keyRepeats.Remove(key);
-					sendKey(InputEvent.KEY_RELEASED, key);
+					if (keyTargets.Remove(key, out AnimObject target) && target != null && target != focusOwner) {
+						target.processInputEvent(InputEvent.KEY_RELEASED, new InputKey(key));
+						processFocusRequest();
+					} else {
+						sendKey(InputEvent.KEY_RELEASED, key);
+					}
 				}
 			}
 			if (!string.IsNullOrEmpty(Input.inputString) && focusOwner != null) {

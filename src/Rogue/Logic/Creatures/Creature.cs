@@ -663,7 +663,7 @@ namespace Rogue.Logic.Creatures
 			if (className != null)
 				root.addAttribute("class", className);
 			root.addAttribute("gender", ((int)gender).ToString());
-			root.addAttribute("shirt", ((int)shirtColor).ToString());
+			root.addAttribute("shirtcolor", ((int)shirtColor).ToString());
 			root.addAttribute("hairstyle", ((int)hairStyle).ToString());
 			root.addAttribute("haircolor", ((int)hairColor).ToString());
 			root.addAttribute("cloak", ((int)cloakColor).ToString());
@@ -724,8 +724,8 @@ namespace Rogue.Logic.Creatures
 			className = node.getAttribute("class") ?? className;
 			if (node.getAttribute("gender") != null)
 				gender = (Gender)node.getIntAttribute("gender");
-			if (node.getAttribute("shirt") != null)
-				shirtColor = (ShirtColor)node.getIntAttribute("shirt");
+			if (node.getAttribute("shirtcolor") != null)
+				shirtColor = (ShirtColor)node.getIntAttribute("shirtcolor");
 			if (node.getAttribute("hairstyle") != null)
 				hairStyle = (HairStyle)node.getIntAttribute("hairstyle");
 			if (node.getAttribute("haircolor") != null)

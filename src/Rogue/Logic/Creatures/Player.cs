@@ -372,7 +372,7 @@ namespace Rogue.Logic.Creatures
                         if (getMainHandItem() == null)
                         {
                             getEquipment().setItem((int) EquipmentSlots.MainHand, item);
-                            KeyConfig.setHotkey(0, 0, item.getImbuedSpell());
+                            KeyConfig.setHotkey(0, 0, item.getImbuedSpell(), true);
                         }
                         else
                         {
@@ -543,15 +543,15 @@ namespace Rogue.Logic.Creatures
                     }
                     break;
                 // The casual types learn fixed talents or spells and get matching hotkeys. The
-                // three-argument setHotkey takes a slot, then a talent bit, then a spell bit. A
-                // spell hotkey passes 0 as the talent.
+                // setHotkey calls take a slot, then a talent bit, then a spell bit, and mark the player as
+                // still being built (Singletons.player is not this hero yet). A spell hotkey passes 0 as the talent.
                 case HeroType.CasualWarrior:
                     this.setTalentKnown(64L, true);
                     this.setTalentKnown(128L, true);
                     this.setTalentKnown(UNDEAD, true);
 
-                    KeyConfig.setHotkey(0, 64L, 0);
-                    KeyConfig.setHotkey(1, 128L, 0);
+                    KeyConfig.setHotkey(0, 64L, 0, true);
+                    KeyConfig.setHotkey(1, 128L, 0, true);
                     
                     this.setRingKnown(4L, true);
                     
@@ -588,7 +588,7 @@ namespace Rogue.Logic.Creatures
                     this.setTalentKnown(HIDDEN, true);
                     this.setTalentKnown(UNDEAD, true);
 
-                    KeyConfig.setHotkey(0, 1L, 0);
+                    KeyConfig.setHotkey(0, 1L, 0, true);
                     
                     this.setRingKnown(1L, true);
                     
@@ -625,8 +625,8 @@ namespace Rogue.Logic.Creatures
                     this.setTalentKnown(MONSTER, true);
                     this.setTalentKnown(UNDEAD, true);
 
-                    KeyConfig.setHotkey(0, MONSTER, 0);
-                    KeyConfig.setHotkey(1, 16L, 0);
+                    KeyConfig.setHotkey(0, MONSTER, 0, true);
+                    KeyConfig.setHotkey(1, 16L, 0, true);
 
                     this.setAmuletKnown(CASTER, true);
                     
@@ -674,9 +674,9 @@ namespace Rogue.Logic.Creatures
                     getEquipment().setItem((int) EquipmentSlots.Amulet, item);
                     item.setIdentified(true);
 
-                    KeyConfig.setHotkey(0, 0, 16L);
-                    KeyConfig.setHotkey(1, 0, 64L);
-                    KeyConfig.setHotkey(6, 0, QUEST_BOSS);
+                    KeyConfig.setHotkey(0, 0, 16L, true);
+                    KeyConfig.setHotkey(1, 0, 64L, true);
+                    KeyConfig.setHotkey(6, 0, QUEST_BOSS, true);
 
                     item = Item.createItem("Chain Helm", true);
                     getEquipment().setItem((int) EquipmentSlots.Helm, item);
@@ -712,8 +712,8 @@ namespace Rogue.Logic.Creatures
                     this.setSpellKnown(ILLUSION,   true);
                     this.setTomeKnown(ILLUSION,   true);
                     
-                    KeyConfig.setHotkey(0, 0, FRIENDLY);
-                    KeyConfig.setHotkey(1, 0, ILLUSION);
+                    KeyConfig.setHotkey(0, 0, FRIENDLY, true);
+                    KeyConfig.setHotkey(1, 0, ILLUSION, true);
                     
                     this.setRingKnown(HIDDEN, true);
                     
@@ -757,9 +757,9 @@ namespace Rogue.Logic.Creatures
                     getEquipment().setItem((int) EquipmentSlots.Amulet, item);
                     item.setIdentified(true);
                     
-                    KeyConfig.setHotkey(0, 0, CAN_BLOCK);
-                    KeyConfig.setHotkey(1, 0, CLOAKED);
-                    KeyConfig.setHotkey(6, 0, QUEST_BOSS);
+                    KeyConfig.setHotkey(0, 0, CAN_BLOCK, true);
+                    KeyConfig.setHotkey(1, 0, CLOAKED, true);
+                    KeyConfig.setHotkey(6, 0, QUEST_BOSS, true);
                     
                     item = Item.createItem("Studded Cap", true);
                     getEquipment().setItem((int) EquipmentSlots.Helm, item);

@@ -483,9 +483,10 @@ namespace Rogue.Logic.Dungeons
 		// --------------------------------------------------------------------------
 		/// <summary>
 		/// Puts the value on random floor cells, one for each threshold of floor; returns the
-		/// floor left.
+		/// floor left. A blocking value goes only where the eight cells around are bare floor,
+		/// so it never closes a passage; a roll that hits another cell places nothing.
 		/// </summary>
-		private static int addValues(int[,] array, int floors, int count, int value)
+		private static int addValues(int[,] array, int floors, int count, int value, bool blocking = false)
 		{
 			for (int i = 0; i < count && floors > 0; i++)
 			{
@@ -494,15 +495,35 @@ namespace Rogue.Logic.Dungeons
 				{
 					for (int x = 0; x < array.GetLength(0) && index >= 0; x++)
 					{
-						if (array[x, y] == FLOOR && index-- == 0)
+						if (array[x, y] == FLOOR && index-- == 0 && (!blocking || countAround(array, x, y, FLOOR) == 8))
 						{
 							array[x, y] = value;
+							floors--;
 						}
 					}
 				}
-				floors--;
 			}
 			return floors;
+		}
+
+		// --------------------------------------------------------------------------
+		/// <summary>
+		/// How many of the eight cells around hold the value.
+		/// </summary>
+		private static int countAround(int[,] array, int x, int y, int value)
+		{
+			int count = 0;
+			for (int dy = -1; dy <= 1; dy++)
+			{
+				for (int dx = -1; dx <= 1; dx++)
+				{
+					if ((dx != 0 || dy != 0) && array[x + dx, y + dy] == value)
+					{
+						count++;
+					}
+				}
+			}
+			return count;
 		}
 
 		// --------------------------------------------------------------------------
@@ -524,19 +545,19 @@ namespace Rogue.Logic.Dungeons
 		// --------------------------------------------------------------------------
 		public static int addGraves(int[,] array, int floors, int threshold)
 		{
-			return addValues(array, floors, floors / threshold, GRAVE);
+			return addValues(array, floors, floors / threshold, GRAVE, true);
 		}
 
 		// --------------------------------------------------------------------------
 		public static int addBoulders(int[,] array, int floors, int threshold)
 		{
-			return addValues(array, floors, floors / threshold, BOULDER);
+			return addValues(array, floors, floors / threshold, BOULDER, true);
 		}
 
 		// --------------------------------------------------------------------------
 		public static int addTrainers(int[,] array, int floors, int threshold)
 		{
-			return addValues(array, floors, floors / threshold, TRAINER);
+			return addValues(array, floors, floors / threshold, TRAINER, true);
 		}
 
 		// --------------------------------------------------------------------------
@@ -548,7 +569,7 @@ namespace Rogue.Logic.Dungeons
 		// --------------------------------------------------------------------------
 		public static int addStorages(int[,] array, int floors, int threshold)
 		{
-			return addValues(array, floors, floors / threshold, STORAGE);
+			return addValues(array, floors, floors / threshold, STORAGE, true);
 		}
 
 		// --------------------------------------------------------------------------
