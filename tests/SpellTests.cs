@@ -3,6 +3,7 @@ using Rogue;
 using Rogue.Logic;
 using Rogue.Logic.Creatures;
 using Rogue.Logic.Dungeons;
+using Rogue.Logic.Items;
 using Xunit;
 
 [Collection("Game")]
@@ -19,27 +20,27 @@ public class SpellTests
 		Singletons.gameScreen.enterGame();
 		Singletons.gameScreen.setVisible(true);
 		Player player = Singletons.player;
-		// a caster's charisma, and the spell learnt as reading its tome does
+		// a caster: charisma, a staff (a conduit: failed casts are rolled again), and the spell learnt as its tome teaches it
 		player.setCharisma(10);
+		player.setEquippedItem((int)EquipmentSlots.MainHand, Item.createItem("Staff", true));
 		player.setSpellKnown(BESTOW_CURSE, true);
-		// the level's own monsters are taken away: the rat alone faces the hero
+		// the level's own monsters are taken away; a rat stands as far off as the hero's light shows it
 		for (int i = Singletons.area.getCreatureCount() - 1; i >= 0; i--)
 			if (Singletons.area.getCreature(i) != player)
 				Singletons.area.removeCreature(Singletons.area.getCreature(i));
-		// the rat stands as far off as the hero sees within three steps, so it comes to bite late
 		Location location = null;
-		foreach (Location cell in Singletons.area.getLocationsWithinRadius(player.getX(), player.getY(), 3, lineOfSight: true))
-			if (location == null || Actions.getDistance(player.getX(), player.getY(), cell.x, cell.y) > Actions.getDistance(player.getX(), player.getY(), location.x, location.y))
+		foreach (Location cell in Singletons.area.getLocationsWithinRadius(player.getX(), player.getY(), player.getLightRadius(), lineOfSight: true))
+			if (Singletons.area.getShadowTile(cell.x, cell.y) != 47 && (location == null ||
+				Actions.getDistance(player.getX(), player.getY(), cell.x, cell.y) > Actions.getDistance(player.getX(), player.getY(), location.x, location.y)))
 				location = cell;
 		Creature monster = Creature.createNamedCreature("Giant rat", true);
 		Singletons.area.addCreature(monster, location.x, location.y);
 		Assert.Null(monster.getEffects().findCurseEffect());
 
-		// the dice may fail the cast; each try is one turn, as the cast cursor plays it
-		for (int cast = 0; cast < 20 && monster.getEffects().findCurseEffect() == null && !player.isDead(); cast++)
+		// each try is one turn, played as the cast cursor plays it; the dice may still miss
+		for (int cast = 0; cast < 10 && monster.getEffects().findCurseEffect() == null && !player.isDead(); cast++)
 		{
 			ActionState action = Actions.castSpellAt(player, monster.getX(), monster.getY(), BESTOW_CURSE, true);
-			System.Console.WriteLine("DBG cast " + cast + " " + action + " " + player.getHealth());
 			if (action == ActionState.WaitForAnim)
 				GameLogic.setGameState(GameState.WaitForAnim);
 			else if (action == ActionState.FinishAction)

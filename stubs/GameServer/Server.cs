@@ -87,18 +87,21 @@ namespace GameServer {
 		/** Replies to the messages of a logged-in session. */
 		private string handleAccount(Session session, XMLNode msg, XMLNode reply) {
 			string id = msg.getAttribute("id");
-			Dictionary<string, XMLNode> data = saved[session.user];
+			string user = session.user;
+			Dictionary<string, XMLNode> data = saved[user];
 			switch (id) {
 			case "seslogout":
 				session.user = null;
 				break;
 			case "userdelete":
-				passwords.Remove(session.user);
-				saved.Remove(session.user);
-				session.user = null;
+				passwords.Remove(user);
+				saved.Remove(user);
+				foreach (Session other in sessions)
+					if (other.user == user)
+						other.user = null;
 				break;
 			case "userchangepass":
-				passwords[session.user] = msg.getAttribute("password");
+				passwords[user] = msg.getAttribute("password");
 				break;
 			case "datasave":
 				// "undefined" holds every type as a child named after it.

@@ -1,0 +1,77 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Host;
+using Jaldalin.Gfx.Anims;
+using Jaldalin.Utils;
+using Steamworks;
+using UnityEngine;
+using Xunit;
+
+/** Playing online: the host's loop runs Main.Rogue's scene against the game server stand-in on a free loopback port. */
+[Collection("Game")]
+public class ServerTests
+{
+	private readonly GameHost host = new GameHost();
+
+	public ServerTests()
+	{
+		Environment.SetEnvironmentVariable("HOME", Directory.CreateTempSubdirectory("rogue").FullName);
+		Application.quitRequested = false;
+		SteamManager.setInitializedForTest(true);
+		int port = new GameServer.Server().start(0);
+		// The first start writes the game's server list; the Localhost entry is pointed at the port and chosen in
+		// that file, and the next start reads it.
+		host.start();
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "PlayGameButton");
+		File.WriteAllText(FileManager.BASE_PATH + "servers.xml", File.ReadAllText(FileManager.BASE_PATH + "servers.xml")
+			.Replace("index=\"0\"", "index=\"1\"").Replace("port=\"45678\"", "port=\"" + port + "\""));
+		host.start();
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "UsernameInput");
+	}
+
+	/** Runs frames, giving the server's replies time to come, until the condition holds and every fed line is taken. */
+	private void runUntil(Func<bool> condition)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!host.isIdle() || !condition())
+		{
+			Assert.True(watch.ElapsedMilliseconds < 20000, "condition not reached");
+			Assert.True(host.frame(), "the game quit");
+			Thread.Sleep(1);
+		}
+	}
+
+	/** Name, password, the "Create new account" box if asked (Space), then Return on the box to log in. */
+	private void login(string name, string password, bool newAccount)
+	{
+		host.feed("type " + name);
+		host.feed("Tab");
+		host.feed("type " + password);
+		host.feed("Tab");
+		host.feed("Tab");
+		if (newAccount)
+			host.feed("Space");
+		host.feed("Return");
+	}
+
+	[Fact]
+	public void NewAccountLogsInAndReachesTheHeroScreen()
+	{
+		login("alice", "secret", true);
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "HeroNameInput");
+	}
+
+	[Fact]
+	public void WrongPasswordShowsTheServersError()
+	{
+		login("bob", "secret", true);
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "HeroNameInput");
+		host.start();
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "UsernameInput");
+		login("bob", "guess", false);
+		runUntil(() => DialogAnim.defaultDialog.isVisible());
+		Assert.Equal("Wrong password.", ((TextAnim) DialogAnim.defaultDialog.getChild()).getText());
+	}
+}
