@@ -5,7 +5,6 @@ namespace UnityEngine {
 	/** Writes each message as a line on standard output. */
 	public static class Debug {
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine(message); }
 		public static void LogError(object message) { Console.WriteLine(message); }
 	}
 }
