@@ -91,19 +91,18 @@ public class GameRuleTests
 		Assert.Equal(4, hero.getLevel());
 		Assert.Equal(2 * maxHealth, hero.getMaxHealth());
 
-		// the hero's kill pays the monster's kill experience; a death from elsewhere pays nothing
+		// the hero's kill pays the monster's kill experience; a kill by a monster pays nothing
 		Location location = Singletons.area.getRandomAdjacentLocation(hero.getX(), hero.getY(), allowActor: false);
-		Creature prey = createRat();
+		Creature prey = createRat(), rival = createRat();
 		Singletons.area.addCreature(prey, location.x, location.y);
+		Singletons.area.addCreature(rival, location.x, location.y);
 		int experience = hero.getExperience().getValue();
 		Assert.True(prey.getKillExp() > 0);
-		prey.adjustHealth(-prey.getHealth(), hero.getID());
+		prey.adjustHealth(-prey.getHealth(), rival.getID());
 		Assert.True(prey.isDead());
-		Assert.Equal(experience + prey.getKillExp(), hero.getExperience().getValue());
-		Creature other = createRat();
-		Singletons.area.addCreature(other, location.x, location.y);
-		other.adjustHealth(-other.getHealth(), null);
-		Assert.Equal(experience + prey.getKillExp(), hero.getExperience().getValue());
+		Assert.Equal(experience, hero.getExperience().getValue());
+		rival.adjustHealth(-rival.getHealth(), hero.getID());
+		Assert.Equal(experience + rival.getKillExp(), hero.getExperience().getValue());
 
 		// experience past the last threshold stops at the last level
 		hero.gainExperience(Experience.LEVELS[Experience.MAX_LEVEL] * 2);
@@ -175,7 +174,7 @@ public class GameRuleTests
 	}
 
 	[Fact]
-	public void SavedBackpackReadsBackItsItemsBlessingsCursesAndStackCounts()
+	public void SavedBackpackReadsBackItsItemsWithTheirBlessingsCursesEnchantsAndStackCounts()
 	{
 		ItemArray backpack = new ItemArray(7, 7);
 		Armour chain = (Armour)Item.createItem("Chain Armour", true);
@@ -183,10 +182,14 @@ public class GameRuleTests
 		chain.setBlessed(true);
 		chain.setIdentified(true);
 		Arrow arrows = (Arrow)Item.createItem("Arrow", true);
-		arrows.setItemCount(17);
+		arrows.setItemCount(9);
 		arrows.setCursed(true);
+		Ring ring = (Ring)Item.createItem("Ring of Courage", true);
+		ring.setEnchant(Enchants.MARK_OF_STRENGTH);
+		ring.setCursed(true);
 		backpack.addItem(chain);
 		backpack.setItem(arrows, 5, 6);
+		backpack.setItem(ring, 6, 0);
 
 		XMLTree saved = new XMLTree(backpack.toXMLTree().ToString());
 		ItemArray loaded = new ItemArray(saved.getRoot());
@@ -195,18 +198,22 @@ public class GameRuleTests
 		Assert.Equal("Chain Armour", chain2.getName());
 		Assert.True(chain2.isBlessed() && chain2.isIdentified() && !chain2.isCursed());
 		Assert.Equal(Enchants.SEAL_OF_BLINDING, chain2.getEnchant());
-		Assert.Equal(chain.getWidth() * 10 + chain.getHeight(), chain2.getWidth() * 10 + chain2.getHeight());
+		Assert.Equal((chain.getWidth(), chain.getHeight()), (chain2.getWidth(), chain2.getHeight()));
 		Arrow arrows2 = (Arrow)loaded.getItem(5, 6);
 		Assert.Equal("Arrow", arrows2.getName());
-		Assert.Equal(17, arrows2.getItemCount());
-		Assert.True(arrows2.isCursed() && !arrows2.isBlessed() && !arrows2.isIdentified());
-		Assert.Equal(2, loaded.getItemCount());
+		Assert.Equal(9, arrows2.getItemCount());
+		Assert.True(arrows2.isCursed() && !arrows2.isBlessed());
+		Ring ring2 = (Ring)loaded.getItem(6, 0);
+		Assert.Equal(ring.getEffect(), ring2.getEffect());
+		Assert.Equal(Enchants.MARK_OF_STRENGTH, ring2.getEnchant());
+		Assert.True(ring2.isCursed() && !ring2.isIdentified());
+		Assert.Equal(3, loaded.getItemCount());
 	}
 
 	[Fact]
 	public void AWallBlocksTheLineOfSightThatAnOpenFloorLeavesClear()
 	{
-		// a lit room 9 by 5 with a pillar in its middle
+		// a room of 7 by 3 floor cells in a 9 by 5 map, with a pillar in its middle
 		Area area = new Area(MapType.Custom, MapSize.Small, 9, 5, OverlayType.Default);
 		for (int x = 1; x < 8; x++)
 			for (int y = 1; y < 4; y++)
@@ -237,10 +244,11 @@ public class GameRuleTests
 	{
 		Player hero = GameSetup.createHero("Guard", new List<Heritage> { Heritage.LEATHER_ARMOUR_SET });
 		Singletons.player = hero;
-		Armour chest = (Armour)hero.getEquippedItem((int)EquipmentSlots.Chest);
+		Armour chest = (Armour)Item.createItem("Chain Armour", true);
+		hero.setEquippedItem((int)EquipmentSlots.Chest, chest);
 		Armour helm = (Armour)hero.getEquippedItem((int)EquipmentSlots.Helm);
 		int body = chest.getPhysicalResistance(false), head = helm.getPhysicalResistance(true);
-		Assert.True(body > 0 && head > 0);
+		Assert.True(body > head && head > 0);
 		Assert.Equal(body, hero.getModifiedPhysicalResistance(false));
 		Assert.Equal(head, hero.getModifiedPhysicalResistance(true));
 
