@@ -1,6 +1,7 @@
 using Sudoku.Logic;
 using Xunit;
 
+[Collection("Game")]
 public class SudokuTests
 {
 	[Fact]

@@ -4158,7 +4158,7 @@ namespace Tcg.Gfx.Screens
 		{
 			switch (e.getID())
 			{
-				case Tcg.Logic.TcgEvent.CARD_REMOVED:
+				case Tcg.Logic.TcgEvent.CARD_ADDED:
 					if (e.getSource() == TcgPlayer.dump)
 					{
 						proceedGame();
@@ -4175,7 +4175,7 @@ namespace Tcg.Gfx.Screens
 						}
 					}
 					break;
-				case Tcg.Logic.TcgEvent.DATA_CHANGED:
+				case Tcg.Logic.TcgEvent.CARD_EXHAUSTED:
 				{
 					// multipleDiscard is lowered only long enough for the hand to redraw.
 					// canUpdateHandAnim reads it, so the value is restored before continuing.
