@@ -5,6 +5,7 @@ using System.Threading;
 using Host;
 using Jaldalin.Gfx.Anims;
 using Jaldalin.Utils;
+using Rogue;
 using Steamworks;
 using UnityEngine;
 using Xunit;
@@ -73,5 +74,26 @@ public class ServerTests
 		login("bob", "guess", false);
 		runUntil(() => DialogAnim.defaultDialog.isVisible());
 		Assert.Equal("Wrong password.", ((TextAnim) DialogAnim.defaultDialog.getChild()).getText());
+	}
+
+	[Fact]
+	public void DeletingTheAccountReturnsToTheLoginWithNoError()
+	{
+		login("carl", "secret", true);
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "HeroNameInput");
+		host.feed("type Carl");
+		host.feed("click 1050 552");
+		host.feed("click 960 760");
+		runUntil(() => Singletons.gameScreen.isVisible());
+		// Escape opens the menu; its "Delete account" button asks for DELETE before its own delete button.
+		host.feed("Escape");
+		host.feed("click 960 485");
+		host.feed("type DELETE");
+		host.feed("click 960 540");
+		runUntil(() => DialogAnim.defaultDialog.isVisible());
+		Assert.Equal("Account deleted successfully.", ((TextAnim) DialogAnim.defaultDialog.getChild()).getText());
+		host.feed("Return");
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "UsernameInput" || DialogAnim.defaultDialog.isVisible());
+		Assert.False(DialogAnim.defaultDialog.isVisible(), ((TextAnim) DialogAnim.defaultDialog.getChild()).getText());
 	}
 }

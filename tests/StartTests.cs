@@ -6,6 +6,8 @@ using Jaldalin.Gfx.Anims;
 using Jaldalin.Utils;
 using Rogue;
 using Rogue.Logic.Creatures;
+using Rogue.Logic.Dungeons;
+using Rogue.Logic.Items;
 using Steamworks;
 using UnityEngine;
 using Xunit;
@@ -88,5 +90,48 @@ public class StartTests
 		host.feed("UpArrow");
 		runUntil(() => host.sequencer.getFocusOwner() is SelectAnim);
 		Assert.Equal("Hero (Level 1)", ((SelectAnim) host.sequencer.getFocusOwner()).getSelection());
+	}
+
+	private static string[] getShownLogLines()
+	{
+		return Array.ConvertAll(new[] { 25, 26, 27 }, i => ((TextAnim) Singletons.combatLog.getChild(i)).getText());
+	}
+
+	[Fact]
+	public void AStepOnBareFloorLeavesTheLogAsItWasAndAStepOntoAnItemNamesIt()
+	{
+		SteamManager.setInitializedForTest(true);
+		host.start();
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "PlayGameButton");
+		host.feed("Return");
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "HeroNameInput");
+		host.feed("type Hero");
+		host.feed("click 1050 552");
+		host.feed("click 960 760");
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "ScreenShadow");
+		Area area = Singletons.area;
+		Creature player = Singletons.player;
+		// Only the hero is left, so nothing else writes to the log.
+		for (int i = area.getCreatureCount() - 1; i >= 0; i--)
+			if (area.getCreature(i) != player)
+				area.removeCreature(area.getCreature(i));
+		// A direction with two cells of bare floor ahead.
+		int x = player.getX(), y = player.getY();
+		Func<int, int, bool> bare = (cx, cy) => area.isPassable(cx, cy) && !area.isChasm(cx, cy) && area.getTile(cx, cy) == null && area.getTopItem(cx, cy) == null;
+		int[][] steps = { new[] { 0, -1 }, new[] { 0, 1 }, new[] { 1, 0 }, new[] { -1, 0 } };
+		string[] keys = { "UpArrow", "DownArrow", "RightArrow", "LeftArrow" };
+		int d = Array.FindIndex(steps, s => bare(x + s[0], y + s[1]) && bare(x + 2 * s[0], y + 2 * s[1]));
+		Assert.True(d >= 0, "no bare floor ahead");
+		int dx = steps[d][0], dy = steps[d][1];
+
+		string[] shown = getShownLogLines();
+		host.feed(keys[d]);
+		runUntil(() => player.getX() == x + dx && player.getY() == y + dy);
+		Assert.Equal(shown, getShownLogLines());
+
+		area.addItem(Item.createItem("Dagger", true), x + 2 * dx, y + 2 * dy);
+		host.feed(keys[d]);
+		runUntil(() => player.getX() == x + 2 * dx && player.getY() == y + 2 * dy);
+		Assert.Equal("You see a dagger here.", getShownLogLines()[2]);
 	}
 }

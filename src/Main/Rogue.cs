@@ -1228,6 +1228,7 @@ namespace Main
 					{
 						DialogAnim.defaultDialog.setVisible(false);
 						accountScreen.setVisible(false);
+						logoutPressed = true;
 						disconnect();
 					}
 					else if (e.getText().CompareTo("STEAM_ERROR") == 0)
@@ -2048,7 +2049,7 @@ namespace Main
 			}
 			if (deathScreen.isVisible())
 			{
-				showErrorDialog(Localization.getString(StrCat.GUIPops, "%s is now properly buried at the shrine of the forgotten heroes and %s should not haunt us anymore.", Singletons.player.getName(), Localization.getPronounString(Pronoun.He)), "HERO_DELETED");
+				showErrorDialog(Localization.getString(StrCat.GUIPops, "%s is now properly buried at the shrine of the forgotten heroes and %s should not haunt us anymore.", Singletons.player.getName(), Localization.getPronounString(Pronoun.he)), "HERO_DELETED");
 				// The highscore is added locally first. It is sent to the server only when online,
 				// and HighscoreAdd itself only sends if the hero has completed VERSION_218.
 				if (Highscores.add(Singletons.player.getName(), Statistics.get(Statistic.TURNS_PLAYED), Singletons.player.getScore(), Singletons.player.isFemale()))

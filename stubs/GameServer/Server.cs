@@ -70,10 +70,8 @@ namespace GameServer {
 					session.user = user;
 					break;
 				case "olddatalist":
-					if (!passwords.ContainsKey(user) || passwords[user] != msg.getAttribute("password"))
-						return error(reply, "Wrong account name or password.");
-					// The stand-in holds no pre-Steam records, so the list (one entry a line) names no achievement;
-					// empty text would reach the client as no data at all.
+					// The stand-in holds no pre-Steam records, so the list (one entry a line) names no achievement for any
+					// account (the client reads no error here); empty text would reach the client as no data at all.
 					return "<msg id=\"olddatalist\">none</msg>";
 				default:
 					if (session.user == null)
@@ -156,6 +154,8 @@ namespace GameServer {
 				break;
 			case "broadcast":
 				// Sent to every logged-in session, the sender's too, from the sender's hero.
+				if (!data.ContainsKey("hero"))
+					return error(reply, "No hero to speak for.");
 				reply.addAttribute("message", msg.getAttribute("message"));
 				reply.addAttribute("source", data["hero"].getAttribute("name"));
 				if (msg.getAttribute("title") != null)

@@ -1,5 +1,5 @@
 namespace Jaldalin.Utils {
-	/** <summary>Keeps the newest objects up to a fixed count; adding to a full buffer drops the oldest.</summary> */
+	/** <summary>Keeps the newest objects up to a fixed count; adding to a full buffer drops the oldest. A null is not kept.</summary> */
 	public class RingBuffer {
 		private object[] objects;
 		private int first;
@@ -18,6 +18,8 @@ namespace Jaldalin.Utils {
 		}
 
 		public void addObject(object obj) {
+			if (obj == null)
+				return;
 			objects[(first + size) % objects.Length] = obj;
 			if (isFull())
 				first = (first + 1) % objects.Length;

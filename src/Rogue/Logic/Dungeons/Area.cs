@@ -1638,12 +1638,14 @@ namespace Rogue.Logic.Dungeons
 
 		// --------------------------------------------------------------------------
 		/// <summary>
-		/// What the player notices on entering the cell, or null.
+		/// What the player notices on entering the cell: its tile's text, else the top item, or null.
 		/// </summary>
 		public string onEntry(int x, int y)
 		{
 			Tile tile = isHidden(x, y) ? null : getTile(x, y);
-			return tile != null ? tile.onEntry() : null;
+			string text = tile != null ? tile.onEntry() : null;
+			Item item = getTopItem(x, y);
+			return text != null || item == null ? text : Localization.getString(StrCat.TileLogs, "You see %s here.", item.getPrefixedName(false));
 		}
 
 		// --------------------------------------------------------------------------
