@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using Jaldalin.Gfx;
+using Rogue;
+using Rogue.Gfx.Windows;
+using Rogue.Logic;
+using Rogue.Logic.Creatures;
+using Rogue.Logic.Dungeons;
+using Rogue.Logic.Items;
+using UnityEngine;
+using Xunit;
+
+/** The dialogues as the game opens them: the quest exit prompt on an entrance, a talk with a creature; replies picked with the keys. */
+[Collection("Game")]
+public class DialogueTests
+{
+	public DialogueTests()
+	{
+		GameSetup.initialize();
+	}
+
+	/** Return as the sequencer hands it to the window, which asked for the focus when it opened. */
+	private static void pressReturn()
+	{
+		Singletons.dialogueWindow.processInputEvent(InputEvent.KEY_PRESSED, new InputKey(KeyCode.Return));
+	}
+
+	private static Player enterGame(string name)
+	{
+		Player hero = GameSetup.createHero(name, new List<Heritage>());
+		Singletons.player = hero;
+		Singletons.area = null;
+		Singletons.gameScreen.enterGame();
+		Singletons.gameScreen.setVisible(true);
+		return hero;
+	}
+
+	[Fact]
+	public void LeavingTheFrozenCemeteryThroughItsExitPromptEndsTheQuestInTown()
+	{
+		Player hero = enterGame("Leaver");
+		// the quest as ResetWindow offers it and QuestWindow starts it: the hero stands on its entrance
+		Singletons.startQuest(new QuestData("sideQuestCemetery", QuestType.Cemetery, QuestIcon.Cemetery, "Frozen Cemetery", "", "", "", "", 0, Player.GameEvent.CEMETERY_STARTED));
+		Assert.True(hero.isQuestInProgress());
+		Assert.True(Singletons.area.isEnterPossible());
+		// Return on the entrance asks first; its first reply leaves
+		GameLogic.enter();
+		Assert.Equal(DialogueMode.Dialogue, Singletons.dialogueWindow.getMode());
+		Assert.Same(hero, Singletons.dialogueWindow.getCreature());
+		pressReturn();
+		Assert.False(Singletons.dialogueWindow.isShown());
+		Assert.False(hero.isQuestInProgress());
+		Assert.False(hero.isCompleted(Player.GameEvent.CEMETERY_STARTED));
+		Assert.True(Singletons.townWindow.isVisible());
+	}
+
+	[Fact]
+	public void TheOutcastsFirstReplyOpensTheAlbum()
+	{
+		Player hero = enterGame("Collector");
+		Item album = Item.createItem("Tragical Album", true);
+		album.setSubType(1);
+		Assert.True(hero.getItemArray().addItem(album, false));
+		Creature outcast = Creature.createNamedCreature("Outcast", false);
+		Location loc = Singletons.area.getRandomAdjacentLocation(hero.getX(), hero.getY(), false);
+		Singletons.area.addCreature(outcast, loc.x, loc.y);
+		// Ctrl and a direction use the cell: a talk opens the window with the intro's replies
+		GameLogic.use(loc.x - hero.getX(), loc.y - hero.getY());
+		Assert.Same(outcast, Singletons.dialogueWindow.getCreature());
+		Assert.True(Singletons.dialogueWindow.findChild("TextAnim1").isVisible());
+		pressReturn();
+		Assert.Equal(2, album.getSubType());
+		Assert.False(Singletons.dialogueWindow.isShown());
+	}
+}
