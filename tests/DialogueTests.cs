@@ -42,14 +42,14 @@ public class DialogueTests
 		Singletons.startQuest(new QuestData("sideQuestCemetery", QuestType.Cemetery, QuestIcon.Cemetery, "Frozen Cemetery", "", "", "", "", 0, Player.GameEvent.CEMETERY_STARTED));
 		Assert.True(hero.isQuestInProgress());
 		Assert.True(Singletons.area.isEnterPossible());
-		// Return on the entrance asks first; its first reply leaves
+		// Return on the entrance asks first; its first reply leaves with the quest done
 		GameLogic.enter();
 		Assert.Equal(DialogueMode.Dialogue, Singletons.dialogueWindow.getMode());
 		Assert.Same(hero, Singletons.dialogueWindow.getCreature());
 		pressReturn();
 		Assert.False(Singletons.dialogueWindow.isShown());
 		Assert.False(hero.isQuestInProgress());
-		Assert.False(hero.isCompleted(Player.GameEvent.CEMETERY_STARTED));
+		Assert.True(hero.isCompleted(Player.GameEvent.CEMETERY_FINISHED));
 		Assert.True(Singletons.townWindow.isVisible());
 	}
 
