@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using Host;
 using Jaldalin.Gfx;
 using Rogue;
 using Rogue.Logic.Creatures;
@@ -55,5 +56,29 @@ public static class GameSetup
 		player.adjustHealth(player.getMaxHealth() - player.getHealth(), null);
 		player.adjustEnergy(player.getMaxEnergy() - player.getEnergy());
 		return player;
+	}
+
+	/** Runs the host's frames until the condition holds and every fed line is taken (at most a minute of game time). */
+	public static void runUntil(GameHost host, Func<bool> condition)
+	{
+		for (int i = 0; i < 3600; i++)
+		{
+			if (host.isIdle() && condition())
+				return;
+			Assert.True(host.frame(), "the game quit");
+		}
+		Assert.Fail("condition not reached");
+	}
+
+	/** From the login screen's Play on the first empty slot: a named hero of the first casual class, accepted. */
+	public static void createHeroAtStart(GameHost host, string name)
+	{
+		runUntil(host, () => host.sequencer.getFocusOwner()?.getName() == "PlayGameButton");
+		host.feed("Return");
+		runUntil(host, () => host.sequencer.getFocusOwner()?.getName() == "HeroNameInput");
+		// the first casual class lies in the right half of the class field
+		host.feed("type " + name);
+		host.feed("click 1050 552");
+		host.feed("click 960 760");
 	}
 }

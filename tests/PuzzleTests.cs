@@ -32,13 +32,7 @@ public class PuzzleTests : IDisposable
 
 	private void runUntil(Func<bool> condition)
 	{
-		for (int i = 0; i < 3600; i++)
-		{
-			if (host.isIdle() && condition())
-				return;
-			Assert.True(host.frame(), "the game quit");
-		}
-		Assert.Fail("condition not reached");
+		GameSetup.runUntil(host, condition);
 	}
 
 	private bool isFocused(string name)
@@ -55,11 +49,7 @@ public class PuzzleTests : IDisposable
 		runUntil(() => isFocused("PlayGameButton"));
 		Assert.True(Singletons.BLOODLINES);
 		// a new casual hero, back in town with the dungeon to reset and an identified Dirty Diary
-		host.feed("Return");
-		runUntil(() => isFocused("HeroNameInput"));
-		host.feed("type Solver");
-		host.feed("click 1050 552");
-		host.feed("click 960 760");
+		GameSetup.createHeroAtStart(host, "Solver");
 		runUntil(() => Singletons.gameScreen.isVisible());
 		Player hero = Singletons.player;
 		Item diary = Item.createItem("Dirty Diary", true);

@@ -24,16 +24,9 @@ public class StartTests
 		Application.quitRequested = false;
 	}
 
-	/** Runs frames until the condition holds and every fed line is taken (at most a minute of game time). */
 	private void runUntil(Func<bool> condition)
 	{
-		for (int i = 0; i < 3600; i++)
-		{
-			if (host.isIdle() && condition())
-				return;
-			Assert.True(host.frame(), "the game quit");
-		}
-		Assert.Fail("condition not reached");
+		GameSetup.runUntil(host, condition);
 	}
 
 	private static string getDialogText()
@@ -60,13 +53,7 @@ public class StartTests
 		SteamManager.setInitializedForTest(true);
 		host.start();
 		// The login screen opens on the offline server with the focus on Play; the first save slot is empty.
-		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "PlayGameButton");
-		host.feed("Return");
-		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "HeroNameInput");
-		// Name the hero, pick the first casual class (right half of the class field), accept.
-		host.feed("type Hero");
-		host.feed("click 1050 552");
-		host.feed("click 960 760");
+		GameSetup.createHeroAtStart(host, "Hero");
 		runUntil(() => Singletons.gameScreen.isVisible());
 		Creature player = Singletons.player;
 		Assert.Equal("Hero", player.getName());
@@ -102,12 +89,7 @@ public class StartTests
 	{
 		SteamManager.setInitializedForTest(true);
 		host.start();
-		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "PlayGameButton");
-		host.feed("Return");
-		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "HeroNameInput");
-		host.feed("type Hero");
-		host.feed("click 1050 552");
-		host.feed("click 960 760");
+		GameSetup.createHeroAtStart(host, "Hero");
 		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "ScreenShadow");
 		Area area = Singletons.area;
 		Creature player = Singletons.player;
