@@ -109,7 +109,7 @@ namespace Rogue.Logic.Dungeons
 		/// </summary>
 		public static Area loadCustomArea(string file, bool stairs, bool updateFov)
 		{
-			XMLTree tree = Singletons.readModableData(file, "maps");
+			XMLTree tree = Singletons.readModableData(file, "dungeons");
 			if (tree == null)
 			{
 				return null;
