@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using Host;
+using Jaldalin.Gfx;
+using Rogue;
+using Rogue.Gfx.Screens;
+using Rogue.Logic.Dungeons;
+using Steamworks;
+using UnityEngine;
+using Xunit;
+
+/** The dungeon editor as the login screen offers it with Left Alt held: a map made, painted, saved, test-played. */
+[Collection("Game")]
+public class DungeonEditorTests
+{
+	private readonly GameHost host = new GameHost();
+	private readonly AnimObject editor;
+
+	public DungeonEditorTests()
+	{
+		Environment.SetEnvironmentVariable("HOME", Directory.CreateTempSubdirectory("rogue").FullName);
+		Application.quitRequested = false;
+		SteamManager.setInitializedForTest(true);
+		host.start();
+		GameSetup.runUntil(host, () => host.sequencer.getFocusOwner()?.getName() == "PlayGameButton");
+		editor = Singletons.areaAnim.getParent().findChild("DungeonEditor");
+		Input.setKeyDown(KeyCode.LeftAlt);
+		host.feed("click 1760 118");
+		GameSetup.runUntil(host, () => editor.isVisible());
+		Input.setKeyUp(KeyCode.LeftAlt);
+		// the name typed, then New: an empty map is written and shown for editing
+		host.feed("click 680 72");
+		host.feed("type Crypt");
+		host.feed("click 255 128");
+		GameSetup.runUntil(host, () => Singletons.areaAnim.isEditable());
+	}
+
+	/** A click on the palette as the sequencer hands it to the window (its art is a 64 px placeholder here). */
+	private void choose(PaintMode paintMode)
+	{
+		AnimObject palette = editor.findChild("TileSelectWindow");
+		palette.processInputEvent(InputEvent.MOUSE_PRESSED, InputEvent.LEFT_BUTTON, 36 + (int)paintMode % 8 * 66, 67 + (int)paintMode / 8 * 66);
+	}
+
+	[Fact]
+	public void APaintedMapIsSavedAsAModAndNewUnderItsNameOverwritesNothing()
+	{
+		// the centre of the screen is the map's centre cell
+		host.feed("click 960 540");
+		GameSetup.runUntil(host, () => true);
+		choose(PaintMode.Door);
+		host.feed("click 1024 540");
+		host.feed("click 415 128");
+		GameSetup.runUntil(host, () => true);
+		Area map = new Area(Singletons.readModableData("Crypt", "dungeons").getRoot());
+		Assert.True(map.isFloor(15, 15));
+		Assert.IsType<Door>(map.getTile(16, 15));
+		Assert.True(map.getTile(16, 15).isImpassable());
+		host.feed("click 255 128");
+		GameSetup.runUntil(host, () => true);
+		map = new Area(Singletons.readModableData("Crypt", "dungeons").getRoot());
+		Assert.True(map.isFloor(15, 15));
+		Assert.IsType<Door>(Singletons.area.getTile(16, 15));
+	}
+
+	[Fact]
+	public void TestPlayStartsTheTesterAtTheMapsEntranceAndTheGameMenuGoesBackToTheEditor()
+	{
+		host.feed("click 960 540");
+		GameSetup.runUntil(host, () => true);
+		choose(PaintMode.ExitUp);
+		host.feed("click 960 540");
+		host.feed("click 1375 128");
+		GameSetup.runUntil(host, () => Singletons.gameScreen.isVisible());
+		Assert.False(editor.isVisible());
+		Assert.Equal("[DungeonTester]", Singletons.player.getName());
+		Assert.Equal(15, Singletons.player.getX());
+		Assert.Equal(15, Singletons.player.getY());
+		// Escape opens the game menu, which takes the tester back to the map being edited
+		host.feed("Escape");
+		GameSetup.runUntil(host, () => editor.isVisible() && Singletons.areaAnim.isEditable());
+		Assert.False(Singletons.gameScreen.isVisible());
+		Assert.IsType<Entrance>(Singletons.area.getTile(15, 15));
+	}
+}
