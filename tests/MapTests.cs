@@ -58,8 +58,13 @@ public class MapTests
 				needed.Add(area.getCreature(i).getLocation());
 			for (int i = 0; i < area.getTileCount(); i++)
 				tiles.Add(area.getTile(i));
+			// the refuge's two piles of skulls: the tutorial on one, the next game on the other
 			if (quests[q, 0] == "sideQuestOutcast")
-				needed.Add(area.getTcgLocation());
+				foreach (Location pile in new[] { new Location(1, 1), new Location(5, 1) })
+				{
+					Assert.Equal(Trainer.PILE_OF_SKULLS, Assert.IsType<Trainer>(area.getTile(pile.x, pile.y)).getSubType());
+					needed.Add(pile);
+				}
 			// all within reach of the entrance
 			foreach (Location location in needed)
 				Assert.NotNull(area.getShortestPath(entrance.x, entrance.y, location.x, location.y));

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Jaldalin.Gfx;
 using Rogue;
+using Rogue.Logic;
 using Rogue.Logic.Creatures;
 using Rogue.Logic.Dungeons;
 using Rogue.Logic.Items;
@@ -10,7 +11,7 @@ using Tcg.Gfx.Screens;
 using Tcg.Logic;
 using Xunit;
 
-/** The card game as a pile of skulls starts it: the tutorial against the dummy, cards played by clicking them in the hand. */
+/** The card game as a pile of skulls starts it: the tutorial against the dummy, cards played by clicking them in the hand; after it, the Casual tier on the refuge's other pile. */
 [Collection("Game")]
 public class TcgTests
 {
@@ -77,5 +78,54 @@ public class TcgTests
 			GameSetup.frame();
 		Assert.True(Singletons.gameScreen.isVisible());
 		Assert.Equal(4, album.getSubType());
+	}
+
+	[Fact]
+	public void AfterTheTutorialsHeritageTheRefugesSecondPileSeatsTheCasualOpponentsWhoPlayTheirTurn()
+	{
+		GameSetup.initialize();
+		Player hero = GameSetup.createHero("Gatherer", new List<Heritage>());
+		Singletons.player = hero;
+		Singletons.area = null;
+		Singletons.gameScreen.enterGame();
+		Singletons.gameScreen.setVisible(true);
+		Item album = Item.createItem("Tragical Album", true);
+		album.setSubType(3);
+		Assert.True(hero.getItemArray().addItem(album, false));
+		Achievements.setCompleted(Heritage.TRAGICAL_GATHERING, true, false);
+		try
+		{
+			// in the refuge as the quest window starts it, the hero (not casual) uses the second pile from below
+			Singletons.startQuest(new QuestData("sideQuestOutcast", QuestType.Outcast, QuestIcon.Outcast, "Outcast's Refuge", "", "", "", "", 0, Player.GameEvent.OUTCAST_SPAWNED));
+			hero.setLocation(5, 2);
+			GameLogic.use(0, -1);
+			TcgGameScreen screen = TcgPlayer.screen;
+			Assert.Equal(TcgGameType.Casual, screen.getGameType());
+			// the Casual opponents for the games won so far take the table, seated left to right
+			List<NPCType> table = new List<NPCType>();
+			for (int i = 0; i < 5; i++)
+			{
+				NPC npc = ((NPCAnim) screen.findChild("NPCAnim" + i)).getNPC();
+				if (npc != null)
+					table.Add(npc.getType());
+			}
+			Assert.Equal(TcgData.getCasualNPCs(Singletons.getTragedyLevel()).ConvertAll(npc => npc.getType()), table);
+			// the opening's card to the bottom, then the hero ends his first turn and they act before his next
+			bool theirTurn = false;
+			for (int i = 0; i < 20000 && !(theirTurn && screen.canPlayHandCards()); i++)
+			{
+				GameSetup.frame();
+				if (screen.getGameState() == TcgGameState.SelectCard)
+					screen.handleInputEvent(new InputEvent(InputEvent.MOUSE_PRESSED, screen.findChild("SelectableCard0"), InputEvent.LEFT_BUTTON, 0, 0));
+				if (!theirTurn && screen.canPlayHandCards())
+					screen.handleInputEvent(new InputEvent(InputEvent.ACTION_EVENT, screen.findChild("EndTurnButton")));
+				theirTurn |= screen.getGameState() >= TcgGameState.HandleNPC0 && screen.getGameState() <= TcgGameState.HandleNPC4;
+			}
+			Assert.True(theirTurn && screen.canPlayHandCards());
+		}
+		finally
+		{
+			Achievements.setCompleted(Heritage.TRAGICAL_GATHERING, false, false);
+		}
 	}
 }

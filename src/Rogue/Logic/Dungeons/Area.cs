@@ -801,18 +801,23 @@ namespace Rogue.Logic.Dungeons
 
 		// --------------------------------------------------------------------------
 		/// <summary>
-		/// Where the loot of a card game is put: the pile of skulls it is played at.
+		/// Where the loot of a card game is put: the pile of skulls it is played at, the one
+		/// nearest the player.
 		/// </summary>
 		public Location getTcgLocation()
 		{
+			Location nearest = null;
+			int best = int.MaxValue;
 			foreach (Tile tile in tiles)
 			{
-				if (tile is Trainer && tile.getSubType() == Trainer.PILE_OF_SKULLS)
+				int distance = Math.Max(Math.Abs(tile.getX() - Singletons.player.getX()), Math.Abs(tile.getY() - Singletons.player.getY()));
+				if (tile is Trainer && tile.getSubType() == Trainer.PILE_OF_SKULLS && distance < best)
 				{
-					return new Location(tile.getX(), tile.getY());
+					nearest = new Location(tile.getX(), tile.getY());
+					best = distance;
 				}
 			}
-			return null;
+			return nearest;
 		}
 
 		// --------------------------------------------------------------------------
