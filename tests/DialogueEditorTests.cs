@@ -24,12 +24,7 @@ public class DialogueEditorTests
 	{
 		SteamManager.setInitializedForTest(true);
 		host.start();
-		GameSetup.runUntil(host, () => host.sequencer.getFocusOwner()?.getName() == "PlayGameButton");
-		Input.setKeyDown(KeyCode.LeftAlt);
-		GameSetup.runUntil(host, () => host.sequencer.getAnimObjectAt(1760, 68)?.getName() == "DialogueEditorButton");
-		host.feed("click 1760 68");
-		GameSetup.runUntil(host, () => host.sequencer.getFocusOwner()?.getName() == "DocumentSelect");
-		Input.setKeyUp(KeyCode.LeftAlt);
+		GameSetup.openEditorAtStart(host, 68);
 		// the name, Open; the first reply's result one step on (FINISH_QUEST, then CLOSE_DIALOGUE); Save
 		host.feed("click 600 70");
 		host.feed("type sideQuestExitPrompt");

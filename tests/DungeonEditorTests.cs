@@ -22,12 +22,8 @@ public class DungeonEditorTests
 		Application.quitRequested = false;
 		SteamManager.setInitializedForTest(true);
 		host.start();
-		GameSetup.runUntil(host, () => host.sequencer.getFocusOwner()?.getName() == "PlayGameButton");
+		GameSetup.openEditorAtStart(host, 118);
 		editor = Singletons.areaAnim.getParent().findChild("DungeonEditor");
-		Input.setKeyDown(KeyCode.LeftAlt);
-		host.feed("click 1760 118");
-		GameSetup.runUntil(host, () => editor.isVisible());
-		Input.setKeyUp(KeyCode.LeftAlt);
 		// the name typed, then New: an empty map is written and shown for editing
 		host.feed("click 680 72");
 		host.feed("type Crypt");

@@ -70,6 +70,16 @@ public static class GameSetup
 		Assert.Fail("condition not reached");
 	}
 
+	/** From the login screen, with Left Alt held as a user holds it, a click on the editor's button (at y) once it has slid in. */
+	public static void openEditorAtStart(GameHost host, int y)
+	{
+		runUntil(host, () => host.sequencer.getFocusOwner()?.getName() == "PlayGameButton");
+		Input.setKeyDown(KeyCode.LeftAlt);
+		host.feed("click 1760 " + y);
+		runUntil(host, () => host.sequencer.getFocusOwner()?.getName() == "DocumentSelect");
+		Input.setKeyUp(KeyCode.LeftAlt);
+	}
+
 	/** From the login screen's Play on the first empty slot: a named hero of the first casual class, accepted. */
 	public static void createHeroAtStart(GameHost host, string name)
 	{

@@ -33,11 +33,7 @@ public class LocaleEditorTests
 	{
 		SteamManager.setInitializedForTest(true);
 		host.start();
-		runUntil(() => isFocused("PlayGameButton"));
-		Input.setKeyDown(KeyCode.LeftAlt);
-		host.feed("click 1760 18");
-		runUntil(() => isFocused("DocumentSelect"));
-		Input.setKeyUp(KeyCode.LeftAlt);
+		GameSetup.openEditorAtStart(host, 18);
 		// A new locale "Pirate" from the loaded strings (the New button); it opens on its first category.
 		host.feed("Tab");
 		host.feed("type Pirate");
