@@ -6,6 +6,7 @@ using Host;
 using Jaldalin.Gfx;
 using Rogue;
 using Rogue.Logic.Creatures;
+using Rogue.Logic.Dungeons;
 using UnityEngine;
 using Xunit;
 
@@ -68,6 +69,19 @@ public static class GameSetup
 			Assert.True(host.frame(), "the game quit");
 		}
 		Assert.Fail("condition not reached");
+	}
+
+	/** The arrow key of a direction with the given count of bare floor cells ahead of the hero, and its step; null when there is none. */
+	public static string findBareFloor(int cells, out int dx, out int dy)
+	{
+		Area area = Singletons.area;
+		int x = Singletons.player.getX(), y = Singletons.player.getY();
+		Func<int, int, bool> bare = (cx, cy) => area.isPassable(cx, cy) && !area.isChasm(cx, cy) && area.getTile(cx, cy) == null && area.getTopItem(cx, cy) == null;
+		int[][] steps = { new[] { 0, -1 }, new[] { 0, 1 }, new[] { 1, 0 }, new[] { -1, 0 } };
+		int d = Array.FindIndex(steps, s => bare(x + s[0], y + s[1]) && (cells < 2 || bare(x + 2 * s[0], y + 2 * s[1])));
+		dx = d < 0 ? 0 : steps[d][0];
+		dy = d < 0 ? 0 : steps[d][1];
+		return d < 0 ? null : new[] { "UpArrow", "DownArrow", "RightArrow", "LeftArrow" }[d];
 	}
 
 	/** From the login screen's Play on the first empty slot: a named hero of the first casual class, accepted. */

@@ -53,6 +53,6 @@ public class LocalizationTests
 		Weapon sword = (Weapon)Item.createItem("Sword", true);
 		sword.setEnchant(Enchants.SEAL_OF_BLINDING);
 		sword.setIdentified(true);
-		Assert.Equal(Localization.getString(StrCat.WeaponNames, "Sword") + " " + Enchants.getWeaponSuffix(Enchants.SEAL_OF_BLINDING), sword.getLocalizedName());
+		Assert.Equal(Localization.getString(StrCat.WeaponNames, "Sword") + Enchants.getWeaponSuffix(Enchants.SEAL_OF_BLINDING), sword.getLocalizedName());
 	}
 }

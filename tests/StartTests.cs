@@ -99,21 +99,80 @@ public class StartTests
 				area.removeCreature(area.getCreature(i));
 		// A direction with two cells of bare floor ahead.
 		int x = player.getX(), y = player.getY();
-		Func<int, int, bool> bare = (cx, cy) => area.isPassable(cx, cy) && !area.isChasm(cx, cy) && area.getTile(cx, cy) == null && area.getTopItem(cx, cy) == null;
-		int[][] steps = { new[] { 0, -1 }, new[] { 0, 1 }, new[] { 1, 0 }, new[] { -1, 0 } };
-		string[] keys = { "UpArrow", "DownArrow", "RightArrow", "LeftArrow" };
-		int d = Array.FindIndex(steps, s => bare(x + s[0], y + s[1]) && bare(x + 2 * s[0], y + 2 * s[1]));
-		Assert.True(d >= 0, "no bare floor ahead");
-		int dx = steps[d][0], dy = steps[d][1];
+		string key = GameSetup.findBareFloor(2, out int dx, out int dy);
+		Assert.True(key != null, "no bare floor ahead");
 
 		string[] shown = getShownLogLines();
-		host.feed(keys[d]);
+		host.feed(key);
 		runUntil(() => player.getX() == x + dx && player.getY() == y + dy);
 		Assert.Equal(shown, getShownLogLines());
 
 		area.addItem(Item.createItem("Dagger", true), x + 2 * dx, y + 2 * dy);
-		host.feed(keys[d]);
+		host.feed(key);
 		runUntil(() => player.getX() == x + 2 * dx && player.getY() == y + 2 * dy);
 		Assert.Equal("You see a dagger here.", getShownLogLines()[2]);
+	}
+
+	[Fact]
+	public void AfterTheAlbumClosesOnEscapeReturnLeavesTheDeckAndAnArrowMovesTheHero()
+	{
+		SteamManager.setInitializedForTest(true);
+		host.start();
+		GameSetup.createHeroAtStart(host, "Hero");
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "ScreenShadow");
+		Item album = Item.createItem("Tragical Album", true);
+		album.setSubType((int) ItemSubType.Album);
+		Singletons.player.getItemArray().addItem(album);
+		// E opens the inventory and its two tutorials, each closed by Return; Return on the album opens its window
+		host.feed("E");
+		host.feed("Return");
+		host.feed("Return");
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "ScreenShadow");
+		// the inventory takes Return once it has slid in
+		for (int i = 0; i < 10; i++)
+			host.frame();
+		Singletons.inventoryWindow.setCursorLocation(album);
+		host.feed("Return");
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "CardAnim0");
+		// Tab takes the focus to the deck's first button; Escape closes the window
+		host.feed("Tab");
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "DeckButton0");
+		int cards = Singletons.tcgAlbumWindow.getDeck().getCardCount();
+		host.feed("Escape");
+		runUntil(() => !Singletons.tcgAlbumWindow.isVisible());
+
+		// the keyboard is back with the game: an arrow moves the hero, and Return leaves the deck as it was
+		int x = Singletons.player.getX(), y = Singletons.player.getY();
+		host.feed(GameSetup.findBareFloor(1, out int dx, out int dy));
+		runUntil(() => Singletons.player.getX() == x + dx && Singletons.player.getY() == y + dy);
+		host.feed("Return");
+		runUntil(() => true);
+		Assert.Equal(cards, Singletons.tcgAlbumWindow.getDeck().getCardCount());
+		// that Return outside the windows holds off the next for two seconds, and the next test's clock starts at 0
+		Singletons.entryTime = 0;
+	}
+
+	[Fact]
+	public void ACrownedHeroLoadsToTheKingScreenWhoseIntroTakesNoReturn()
+	{
+		SteamManager.setInitializedForTest(true);
+		host.start();
+		GameSetup.createHeroAtStart(host, "Hero");
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "ScreenShadow");
+		// The hero has won; "Select rogue" in the Escape menu saves it, and Play loads it to the king screen.
+		Singletons.player.setCompleted(Player.GameEvent.GAME_OVER, true);
+		host.feed("Escape");
+		host.feed("Tab");
+		host.feed("Return");
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "PlayGameButton");
+		host.feed("Return");
+		AnimObject king = Singletons.gameScreen.getParent().findChild("KingScreen");
+		runUntil(() => king.isVisible());
+
+		// Return on the hidden login screen would play again: a new hero loaded, the intro started over.
+		Player hero = Singletons.player;
+		host.feed("Return");
+		runUntil(() => true);
+		Assert.Same(hero, Singletons.player);
 	}
 }

@@ -9,7 +9,8 @@ namespace Jaldalin.Gfx {
 	 * <summary>The engine component that runs the scene graph. Each frame (Update) it runs the events queued by
 	 * other threads, turns the engine's key, mouse and gamepad state into InputEvents, fires due timers,
 	 * advances the mutators and calls update() on the visible AnimObjects.</summary>
-	 * <remarks>Keys, typed text and gamepad input go to the focus owner; mouse input goes to the focusable or
+	 * <remarks>Keys and typed text go to the focus owner while it and its parents are visible, gamepad input
+	 * to the focus owner; mouse input goes to the focusable or
 	 * clickable AnimObject under the mouse, with x and y counted from its top left corner. Focus changes wait
 	 * as requests until the current event is handled: the owner then gets FOCUS_LOST (its listeners may
 	 * cancel the request or name another requester) and the requester FOCUS_GAINED.</remarks>
@@ -233,14 +234,23 @@ namespace Jaldalin.Gfx {
 					}
 				}
 			}
-			if (!string.IsNullOrEmpty(Input.inputString) && focusOwner != null) {
+			if (!string.IsNullOrEmpty(Input.inputString) && isFocusOwnerShown()) {
 				focusOwner.processInputEvent(InputEvent.TEXT_TYPED, Input.inputString);
 				processFocusRequest();
 			}
 		}
 
+		/** <summary>Whether the focus owner and all its parents are visible: a hidden screen takes no keys.</summary> */
+		private bool isFocusOwnerShown() {
+			AnimObject anim = focusOwner;
+			while (anim != null && anim.isVisible()) {
+				anim = anim.getParent();
+			}
+			return focusOwner != null && anim == null;
+		}
+
 		private void sendKey(int id, KeyCode key) {
-			if (focusOwner != null) {
+			if (isFocusOwnerShown()) {
 				focusOwner.processInputEvent(id, new InputKey(key));
 			}
 			processFocusRequest();

@@ -369,6 +369,7 @@ public class TcgAlbumWindow : WindowAnim, AnimListener, InputListener {
 				}
 			} else if (e.getMutator() == blender && getOpacity() == 0) {
 				setVisible(false);
+				AnimObject.gfx.requestFocus(Singletons.gameScreen.getFocusTarget(false));
 			} else if (e.getMutator() == indexer) {
 				// This completes an unlock begun in unlockCard. The cost is read from the padlock
 				// index, which still holds the value it had when the unlock started.
@@ -655,10 +656,10 @@ public class TcgAlbumWindow : WindowAnim, AnimListener, InputListener {
 			break;
 			
 		case InputEvent.FOCUS_LOST:
-			// Focus is bounced through the window and back to the focused button. This makes
-			// FOCUS_REQUESTED run again so the album glow follows the button.
-			if (AnimObject.gfx.getFocusOwner() is ButtonAnim) {
-				var focused = AnimObject.gfx.getFocusOwner();
+			// Focus passing to a button is bounced through the window on to that button, whose
+			// FOCUS_GAINED moves the album glow.
+			if (AnimObject.gfx.getFocusRequester() is ButtonAnim) {
+				var focused = AnimObject.gfx.getFocusRequester();
 				AnimObject.gfx.requestFocus(this);
 				AnimObject.gfx.requestFocus(focused);
 			} else {
