@@ -34,6 +34,8 @@ public class LocaleEditorTests
 		SteamManager.setInitializedForTest(true);
 		host.start();
 		GameSetup.openEditorAtStart(host, 18);
+		// the shipped strings are signed, so Open reads them as it reads a mod
+		Assert.NotNull(Singletons.readModableData("English", "locales"));
 		// A new locale "Pirate" from the loaded strings (the New button); it opens on its first category.
 		host.feed("Tab");
 		host.feed("type Pirate");
