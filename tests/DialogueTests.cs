@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Reflection;
 using Jaldalin.Gfx;
+using Jaldalin.Utils;
 using Rogue;
 using Rogue.Gfx.Windows;
 using Rogue.Logic;
@@ -69,6 +71,47 @@ public class DialogueTests
 		Assert.True(Singletons.dialogueWindow.findChild("TextAnim1").isVisible());
 		pressReturn();
 		Assert.Equal(2, album.getSubType());
+		Assert.False(Singletons.dialogueWindow.isShown());
+	}
+
+	/** Dice that always show their highest face. */
+	private class Sixes : System.Random
+	{
+		public override int Next(int maxValue)
+		{
+			return maxValue - 1;
+		}
+	}
+
+	[Fact]
+	public void APersuadedCreatureBecomesTheNewHerosFriendDespiteTheFirstFriendsTip()
+	{
+		Player hero = enterGame("Charmer");
+		hero.setFemale(true);
+		hero.setCharisma(12);
+		Achievements.setCompleted(Tutorial.ORDER_BUTTON, false);
+		Creature marksman = new Human("Marksman");
+		marksman.setFemale(false);
+		Location loc = Singletons.area.getRandomAdjacentLocation(hero.getX(), hero.getY(), false);
+		Singletons.area.addCreature(marksman, loc.x, loc.y);
+		GameLogic.use(loc.x - hero.getX(), loc.y - hero.getY());
+		// the replies: the name, the attack, then the persuasion
+		for (int i = 0; i < 2; i++)
+			Singletons.dialogueWindow.processInputEvent(InputEvent.KEY_PRESSED, new InputKey(KeyCode.DownArrow));
+		FieldInfo dice = typeof(RNG).GetField("generator", BindingFlags.Static | BindingFlags.NonPublic);
+		object fair = dice.GetValue(null);
+		dice.SetValue(null, new Sixes());
+		try
+		{
+			pressReturn();
+		}
+		finally
+		{
+			dice.SetValue(null, fair);
+		}
+		Assert.True(marksman.isFriend(hero));
+		Assert.Equal("smitten", marksman.getDialogue().getEntry());
+		Assert.True(Achievements.isCompleted(Tutorial.ORDER_BUTTON));
 		Assert.False(Singletons.dialogueWindow.isShown());
 	}
 }

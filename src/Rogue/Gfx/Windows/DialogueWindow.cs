@@ -1397,7 +1397,9 @@ namespace Rogue.Gfx.Windows
                                 // static. If a "next" node is given, it is shown and then
                                 // immediately hidden by hide(), so the entry is only stored for
                                 // the next conversation.
+                                Creature talker = creature;
                                 creature.changeAllegiance(Singletons.player);
+                                creature = talker;
                                 creature.setAllItemsStatic();
                                 string success = parseString(node.getAttribute("success"), creature);
                                 Singletons.combatLog.println("- " + success, false);
@@ -1447,7 +1449,9 @@ namespace Rogue.Gfx.Windows
                             }
                             if (Dice.isSuccess(Dice.persuadeCheck(Singletons.player, difficulty)))
                             {
+                                Creature talker = creature;
                                 creature.changeAllegiance(Singletons.player);
+                                creature = talker;
                                 creature.setAllItemsStatic();
                                 string success = parseString(node.getAttribute("success"), creature);
                                 Singletons.combatLog.println("- " + success, false);
