@@ -31,11 +31,12 @@ public class DungeonEditorTests
 		GameSetup.runUntil(host, () => Singletons.areaAnim.isEditable());
 	}
 
-	/** A click on the palette as the sequencer hands it to the window (its art is a 64 px placeholder here). */
+	/** Once the palette has popped in, a click on the centre of the mode's cell: 8 cells a row on a 66 px pitch from (26,57) in the window. */
 	private void choose(PaintMode paintMode)
 	{
 		AnimObject palette = editor.findChild("TileSelectWindow");
-		palette.processInputEvent(InputEvent.MOUSE_PRESSED, InputEvent.LEFT_BUTTON, 36 + (int)paintMode % 8 * 66, 67 + (int)paintMode / 8 * 66);
+		GameSetup.runUntil(host, () => palette.getScaleX() == 1);
+		host.feed("click " + (palette.getScreenX() + 59 + (int)paintMode % 8 * 66) + " " + (palette.getScreenY() + 90 + (int)paintMode / 8 * 66));
 	}
 
 	[Fact]

@@ -1,13 +1,14 @@
 // Stand-in for the game engine (UnityEngine): plain data, no rendering.
 using System;
+using System.Buffers.Binary;
 using System.IO;
 
 namespace UnityEngine {
-	/** Art comes back as a blank placeholder of the asked kind; text assets are read from files under Root. */
+	/** Art comes back as a blank placeholder of the asked kind, a texture of a shipped blank image's size; text assets are read from files under Root. */
 	public static class Resources {
-		/** Folder holding the text assets, "Resources" next to the running program unless set. */
+		/** Folder holding the text assets and blank images, "Resources" next to the running program unless set. */
 		public static string Root { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
-		/** Size of every placeholder texture. */
+		/** Size of a placeholder texture that has no shipped blank image. */
 		public const int TEXTURE_SIZE = 64;
 		private static readonly string[] TEXT_EXTENSIONS = { "txt", "xml", "json", "bytes", "csv" };
 
@@ -15,7 +16,7 @@ namespace UnityEngine {
 
 		public static Object Load(string path, Type type) {
 			if (type == typeof(TextAsset)) return loadText(path);
-			if (type == typeof(Texture2D)) return new Texture2D(TEXTURE_SIZE, TEXTURE_SIZE) { name = path };
+			if (type == typeof(Texture2D)) return loadTexture(path);
 			if (type == typeof(GameObject)) return new GameObject(path);
 			if (type == typeof(Material)) return new Material((Shader) null) { name = path };
 			Object placeholder = (Object) Activator.CreateInstance(type);
@@ -33,6 +34,14 @@ namespace UnityEngine {
 			if (p.Contains("/prefabs/")) return Load(path, typeof(GameObject));
 			if (p.Contains("/images/")) return Load(path, typeof(Texture2D));
 			return (Object) loadText(path) ?? Load(path, typeof(Texture2D));
+		}
+
+		/** A PNG's width and height are bytes 16-23 of the file, big-endian. */
+		private static Texture2D loadTexture(string path) {
+			string file = Path.Combine(Root, path + ".png");
+			byte[] png = File.Exists(file) ? File.ReadAllBytes(file) : null;
+			if (png == null) return new Texture2D(TEXTURE_SIZE, TEXTURE_SIZE) { name = path };
+			return new Texture2D(BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(20))) { name = path };
 		}
 
 		private static TextAsset loadText(string path) {
