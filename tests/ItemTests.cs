@@ -1,6 +1,13 @@
 using System;
 using System.Collections.Generic;
+using Jaldalin.Gfx;
+using Rogue;
+using Rogue.Gfx.Windows;
+using Rogue.Logic;
+using Rogue.Logic.Creatures;
+using Rogue.Logic.Dungeons;
 using Rogue.Logic.Items;
+using UnityEngine;
 using Xunit;
 
 [Collection("Game")]
@@ -33,5 +40,67 @@ public class ItemTests
 		Assert.Equal(7 * 7, cells);
 		Assert.False(backpack.addItem(Item.createItem("Gold Coin")));
 		Assert.Equal(7 * 7, backpack.getItemCount());
+	}
+
+	[Fact]
+	public void TheDungeonMerchantsShowWaresTradesItsMerchandise()
+	{
+		Player hero = GameSetup.createHero("Trader", new List<Heritage>());
+		Singletons.player = hero;
+		Singletons.area = null;
+		Singletons.gameScreen.enterGame();
+		Singletons.gameScreen.setVisible(true);
+		// only the hero is left, and the merchant stands beside him
+		for (int i = Singletons.area.getCreatureCount() - 1; i >= 0; i--)
+			if (Singletons.area.getCreature(i) != hero)
+				Singletons.area.removeCreature(Singletons.area.getCreature(i));
+		// a merchant whose first ware is not gold, which would stack with the hero's
+		Human merchant;
+		do
+			merchant = new Human("Merchant");
+		while (merchant.getMerchandise().getItem(0) is Coin);
+		ItemArray wares = merchant.getMerchandise();
+		Location loc = Singletons.area.getRandomAdjacentLocation(hero.getX(), hero.getY(), false);
+		// on a cell without a tile, which use would take before the merchant (a mushroom patch is harvested)
+		Singletons.area.removeTile(Singletons.area.getTile(loc.x, loc.y));
+		Singletons.area.addCreature(merchant, loc.x, loc.y);
+		// the talk, and Return on its first reply, STR_SHOW_WARES
+		GameLogic.use(loc.x - hero.getX(), loc.y - hero.getY());
+		Assert.Same(merchant, Singletons.dialogueWindow.getCreature());
+		Singletons.dialogueWindow.processInputEvent(InputEvent.KEY_PRESSED, new InputKey(KeyCode.Return));
+		Assert.Equal(InventoryMode.Buy, Singletons.inventoryWindow.getMode());
+		Assert.Same(wares, Singletons.lootWindow.getItemArray());
+		for (int i = 0; i < 20; i++)
+			GameSetup.frame();
+		// Return buys the first ware with gold
+		Item ware = wares.getItem(0);
+		int cost = ware.getTradeCost();
+		Assert.True(hero.getItemArray().addGoldCoins(cost));
+		int gold = hero.getItemArray().getCombinedGoldCoins();
+		AnimObject keys = Singletons.gameScreen.getFocusTarget();
+		Singletons.lootWindow.setCursorLocation(ware);
+		keys.processInputEvent(InputEvent.KEY_PRESSED, new InputKey(KeyCode.Return));
+		Assert.Equal(gold - cost, hero.getItemArray().getCombinedGoldCoins());
+		Assert.True(hero.getItemArray().contains(ware));
+		Assert.False(wares.contains(ware));
+		// Tab, then Ctrl and Return sell an identified ring into the cell the ware left
+		Item ring = Item.createItem("Ring of Brutality", true);
+		ring.setIdentified(true);
+		Assert.True(hero.getItemArray().addItem(ring, false));
+		keys.processInputEvent(InputEvent.KEY_PRESSED, new InputKey(KeyCode.Tab));
+		Assert.Equal(InventoryMode.Sell, Singletons.inventoryWindow.getMode());
+		int price = ring.getTradeCost();
+		Assert.True(price > 0);
+		Singletons.inventoryWindow.setCursorLocation(ring);
+		InputEvent.ctrlPressed = true;
+		keys.processInputEvent(InputEvent.KEY_PRESSED, new InputKey(KeyCode.Return));
+		InputEvent.ctrlPressed = false;
+		Assert.Equal(gold - cost + price, hero.getItemArray().getCombinedGoldCoins());
+		Assert.False(hero.getItemArray().contains(ring));
+		Assert.True(wares.contains(ring));
+		// Escape ends the trade
+		keys.processInputEvent(InputEvent.KEY_PRESSED, new InputKey(KeyCode.Escape));
+		Assert.Equal(InventoryMode.Undefined, Singletons.inventoryWindow.getMode());
+		Assert.False(Singletons.lootWindow.isShown());
 	}
 }

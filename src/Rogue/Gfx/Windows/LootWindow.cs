@@ -4,6 +4,7 @@ using Jaldalin.Gfx;
 using Jaldalin.Gfx.Anims;
 
 using Rogue.Logic;
+using Rogue.Logic.Creatures;
 using Rogue.Logic.Dungeons;
 using Rogue.Logic.Items;
 using Rogue.Gfx.Anims;
@@ -13,8 +14,9 @@ namespace Rogue.Gfx.Windows
 	/// <summary>
 	/// Window beside the inventory that shows the items of a location, a stash or a merchant.
 	/// Shown from a service (the inventory in a service mode) it keeps the array the service set;
-	/// shown otherwise it lists the items lying at its loot location, or at the player's feet when
-	/// that is null, and reads them again on every updateItemAnims.
+	/// shown at a merchant's cell it trades the merchant's wares; shown otherwise it lists the
+	/// items lying at its loot location, or at the player's feet when that is null, and reads
+	/// them again on every updateItemAnims.
 	/// </summary>
 	public class LootWindow : WindowAnim
 	{
@@ -181,10 +183,16 @@ namespace Rogue.Gfx.Windows
 
 		/// <summary>
 		/// Slides the window in. A null location loots at the player's feet; a service shows it
-		/// with null after setting its array.
+		/// with null after setting its array. At a creature with merchandise it sets that array
+		/// and shows the inventory to buy, as the town's market does.
 		/// </summary>
 		public void show (Location location = null)
 		{
+			Creature merchant = location != null ? Singletons.area.getCreature(location.x, location.y) : null;
+			if (merchant != null && merchant.getMerchandise() != null) {
+				this.setItemArray(merchant.getMerchandise());
+				Singletons.inventoryWindow.show(InventoryMode.Buy);
+			}
 			this.shown = true;
 			this.lootLocation = location;
 			this.looting = (int) Singletons.inventoryWindow.getMode() < (int) InventoryMode.BaseModes;
