@@ -63,10 +63,10 @@ public class DialogueTests
 		album.setSubType(1);
 		Assert.True(hero.getItemArray().addItem(album, false));
 		Creature outcast = Creature.createNamedCreature("Outcast", false);
-		Location loc = Singletons.area.getRandomAdjacentLocation(hero.getX(), hero.getY(), false);
-		Singletons.area.addCreature(outcast, loc.x, loc.y);
+		Assert.NotNull(GameSetup.findBareFloor(1, out int dx, out int dy));
+		Singletons.area.addCreature(outcast, hero.getX() + dx, hero.getY() + dy);
 		// Ctrl and a direction use the cell: a talk opens the window with the intro's replies
-		GameLogic.use(loc.x - hero.getX(), loc.y - hero.getY());
+		GameLogic.use(dx, dy);
 		Assert.Same(outcast, Singletons.dialogueWindow.getCreature());
 		Assert.True(Singletons.dialogueWindow.findChild("TextAnim1").isVisible());
 		pressReturn();
@@ -92,9 +92,10 @@ public class DialogueTests
 		Achievements.setCompleted(Tutorial.ORDER_BUTTON, false);
 		Creature marksman = new Human("Marksman");
 		marksman.setFemale(false);
-		Location loc = Singletons.area.getRandomAdjacentLocation(hero.getX(), hero.getY(), false);
-		Singletons.area.addCreature(marksman, loc.x, loc.y);
-		GameLogic.use(loc.x - hero.getX(), loc.y - hero.getY());
+		// on a bare cell, which use takes for the talk
+		Assert.NotNull(GameSetup.findBareFloor(1, out int dx, out int dy));
+		Singletons.area.addCreature(marksman, hero.getX() + dx, hero.getY() + dy);
+		GameLogic.use(dx, dy);
 		// the replies: the name, the attack, then the persuasion
 		for (int i = 0; i < 2; i++)
 			Singletons.dialogueWindow.processInputEvent(InputEvent.KEY_PRESSED, new InputKey(KeyCode.DownArrow));
