@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Reflection;
 using Jaldalin.Gfx;
 using Jaldalin.Utils;
@@ -6,7 +5,6 @@ using Rogue;
 using Rogue.Gfx.Windows;
 using Rogue.Logic;
 using Rogue.Logic.Creatures;
-using Rogue.Logic.Dungeons;
 using Rogue.Logic.Items;
 using UnityEngine;
 using Xunit;
@@ -26,20 +24,10 @@ public class DialogueTests
 		Singletons.dialogueWindow.processInputEvent(InputEvent.KEY_PRESSED, new InputKey(KeyCode.Return));
 	}
 
-	private static Player enterGame(string name)
-	{
-		Player hero = GameSetup.createHero(name, new List<Heritage>());
-		Singletons.player = hero;
-		Singletons.area = null;
-		Singletons.gameScreen.enterGame();
-		Singletons.gameScreen.setVisible(true);
-		return hero;
-	}
-
 	[Fact]
 	public void LeavingTheFrozenCemeteryThroughItsExitPromptEndsTheQuestInTown()
 	{
-		Player hero = enterGame("Leaver");
+		Player hero = GameSetup.enterGame("Leaver");
 		// the quest as ResetWindow offers it and QuestWindow starts it: the hero stands on its entrance
 		Singletons.startQuest(new QuestData("sideQuestCemetery", QuestType.Cemetery, QuestIcon.Cemetery, "Frozen Cemetery", "", "", "", "", 0, Player.GameEvent.CEMETERY_STARTED));
 		Assert.True(hero.isQuestInProgress());
@@ -58,7 +46,7 @@ public class DialogueTests
 	[Fact]
 	public void TheOutcastsFirstReplyOpensTheAlbum()
 	{
-		Player hero = enterGame("Collector");
+		Player hero = GameSetup.enterGame("Collector");
 		Item album = Item.createItem("Tragical Album", true);
 		album.setSubType(1);
 		Assert.True(hero.getItemArray().addItem(album, false));
@@ -86,7 +74,7 @@ public class DialogueTests
 	[Fact]
 	public void APersuadedCreatureBecomesTheNewHerosFriendDespiteTheFirstFriendsTip()
 	{
-		Player hero = enterGame("Charmer");
+		Player hero = GameSetup.enterGame("Charmer");
 		hero.setFemale(true);
 		hero.setCharisma(12);
 		Achievements.setCompleted(Tutorial.ORDER_BUTTON, false);

@@ -59,6 +59,17 @@ public static class GameSetup
 		return player;
 	}
 
+	/** A new hero entering the game on its first area, with the game screen shown. */
+	public static Player enterGame(string name)
+	{
+		Player hero = createHero(name, new List<Heritage>());
+		Singletons.player = hero;
+		Singletons.area = null;
+		Singletons.gameScreen.enterGame();
+		Singletons.gameScreen.setVisible(true);
+		return hero;
+	}
+
 	/** Runs the host's frames until the condition holds and every fed line is taken (at most a minute of game time). */
 	public static void runUntil(GameHost host, Func<bool> condition)
 	{

@@ -5,7 +5,6 @@ using Rogue;
 using Rogue.Gfx.Windows;
 using Rogue.Logic;
 using Rogue.Logic.Creatures;
-using Rogue.Logic.Dungeons;
 using Rogue.Logic.Items;
 using UnityEngine;
 using Xunit;
@@ -45,11 +44,7 @@ public class ItemTests
 	[Fact]
 	public void TheDungeonMerchantsShowWaresTradesItsMerchandise()
 	{
-		Player hero = GameSetup.createHero("Trader", new List<Heritage>());
-		Singletons.player = hero;
-		Singletons.area = null;
-		Singletons.gameScreen.enterGame();
-		Singletons.gameScreen.setVisible(true);
+		Player hero = GameSetup.enterGame("Trader");
 		// only the hero is left, and the merchant stands beside him
 		for (int i = Singletons.area.getCreatureCount() - 1; i >= 0; i--)
 			if (Singletons.area.getCreature(i) != hero)
@@ -60,12 +55,11 @@ public class ItemTests
 			merchant = new Human("Merchant");
 		while (merchant.getMerchandise().getItem(0) is Coin);
 		ItemArray wares = merchant.getMerchandise();
-		Location loc = Singletons.area.getRandomAdjacentLocation(hero.getX(), hero.getY(), false);
-		// on a cell without a tile, which use would take before the merchant (a mushroom patch is harvested)
-		Singletons.area.removeTile(Singletons.area.getTile(loc.x, loc.y));
-		Singletons.area.addCreature(merchant, loc.x, loc.y);
+		// on a bare cell, which use takes for the talk
+		Assert.NotNull(GameSetup.findBareFloor(1, out int dx, out int dy));
+		Singletons.area.addCreature(merchant, hero.getX() + dx, hero.getY() + dy);
 		// the talk, and Return on its first reply, STR_SHOW_WARES
-		GameLogic.use(loc.x - hero.getX(), loc.y - hero.getY());
+		GameLogic.use(dx, dy);
 		Assert.Same(merchant, Singletons.dialogueWindow.getCreature());
 		Singletons.dialogueWindow.processInputEvent(InputEvent.KEY_PRESSED, new InputKey(KeyCode.Return));
 		Assert.Equal(InventoryMode.Buy, Singletons.inventoryWindow.getMode());
