@@ -4,6 +4,7 @@ using Host;
 using Jaldalin.Gfx;
 using Rogue;
 using Rogue.Gfx.Screens;
+using Rogue.Gfx.Windows;
 using Rogue.Logic.Dungeons;
 using Steamworks;
 using UnityEngine;
@@ -61,7 +62,7 @@ public class DungeonEditorTests
 	}
 
 	[Fact]
-	public void TestPlayStartsTheTesterAtTheMapsEntranceAndTheGameMenuGoesBackToTheEditor()
+	public void TestPlayStartsTheTesterAtTheMapsEntranceTradesInTownAndTheGameMenuGoesBackToTheEditor()
 	{
 		host.feed("click 960 540");
 		GameSetup.runUntil(host, () => true);
@@ -73,7 +74,17 @@ public class DungeonEditorTests
 		Assert.Equal("[DungeonTester]", Singletons.player.getName());
 		Assert.Equal(15, Singletons.player.getX());
 		Assert.Equal(15, Singletons.player.getY());
-		// Escape opens the game menu, which takes the tester back to the map being edited
+		// Return on the way in, once the two seconds after entering have passed, leaves for the town, whose first button, Trade items, shows the weaponsmith's wares to buy
+		GameSetup.runUntil(host, () => Sequencer.getCurrentTime() > Singletons.entryTime + 2000);
+		host.feed("Return");
+		GameSetup.runUntil(host, () => Singletons.townWindow.isShown() && host.sequencer.getFocusOwner().getName() == "Button0");
+		host.feed("Return");
+		GameSetup.runUntil(host, () => Singletons.lootWindow.isShown());
+		Assert.Equal(InventoryMode.Buy, Singletons.inventoryWindow.getMode());
+		Assert.Same(Singletons.getMerchandise(Merchant.Weaponsmith), Singletons.lootWindow.getItemArray());
+		Assert.NotEqual(0, Singletons.lootWindow.getItemArray().getItemCount());
+		// Escape ends the trade, then opens the game menu, which takes the tester back to the map being edited
+		host.feed("Escape");
 		host.feed("Escape");
 		GameSetup.runUntil(host, () => editor.isVisible() && Singletons.areaAnim.isEditable());
 		Assert.False(Singletons.gameScreen.isVisible());

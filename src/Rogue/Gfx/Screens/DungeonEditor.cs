@@ -122,6 +122,9 @@ namespace Rogue.Gfx.Screens
 			}
 			setVisible(false);
 			Singletons.player = createTester();
+			Singletons.createMerchandise();
+			Singletons.createStashBoxes();
+			Singletons.createStashBags();
 			Singletons.setArea(map, location, false);
 			Singletons.gameScreen.enterGame();
 			Singletons.gameScreen.setVisible(true);
