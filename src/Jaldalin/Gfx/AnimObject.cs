@@ -530,6 +530,11 @@ namespace Jaldalin.Gfx {
 		 * <summary>Destroy the current <tt>AnimObject</tt> and all of its child objects in the Scene Graph.</summary>
 		 */
 		public virtual void destroy() {
+			// A node under a live parent leaves that parent's ring first. Children of a node that
+			// is being destroyed are skipped, because their parent's GameObject is already null.
+			if (parent != null && parent.gameObject != null) {
+				parent.removeChild(this);
+			}
 			// The transform is detached before Destroy, because Unity's destroy is deferred and
 			// the object would otherwise stay under the parent until the end of the frame.
 			gameObject.transform.parent = null;
@@ -547,7 +552,7 @@ namespace Jaldalin.Gfx {
 			}
 			parent = null;
 			// Sibling links are set to null, and removeChild checks for that to ignore destroyed
-			// nodes. The parent's ring is not relinked here.
+			// nodes. A live parent's ring was relinked at the start.
 			next = prev = child = null;
 		}
 
@@ -617,10 +622,9 @@ namespace Jaldalin.Gfx {
 							return null;
 						}
 					}
-					// A negative index that reaches the first child exactly, for example -n with n
-					// children, falls through to the forward walk and returns null, because the
-					// index is not 0.
-					if (iter != child) {
+					// A negative index that wraps past the first child returns null in the loop
+					// above. With a single child, -1 gives that child.
+					if (iter != child || index == -1) {
 						return iter;
 					}
 				}
@@ -1351,8 +1355,9 @@ namespace Jaldalin.Gfx {
 					gfx.requestFocus(null);
 				}
 				node.gameObject.transform.parent = null;
+				node.parent = null;
 				// A node linked to itself is the only child, so the list becomes empty. The
-				// removed node's own links and parent are left as they are.
+				// removed node is left in a ring of its own with no parent.
 				if (node.next == node && node.prev == node) {
 					child = null;
 				} else {
@@ -1363,6 +1368,7 @@ namespace Jaldalin.Gfx {
 					}
 					node.prev.next = node.next;
 					node.next.prev = node.prev;
+					node.next = node.prev = node;
 					// The sibling indices after the removed node shift down by one, so depths are
 					// recomputed.
 					updateChildPositions();
@@ -1687,11 +1693,11 @@ namespace Jaldalin.Gfx {
 		 */
 		public void processAnimEvent(int id, Mutator mutator) {
 			AnimEvent evt = new AnimEvent(id, this, mutator);
-			int count = animListeners.Count;
-			// The count is taken once, so listeners added during dispatch are not called for this
-			// event. If a listener is removed during dispatch, the index can go out of range.
-			for (int i = 0; i < count; i++) {
-				animListeners[i].handleAnimEvent(evt);
+			AnimListener[] listeners = animListeners.ToArray();
+			// The listeners are copied once, so listeners added during dispatch are not called for
+			// this event, and listeners removed during dispatch still receive it.
+			for (int i = 0; i < listeners.Length; i++) {
+				listeners[i].handleAnimEvent(evt);
 			}
 			Debugger.flood(evt.ToString());
 		}
@@ -1726,9 +1732,9 @@ namespace Jaldalin.Gfx {
 		 */
 		public void processInputEvent(int id) {
 			InputEvent evt = new InputEvent(id, this);
-			int count = inputListeners.Count;
-			for (int i = 0; i < count; i++) {
-				inputListeners[i].handleInputEvent(evt);
+			InputListener[] listeners = inputListeners.ToArray();
+			for (int i = 0; i < listeners.Length; i++) {
+				listeners[i].handleInputEvent(evt);
 			}
 			Debugger.flood(evt.ToString());
 		}
@@ -1738,12 +1744,12 @@ namespace Jaldalin.Gfx {
 		 */
 		public void processInputEvent(int id, string text, bool ignoreThis = false) {
 			InputEvent evt = new InputEvent(id, this, text);
-			int count = inputListeners.Count;
-			for (int i = 0; i < count; i++) {
+			InputListener[] listeners = inputListeners.ToArray();
+			for (int i = 0; i < listeners.Length; i++) {
 				// With ignoreThis set, this object is skipped when it is registered as its own
 				// listener, so it does not handle its own event again.
-				if (!ignoreThis || (object) inputListeners[i] != this) {
-					inputListeners[i].handleInputEvent(evt);
+				if (!ignoreThis || (object) listeners[i] != this) {
+					listeners[i].handleInputEvent(evt);
 				}
 			}
 			Debugger.flood(evt.ToString());
@@ -1769,9 +1775,9 @@ namespace Jaldalin.Gfx {
 		 */
 		public void processInputEvent(int id, InputKey key) {
 			InputEvent evt = new InputEvent(id, this, key);
-			int count = inputListeners.Count;
-			for (int i = 0; i < count; i++) {
-				inputListeners[i].handleInputEvent(evt);
+			InputListener[] listeners = inputListeners.ToArray();
+			for (int i = 0; i < listeners.Length; i++) {
+				listeners[i].handleInputEvent(evt);
 			}
 			Debugger.flood(evt.ToString());
 		}
@@ -1781,9 +1787,9 @@ namespace Jaldalin.Gfx {
 		 */
 		public void processInputEvent(int id, int button, int x, int y) {
 			InputEvent evt = new InputEvent(id, this, button, x, y);
-			int count = inputListeners.Count;
-			for (int i = 0; i < count; i++) {
-				inputListeners[i].handleInputEvent(evt);
+			InputListener[] listeners = inputListeners.ToArray();
+			for (int i = 0; i < listeners.Length; i++) {
+				listeners[i].handleInputEvent(evt);
 			}
 			Debugger.flood(evt.ToString());
 		}
