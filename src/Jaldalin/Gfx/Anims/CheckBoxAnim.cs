@@ -275,7 +275,7 @@ namespace Jaldalin.Gfx.Anims
 				{
 					// The toggle needs the release inside the bounds on an enabled, togglable box;
 					// dragging off cancels it.
-					if (isEnabled() && bounds.isInside(e.getX(), e.getY()) && togglable)
+					if (mousePressed && isEnabled() && bounds.isInside(e.getX(), e.getY()) && togglable)
 					{
 						state = !state;
 						processInputEvent(InputEvent.ACTION_EVENT, FOCUS_TRAVERSE_CHECK, false);
