@@ -82,10 +82,10 @@ namespace Jaldalin.Gfx.Anims.DnD
 			if (data.source is DragAndDropTarget) {
 				data.target = (DragAndDropTarget)data.source;
 			}
-			// Acts on the right-click only if it was already announced during the hold and the
-			// release lands within 8 pixels of the press on both axes; otherwise the drag is
-			// cancelled.
-			if (rightClickNotified && usesMobileInput () && Mathf.Abs (x - mpx) <= 8 && Mathf.Abs (y - mpy) <= 8) {
+			// Acts on the right-click only if, with mobile input, it was already announced during
+			// the hold, and the release lands within 8 pixels of the press on both axes; otherwise
+			// the drag is cancelled.
+			if ((rightClickNotified || !usesMobileInput ()) && Mathf.Abs (x - mpx) <= 8 && Mathf.Abs (y - mpy) <= 8) {
 				data.source.rightClick (data);
 			} else {
 				data.source.cancelDrag (data);
