@@ -573,9 +573,9 @@ namespace Jaldalin.Gfx.Anims {
                     }
                     if (x < 0) {
                         caretIndex = 0;
-                    } else if (x > width) {
-                        // A null text measures as width 0, so any point right of the padding lands
-                        // here and the loop below is never reached with null.
+                    } else if (x > width || text == null) {
+                        // A null text measures as width 0 and always lands here, so the loop below
+                        // is never reached with null.
                         caretIndex = text != null ? text.Length : 0;
                     } else {
                         int textX = 0;
