@@ -23,7 +23,7 @@ namespace Jaldalin.Gfx {
 
         /// <summary>
         /// The materials are static and rebuilt by each instance's Awake. The identity checks in
-        /// OnRenderImage compare against the most recently built ones.
+        /// OnRenderImage are made on the selected effect, not on these materials.
         /// </summary>
         private void Awake() {
             BOX_BLUR = new Material(Shader.Find("Jaldalin/BoxBlur"));
@@ -62,7 +62,7 @@ namespace Jaldalin.Gfx {
         private void OnRenderImage(RenderTexture src, RenderTexture dst) {
             if (material != null) {
                 // Handle Box blur effect with multiple passes
-                if (material == BOX_BLUR) {
+                if (effect == RenderEffect.BoxBlur) {
                     // Blur passes: below 30 the pass count is strength/10 at full size. From 30 up
                     // it is (strength-30)/10 at half size. For example, 25 gives 2 full-size
                     // passes, and 100 gives 7 passes at half resolution.
@@ -88,7 +88,7 @@ namespace Jaldalin.Gfx {
                 }
 
                 // Handle Brighten effect by passing values via the shader
-                else if (material == BRIGHTEN) {
+                else if (effect == RenderEffect.Brighten) {
                     // Strength 0..100 is mapped to a factor of 1.0..2.0. For example, 50 gives
                     // 1.5.
                     material.SetFloat("_Strength", 1f + this.strength * 0.01f);
