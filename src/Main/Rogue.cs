@@ -656,9 +656,10 @@ namespace Main
 
 		public bool isQuitPossible()
 		{
-			// Closing the window while connected is refused. The first attempt disables all game
-			// screens, marks windowClosing and saves. The Disconnected handler then quits once the
-			// server closes the socket. Repeated attempts just return false.
+			// Closing the window while connected is refused. The first attempt marks windowClosing
+			// and, with a hero loaded, disables all game screens and saves; without one it logs
+			// out. The Disconnected handler then quits once the server closes the socket. Repeated
+			// attempts just return false.
 			if (socket != null && socket.isConnected())
 			{
 				if (windowClosing == false)
@@ -677,6 +678,11 @@ namespace Main
 						manualScreen.setEnabled(false);
 						windowClosing = true;
 						HeroSave(true);
+					}
+					else
+					{
+						windowClosing = true;
+						SesLogout();
 					}
 				}
 				Debugger.debug("Quit is not possible.");
@@ -1198,12 +1204,12 @@ namespace Main
 						// handler restores the login screen.
 						disconnect();
 					}
-					else if (e.getText().CompareTo("HERO_SAVE_ERROR") == 0)
+					else if (e.getText().CompareTo("HERO_SAVE_ERROR") == 0 || e.getText().CompareTo("DATA_SAVE_ERROR") == 0)
 					{
 						DialogAnim.defaultDialog.setVisible(false);
 						disconnect();
 					}
-					else if (e.getText().CompareTo("HERO_LOAD_ERROR") == 0)
+					else if (e.getText().CompareTo("HERO_LOAD_ERROR") == 0 || e.getText().CompareTo("DATA_LOAD_ERROR") == 0)
 					{
 						DialogAnim.defaultDialog.setVisible(false);
 						loginScreen.setVisible(true);
