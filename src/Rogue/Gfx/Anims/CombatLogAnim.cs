@@ -182,10 +182,10 @@ namespace Rogue.Gfx.Anims
         public void handleHomeKey()
         {
             // Make sure we have data to scroll thru
-            if (lineBuffer.getSize() > LINES + offset)
+            if ((chatShown ? chatBuffer : lineBuffer).getSize() > LINES + offset)
             {
                 // Set offset
-                offset = lineBuffer.getSize() - LINES;
+                offset = (chatShown ? chatBuffer : lineBuffer).getSize() - LINES;
 
                 // Set text
                 updateAnims();
@@ -208,7 +208,7 @@ namespace Rogue.Gfx.Anims
         public void handleKeyUp()
         {
             // Make sure we have data to scroll thru
-            if (lineBuffer.getSize() > LINES + offset)
+            if ((chatShown ? chatBuffer : lineBuffer).getSize() > LINES + offset)
             {
                 // Increment offset
                 offset++;
@@ -234,13 +234,13 @@ namespace Rogue.Gfx.Anims
         public void handlePageUp()
         {
             // Make sure we have data to scroll thru
-            if (lineBuffer.getSize() > LINES + offset)
+            if ((chatShown ? chatBuffer : lineBuffer).getSize() > LINES + offset)
             {
                 // Make sure we don't scroll past the last page
-                if (LINES + offset + 25 > lineBuffer.getSize())
+                if (LINES + offset + 25 > (chatShown ? chatBuffer : lineBuffer).getSize())
                 {
                     // Set offset to page boundary
-                    offset = lineBuffer.getSize() - LINES;
+                    offset = (chatShown ? chatBuffer : lineBuffer).getSize() - LINES;
                 }
                 else
                 {
