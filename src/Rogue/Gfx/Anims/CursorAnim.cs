@@ -90,11 +90,11 @@ public class CursorAnim: ImageAnim
 		{
 			// Each axis is updated on its own, so a move whose straight-line distance passes but
 			// whose single axis exceeds the radius changes only the other axis.
-			if(Math.Abs(dx)<=this.maxRadius)
+			if(this.maxRadius==0 || Math.Abs(dx)<=this.maxRadius)
 			{
 				this.location.x = dx;
 			}
-			if(Math.Abs(dy)<=this.maxRadius)
+			if(this.maxRadius==0 || Math.Abs(dy)<=this.maxRadius)
 			{
 				this.location.y = dy;
 			}
