@@ -865,10 +865,11 @@ namespace Rogue.Gfx.Screens {
 		 * Enables the accept button if the abilities are defined.
 		 */
 		private void enableAcceptButton() {
-			// Accept needs a non-empty name plus either all points spent or a chosen casual class.
+			// Accept needs a non-empty name plus a chosen class in casual mode, or all points spent
+			// otherwise.
 			// The accept handler repeats this same test before creating the hero.
 			if (isAllowedHeroname(heroNameInput.getText())) {
-				if (countRemaining() == 0 || (casualCheckBox.isChecked() && casualClassField.getIndex() != 0)) {
+				if (casualCheckBox.isChecked() ? casualClassField.getIndex() != 0 : countRemaining() == 0) {
 					acceptButton.setEnabled(true);
 					return;
 				}
@@ -1216,7 +1217,7 @@ namespace Rogue.Gfx.Screens {
 						Singletons.client.handleGUIEvent(GUIEvent.Logout);
 					} else if (e.getSource() == acceptButton) {
 						if (isAllowedHeroname(heroNameInput.getText()) &&
-							 (countRemaining() == 0 || (casualCheckBox.isChecked() && casualClassField.getIndex() != 0))) {
+							 (casualCheckBox.isChecked() ? casualClassField.getIndex() != 0 : countRemaining() == 0)) {
 							// Accept is disabled before creating the hero, so repeated clicks send
 							// only one create event.
 							acceptButton.setEnabled(false);
