@@ -179,7 +179,7 @@ namespace Rogue.Gfx.Screens
 					}
 				}
 			}
-			else if (e.getID() == InputEvent.KEY_PRESSED || e.getID() == InputEvent.KEY_RELEASED)
+			else if (e.getID() == InputEvent.KEY_PRESSED)
 			{
 				// The north and south move keys are routed through the same traversal handling as
 				// the focus keys.
