@@ -341,7 +341,7 @@ namespace Rogue.Gfx.Windows
                 {
                     txt = Localization.getString(StrCat.DialogueWindow, "STR_ATTACK_8");
                 }
-                else if (txt.StartsWith("STR_FUBAR"))
+                else if (txt.StartsWith("STR_FUBAR") && !txt.StartsWith("STR_FUBAR_SOUL_MATE"))
                 {
                     txt = Localization.getString(StrCat.DialogueWindow, "STR_FUBAR");
                 }
@@ -606,6 +606,11 @@ namespace Rogue.Gfx.Windows
                     string man = creature.isFemale() ? Localization.getString(StrCat.DialogueWindow, "STR_WOMAN") : Localization.getString(StrCat.DialogueWindow, "STR_MAN");
                     txt = txt.Replace("STR_MAN", man);
                 }
+                if (txt.IndexOf("STR_HIMSELF") >= 0)
+                {
+                    string himself = creature.isFemale() ? Localization.getString(StrCat.Grammar, Localization.PRONOUN_herself) : Localization.getString(StrCat.Grammar, Localization.PRONOUN_himself);
+                    txt = txt.Replace("STR_HIMSELF", himself);
+                }
                 if (txt.IndexOf("STR_HIM") >= 0)
                 {
                     string him = creature.isFemale() ? Localization.getString(StrCat.Grammar, Localization.PRONOUN_her) : Localization.getString(StrCat.Grammar, Localization.PRONOUN_him);
@@ -615,11 +620,6 @@ namespace Rogue.Gfx.Windows
                 {
                     string his = creature.isFemale() ? Localization.getString(StrCat.Grammar, Localization.PRONOUN_hers) : Localization.getString(StrCat.Grammar, Localization.PRONOUN_his);
                     txt = txt.Replace("STR_HIS", his);
-                }
-                if (txt.IndexOf("STR_HIMSELF") >= 0)
-                {
-                    string himself = creature.isFemale() ? Localization.getString(StrCat.Grammar, Localization.PRONOUN_herself) : Localization.getString(StrCat.Grammar, Localization.PRONOUN_himself);
-                    txt = txt.Replace("STR_HIMSELF", himself);
                 }
                 // STR_MASTER resolves to the creature's first friend, and only when that friend is
                 // a Human. A non-Human first friend leaves mst null; String.Replace with a null
@@ -1084,7 +1084,7 @@ namespace Rogue.Gfx.Windows
                                         }
                                     }
                                 }
-                                if (txt != null)
+                                if (txt != null && shown < LINES)
                                 {
                                     // The stored tint later decides the pointer image in
                                     // setPointer, so the colour set here also selects the pointer
