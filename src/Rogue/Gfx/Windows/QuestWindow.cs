@@ -348,13 +348,13 @@ namespace Rogue.Gfx.Windows {
 								break;
 
 							case KeyConfig.Key.Move_E:
-								if (nextButton.isVisible()) {
+								if (nextButton.isVisible() && nextButton.isEnabled()) {
 									showQuest(quest + 1);
 								}
 								break;
 
 							case KeyConfig.Key.Move_W:
-								if (prevButton.isVisible()) {
+								if (prevButton.isVisible() && prevButton.isEnabled()) {
 									showQuest(quest - 1);
 								}
 								break;
