@@ -180,8 +180,10 @@ namespace Rogue {
 					options=node.getIntAttribute("options");
 				if (node.getAttribute("searches") != null)
 					searches=node.getIntAttribute("searches");
-				if (node.getAttribute("hotkeygroup") != null)
-					hotkeyGroup=node.getIntAttribute("hotkeygroup");
+				if (node.getAttribute("hotkeygroup") != null) {
+					int group=node.getIntAttribute("hotkeygroup");
+					hotkeyGroup=(group>=0 && group<GROUPS) ? group : 0;
+				}
 				if (node.getChild() != null) {
 					XMLNode child=node.getChild();
 					int children=node.countChildren();
