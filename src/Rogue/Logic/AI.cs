@@ -2701,15 +2701,15 @@ namespace Rogue.Logic {
 				if (scroll.getEffect() == 262144L) {
 					Location planeShiftTile = Spells.getPlaneShiftLocation(src.getX(), src.getY(), x, y, 6);
 					if (planeShiftTile != null) {
-						dx = planeShiftTile.x - x;
-						dy = planeShiftTile.y - y;
+						x = planeShiftTile.x;
+						y = planeShiftTile.y;
 					}
 				}
 				else if (scroll.getEffect() == 131072L || scroll.getEffect() == 4194304L) {
 					Location summonLocation = Spells.getSummonLocation(src, src.getX() + dx, src.getY() + dy, 2);
 					if (summonLocation != null) {
-						dx = summonLocation.x - x;
-						dy = summonLocation.y - y;
+						x = summonLocation.x;
+						y = summonLocation.y;
 					}
 				}
 				else if (scroll.getEffect() == 134217728L) {
