@@ -487,10 +487,9 @@ namespace Rogue.Logic
 					int x1 = creature.getX();
 					int y1 = creature.getY();
 
-					// raw is rolled once per aura owner and shared by every target. It is never
-					// reset between targets or aura types, so doubling, the 1.5 factor and
-					// resistance subtraction all build up across the loop. Later victims can
-					// therefore take very different damage from the same pulse.
+					// The dice are rolled once per aura owner and shared by every target. Each
+					// target and aura type starts again from that roll, so doubling, the 1.5
+					// factor and resistance subtraction apply to one target only.
 					List<Creature> creatures = Singletons.area.getCreaturesWithin(x1, y1, radius, true, false);
 					bool cansee = AI.canSee(Singletons.player, creature, false);
 
@@ -505,7 +504,7 @@ namespace Rogue.Logic
 							sbonus = 0;
 						}
 
-						int raw = Dice.roll("D3") + sbonus;
+						int rolled = Dice.roll("D3") + sbonus;
 						for (int i2 = 0; i2 < creatures.Count; i2++)
 						{
 							Creature creature2 = creatures[i2];
@@ -514,13 +513,13 @@ namespace Rogue.Logic
 								int dx = Math.Abs(creature2.getX() - x1);
 								int dy = Math.Abs(creature2.getY() - y1);
 
+								int hit = rolled;
 								// Only radius-2 auras hit adjacent targets harder: 4 becomes 6.
-								// Because raw carries over, each adjacent target multiplies it
-								// again.
 								if ((radius == 2) && (dx <= 1) && (dy <= 1))
 								{
-									raw = (int)(raw*1.5);
+									hit = (int)(hit*1.5);
 								}
+								int raw = hit;
 
 								if (creature.hasFireAura())
 								{
@@ -588,6 +587,7 @@ namespace Rogue.Logic
 
 								if (creature.hasFrostAura())
 								{
+									raw = hit;
 									bool eff = true;
 									if (creature2.hasFrostAura())
 									{
@@ -645,6 +645,7 @@ namespace Rogue.Logic
 
 								if (creature.hasShockAura())
 								{
+									raw = hit;
 									bool eff = true;
 									if (creature2.hasShockAura())
 									{
@@ -704,6 +705,7 @@ namespace Rogue.Logic
 
 								if (creature.hasPoisonAura())
 								{
+									raw = hit;
 									bool eff = true;
 									if (creature2.hasPoisonAura())
 									{
@@ -776,6 +778,7 @@ namespace Rogue.Logic
 
 								if (creature.hasDiseaseAura())
 								{
+									raw = hit;
 									bool eff = true;
 									if (creature2.hasDiseaseAura())
 									{
