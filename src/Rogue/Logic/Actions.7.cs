@@ -91,6 +91,10 @@ namespace Rogue.Logic
                             // The strike goes through the normal melee path, so it can hit, miss
                             // or kill the creature before it goes on moving.
                             handleMeleeAttack(Singletons.player, creature, (Weapon)wep, 0, false);
+                            if (creature.isDead())
+                            {
+                                return ActionState.FinishAction;
+                            }
                         }
                     }
                 }
