@@ -503,9 +503,6 @@ namespace Rogue.Logic
 									Singletons.combatLog.println(Localization.getString(StrCat.UseLogs, "You dig %s until it breaks apart.", tile.getPrefixedName(false)), false);
 									if (Achievements.isCompleted(Heritage.CRAFTALICIOUS, false) && Dice.isCriticalSuccess(strCheck)) checkWaterAndAddItem(Item.createItem("Tithril Ore", true), x, y, null);
 								}
-								// On success the weapon takes damage here and again just below, so
-								// a broken boulder wears the digger twice.
-								handleDamageToWeapon(creature, ((Weapon)itemUsed), false);
 								SoundDefines.playSound(Sound.MoveBoulder, null, null);
 							}
 							else if (creature == Singletons.player)
