@@ -577,8 +577,8 @@ namespace Rogue.Logic
 								for(int i = 0; i < count; i++)
 								{
 									Creature friend = Singletons.area.getCreature(creature.getFriend(i));
-									// This assumes every friend ID resolves to a creature, since
-									// friend is not null-checked here.
+									// Friend IDs that no longer resolve to a creature are skipped.
+									if(friend == null) continue;
 									int xDist = Math.Abs(x - friend.getX());
 									int yDist = Math.Abs(y - friend.getY());
 									int dist = xDist;
