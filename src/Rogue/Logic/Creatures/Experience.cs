@@ -89,6 +89,7 @@ namespace Rogue.Logic.Creatures
             else if (value < Experience.LEVELS[Experience.MAX_LEVEL])
             {
                 this.value = value;
+                this.level = 0;
                 // The bound check above keeps value under LEVELS[20], so this stops by level 19.
                 // LEVELS[1] is 0, so a level of 0 is always raised to at least 1.
                 while (value >= Experience.LEVELS[this.level + 1])
