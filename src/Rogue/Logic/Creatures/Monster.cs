@@ -221,11 +221,11 @@ namespace Rogue.Logic.Creatures
 				}
 				else if(isInstanceOf("lasher") || isInstanceOf("slicer"))
 				{
-					if(creature is Boss || isInstanceOf("snake") || isInstanceOf("lasher") || isInstanceOf("slicer")) return true;
+					if(creature is Boss || creature.isInstanceOf("snake") || creature.isInstanceOf("lasher") || creature.isInstanceOf("slicer")) return true;
 				}
 				else if(isInstanceOf("dweller") || isInstanceOf("lurker"))
 				{
-					if(isInstanceOf("snake") || isInstanceOf("dweller") || isInstanceOf("lurker")) return true;
+					if(creature.isInstanceOf("snake") || creature.isInstanceOf("dweller") || creature.isInstanceOf("lurker")) return true;
 				}
 				else if(isElemental() && creature.isElemental())
 				{
@@ -327,11 +327,11 @@ namespace Rogue.Logic.Creatures
 				}
 				else if(isInstanceOf("lasher") || isInstanceOf("slicer"))
 				{
-					if(!(creature is Boss) && !(isInstanceOf("snake")) && !isInstanceOf("lasher") && !isInstanceOf("slicer")) return true;
+					if(!(creature is Boss) && !(creature.isInstanceOf("snake")) && !creature.isInstanceOf("lasher") && !creature.isInstanceOf("slicer")) return true;
 				}
 				else if(isInstanceOf("dweller") || isInstanceOf("lurker"))
 				{
-					if(!isInstanceOf("snake") && !isInstanceOf("dweller") && !isInstanceOf("lurker")) return true;
+					if(!creature.isInstanceOf("snake") && !creature.isInstanceOf("dweller") && !creature.isInstanceOf("lurker")) return true;
 				}
 				else if(isElemental())
 				{
