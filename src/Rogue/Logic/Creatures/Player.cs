@@ -1122,11 +1122,11 @@ namespace Rogue.Logic.Creatures
         {
             this.shirt            = player.shirt.duplicate();
             this.hood             = player.hood.duplicate();
-            // String.Copy throws on null, so the source's title, id and cause of death must be
-            // non-null.
-            this.title            = String.Copy(player.title);
-            this.playerid         = String.Copy(player.playerid);
-            this.causeOfDeath     = String.Copy(player.causeOfDeath);
+            // String.Copy throws on null, so a null title, id or cause of death is carried over
+            // as null.
+            this.title            = player.title != null ? String.Copy(player.title) : null;
+            this.playerid         = player.playerid != null ? String.Copy(player.playerid) : null;
+            this.causeOfDeath     = player.causeOfDeath != null ? String.Copy(player.causeOfDeath) : null;
             this.heroType         = player.heroType;
             
             this.knownAmulets  = new Amulets (player.knownAmulets);
