@@ -1052,7 +1052,7 @@ namespace Rogue.Logic
 									if (human != null) {
 										if (dst.getName().CompareTo("Boarstone") == 0) {
 											if (src.isTalentKnown(134217728L)) {
-												if (weapon.getName() != null) {
+												if (weapon != null && weapon.getName() != null) {
 													if (weapon.getName().CompareTo("Torquemada") == 0) {
 														Achievements.setCompleted(Challenge.FITTING_JUST_US, true, true);
 													}
@@ -1061,7 +1061,7 @@ namespace Rogue.Logic
 										}
 									}
 									if (king != null) {
-										if (weapon.getLegendaryEffectName() != null) {
+										if (weapon != null && weapon.getLegendaryEffectName() != null) {
 											if (weapon.getLegendaryEffectName().CompareTo("Bloody Club") == 0) {
 												Achievements.setCompleted(Challenge.THE_SEAL_CLUB, true, true);
 											}
