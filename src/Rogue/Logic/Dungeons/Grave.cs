@@ -26,6 +26,7 @@ namespace Rogue.Logic.Dungeons
         public Grave(Grave grave)
             : base(grave)
 		{
+			title = grave.title;
 		}
 
 		// --------------------------------------------------------------------------
