@@ -184,8 +184,7 @@ namespace Rogue.Logic.Dungeons
 
                             // The tutorial always comes first until its heritage is completed.
                             // Each further tier spans 13 wins, e.g. 20 wins gives normal and 40
-                            // gives mythic; at 52 or more no match event is raised, yet the play
-                            // message is still returned.
+                            // gives mythic, as does any higher count.
                             if (!Achievements.isCompleted(Heritage.TRAGICAL_GATHERING, false))
                             { Singletons.client.handleGUIEvent(GUIEvent.PlayTcgTutorial); }
                             else if (totalWins < 13)
@@ -194,7 +193,7 @@ namespace Rogue.Logic.Dungeons
                             { Singletons.client.handleGUIEvent(GUIEvent.PlayTcgNormal); }
                             else if (totalWins < 39)
                             { Singletons.client.handleGUIEvent(GUIEvent.PlayTcgHeroic); }
-                            else if (totalWins < 52)
+                            else
                             { Singletons.client.handleGUIEvent(GUIEvent.PlayTcgMythic); }
                             return Localization.getString(StrCat.TileLogs, Localization.PLAY_TRAGICAL_GATHERING, new object[] { getTheName(false) });
                         }
