@@ -2612,6 +2612,10 @@ namespace Rogue.Logic.Items
 				{
 					return (SERRATED_ARM);
 				}
+				if(name.CompareTo(SERRATED_CLAW.getName()) == 0)
+				{
+					return (SERRATED_CLAW);
+				}
 				if(name.CompareTo(MASSIVE_CLAW.getName()) == 0)
 				{
 					return (MASSIVE_CLAW);
