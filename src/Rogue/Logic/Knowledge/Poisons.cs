@@ -1,3 +1,5 @@
+using System;
+
 using Jaldalin.Utils;
 
 using Rogue.Logic.Creatures;
@@ -244,8 +246,8 @@ namespace Rogue.Logic.Knowledge
     /// <returns></returns>
     public static long setPoison(long poison, int potency)
     {
-      // Potency is clamped to the range 0 to 5 before being stored, so out-of-range requests are
-      // silently limited rather than rejected.
+      // Potency is clamped to the range 0 to 5, and the stored value is further limited to what the
+      // potency bits can hold, so out-of-range requests are silently limited rather than rejected.
       if (potency < 0)
       {
         potency = 0;
@@ -261,7 +263,7 @@ namespace Rogue.Logic.Knowledge
       poison &= ~POTENCY_MASK;
       // The cast to long comes before the shift. Shifting an int by 61 would use only the low five
       // bits of the count in C#, which would put the value in the wrong place.
-      poison |= (long)potency << 61;
+      poison |= (long)Math.Min(potency, (int)(POTENCY_MASK >> 61)) << 61;
 
       return poison;
     }
@@ -290,7 +292,7 @@ namespace Rogue.Logic.Knowledge
       // Any potency already on either value is replaced, not added to.
       oldPoison &= ~POTENCY_MASK;
       newPoison &= ~POTENCY_MASK;
-      oldPoison |= (long)potency << 61;
+      oldPoison |= (long)Math.Min(potency, (int)(POTENCY_MASK >> 61)) << 61;
       // The poison sets are combined as a union. A poison already on the projectile stays, and one
       // in both inputs is still counted once.
       newPoison |= oldPoison;
