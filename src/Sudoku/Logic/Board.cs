@@ -89,8 +89,7 @@ namespace Sudoku.Logic
 		}
 
 		/// <summary>
-		/// 511 is bits 0 to 8 set, meaning a row or column holds every digit 1 to 9. Blocks are not
-		/// checked.
+		/// 511 is bits 0 to 8 set, meaning a row, column or block holds every digit 1 to 9.
 		/// </summary>
 		public bool isSolved()
 		{
@@ -106,6 +105,16 @@ namespace Sudoku.Logic
 				if (getUsedValuesInCol(x) != 511)
 				{
 					return false;
+				}
+			}
+			for (int by = 0; by < 3; ++by) // Check blocks.
+			{
+				for (int bx = 0; bx < 3; ++bx)
+				{
+					if (getUsedValuesInBlock(bx, by) != 511)
+					{
+						return false;
+					}
 				}
 			}
 			return true;
