@@ -108,10 +108,12 @@ namespace Sudoku.Logic
 								board.clearValues(value - 1);
 								board.clearValues(value);
 								value -= 2;
+								by = 3; // Leave the block-row loop too.
 								break;
 							}
 							board.clearValues(value);
 							value--;
+							by = 3; // Leave the block-row loop too.
 							break;
 						}
 					}
