@@ -178,6 +178,7 @@ namespace Tcg.Gfx.Anims
                 int index = exhausted;
                 exhausted = -1;
                 TcgPlayer.buffs.exhaust(cardAnims[index].getCard());
+                cardAnims[index].setOpacity(1.0f);
             }
         }
 
