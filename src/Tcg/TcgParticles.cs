@@ -22,9 +22,10 @@ namespace Tcg
 			// The slash prefab name is built by appending a random number to a fixed path. Every
 			// value RNG.random(2) can return needs a matching prefab under that path, or the spawn
 			// will look for an asset that is not there.
-			Singletons.client.instantiate(
-				"rogue/prefabs/slashes/meleeAttack" + RNG.random(2).ToString(),
-				anim.getGameObject().transform.position, Z_OFFSET, 2);
+			if(anim != null)
+				Singletons.client.instantiate(
+					"rogue/prefabs/slashes/meleeAttack" + RNG.random(2).ToString(),
+					anim.getGameObject().transform.position, Z_OFFSET, 2);
 			// The miss sound is played for every attack card, whatever the outcome of the attack,
 			// because this method only gives feedback for the card being played.
 			SoundDefines.playSound(Sound.MeleeMiss);
