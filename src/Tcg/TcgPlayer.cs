@@ -286,7 +286,7 @@ namespace Tcg
                     buffs.removeAll(CardEffect.OD_RestoreXHealth);
 
                     // Restore health
-                    TcgPlayer.health += (maxHealth * amount / 100);
+                    TcgPlayer.health = (maxHealth * amount / 100);
                 }
 
                 // Update upkeep effects
