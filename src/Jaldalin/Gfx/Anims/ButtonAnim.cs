@@ -206,9 +206,9 @@ namespace Jaldalin.Gfx.Anims
 			case InputEvent.MOUSE_RELEASED:
 				if (e.getButton() == InputEvent.LEFT_BUTTON)
 				{
-					// The action fires only if the release is also inside the bounds, so dragging
-					// off cancels the click.
-					if (isEnabled() && bounds.isInside(e.getX(), e.getY()))
+					// The action fires only if the press started inside the bounds and the release
+					// is also inside them, so dragging off cancels the click.
+					if (mousePressed && isEnabled() && bounds.isInside(e.getX(), e.getY()))
 					{
 						processInputEvent(InputEvent.ACTION_EVENT, action, false);
 					}
