@@ -278,7 +278,7 @@ namespace Rogue.Gfx.Screens
 					Singletons.client.handleGUIEvent(GUIEvent.Return);
 				}
 			}
-			else if (e.getID() == InputEvent.KEY_PRESSED || e.getID() == InputEvent.KEY_RELEASED)
+			else if (e.getID() == InputEvent.KEY_PRESSED)
 			{
 				// The north and south move keys are turned into focus traversal events with the
 				// same source. They then follow the same skip rules as the focus keys.

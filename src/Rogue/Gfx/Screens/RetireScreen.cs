@@ -93,7 +93,7 @@ namespace Rogue.Gfx.Screens
 					Singletons.client.handleGUIEvent(GUIEvent.Return);
 				}
 			}
-			else if (e.getID() == InputEvent.KEY_PRESSED || e.getID() == InputEvent.KEY_RELEASED)
+			else if (e.getID() == InputEvent.KEY_PRESSED)
 			{
 				// The north and south move keys are routed through the same traversal handling as
 				// the focus keys.

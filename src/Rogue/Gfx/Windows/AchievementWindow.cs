@@ -310,7 +310,6 @@ namespace Rogue.Gfx.Windows
 					}
 					break;
 				case InputEvent.KEY_PRESSED:
-				case InputEvent.KEY_RELEASED:
 					KeyCode code = e.getKey().keyCode;
 					if(code == KeyCode.Keypad8 || code == KeyCode.UpArrow)
 						handleArrowKey(e, KeyCode.UpArrow);

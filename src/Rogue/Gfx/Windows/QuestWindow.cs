@@ -326,7 +326,6 @@ namespace Rogue.Gfx.Windows {
 					break;
 
 				case InputEvent.KEY_PRESSED:
-				case InputEvent.KEY_RELEASED:
 					if (Singletons.player != null) {
 						// Direction keys map to navigation: north and south move focus, east and
 						// west page through quests when paging is shown.
