@@ -37,4 +37,20 @@ public class CombatTests
 		}
 		Assert.True(player.getHealth() < playerHealth || monster.getHealth() < monsterHealth);
 	}
+
+	[Fact]
+	public void LashersAndDwellersSpareOnlyTheirKinAndTurnOnTheHero()
+	{
+		GameSetup.initialize();
+		Player hero = GameSetup.createHero("Prey", new List<Heritage>());
+		// the monsters a corpse spawns: each spares its own kind and snakes, and no one else
+		foreach (string[] kin in new[] { new[] { "Lasher", "Slicer" }, new[] { "Dweller", "Lurker" } })
+		{
+			Creature monster = Creature.createNamedCreature(kin[0], true), other = Creature.createNamedCreature(kin[1], true);
+			Assert.False(monster.isFriendlyTowards(hero));
+			Assert.True(monster.isHostileTowards(hero));
+			Assert.True(monster.isFriendlyTowards(other));
+			Assert.False(monster.isHostileTowards(other));
+		}
+	}
 }

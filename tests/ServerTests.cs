@@ -96,4 +96,21 @@ public class ServerTests
 		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "UsernameInput" || DialogAnim.defaultDialog.isVisible());
 		Assert.False(DialogAnim.defaultDialog.isVisible(), ((TextAnim) DialogAnim.defaultDialog.getChild()).getText());
 	}
+
+	[Fact]
+	public void ClosingTheWindowOnTheHeroScreenLogsOutAndThenQuits()
+	{
+		login("dana", "secret", true);
+		runUntil(() => host.sequencer.getFocusOwner()?.getName() == "HeroNameInput");
+		// no hero is loaded yet: the close waits for the logout, then goes through
+		Application.Quit();
+		Assert.False(Application.quitRequested);
+		Stopwatch watch = Stopwatch.StartNew();
+		while (host.frame())
+		{
+			Assert.True(watch.ElapsedMilliseconds < 20000, "the window did not close");
+			Thread.Sleep(1);
+		}
+		Assert.True(Application.quitRequested);
+	}
 }

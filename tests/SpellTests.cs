@@ -50,4 +50,19 @@ public class SpellTests
 		}
 		Assert.NotNull(monster.getEffects().findCurseEffect());
 	}
+
+	[Fact]
+	public void AChainedShockThatKillsTheKingCarriesNoWeaponAndEndsHim()
+	{
+		GameSetup.initialize();
+		Player player = GameSetup.enterGame("Sparker");
+		King king = new King();
+		Location location = Singletons.area.getRandomAdjacentLocation(player.getX(), player.getY(), allowActor: false);
+		Singletons.area.addCreature(king, location.x, location.y);
+		// the shock that a Chainspark weapon chains on to a creature beside its target: a result with no weapon
+		Damage.Result chained = new Damage.Result();
+		chained.setShockDamage(king.getHealth());
+		Damage.applyDamageEffects(player, king, chained);
+		Assert.True(king.isDead());
+	}
 }

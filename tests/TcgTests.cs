@@ -128,4 +128,28 @@ public class TcgTests
 			Achievements.setCompleted(Heritage.TRAGICAL_GATHERING, false, false);
 		}
 	}
+
+	[Fact]
+	public void FromFiftyTwoGamesWonThePileOfSkullsStillSeatsTheMythicTier()
+	{
+		GameSetup.initialize();
+		Player hero = GameSetup.enterGame("Veteran");
+		Item album = Item.createItem("Tragical Album", true);
+		album.setSubType(3);
+		Assert.True(hero.getItemArray().addItem(album, false));
+		Achievements.setCompleted(Heritage.TRAGICAL_GATHERING, true, false);
+		int won = Statistics.get(Statistic.TCG_GAMES_WON);
+		Statistics.set(Statistic.TCG_GAMES_WON, 52);
+		try
+		{
+			new Trainer(Trainer.PILE_OF_SKULLS).onUseSuccess();
+			Assert.True(TcgPlayer.screen.isVisible());
+			Assert.Equal(TcgGameType.Mythic, TcgPlayer.screen.getGameType());
+		}
+		finally
+		{
+			Achievements.setCompleted(Heritage.TRAGICAL_GATHERING, false, false);
+			Statistics.set(Statistic.TCG_GAMES_WON, won);
+		}
+	}
 }
