@@ -978,7 +978,7 @@ namespace Rogue.Gfx.Anims
         public virtual void handleAnimEvent(AnimEvent e) 
         {
             // Handle earthquake event
-            if (e.getID() == 4 && e.getMutator() == mover)
+            if (e.getID() == AnimEvent.ANIM_ENDED && e.getMutator() == mover)
             {
                 // Iterate thru creatures
                 for (int i = Singletons.area.getCreatureCount() - 1; i >= 0; i--)

@@ -842,15 +842,15 @@ namespace Rogue.Gfx.Anims
             // only moves the sprite. Event 22 only changes opacity or visibility.
             switch (e.getID())
             {
-                case 3:
-                case 19:
-                case 20:
-                case 34:
+                case CreatureEvent.HEALTH_MODIFIED:
+                case CreatureEvent.EQUIPMENT_CHANGED:
+                case CreatureEvent.EFFECTS_CHANGED:
+                case CreatureEvent.SHAPE_CHANGED:
                 {
                     redraw = true;
                     break;
                 }
-                case 21:
+                case CreatureEvent.LOCATION_CHANGED:
                 {
                     // This matches the placement rule in update(). It uses the offset from the
                     // last redraw.
@@ -863,7 +863,7 @@ namespace Rogue.Gfx.Anims
                     }
                     break;
                 }
-                case 22:
+                case CreatureEvent.VISIBILITY_CHANGED:
                 {
                     if (creature is Player)
                     {

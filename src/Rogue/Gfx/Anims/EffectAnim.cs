@@ -577,10 +577,10 @@ namespace Rogue.Gfx.Anims
         {
             switch (e.getID())
             {
-                case 4:
+                case InputEvent.MOUSE_PRESSED:
                     if (Singletons.cursorAnim.isVisible())
                     {
-                        if (e.getButton() == 1)
+                        if (e.getButton() == InputEvent.LEFT_BUTTON)
                         {
                             Singletons.cursorAnim.finishCursorAction();
                         }
@@ -597,12 +597,12 @@ namespace Rogue.Gfx.Anims
                     }
                     break;
 
-                case 8:
+                case InputEvent.MOUSE_EXITED:
                     tooltip = -1;
                     ToolTipAnim.defaultToolTip.setVisible(false);
                     break;
 
-                case 9:
+                case InputEvent.MOUSE_MOVED:
                     int ttIndex = -1;
                     // The left 300 units are the buff block. Columns are counted from the right
                     // because slot 0 is rightmost. For example, x 250, y 70 gives 1*5 + 4 - 4 =

@@ -1861,9 +1861,9 @@ namespace Rogue.Gfx.Anims
                     if (Singletons.MOBILE)
                     {
                         Item itemtmp = this.getItem(tileX, tileY);
-                        if (e.getID() == 4)
+                        if (e.getID() == InputEvent.MOUSE_PRESSED)
                         {
-                            if (e.getButton() == 1)
+                            if (e.getButton() == InputEvent.LEFT_BUTTON)
                             {
                                 // On mobile, a tap on the already-selected visible item keeps the
                                 // cursor so the drag layer can treat it as a second touch.
@@ -1882,9 +1882,9 @@ namespace Rogue.Gfx.Anims
                 }
             }
 
-            if (e.getID() == 4)
+            if (e.getID() == InputEvent.MOUSE_PRESSED)
             {
-                if ((Singletons.inventoryWindow.isEquippableMode() || (this.getParent() == Singletons.lootWindow && this.getParent().getOpacity() == 1f)) && e.getButton() == 1)
+                if ((Singletons.inventoryWindow.isEquippableMode() || (this.getParent() == Singletons.lootWindow && this.getParent().getOpacity() == 1f)) && e.getButton() == InputEvent.LEFT_BUTTON)
                 {
                     ItemAnim anim = findItemAnim(this.getItem());
                     if (anim != null && anim.isVisible())
@@ -1896,11 +1896,11 @@ namespace Rogue.Gfx.Anims
                     }
                 }
             }
-            else if (e.getID() == 5)
+            else if (e.getID() == InputEvent.MOUSE_RELEASED)
             {
                 if (this.getParent() == Singletons.inventoryWindow)
                 {
-                    if (e.getButton() == 1)
+                    if (e.getButton() == InputEvent.LEFT_BUTTON)
                     {
                         if (Singletons.inventoryWindow.isSelectMode())
                         {
@@ -1908,7 +1908,7 @@ namespace Rogue.Gfx.Anims
                         }
                     }
 
-                    if (e.getButton() == 2 && !Singletons.townWindow.isShown() && ((int)Singletons.inventoryWindow.getMode()) < 5)
+                    if (e.getButton() == InputEvent.RIGHT_BUTTON && !Singletons.townWindow.isShown() && ((int)Singletons.inventoryWindow.getMode()) < 5)
                     {
                         Singletons.inventoryWindow.rightButtonThrow();
                     }

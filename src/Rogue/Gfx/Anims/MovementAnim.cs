@@ -421,7 +421,7 @@ public class MovementAnim : AnimObject, AnimListener {
     public void handleAnimEvent(AnimEvent e) {
         // Event id 4 from this instance's own mover ends the movement; events from other mutators
         // are ignored.
-        if (e.getID() == 4 && (object)e.getMutator() == (object)mover) {
+        if (e.getID() == AnimEvent.ANIM_ENDED && (object)e.getMutator() == (object)mover) {
             anim.setVisible(true);
             setVisible(false);
 

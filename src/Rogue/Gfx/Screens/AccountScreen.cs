@@ -106,7 +106,7 @@ namespace Rogue.Gfx.Screens
         {
             // Event 17 is an action. A null text means a press, and any other text is a focus
             // traversal command.
-            if (e.getID() == 17)
+            if (e.getID() == InputEvent.ACTION_EVENT)
             {
                 string action = e.getText();
                 if (action == null)
@@ -180,7 +180,7 @@ namespace Rogue.Gfx.Screens
                     Singletons.client.handleGUIEvent(GUIEvent.Return);
                 }
             }
-            else if (e.getID() == 18)
+            else if (e.getID() == InputEvent.TEXT_TYPED)
             {
                 if (e.getSource() == confirmInput)
                 {
@@ -195,8 +195,8 @@ namespace Rogue.Gfx.Screens
                     }
                 }
             }
-            else if (e.getID() == 1 ||
-                      e.getID() == 3)
+            else if (e.getID() == InputEvent.KEY_PRESSED ||
+                      e.getID() == InputEvent.KEY_HELD_DOWN)
             {
                 KeyConfig.Key key = KeyConfig.getKey(e.getKey().keyCode);
                 switch (key)
@@ -211,7 +211,7 @@ namespace Rogue.Gfx.Screens
                         break;
                 }
             }
-            else if (e.getID() == 20)
+            else if (e.getID() == InputEvent.FOCUS_LOST)
             {
                 // Event 20 drops a pending focus request when no requester is set.
                 if (gfx.getFocusRequester() == null)

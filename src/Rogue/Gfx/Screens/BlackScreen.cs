@@ -47,7 +47,7 @@ namespace Rogue.Gfx.Screens
         {
             // Event 4 from this blender ends a fade; only a fade that finished at zero hides the
             // overlay, so a fade-in leaves it shown.
-            if (e.getID() == 4 &&
+            if (e.getID() == AnimEvent.ANIM_ENDED &&
                  e.getMutator() == blender)
             {
                 if (getOpacity() == 0)

@@ -132,7 +132,7 @@ namespace Rogue.Gfx.Screens
         {
             // Event 17 carries either a click, when the text is null, or a focus traversal
             // direction.
-            if (e.getID() == 17)
+            if (e.getID() == InputEvent.ACTION_EVENT)
             {
                 string focusString = e.getText();
 
@@ -213,7 +213,7 @@ namespace Rogue.Gfx.Screens
                     }
                 }
             }
-            else if (e.getID() == 1 || e.getID() == 3)
+            else if (e.getID() == InputEvent.KEY_PRESSED || e.getID() == InputEvent.KEY_HELD_DOWN)
             {
                 if (gfx.getFocusOwner() is ButtonAnim &&
                     ScrollBarAnim.isScrollKey(e.getKey().keyCode))
@@ -228,7 +228,7 @@ namespace Rogue.Gfx.Screens
                     }
                 }
             }
-            else if (e.getID() == 4)
+            else if (e.getID() == InputEvent.MOUSE_PRESSED)
             {
                 if (gfx.getFocusOwner() is ButtonAnim)
                 {
@@ -242,7 +242,7 @@ namespace Rogue.Gfx.Screens
                     }
                 }
             }
-            else if (e.getID() == 20)
+            else if (e.getID() == InputEvent.FOCUS_LOST)
             {
                 // For event 20, a pending focus request with no requester is cancelled.
                 if (gfx.getFocusRequester() == null)

@@ -1346,8 +1346,8 @@ namespace Rogue.Gfx.Screens
 				{
 					switch (e.getID())
 					{
-					case 1:
-					case 3:
+					case InputEvent.KEY_PRESSED:
+					case InputEvent.KEY_HELD_DOWN:
 						switch (key)
 						{
 						case KeyCode.Escape:
@@ -1619,7 +1619,7 @@ namespace Rogue.Gfx.Screens
 							break;
 						}
 						break;
-					case 2:
+					case InputEvent.KEY_RELEASED:
 						if (AnimObject.gfx.getGamepadType() == GamepadType.Custom)
 						{
 							if (key == Gamepad.getKeyCode(0))
@@ -1645,7 +1645,7 @@ namespace Rogue.Gfx.Screens
 							break;
 						}
 						break;
-					case 9:
+					case InputEvent.MOUSE_MOVED:
 						if (!Singletons.MOBILE)
 						{
 							int rx = e.getX() - AnimObject.screenWidth / 2;
@@ -1666,13 +1666,13 @@ namespace Rogue.Gfx.Screens
 							}
 						}
 						break;
-					case 4:
-					case 6:
+					case InputEvent.MOUSE_PRESSED:
+					case InputEvent.MOUSE_HELD_DOWN:
 					{
 						// windowHidden is reset only on event 4, not on event 6. The release
 						// handler reads it, so a click whose press closed a window does not also
 						// act on release.
-						if (e.getID() == 4)
+						if (e.getID() == InputEvent.MOUSE_PRESSED)
 						{
 							this.windowHidden = false;
 						}
@@ -1726,7 +1726,7 @@ namespace Rogue.Gfx.Screens
 						{
 							break;
 						}
-						if (e.getButton() == 1)
+						if (e.getButton() == InputEvent.LEFT_BUTTON)
 						{
 							// The excluded rectangle, from 865 to 635 px left of centre and 140 to
 							// 70 px above the bottom, is the chat button area. The release handler
@@ -1753,7 +1753,7 @@ namespace Rogue.Gfx.Screens
 								}
 							}
 						}
-						else if (e.getButton() == 2)
+						else if (e.getButton() == InputEvent.RIGHT_BUTTON)
 						{
 							if (Singletons.cursorAnim.isVisible())
 							{
@@ -1800,7 +1800,7 @@ namespace Rogue.Gfx.Screens
 						}
 						break;
 					}
-					case 5:
+					case InputEvent.MOUSE_RELEASED:
 						if (!this.ignoreMouseRelease && !this.windowHidden)
 						{
 							if (Singletons.cursorAnim.isVisible())
@@ -1854,7 +1854,7 @@ namespace Rogue.Gfx.Screens
 									this.handleAttackButton();
 								}
 							}
-							else if (e.getButton() == 1)
+							else if (e.getButton() == InputEvent.LEFT_BUTTON)
 							{
 								if (e.getX() >= AnimObject.screenWidth / 2 - 865 && e.getX() <= AnimObject.screenWidth / 2 - 635 && e.getY() >= AnimObject.screenHeight - 140 && e.getY() <= AnimObject.screenHeight - 70)
 								{
@@ -1877,13 +1877,13 @@ namespace Rogue.Gfx.Screens
 						break;
 					// Event 7 hands focus back to the play field only when no overlay that takes
 					// focus is visible.
-					case 7:
+					case InputEvent.MOUSE_ENTERED:
 						if (!Singletons.townWindow.isVisible() && !Singletons.giftWindow.isVisible() && !Singletons.tcgAlbumWindow.isVisible() && !Singletons.manualWindow.isVisible() && !Singletons.highscoreWindow.isVisible() && !Singletons.achievementWindow.isVisible() && !this.abilityGainWindow.isVisible() && !this.talentGainWindow.isVisible() && !Singletons.dialogueWindow.isVisible() && !Singletons.consoleAnim.isVisible())
 						{
 							AnimObject.gfx.requestFocus(this.screenShadow);
 						}
 						break;
-					case 10:
+					case InputEvent.GAMEPAD_INPUT:
 					{
 						if (e.getButton() != 10 && e.getButton() != 11)
 						{
@@ -1998,8 +1998,8 @@ namespace Rogue.Gfx.Screens
 						}
 						break;
 					}
-					case 11:
-					case 13:
+					case InputEvent.TRIGGER_PRESSED:
+					case InputEvent.TRIGGER_HELD_DOWN:
 						if (e.getButton() == 8)
 						{
 							if (!Singletons.inventoryWindow.isShown())
@@ -2027,7 +2027,7 @@ namespace Rogue.Gfx.Screens
 							}
 						}
 						break;
-					case 12:
+					case InputEvent.TRIGGER_RELEASED:
 						if (e.getButton() == 8)
 						{
 							Singletons.triggerBarAnim.hide(rightTrigger: false);
@@ -2038,8 +2038,8 @@ namespace Rogue.Gfx.Screens
 							Singletons.triggerBarAnim.hide(rightTrigger: true);
 						}
 						break;
-					case 14:
-					case 16:
+					case InputEvent.ARROW_PRESSED:
+					case InputEvent.ARROW_HELD_DOWN:
 						if (e.getButton() == 12)
 						{
 							if (Singletons.spellbookWindow.isShown() && Singletons.triggerBarAnim.isShown())
@@ -2109,7 +2109,7 @@ namespace Rogue.Gfx.Screens
 				}
 				else if (gameState == GameState.WaitForJump)
 				{
-					if (e.getID() == 1)
+					if (e.getID() == InputEvent.KEY_PRESSED)
 					{
 						// In the jump and travel states, this gamepad key is mapped to Escape so
 						// it cancels in the same way.
@@ -2141,9 +2141,9 @@ namespace Rogue.Gfx.Screens
 							}
 						}
 					}
-					else if (e.getID() == 4)
+					else if (e.getID() == InputEvent.MOUSE_PRESSED)
 					{
-						if (e.getButton() == 1)
+						if (e.getButton() == InputEvent.LEFT_BUTTON)
 						{
 							Location mouseMoveLocation3 = this.getMouseMoveLocation(e.getX() - AnimObject.screenWidth / 2, e.getY() - AnimObject.screenHeight / 2);
 							if (mouseMoveLocation3.x == 0 && mouseMoveLocation3.y == -1)
@@ -2163,13 +2163,13 @@ namespace Rogue.Gfx.Screens
 								GameLogic.jumpAt(Direction.West);
 							}
 						}
-						else if (e.getButton() == 2)
+						else if (e.getButton() == InputEvent.RIGHT_BUTTON)
 						{
 							Singletons.combatLog.println(Localization.getString(StrCat.GameScreen, "Action cancelled."));
 							GameLogic.setGameState(GameState.WaitForInput);
 						}
 					}
-					else if (e.getID() == 10)
+					else if (e.getID() == InputEvent.GAMEPAD_INPUT)
 					{
 						if (e.getButton() == 10 || e.getButton() == 11)
 						{
@@ -2193,7 +2193,7 @@ namespace Rogue.Gfx.Screens
 							}
 						}
 					}
-					else if (e.getID() == 14)
+					else if (e.getID() == InputEvent.ARROW_PRESSED)
 					{
 						switch (e.getButton())
 						{
@@ -2214,7 +2214,7 @@ namespace Rogue.Gfx.Screens
 				}
 				else if (gameState == GameState.WaitForTravel)
 				{
-					if (e.getID() == 1)
+					if (e.getID() == InputEvent.KEY_PRESSED)
 					{
 						if (AnimObject.gfx.getGamepadType() == GamepadType.Custom)
 						{
@@ -2237,7 +2237,7 @@ namespace Rogue.Gfx.Screens
 							GameLogic.finishTravel();
 						}
 					}
-					else if (e.getID() == 4 && e.getButton() == 2)
+					else if (e.getID() == InputEvent.MOUSE_PRESSED && e.getButton() == InputEvent.RIGHT_BUTTON)
 					{
 						Singletons.combatLog.println(Localization.getString(StrCat.GameScreen, "Action cancelled."));
 						GameLogic.setGameState(GameState.WaitForInput);
@@ -2250,25 +2250,25 @@ namespace Rogue.Gfx.Screens
 				{
 					// fullRest is left alone for rest and primary use keys, so those keys do not
 					// end a full rest.
-					if ((e.getID() == 1 || e.getID() == 2) && GameLogic.fullRest && key2 != KeyConfig.Key.Pri_Use && key2 != KeyConfig.Key.Rest)
+					if ((e.getID() == InputEvent.KEY_PRESSED || e.getID() == InputEvent.KEY_RELEASED) && GameLogic.fullRest && key2 != KeyConfig.Key.Pri_Use && key2 != KeyConfig.Key.Rest)
 					{
 						GameLogic.fullRest = false;
 					}
-					if (e.getID() == 1)
+					if (e.getID() == InputEvent.KEY_PRESSED)
 					{
 						GameLogic.skipAnim = true;
 					}
 				}
 				// A loot key released while not waiting for input still closes the loot window, so
 				// the window cannot stay stuck open when the press began in another state.
-				if (gameState != GameState.WaitForInput && e.getID() == 2 && key2 == KeyConfig.Key.Loot)
+				if (gameState != GameState.WaitForInput && e.getID() == InputEvent.KEY_RELEASED && key2 == KeyConfig.Key.Loot)
 				{
 					this.handleLootButton(pressed: false);
 				}
 			}
 			// Event 19 refocuses the town or ability window, since it can lose focus while it is
 			// open.
-			if (e.getID() == 19)
+			if (e.getID() == InputEvent.FOCUS_GAINED)
 			{
 				if (Singletons.townWindow.isVisible())
 				{
@@ -2362,7 +2362,7 @@ namespace Rogue.Gfx.Screens
 			{
 			default:
 				return;
-			case 1:
+			case CreatureEvent.TURN_STARTED:
 				Singletons.spellbookWindow.updateMobileButtons();
 				// A tooltip at this y position is taken to be the stats tooltip, so it is redrawn
 				// with the new values.
@@ -2372,10 +2372,10 @@ namespace Rogue.Gfx.Screens
 					return;
 				}
 				break;
-			case 2:
-			case 19:
-			case 24:
-			case 25:
+			case CreatureEvent.TURN_FINISHED:
+			case CreatureEvent.EQUIPMENT_CHANGED:
+			case CreatureEvent.TALENT_LEARNED:
+			case CreatureEvent.TALENT_FORGOTTEN:
 				this.statusEffects.updateEffects();
 				if (ToolTipAnim.defaultToolTip.isVisible() && ToolTipAnim.defaultToolTip.getY() == Singletons.inventoryWindow.getScreenY() + GameScreen.getStatsOffsetY())
 				{
@@ -2383,7 +2383,7 @@ namespace Rogue.Gfx.Screens
 					return;
 				}
 				break;
-			case 20:
+			case CreatureEvent.EFFECTS_CHANGED:
 				this.statusEffects.updateEffects();
 				// Inventory and loot are closed as soon as a status effect takes control from the
 				// player.
@@ -2394,7 +2394,7 @@ namespace Rogue.Gfx.Screens
 					return;
 				}
 				break;
-			case 3:
+			case CreatureEvent.HEALTH_MODIFIED:
 				// Health change example: old value 40 and new 33 shows "-7" in red for 2500 ms,
 				// while a gain of 5 shows "+5" in green for 1500 ms.
 				if (Singletons.player.getHealth() >= e.getOldValue())
@@ -2420,14 +2420,14 @@ namespace Rogue.Gfx.Screens
 					}
 				}
 				break;
-			case 4:
+			case CreatureEvent.ENERGY_MODIFIED:
 				if (Singletons.player.getEnergy() > e.getOldValue())
 				{
 					int energyGained = Singletons.player.getEnergy() - (int)e.getOldValue();
 					this.showCombatText("+" + energyGained, ColorDefines.BLUE, Singletons.player.getX(), Singletons.player.getY());
 				}
 				break;
-			case 17:
+			case CreatureEvent.EXPERIENCE_GAINED:
 			{
 				int experienceGained = Singletons.player.getExperience().getValue() - (int)e.getOldValue();
 				if (experienceGained > 0)
@@ -2436,7 +2436,7 @@ namespace Rogue.Gfx.Screens
 				}
 				break;
 			}
-			case 18:
+			case CreatureEvent.LEVEL_GAINED:
 				this.statusEffects.updateEffects();
 				Singletons.infoTextAnim.showLevelUp(Singletons.player.getLevel());
 				// The ability window opens while choices are still open. That happens when choices
@@ -2471,7 +2471,7 @@ namespace Rogue.Gfx.Screens
 					Singletons.player.processCreatureEvent(new CreatureEvent(34, Singletons.player, 0L));
 				}
 				break;
-			case 21:
+			case CreatureEvent.LOCATION_CHANGED:
 				if (GameLogic.getTalent() == 4)
 				{
 					Singletons.cursorAnim.showAttackCursor(4L);
@@ -2481,17 +2481,17 @@ namespace Rogue.Gfx.Screens
 					this.abilityGainWindow.show();
 				}
 				break;
-			case 28:
+			case CreatureEvent.FRIEND_GAINED:
 				this.showCombatText(Localization.getString(StrCat.CombatTexts, "Friend Gained"), ColorDefines.GREEN, Singletons.player.getX(), Singletons.player.getY(), 2500);
 				if (!Achievements.isCompleted(Tutorial.ORDER_BUTTON))
 				{
 					Singletons.dialogueWindow.showTutorial(Tutorial.ORDER_BUTTON);
 				}
 				break;
-			case 29:
+			case CreatureEvent.FRIEND_LOST:
 				this.showCombatText(Localization.getString(StrCat.CombatTexts, "Friend Lost"), ColorDefines.RED, Singletons.player.getX(), Singletons.player.getY(), 2500);
 				break;
-			case 30:
+			case CreatureEvent.STATUS_CHANGED:
 				// An old value of 0 marks a hunger change and 1 marks a thirst change. Only the
 				// named levels show text; others pass silently.
 				if (e.getOldValue() == 0L)
@@ -2531,10 +2531,10 @@ namespace Rogue.Gfx.Screens
 					}
 				}
 				break;
-			case 22:
-			case 23:
-			case 26:
-			case 27:
+			case CreatureEvent.VISIBILITY_CHANGED:
+			case CreatureEvent.ABILITY_GAINED:
+			case CreatureEvent.SPELL_LEARNED:
+			case CreatureEvent.SPELL_FORGOTTEN:
 				break;
 			}
 		}

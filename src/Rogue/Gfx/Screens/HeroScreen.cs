@@ -1195,7 +1195,7 @@ namespace Rogue.Gfx.Screens {
 		 * Handles an input event.
 		 */
 		public void handleInputEvent(InputEvent e) {
-			if (e.getID() == 17) {
+			if (e.getID() == InputEvent.ACTION_EVENT) {
 				String cmd = e.getText();
 				if (cmd == null) {
 					// Picking a gender resets appearance, abilities and cloak/title/bloodline
@@ -1597,7 +1597,7 @@ namespace Rogue.Gfx.Screens {
 						setCasualMode(casualCheckBox.isChecked());
 					}
 				}
-			} else if (e.getID() == 7) {
+			} else if (e.getID() == InputEvent.MOUSE_ENTERED) {
 				for (int i = 0; i < itemRewards.Length; i++) {
 					if (e.getSource() == itemRewards[i] && !itemRewards[i].isEnabled()) {
 						String desc = Achievements.getHeritageDesc(ITEM_REWARDS[i].heritage);
@@ -1615,19 +1615,19 @@ namespace Rogue.Gfx.Screens {
 						break;
 					}
 				}
-			} else if (e.getID() == 8) {
+			} else if (e.getID() == InputEvent.MOUSE_EXITED) {
 				for (int i = 0; i < itemRewards.Length; i++) {
 					if (e.getSource() == itemRewards[i]) {
 						ToolTipAnim.defaultToolTip.setVisible(false);
 						break;
 					}
 				}
-			} else if (e.getID() == 18) {
+			} else if (e.getID() == InputEvent.TEXT_TYPED) {
 				if (e.getSource() == heroNameInput) {
 					capitalizeName();
 					enableAcceptButton();
 				}
-			} else if (e.getID() == 1 || e.getID() == 3) {
+			} else if (e.getID() == InputEvent.KEY_PRESSED || e.getID() == InputEvent.KEY_HELD_DOWN) {
 				KeyCode key = e.getKey().keyCode;
 				KeyConfig.Key keyConfig = KeyConfig.getKey(key);
 				// On a custom gamepad this key jumps to the first unlocked heritage box in
@@ -1652,7 +1652,7 @@ namespace Rogue.Gfx.Screens {
 							break;
 						}
 				}
-			} else if (e.getID() == 20) {
+			} else if (e.getID() == InputEvent.FOCUS_LOST) {
 				// The pending focus request is cancelled only when no requester is set.
 				if (gfx.getFocusRequester() == null) {
 					gfx.cancelFocusRequest();

@@ -779,7 +779,7 @@ namespace Rogue.Gfx.Screens
           }
         }
       }
-      else if (e.getID() == InputEvent.KEY_PRESSED || e.getID() == 3)
+      else if (e.getID() == InputEvent.KEY_PRESSED || e.getID() == InputEvent.KEY_HELD_DOWN)
       {
         // Only a true key press of left Alt opens the editors. The other event ID goes straight to
         // navigation.

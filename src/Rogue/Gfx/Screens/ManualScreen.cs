@@ -166,7 +166,7 @@ namespace Rogue.Gfx.Screens
 					Singletons.client.handleGUIEvent(GUIEvent.Return);
 				}
 			}
-            else if (e.getID() == 22)
+            else if (e.getID() == InputEvent.BAR_SCROLLED)
             {
                 updatePages();
             }
@@ -203,7 +203,7 @@ namespace Rogue.Gfx.Screens
 					}
 				}
 			}
-            else if (e.getID() == 5)
+            else if (e.getID() == InputEvent.MOUSE_RELEASED)
             {
 				gfx.requestFocus(returnButton);
             }

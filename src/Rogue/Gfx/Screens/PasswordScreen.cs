@@ -163,7 +163,7 @@ namespace Rogue.Gfx.Screens
 					Singletons.client.handleGUIEvent(GUIEvent.Return);
 				}
 			}
-            else if (e.getID() == 18)
+            else if (e.getID() == InputEvent.TEXT_TYPED)
             {
 				// The change button is rechecked whenever either field reports this event, so it
 				// follows each edit. An empty or mismatched pair disables it again.

@@ -697,7 +697,7 @@ namespace Rogue.Gfx.Screens
 		{
 			// Event 17 is the action or focus command event; a null text means the widget's value
 			// changed or it was activated.
-			if (e.getID() == 17)
+			if (e.getID() == InputEvent.ACTION_EVENT)
 			{
 				string command = e.getText();
 				if (command == null)
@@ -914,7 +914,7 @@ namespace Rogue.Gfx.Screens
 						saveButton.setEnabled(optionsChanged());
 				}
 			}
-			else if (e.getID() == 7)
+			else if (e.getID() == InputEvent.MOUSE_ENTERED)
 			{
 				// Retina layout is scaled 1.5x, so the tooltip offset is larger there.
 				int offsetX = Singletons.RETINA ? 120 : 30;
@@ -945,18 +945,18 @@ namespace Rogue.Gfx.Screens
 							gamepadBox.getScreenY() - ToolTipAnim.defaultToolTip.getHeight() - offsetY);
 				}
 			}
-			else if (e.getID() == 8)
+			else if (e.getID() == InputEvent.MOUSE_EXITED)
 			{
 				if (e.getSource() == accountInput || e.getSource() == gamepadBox ||
 						e.getSource() == mobileBox)
 					ToolTipAnim.defaultToolTip.setVisible(false);
 			}
-			else if (e.getID() == 18)
+			else if (e.getID() == InputEvent.TEXT_TYPED)
 			{
 				if (e.getSource() == accountInput)
 					saveButton.setEnabled(optionsChanged());
 			}
-			else if (e.getID() == 1 || e.getID() == 3)
+			else if (e.getID() == InputEvent.KEY_PRESSED || e.getID() == InputEvent.KEY_HELD_DOWN)
 			{
 				//Presses
 				switch (KeyConfig.getKey(e.getKey().keyCode))
@@ -973,7 +973,7 @@ namespace Rogue.Gfx.Screens
 						break;
 				}
 			}
-			else if (e.getID() == 20)
+			else if (e.getID() == InputEvent.FOCUS_LOST)
 			{
 				// Cancels a pending focus request only when no requester is set.
 				if (gfx.getFocusRequester() == null)

@@ -98,7 +98,7 @@ namespace Rogue.Gfx.Screens {
         public void handleInputEvent(InputEvent e) {
             // Event 17 carries either a null text, meaning the source was activated, or a
             // focus-traversal command.
-            if (e.getID() == 17) {
+            if (e.getID() == InputEvent.ACTION_EVENT) {
                 string actionCommand = e.getText();
                 if (actionCommand == null) {
                     if (e.getSource() == returnButton) {
@@ -119,17 +119,17 @@ namespace Rogue.Gfx.Screens {
                 } else if (actionCommand.CompareTo(AnimObject.FOCUS_TRAVERSE_ESCAPE) == 0) {
                     Singletons.client.handleGUIEvent(GUIEvent.Return);
                 }
-            } else if (e.getID() == 1 || e.getID() == 3) {
+            } else if (e.getID() == InputEvent.KEY_PRESSED || e.getID() == InputEvent.KEY_HELD_DOWN) {
                 if (AnimObject.gfx.getFocusOwner() is ButtonAnim && ScrollBarAnim.isScrollKey(e.getKey().keyCode)) {
                     textArea.handleInputEvent(e);
                 }
-            } else if (e.getID() == 4) {
+            } else if (e.getID() == InputEvent.MOUSE_PRESSED) {
                 // Mouse buttons 6 and 7 are forwarded the same way, under the same focus
                 // condition.
                 if ((e.getButton() == 7 || e.getButton() == 6) && AnimObject.gfx.getFocusOwner() is ButtonAnim) {
                     textArea.handleInputEvent(e);
                 }
-            } else if (e.getID() == 20) {
+            } else if (e.getID() == InputEvent.FOCUS_LOST) {
                 // Drops a focus request only when no requester is recorded.
                 if (AnimObject.gfx.getFocusRequester() == null) {
                     AnimObject.gfx.cancelFocusRequest();

@@ -259,7 +259,7 @@ namespace Rogue.Gfx.Windows
 		
 		public void handleAnimEvent(AnimEvent e)
 		{
-			if (e.getID () == 4)
+			if (e.getID () == AnimEvent.ANIM_ENDED)
 			{
 				if (e.getMutator () == this.mover)
 				{
@@ -274,7 +274,7 @@ namespace Rogue.Gfx.Windows
 		
 		public override void handleInputEvent(InputEvent e)
 		{
-			if (e.getID() == 17)
+			if (e.getID() == InputEvent.ACTION_EVENT)
 			{
 				if (e.getText() != null)
 				{
@@ -473,7 +473,7 @@ namespace Rogue.Gfx.Windows
 						
 				}
 			}
-			else if (e.getID() == 1 || e.getID () == 3)
+			else if (e.getID() == InputEvent.KEY_PRESSED || e.getID () == InputEvent.KEY_HELD_DOWN)
 			{
 				// The up and down movement keys are turned into backward and forward focus
 				// commands and sent back through this handler with the same source.

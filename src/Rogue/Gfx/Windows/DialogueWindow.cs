@@ -2090,7 +2090,7 @@ namespace Rogue.Gfx.Windows
          */
         public void handleAnimEvent(AnimEvent e)
         {
-            if (e.getID() == 4)
+            if (e.getID() == AnimEvent.ANIM_ENDED)
             {
                 // The window is only made invisible once the slide-out has moved it fully above
                 // the screen, so the slide-in's animation events never hide it.
@@ -2109,7 +2109,7 @@ namespace Rogue.Gfx.Windows
         {
             if (e.getSource() == closeButton)
             {
-                if (e.getID() == 20)
+                if (e.getID() == InputEvent.FOCUS_LOST)
                 {
                     // In tutorial and death mode the focus request is dropped so the main
                     // container receives the keys that close the message.
@@ -2122,7 +2122,7 @@ namespace Rogue.Gfx.Windows
                         AnimObject.gfx.cancelFocusRequest();
                     }
                 }
-                else if (e.getID() == 17)
+                else if (e.getID() == InputEvent.ACTION_EVENT)
                 {
                     if (e.getText() != null)
                     {
@@ -2138,12 +2138,12 @@ namespace Rogue.Gfx.Windows
                         handleEscapeButton();
                     }
                 }
-                else if (e.getID() == 1 || e.getID() == 3)
+                else if (e.getID() == InputEvent.KEY_PRESSED || e.getID() == InputEvent.KEY_HELD_DOWN)
                 {
                     KeyConfig.Key key = KeyConfig.getKey(e.getKey().keyCode);
                     // The secondary use key toggles the combat history. While it is shown, the
                     // movement keys scroll it instead.
-                    if (key == KeyConfig.Key.Sec_Use && e.getID() == 1)
+                    if (key == KeyConfig.Key.Sec_Use && e.getID() == InputEvent.KEY_PRESSED)
                     {
                         if (Singletons.combatLog.isHistoryShown())
                         {
@@ -2194,8 +2194,8 @@ namespace Rogue.Gfx.Windows
                 }
                 switch (e.getID())
                 {
-                    case 1:
-                    case 3:
+                    case InputEvent.KEY_PRESSED:
+                    case InputEvent.KEY_HELD_DOWN:
                         KeyCode key = e.getKey().keyCode;
                         KeyConfig.Key rogueKey = KeyConfig.getKey(key);
                         // Escape and Space are handled directly before the key mapping, so they
@@ -2233,8 +2233,8 @@ namespace Rogue.Gfx.Windows
                             movePointer(1);
                         }
                         break;
-                    case 4:
-                        if (e.getButton() == 1 && line > 0)
+                    case InputEvent.MOUSE_PRESSED:
+                        if (e.getButton() == InputEvent.LEFT_BUTTON && line > 0)
                         {
                             // Pressing shifts the pointer to its second-row image (index plus the
                             // 4 images per row) as pressed feedback. Release or dragging off the
@@ -2246,8 +2246,8 @@ namespace Rogue.Gfx.Windows
                             leftPressed = true;
                         }
                         break;
-                    case 5:
-                        if (e.getButton() == 1)
+                    case InputEvent.MOUSE_RELEASED:
+                        if (e.getButton() == InputEvent.LEFT_BUTTON)
                         {
                             // A click only activates when it is released on the currently selected
                             // line. Hovering sets that line unless the button is held.
@@ -2262,7 +2262,7 @@ namespace Rogue.Gfx.Windows
                             leftPressed = false;
                         }
                         break;
-                    case 9:
+                    case InputEvent.MOUSE_MOVED:
                         if (!leftPressed && line > 0)
                         {
                             setPointer(line);
@@ -2276,8 +2276,8 @@ namespace Rogue.Gfx.Windows
                             leftPressed = false;
                         }
                         break;
-                    case 14:
-                    case 16:
+                    case InputEvent.ARROW_PRESSED:
+                    case InputEvent.ARROW_HELD_DOWN:
                         if (e.getButton() == 12)
                         {
                             movePointer(-1);
@@ -2287,7 +2287,7 @@ namespace Rogue.Gfx.Windows
                             movePointer(1);
                         }
                         break;
-                    case 20:
+                    case InputEvent.FOCUS_LOST:
                         // Focus landing on the close button deselects any reply so Enter does not
                         // trigger one.
                         if (AnimObject.gfx.getFocusRequester() == closeButton)

@@ -106,7 +106,7 @@ namespace Rogue.Gfx.Windows
 		{
 			// Hides the window only once the close animation has scaled it to zero, so an open
 			// animation never hides it.
-			if (e.getID() == 4 && this.getScaleX() == 0f)
+			if (e.getID() == AnimEvent.ANIM_ENDED && this.getScaleX() == 0f)
 			{
 				this.setVisible(false);
 			}

@@ -1069,7 +1069,7 @@ namespace Rogue.Gfx.Windows
 
 		public void handleInputEvent (InputEvent e)
 		{
-			if (e.getID() == 17) {
+			if (e.getID() == InputEvent.ACTION_EVENT) {
 				if (e.getSource () == this.swapButton) {
 					e.setSoundMuted(true);
 					this.toggleWeaponSet();
@@ -1091,7 +1091,7 @@ namespace Rogue.Gfx.Windows
 				if (x >= 24 && x < 488 && y >= 516 && y < 980) {
 					// On mobile, only event 4 with button 1 moves the backpack cursor, so other
 					// touch events do not change the selection.
-					if (this.getOpacity() == 1f && (!Singletons.MOBILE || (e.getID() == 4 && e.getButton() == 1))) {
+					if (this.getOpacity() == 1f && (!Singletons.MOBILE || (e.getID() == InputEvent.MOUSE_PRESSED && e.getButton() == InputEvent.LEFT_BUTTON))) {
 						this.setSlot(EquipmentSlot.Undefined);
 						this.itemArrayAnim.handleInputEvent(e);
 					}
@@ -1104,7 +1104,7 @@ namespace Rogue.Gfx.Windows
 							// same event marks `first`, so the drag layer can tell a first touch
 							// from a repeat touch on the selected slot.
 							if (Singletons.MOBILE) {
-								if (e.getID() == 4 && e.getButton() == 1) {
+								if (e.getID() == InputEvent.MOUSE_PRESSED && e.getButton() == InputEvent.LEFT_BUTTON) {
 									first = true;
 									Singletons.lootWindow.hideCursor();
 									this.itemArrayAnim.hideCursor();
@@ -1118,7 +1118,7 @@ namespace Rogue.Gfx.Windows
 						// Event 4 with button 1 on a filled slot starts a drag with a copy in
 						// dndItem. The slot's own anim is hidden and is shown again by cancelDrag
 						// or drop.
-						if (e.getButton() == 1 && this.isEquippableMode(this.mode) && e.getID() == 4) {
+						if (e.getButton() == InputEvent.LEFT_BUTTON && this.isEquippableMode(this.mode) && e.getID() == InputEvent.MOUSE_PRESSED) {
 							ItemAnim anim = this.itemAnims[(int) slot];
 							if (anim != null && anim.isVisible()) {
 								// Converts the press point to the grab offset inside the dragged
@@ -1137,10 +1137,10 @@ namespace Rogue.Gfx.Windows
 						}
 					}
 				}
-				if (e.getID() == 5) {
+				if (e.getID() == InputEvent.MOUSE_RELEASED) {
 					// Event 5 with button 1 on mobile switches a dimmed trade mode back to its
 					// inventory-side mode, and reads the loot tip from this window again.
-					if (e.getButton() == 1) {
+					if (e.getButton() == InputEvent.LEFT_BUTTON) {
 						if (Singletons.MOBILE) {
 							if (this.mode == InventoryMode.Buy) {
 								this.setMode(InventoryMode.Sell);
@@ -1166,13 +1166,13 @@ namespace Rogue.Gfx.Windows
 						} else if (this.isSelectMode(this.mode)) {
 							this.handleEnterButton();
 						}
-					} else if (e.getButton() == 2 && this.mode == InventoryMode.Unequip && !Singletons.townWindow.isShown()) {
+					} else if (e.getButton() == InputEvent.RIGHT_BUTTON && this.mode == InventoryMode.Unequip && !Singletons.townWindow.isShown()) {
 						this.rightButtonThrow();
 					}
 					if (Singletons.gameScreen.isVisible()) {
 						gfx.requestFocus(Singletons.gameScreen.getFocusTarget());
 					}
-				} else if (e.getID() == 7 && !Singletons.MOBILE) {
+				} else if (e.getID() == InputEvent.MOUSE_ENTERED && !Singletons.MOBILE) {
 					if (this.mode == InventoryMode.Buy) {
 						this.setMode(InventoryMode.Sell);
 					} else if (this.mode == InventoryMode.Craft) {

@@ -496,7 +496,7 @@ namespace Rogue.Gfx.Windows
 		/// </summary>
 		public void handleAnimEvent(AnimEvent e)
 		{
-			if (e.getID() == 4 && getScaleX() == 0)
+			if (e.getID() == AnimEvent.ANIM_ENDED && getScaleX() == 0)
 			{
 				setVisible(false);
 				setItem(null);

@@ -315,7 +315,7 @@ namespace Rogue.Gfx.Windows
 				}
 				// Entering this window with the mouse, or a tap on mobile, makes it the active side
 				// of a service, the mirror of the inventory's own switch.
-				if ((e.getID() == 7 && !Singletons.MOBILE) || (e.getID() == 5 && e.getButton() == 1 && Singletons.MOBILE)) {
+				if ((e.getID() == InputEvent.MOUSE_ENTERED && !Singletons.MOBILE) || (e.getID() == InputEvent.MOUSE_RELEASED && e.getButton() == InputEvent.LEFT_BUTTON && Singletons.MOBILE)) {
 					InventoryMode mode = Singletons.inventoryWindow.getMode();
 					if (mode == InventoryMode.Sell) {
 						Singletons.inventoryWindow.setMode(InventoryMode.Buy);
@@ -327,7 +327,7 @@ namespace Rogue.Gfx.Windows
 						Singletons.inventoryWindow.setMode(InventoryMode.BagFetch);
 					}
 				}
-				if (e.getID() == 5 && Singletons.gameScreen.isVisible()) {
+				if (e.getID() == InputEvent.MOUSE_RELEASED && Singletons.gameScreen.isVisible()) {
 					gfx.requestFocus(Singletons.gameScreen.getFocusTarget());
 				}
 			}

@@ -232,7 +232,7 @@ namespace Rogue.Gfx.Windows {
 					}
 					break;
 
-				case 22:
+				case InputEvent.BAR_SCROLLED:
 					string path = Localization.isChinese() ? "rogue/manual/Chinese/page" : "rogue/manual/page";
 					// Page files are numbered from zero, so page0 matches the scroll bar's first
 					// line 0.

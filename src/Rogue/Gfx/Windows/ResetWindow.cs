@@ -67,7 +67,7 @@ public class ResetWindow : ServiceWindow, InputListener
 	{
 		switch (e.getID())
 		{
-		case 17:
+		case InputEvent.ACTION_EVENT:
 		{
 			string text = e.getText();
 			if (text != null)
@@ -178,8 +178,8 @@ public class ResetWindow : ServiceWindow, InputListener
 			}
 			break;
 		}
-		case 1:
-		case 3:
+		case InputEvent.KEY_PRESSED:
+		case InputEvent.KEY_HELD_DOWN:
 			// Key events are dropped when there is no player, because the traversal paths lead
 			// into checks that read player state.
 			if (Singletons.player == null)
@@ -198,8 +198,8 @@ public class ResetWindow : ServiceWindow, InputListener
 				break;
 			}
 			break;
-		case 4:
-			if (e.getButton() != 1)
+		case InputEvent.MOUSE_PRESSED:
+			if (e.getButton() != InputEvent.LEFT_BUTTON)
 			{
 				break;
 			}
@@ -219,7 +219,7 @@ public class ResetWindow : ServiceWindow, InputListener
 				}
 				break;
 			}
-		case 20:
+		case InputEvent.FOCUS_LOST:
 			// A pending focus request is cancelled only when there is none or it targets the game
 			// screen. Requests aimed at any other control survive.
 			if (AnimObject.gfx.getFocusRequester() == null || AnimObject.gfx.getFocusRequester() == Singletons.gameScreen.getFocusTarget(true))

@@ -802,7 +802,7 @@ namespace Rogue.Gfx.Windows
                 switch (e.getID())
                 {
                     case INPUT_PRESSED:
-                        if (e.getButton() == 1)
+                        if (e.getButton() == InputEvent.LEFT_BUTTON)
                         {
                             for (int i = 0; i < TABS; i++)
                             {
@@ -830,7 +830,7 @@ namespace Rogue.Gfx.Windows
                         }
                         break;
                     case INPUT_RELEASED:
-                        if (e.getButton() == 1)
+                        if (e.getButton() == InputEvent.LEFT_BUTTON)
                         {
                             // On release, clicking the highlighted row activates it. On mobile, a
                             // tap on another row selects it first, because there is no hover to
@@ -984,13 +984,13 @@ namespace Rogue.Gfx.Windows
             {
                 // These creature event ids mark changes that affect the list or hotkeys, so every
                 // one of them triggers a full redraw.
-                case 19:
-                case 24:
-                case 25:
-                case 26:
-                case 27:
-                case 33:
-                case 34:
+                case CreatureEvent.EQUIPMENT_CHANGED:
+                case CreatureEvent.TALENT_LEARNED:
+                case CreatureEvent.TALENT_FORGOTTEN:
+                case CreatureEvent.SPELL_LEARNED:
+                case CreatureEvent.SPELL_FORGOTTEN:
+                case CreatureEvent.HOTKEY_CHANGED:
+                case CreatureEvent.SHAPE_CHANGED:
                     updateEntries();
                     break;
             }

@@ -46,7 +46,7 @@ namespace Rogue.Gfx.Windows
 		
 		public override void handleInputEvent(InputEvent e)
 		{
-			if (e.getID() == 17) 
+			if (e.getID() == InputEvent.ACTION_EVENT) 
 			{
 				string text = e.getText();
 				
@@ -108,7 +108,7 @@ namespace Rogue.Gfx.Windows
 					this.feastAndRest();
 				}
 			}
-			else if (e.getID() == 1 || e.getID() == 3)
+			else if (e.getID() == InputEvent.KEY_PRESSED || e.getID() == InputEvent.KEY_HELD_DOWN)
 			{
 				if (Singletons.player != null)
 				{
@@ -126,9 +126,9 @@ namespace Rogue.Gfx.Windows
 					}
 				}
 			}
-			else if (e.getID() == 4)
+			else if (e.getID() == InputEvent.MOUSE_PRESSED)
 			{
-				if (e.getButton() == 1)
+				if (e.getButton() == InputEvent.LEFT_BUTTON)
 				{
 					int boundary = Singletons.RETINA ? 750 : 500;
 
@@ -144,7 +144,7 @@ namespace Rogue.Gfx.Windows
 					}
 				}
 			}
-			else if (e.getID() == 20)
+			else if (e.getID() == InputEvent.FOCUS_LOST)
 			{
 				// A stray focus request is dropped only when no requester is set or the game
 				// screen asked, so requests from other windows stay in place.

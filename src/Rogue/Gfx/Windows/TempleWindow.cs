@@ -195,7 +195,7 @@ namespace Rogue.Gfx.Windows
 		
 		public override void handleInputEvent(InputEvent e)
 		{
-			if (e.getID() == 17) 
+			if (e.getID() == InputEvent.ACTION_EVENT) 
 			{
 				string text = e.getText();
 				
@@ -314,7 +314,7 @@ namespace Rogue.Gfx.Windows
 					}
 				}
 			}
-			else if (e.getID() == 1 || e.getID() == 3)
+			else if (e.getID() == InputEvent.KEY_PRESSED || e.getID() == InputEvent.KEY_HELD_DOWN)
 			{
 				if (Singletons.player != null)
 				{
@@ -340,9 +340,9 @@ namespace Rogue.Gfx.Windows
 					}
 				}
 			}
-			else if (e.getID() == 4)
+			else if (e.getID() == InputEvent.MOUSE_PRESSED)
 			{
-				if (e.getButton() == 1)
+				if (e.getButton() == InputEvent.LEFT_BUTTON)
 				{
 					// The temple panel is narrower than the inn's, so its close cutoff sits left
 					// of screen centre.
@@ -357,7 +357,7 @@ namespace Rogue.Gfx.Windows
 					}
 				}
 			}
-			else if (e.getID() == 20)
+			else if (e.getID() == InputEvent.FOCUS_LOST)
 			{
 				if (AnimObject.gfx.getFocusRequester() == null || AnimObject.gfx.getFocusRequester() == Singletons.gameScreen.getFocusTarget(true))
 				{

@@ -447,7 +447,7 @@ namespace Rogue.Gfx.Windows
 		{
 			// Only the end of the blender fade, and only when fully transparent, hides the window,
 			// so a show during the fade keeps it visible.
-			if (e.getID() == 4 && e.getMutator() == blender && getOpacity() == 0f)
+			if (e.getID() == AnimEvent.ANIM_ENDED && e.getMutator() == blender && getOpacity() == 0f)
 			{
 				setVisible(false);
 			}
@@ -465,7 +465,7 @@ namespace Rogue.Gfx.Windows
 		
 		public override void handleInputEvent(InputEvent e)
 		{
-			if (e.getID() == 17)
+			if (e.getID() == InputEvent.ACTION_EVENT)
 			{
 				// In bag modes the focus sound is muted because the handlers below play their own.
 				if (Singletons.inventoryWindow.getMode() == InventoryMode.BagFetch || Singletons.inventoryWindow.getMode() == InventoryMode.BagStash)
@@ -625,7 +625,7 @@ namespace Rogue.Gfx.Windows
 				}
 				return;
 			}
-			if (e.getID() == 1 || e.getID() == 3)
+			if (e.getID() == InputEvent.KEY_PRESSED || e.getID() == InputEvent.KEY_HELD_DOWN)
 			{
 				UnityEngine.KeyCode keyCode = e.getKey().keyCode;
 				KeyConfig.Key key = KeyConfig.getKey(keyCode);
@@ -734,7 +734,7 @@ namespace Rogue.Gfx.Windows
 					return;
 				}
 			}
-			if (e.getID() == 2)
+			if (e.getID() == InputEvent.KEY_RELEASED)
 			{
 				UnityEngine.KeyCode keyCode2 = e.getKey().keyCode;
 				KeyConfig.Key key2 = KeyConfig.getKey(keyCode2);
@@ -748,13 +748,13 @@ namespace Rogue.Gfx.Windows
 				}
 				return;
 			}
-			if (e.getID() == 4)
+			if (e.getID() == InputEvent.MOUSE_PRESSED)
 			{
 				if (e.getSource() is ButtonAnim)
 				{
 					if (currentWindow == null)
 					{
-						if (e.getButton() == 1)
+						if (e.getButton() == InputEvent.LEFT_BUTTON)
 						{
 							if (Singletons.highscoreWindow.isShown())
 							{
@@ -795,7 +795,7 @@ namespace Rogue.Gfx.Windows
 							return;
 						}
 					}
-					else if (currentWindow == guildWindow && e.getButton() == 1)
+					else if (currentWindow == guildWindow && e.getButton() == InputEvent.LEFT_BUTTON)
 					{
 						// Clicking this horizontal band closes the guild window and returns focus
 						// to the menu; the band differs on RETINA because of the scaled layout.
@@ -810,11 +810,11 @@ namespace Rogue.Gfx.Windows
 					}
 				}
 			}
-			else if (e.getID() == 5)
+			else if (e.getID() == InputEvent.MOUSE_RELEASED)
 			{
 				// A release only opens a service if it lands within the 240 by 40 button bounds
 				// and the inventory is in a mode between Equip and BagFetch.
-				if (e.getButton() == 1 && e.getSource() is ButtonAnim && Singletons.inventoryWindow.getMode() > InventoryMode.Equip && Singletons.inventoryWindow.getMode() < InventoryMode.BagFetch && e.getX() >= 0 && e.getX() < 240 && e.getY() >= 0 && e.getY() < 40)
+				if (e.getButton() == InputEvent.LEFT_BUTTON && e.getSource() is ButtonAnim && Singletons.inventoryWindow.getMode() > InventoryMode.Equip && Singletons.inventoryWindow.getMode() < InventoryMode.BagFetch && e.getX() >= 0 && e.getX() < 240 && e.getY() >= 0 && e.getY() < 40)
 				{
 					for (int l = 0; l < buttons.Length; l++)
 					{
@@ -826,7 +826,7 @@ namespace Rogue.Gfx.Windows
 					}
 				}
 			}
-			else if (e.getID() == 10)
+			else if (e.getID() == InputEvent.GAMEPAD_INPUT)
 			{
 				if (Singletons.inventoryWindow.isShown() && (e.getButton() == 10 || e.getButton() == 11))
 				{
@@ -834,15 +834,15 @@ namespace Rogue.Gfx.Windows
 					return;
 				}
 			}
-			else if (e.getID() == 11 || e.getID() == 13 || e.getID() == 12)
+			else if (e.getID() == InputEvent.TRIGGER_PRESSED || e.getID() == InputEvent.TRIGGER_HELD_DOWN || e.getID() == InputEvent.TRIGGER_RELEASED)
 			{
-				if (Singletons.inventoryWindow.isShown() || e.getID() == 12)
+				if (Singletons.inventoryWindow.isShown() || e.getID() == InputEvent.TRIGGER_RELEASED)
 				{
 					Singletons.gameScreen.handleInputEvent(e);
 					return;
 				}
 			}
-			else if (e.getID() == 14 || e.getID() == 16)
+			else if (e.getID() == InputEvent.ARROW_PRESSED || e.getID() == InputEvent.ARROW_HELD_DOWN)
 			{
 				if (currentWindow == null && e.getButton() == 15)
 				{
@@ -850,7 +850,7 @@ namespace Rogue.Gfx.Windows
 					return;
 				}
 			}
-			else if (e.getID() == 20 && ((AnimObject.gfx.getFocusRequester() == null && AnimObject.gfx.getMouseOver() != Singletons.enchantWindow && AnimObject.gfx.getMouseOver() != Singletons.inventoryWindow) || (shown && AnimObject.gfx.getFocusRequester() == Singletons.gameScreen.getFocusTarget(true))))
+			else if (e.getID() == InputEvent.FOCUS_LOST && ((AnimObject.gfx.getFocusRequester() == null && AnimObject.gfx.getMouseOver() != Singletons.enchantWindow && AnimObject.gfx.getMouseOver() != Singletons.inventoryWindow) || (shown && AnimObject.gfx.getFocusRequester() == Singletons.gameScreen.getFocusTarget(true))))
 			{
 				AnimObject.gfx.cancelFocusRequest();
 			}

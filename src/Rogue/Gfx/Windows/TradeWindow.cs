@@ -221,7 +221,7 @@ namespace Rogue.Gfx.Windows
 
 		public override void handleInputEvent(InputEvent e)
 		{
-			if (e.getID() == 17)
+			if (e.getID() == InputEvent.ACTION_EVENT)
 			{
 				string text = e.getText();
 				if (text != null)
@@ -324,11 +324,11 @@ namespace Rogue.Gfx.Windows
 					}
 				}
 			}
-			else if (e.getID() == 1 || e.getID() == 3 || e.getID() == 2 || e.getID() == 10)
+			else if (e.getID() == InputEvent.KEY_PRESSED || e.getID() == InputEvent.KEY_HELD_DOWN || e.getID() == InputEvent.KEY_RELEASED || e.getID() == InputEvent.GAMEPAD_INPUT)
 			{
 				((TownWindow)getParent()).handleInputEvent(e);
 			}
-			else if (e.getID() == 4 && e.getButton() == 1)
+			else if (e.getID() == InputEvent.MOUSE_PRESSED && e.getButton() == InputEvent.LEFT_BUTTON)
 			{
 				// Clicks inside this horizontal band around the screen centre close the current
 				// service window. The offsets differ between retina and non-retina layouts. For
@@ -342,7 +342,7 @@ namespace Rogue.Gfx.Windows
 					AnimObject.gfx.requestFocus(Singletons.townWindow.getFocusTarget());
 				}
 			}
-			else if (e.getID() == 20 && ((AnimObject.gfx.getFocusRequester() == null && AnimObject.gfx.getMouseOver() != Singletons.lootWindow && AnimObject.gfx.getMouseOver() != Singletons.inventoryWindow) || AnimObject.gfx.getFocusRequester() == Singletons.gameScreen.getFocusTarget(true)))
+			else if (e.getID() == InputEvent.FOCUS_LOST && ((AnimObject.gfx.getFocusRequester() == null && AnimObject.gfx.getMouseOver() != Singletons.lootWindow && AnimObject.gfx.getMouseOver() != Singletons.inventoryWindow) || AnimObject.gfx.getFocusRequester() == Singletons.gameScreen.getFocusTarget(true)))
 			{
 				// Cancels a pending focus request. This happens when nothing requested focus and
 				// the mouse is over neither the loot window nor the inventory window, or when the

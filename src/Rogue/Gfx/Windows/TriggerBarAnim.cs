@@ -199,7 +199,7 @@ namespace Rogue.Gfx.Windows {
         }
         
         public void handleInputEvent(InputEvent e) {
-            if (e.getID() == 17) {
+            if (e.getID() == InputEvent.ACTION_EVENT) {
                 for (int i = 0; i < hotkeyIcons.Length; i++) {
                     if (e.getSource() == hotkeyIcons[i]) {
                         selectHotkey(i);
@@ -216,7 +216,7 @@ namespace Rogue.Gfx.Windows {
         public void handleCreatureEvent(CreatureEvent e) {
             // Event 33 follows a change of hotkey group; the trigger side is taken again from the
             // group before the icons are refreshed.
-            if (e.getID() == 33) {
+            if (e.getID() == CreatureEvent.HOTKEY_CHANGED) {
                 rightTrigger = KeyConfig.getHotkeyGroup() == 1;
                 updateEntries();
             }

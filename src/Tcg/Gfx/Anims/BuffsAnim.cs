@@ -173,7 +173,7 @@ namespace Tcg.Gfx.Anims
         {
             // Clearing exhausted before calling into the buffs keeps a reentrant event from
             // exhausting the same slot twice.
-            if (e.getID() == 4 && exhausted >= 0)
+            if (e.getID() == AnimEvent.ANIM_ENDED && exhausted >= 0)
             {
                 int index = exhausted;
                 exhausted = -1;
@@ -216,8 +216,8 @@ namespace Tcg.Gfx.Anims
             }
             switch (e.getID())
             {
-                case 4:
-                    if (e.getButton() == 1 && Rogue.Singletons.MOBILE)
+                case InputEvent.MOUSE_PRESSED:
+                    if (e.getButton() == InputEvent.LEFT_BUTTON && Rogue.Singletons.MOBILE)
                     {
                         selectCard(e.getSource());
                     }
@@ -226,7 +226,7 @@ namespace Tcg.Gfx.Anims
                         TcgPlayer.screen.handleInputEvent(e);
                     }
                     break;
-                case 7:
+                case InputEvent.MOUSE_ENTERED:
                     if (!Rogue.Singletons.MOBILE)
                     {
                         selectCard(e.getSource());
@@ -236,7 +236,7 @@ namespace Tcg.Gfx.Anims
                         TcgPlayer.screen.handleInputEvent(e);
                     }
                     break;
-                case 8:
+                case InputEvent.MOUSE_EXITED:
                     if (!Rogue.Singletons.MOBILE)
                     {
                         // Set directly rather than through setSelected, so clearing plays no sound
@@ -249,11 +249,11 @@ namespace Tcg.Gfx.Anims
                         TcgPlayer.screen.handleInputEvent(e);
                     }
                     break;
-                case 1:
-                case 3:
-                case 10:
-                case 14:
-                case 16:
+                case InputEvent.KEY_PRESSED:
+                case InputEvent.KEY_HELD_DOWN:
+                case InputEvent.GAMEPAD_INPUT:
+                case InputEvent.ARROW_PRESSED:
+                case InputEvent.ARROW_HELD_DOWN:
                     TcgPlayer.screen.handleInputEvent(e);
                     break;
             }

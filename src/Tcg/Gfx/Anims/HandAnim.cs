@@ -288,7 +288,7 @@ namespace Tcg.Gfx.Anims
 
         public void handleAnimEvent(AnimEvent e)
         {
-            if (e.getID() == 4 && exhausted >= 0)
+            if (e.getID() == AnimEvent.ANIM_ENDED && exhausted >= 0)
             {
                 int index = exhausted;
                 // Reset before calling into the hand so an event raised by exhaust cannot repeat
@@ -376,8 +376,8 @@ namespace Tcg.Gfx.Anims
             }
             switch (e.getID())
             {
-                case 4:
-                    if (e.getButton() == 1)
+                case InputEvent.MOUSE_PRESSED:
+                    if (e.getButton() == InputEvent.LEFT_BUTTON)
                     {
                         for (int i = 0; i < cardAnims.Length; i++)
                         {
@@ -406,17 +406,17 @@ namespace Tcg.Gfx.Anims
                         }
                     }
                     break;
-                case 7:
+                case InputEvent.MOUSE_ENTERED:
                     if (!Rogue.Singletons.MOBILE)
                     {
                         selectCard(e.getSource());
                     }
                     break;
-                case 1:
-                case 3:
-                case 10:
-                case 14:
-                case 16:
+                case InputEvent.KEY_PRESSED:
+                case InputEvent.KEY_HELD_DOWN:
+                case InputEvent.GAMEPAD_INPUT:
+                case InputEvent.ARROW_PRESSED:
+                case InputEvent.ARROW_HELD_DOWN:
                     TcgPlayer.screen.handleInputEvent(e);
                     break;
             }

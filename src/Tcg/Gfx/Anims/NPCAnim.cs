@@ -241,7 +241,7 @@ namespace Tcg.Gfx.Anims
 
 		public override void handleAnimEvent(AnimEvent e)
 		{
-			if (e.getID() == 4)
+			if (e.getID() == AnimEvent.ANIM_ENDED)
 			{
 				// A blend that ends at zero opacity means the death fade finished, so the slot is
 				// cleared and victory is checked.
@@ -267,7 +267,7 @@ namespace Tcg.Gfx.Anims
 		{
 			updateAnims();
 
-			if (e.getID() == 6)
+			if (e.getID() == TcgEvent.NPC_HAS_DIED)
 			{
 				// Starts the fade for event 6; its end is handled in handleAnimEvent.
 				blend(500, 1.0f, 0.0f, 0, false);

@@ -70,7 +70,7 @@ namespace Tcg.Gfx.Anims
 
 		public void handleAnimEvent(AnimEvent e)
 		{
-			if (e.getID() == 4)
+			if (e.getID() == AnimEvent.ANIM_ENDED)
 			{
 				if (e.getMutator() == blender)
 				{

@@ -126,32 +126,32 @@ namespace Jaldalin.Gfx.Anims.DnD
 			// Event ids not listed here are ignored.
 			switch (e.getID ()) {
 			// Starts a new gesture: clears both flags and records where the press began.
-			case 7:
+			case InputEvent.MOUSE_ENTERED:
 				rightClickNotified = false;
 				mouseMovedTooMuch = false;
 				mpx = e.getX ();
 				mpy = e.getY ();
 				break;
-			case 6:
+			case InputEvent.MOUSE_HELD_DOWN:
 				// Announces a held right-click once per gesture, with a sound, while the pointer
 				// stays within 8 pixels of the press.
-				if (e.getButton () == 2 && !rightClickNotified && usesMobileInput () && Mathf.Abs (e.getX () - mpx) <= 8 && Mathf.Abs (e.getY () - mpy) <= 8) {
+				if (e.getButton () == InputEvent.RIGHT_BUTTON && !rightClickNotified && usesMobileInput () && Mathf.Abs (e.getX () - mpx) <= 8 && Mathf.Abs (e.getY () - mpy) <= 8) {
 					rightClickNotified = true;
 					AnimObject.gfx.playSound (AnimObject.CHECK_SOUND);
 				}
 				break;
-			case 5:
+			case InputEvent.MOUSE_RELEASED:
 				mrx = e.getX ();
 				mry = e.getY ();
 				// Once the pointer has moved past the threshold, any release counts as a drop,
 				// whatever the button.
-				if (e.getButton () == 1 || mouseMovedTooMuch) {
+				if (e.getButton () == InputEvent.LEFT_BUTTON || mouseMovedTooMuch) {
 					this.drop (e.getX (), e.getY ());
-				} else if (e.getButton () == 2) {
+				} else if (e.getButton () == InputEvent.RIGHT_BUTTON) {
 					this.rightClick (e.getX (), e.getY ());
 				}
 				break;
-			case 9:
+			case InputEvent.MOUSE_MOVED:
 				if (this.focusable && this.mousePressed) {
 					this.data.anim.setPosition (e.getX () - data.mdx, e.getY () - data.mdy);
 					// Example: 16 after a right-click was announced, 8 with mobile input, 5
