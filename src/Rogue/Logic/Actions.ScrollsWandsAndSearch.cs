@@ -1,5 +1,4 @@
 using Jaldalin.Utils;
-using Rogue.Gfx.Anims;
 using Rogue.Logic.Creatures;
 using Rogue.Logic.Dungeons;
 using Rogue.Logic.Items;
@@ -28,21 +27,17 @@ namespace Rogue.Logic
 						// differ from the imbued spell's.
 						if (Rogue.Logic.Knowledge.Spells.getTargetType(effect) == TargetType.Self)
 						{
-							CombatLogAnim combatLog = Singletons.combatLog;
-							string text = Localization.getString(StrCat.CastLogs, "You start to cast %s.", new object[]
+							Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "You start to cast %s.", new object[]
 							{
 								Rogue.Logic.Knowledge.Spells.getLowerCaseName(imbuedSpell)
-							});
-							combatLog.println(text, false);
+							}), false);
 						}
 						else
 						{
-							CombatLogAnim combatLog2 = Singletons.combatLog;
-							string text2 = Localization.getString(StrCat.CastLogs, "You cast %s on yourself.", new object[]
+							Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "You cast %s on yourself.", new object[]
 							{
 								Rogue.Logic.Knowledge.Spells.getLowerCaseName(imbuedSpell)
-							});
-							combatLog2.println(text2, false);
+							}), false);
 						}
 					}
 					else
@@ -52,24 +47,20 @@ namespace Rogue.Logic
 						// this amulet effect.
 						if (Singletons.player.isAmuletKnown(effect))
 						{
-							CombatLogAnim combatLog3 = Singletons.combatLog;
-							string text3 = Localization.getString(StrCat.CastLogs, "%s casts %s on %s.", new object[]
+							Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "%s casts %s on %s.", new object[]
 							{
 								creature.getLocalizedName(),
 								Rogue.Logic.Knowledge.Spells.getLowerCaseName(imbuedSpell),
 								pronounString
-							});
-							combatLog3.println(text3, false);
+							}), false);
 						}
 						else
 						{
-							CombatLogAnim combatLog4 = Singletons.combatLog;
-							string text4 = Localization.getString(StrCat.CastLogs, "%s casts a spell on %s.", new object[]
+							Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "%s casts a spell on %s.", new object[]
 							{
 								creature.getLocalizedName(),
 								pronounString
-							});
-							combatLog4.println(text4, false);
+							}), false);
 						}
 					}
 					// The amulet is not consumed by a self-cast.
@@ -79,12 +70,10 @@ namespace Rogue.Logic
 				}
 				if (creature == Singletons.player)
 				{
-					CombatLogAnim combatLog5 = Singletons.combatLog;
-					string text5 = Localization.getString(StrCat.CastLogs, "You can't cast %s on yourself.", new object[]
+					Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "You can't cast %s on yourself.", new object[]
 					{
 						Rogue.Logic.Knowledge.Spells.getLowerCaseName(imbuedSpell)
-					});
-					combatLog5.println(text5, false);
+					}), false);
 					SoundDefines.playSound(Sound.CantUse, null, null);
 				}
 			}
@@ -140,25 +129,21 @@ namespace Rogue.Logic
 								// A cursed scroll prints no log line for the player here.
 								if (!scroll.isCursed())
 								{
-									CombatLogAnim combatLog = Singletons.combatLog;
-									string text2 = Localization.getString(StrCat.CastLogs, "You cast %s at %s.", new object[]
+									Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "You cast %s at %s.", new object[]
 									{
 										scroll.getTheName(false),
 										text
-									});
-									combatLog.println(text2, false);
+									}), false);
 								}
 							}
 							else if (printLog && AI.canSee(Singletons.player, creature, false))
 							{
-								CombatLogAnim combatLog2 = Singletons.combatLog;
-								string text3 = Localization.getString(StrCat.CastLogs, "%s casts %s at %s.", new object[]
+								Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "%s casts %s at %s.", new object[]
 								{
 									creature.getLocalizedName(),
 									scroll.getPrefixedName(false),
 									text
-								});
-								combatLog2.println(text3, false);
+								}), false);
 							}
 							// The scroll is removed from the inventory before the projectile
 							// animation starts. The animation's state becomes the action result.
@@ -168,21 +153,17 @@ namespace Rogue.Logic
 						}
 						if (creature == Singletons.player)
 						{
-							CombatLogAnim combatLog3 = Singletons.combatLog;
-							string text4 = Localization.getString(StrCat.CastLogs, "You can't cast %s there.", new object[]
+							Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "You can't cast %s there.", new object[]
 							{
 								scroll.getTheName(false)
-							});
-							combatLog3.println(text4, false);
+							}), false);
 							SoundDefines.playSound(Sound.CantUse, null, null);
 						}
 					}
 				}
 				else if (creature == Singletons.player)
 				{
-					CombatLogAnim combatLog4 = Singletons.combatLog;
-					string text5 = Localization.getString(StrCat.CastLogs, "You can't cast where you can't see.");
-					combatLog4.println(text5, false);
+					Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "You can't cast where you can't see."), false);
 					SoundDefines.playSound(Sound.CantUse, null, null);
 				}
 			}
@@ -201,33 +182,27 @@ namespace Rogue.Logic
 					{
 						if (Rogue.Logic.Knowledge.Scrolls.getTargetType(effect) == TargetType.Self)
 						{
-							CombatLogAnim combatLog = Singletons.combatLog;
-							string text = Localization.getString(StrCat.CastLogs, "You start to cast a spell from %s.", new object[]
+							Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "You start to cast a spell from %s.", new object[]
 							{
 								scroll.getPrefixedName(false)
-							});
-							combatLog.println(text, false);
+							}), false);
 						}
 						else
 						{
-							CombatLogAnim combatLog2 = Singletons.combatLog;
-							string text2 = Localization.getString(StrCat.CastLogs, "You cast %s on yourself.", new object[]
+							Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "You cast %s on yourself.", new object[]
 							{
 								scroll.getTheName(false)
-							});
-							combatLog2.println(text2, false);
+							}), false);
 						}
 					}
 					else
 					{
-						CombatLogAnim combatLog3 = Singletons.combatLog;
-						string text3 = Localization.getString(StrCat.CastLogs, "%s casts %s on %s.", new object[]
+						Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "%s casts %s on %s.", new object[]
 						{
 							creature.getLocalizedName(),
 							scroll.getPrefixedName(false),
 							Localization.getPronounString(Pronoun.himself, creature)
-						});
-						combatLog3.println(text3, false);
+						}), false);
 					}
 					// The scroll's effect is applied before the scroll is removed from the
 					// inventory.
@@ -238,12 +213,10 @@ namespace Rogue.Logic
 				}
 				if (creature == Singletons.player)
 				{
-					CombatLogAnim combatLog4 = Singletons.combatLog;
-					string text4 = Localization.getString(StrCat.CastLogs, "You can't cast %s on yourself.", new object[]
+					Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "You can't cast %s on yourself.", new object[]
 					{
 						scroll.getLowerCaseName()
-					});
-					combatLog4.println(text4, false);
+					}), false);
 					SoundDefines.playSound(Sound.CantUse, null, null);
 				}
 			}
@@ -260,21 +233,17 @@ namespace Rogue.Logic
 					{
 						if (wand.isInspected())
 						{
-							CombatLogAnim combatLog = Singletons.combatLog;
-							string text = Localization.getString(StrCat.CastLogs, "%s decides to zap you instead.", new object[]
+							Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "%s decides to zap you instead.", new object[]
 							{
 								wand.getTheName(true)
-							});
-							combatLog.println(text, false);
+							}), false);
 						}
 						else
 						{
-							CombatLogAnim combatLog2 = Singletons.combatLog;
-							string text2 = Localization.getString(StrCat.CastLogs, "%s is cursed and it decides to zap you instead.", new object[]
+							Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "%s is cursed and it decides to zap you instead.", new object[]
 							{
 								wand.getTheName(true)
-							});
-							combatLog2.println(text2, false);
+							}), false);
 						}
 						// Zapping a cursed wand marks it as inspected. Later zaps therefore log
 						// the shorter message.
@@ -317,25 +286,21 @@ namespace Rogue.Logic
 							{
 								if (!wand.isCursed())
 								{
-									CombatLogAnim combatLog3 = Singletons.combatLog;
-									string text3 = Localization.getString(StrCat.CastLogs, "You zap %s at %s.", new object[]
+									Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "You zap %s at %s.", new object[]
 									{
 										wand.getTheName(false),
 										text
-									});
-									combatLog3.println(text3, false);
+									}), false);
 								}
 							}
 							else if (printLog && AI.canSee(Singletons.player, creature, false))
 							{
-								CombatLogAnim combatLog4 = Singletons.combatLog;
-								string text4 = Localization.getString(StrCat.CastLogs, "%s zaps %s at %s.", new object[]
+								Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "%s zaps %s at %s.", new object[]
 								{
 									creature.getLocalizedName(),
 									wand.getPrefixedName(false),
 									text
-								});
-								combatLog4.println(text4, false);
+								}), false);
 							}
 							// Wands are not removed after zapping. Charge handling is left to the
 							// projectile cast.
@@ -344,21 +309,17 @@ namespace Rogue.Logic
 						}
 						if (creature == Singletons.player)
 						{
-							CombatLogAnim combatLog5 = Singletons.combatLog;
-							string text5 = Localization.getString(StrCat.CastLogs, "You can't zap %s there.", new object[]
+							Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "You can't zap %s there.", new object[]
 							{
 								wand.getTheName(false)
-							});
-							combatLog5.println(text5, false);
+							}), false);
 							SoundDefines.playSound(Sound.CantUse, null, null);
 						}
 					}
 				}
 				else if (creature == Singletons.player)
 				{
-					CombatLogAnim combatLog6 = Singletons.combatLog;
-					string text6 = Localization.getString(StrCat.CastLogs, "You can't zap where you can't see.");
-					combatLog6.println(text6, false);
+					Singletons.combatLog.println(Localization.getString(StrCat.CastLogs, "You can't zap where you can't see."), false);
 					SoundDefines.playSound(Sound.CantUse, null, null);
 				}
 			}
@@ -379,20 +340,16 @@ namespace Rogue.Logic
 					{
 						if (creature == Singletons.player)
 						{
-							CombatLogAnim combatLog = Singletons.combatLog;
-							string text = Localization.getString(StrCat.AttackLogs, "You pull the trigger and shoot %s at %s.", new object[]
+							Singletons.combatLog.println(Localization.getString(StrCat.AttackLogs, "You pull the trigger and shoot %s at %s.", new object[]
 							{
 								tool.getTheName(false),
 								creature2.getPrefixedName(false)
-							});
-							combatLog.println(text, false);
+							}), false);
 						}
 						// Kings, bosses and the four named monster kinds are immune to the shot.
 						if (creature2 is King || creature2 is Boss || (creature2 is Monster && (creature2.isInstanceOf("skaldir") || creature2.isInstanceOf("calfaxx") || creature2.isInstanceOf("indivis") || creature2.isInstanceOf("peargele"))))
 						{
-							CombatLogAnim combatLog2 = Singletons.combatLog;
-							string text2 = Localization.getString(StrCat.AttackLogs, "The shot hits but it glances off with a whirring sound.");
-							combatLog2.println(text2, false);
+							Singletons.combatLog.println(Localization.getString(StrCat.AttackLogs, "The shot hits but it glances off with a whirring sound."), false);
 						}
 						else if (creature2.isUnequal())
 						{
@@ -408,13 +365,11 @@ namespace Rogue.Logic
 					}
 					else if (creature == Singletons.player)
 					{
-						CombatLogAnim combatLog3 = Singletons.combatLog;
-						string text3 = Localization.getString(StrCat.AttackLogs, "You pull the trigger and shoot %s at %s.", new object[]
+						Singletons.combatLog.println(Localization.getString(StrCat.AttackLogs, "You pull the trigger and shoot %s at %s.", new object[]
 						{
 							tool.getTheName(false),
 							Singletons.area.onHit(x, y)
-						});
-						combatLog3.println(text3, false);
+						}), false);
 					}
 					// Firing resets the subtype to 0, so the gun fires only once until it is set
 					// back to 1.
@@ -422,9 +377,7 @@ namespace Rogue.Logic
 				}
 				else
 				{
-					CombatLogAnim combatLog4 = Singletons.combatLog;
-					string text4 = Localization.getString(StrCat.AttackLogs, "You pull the trigger but nothing happens.");
-					combatLog4.println(text4, false);
+					Singletons.combatLog.println(Localization.getString(StrCat.AttackLogs, "You pull the trigger but nothing happens."), false);
 				}
 				return ActionState.FinishAction;
 			}
@@ -448,12 +401,10 @@ namespace Rogue.Logic
 						{
 							if (!Singletons.player.isAmuletKnown(effect))
 							{
-								CombatLogAnim combatLog = Singletons.combatLog;
-								string text = "$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
+								Singletons.combatLog.println("$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
 								{
 									Rogue.Logic.Knowledge.Amulets.getLowerCaseName(effect)
-								});
-								combatLog.println(text, false);
+								}), false);
 							}
 							Singletons.player.setAmuletKnown(effect, true);
 						}
@@ -465,12 +416,10 @@ namespace Rogue.Logic
 						{
 							if (!Singletons.player.isRingKnown(effect2))
 							{
-								CombatLogAnim combatLog2 = Singletons.combatLog;
-								string text2 = "$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
+								Singletons.combatLog.println("$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
 								{
 									Rogue.Logic.Knowledge.Rings.getLowerCaseName(effect2)
-								});
-								combatLog2.println(text2, false);
+								}), false);
 							}
 							Singletons.player.setRingKnown(effect2, true);
 						}
@@ -482,12 +431,10 @@ namespace Rogue.Logic
 						{
 							if (!Singletons.player.isScrollKnown(effect3))
 							{
-								CombatLogAnim combatLog3 = Singletons.combatLog;
-								string text3 = "$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
+								Singletons.combatLog.println("$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
 								{
 									Rogue.Logic.Knowledge.Scrolls.getLowerCaseName(effect3)
-								});
-								combatLog3.println(text3, false);
+								}), false);
 							}
 							Singletons.player.setScrollKnown(effect3, true);
 						}
@@ -499,12 +446,10 @@ namespace Rogue.Logic
 						{
 							if (!Singletons.player.isPotionKnown(effect4))
 							{
-								CombatLogAnim combatLog4 = Singletons.combatLog;
-								string text4 = "$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
+								Singletons.combatLog.println("$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
 								{
 									Rogue.Logic.Knowledge.Potions.getLowerCaseName(effect4)
-								});
-								combatLog4.println(text4, false);
+								}), false);
 							}
 							Singletons.player.setPotionKnown(effect4, true);
 						}
@@ -516,12 +461,10 @@ namespace Rogue.Logic
 						{
 							if (!Singletons.player.isWandKnown(effect5))
 							{
-								CombatLogAnim combatLog5 = Singletons.combatLog;
-								string text5 = "$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
+								Singletons.combatLog.println("$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
 								{
 									Rogue.Logic.Knowledge.Wands.getLowerCaseName(effect5)
-								});
-								combatLog5.println(text5, false);
+								}), false);
 							}
 							Singletons.player.setWandKnown(effect5, true);
 						}
@@ -533,12 +476,10 @@ namespace Rogue.Logic
 						{
 							if (!Singletons.player.isTomeKnown(spell))
 							{
-								CombatLogAnim combatLog6 = Singletons.combatLog;
-								string text6 = "$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
+								Singletons.combatLog.println("$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
 								{
 									item.getLowerCaseName()
-								});
-								combatLog6.println(text6, false);
+								}), false);
 							}
 							Singletons.player.setTomeKnown(spell, true);
 						}
@@ -561,12 +502,10 @@ namespace Rogue.Logic
 								{
 									if (!Singletons.player.isEnchantKnown(num))
 									{
-										CombatLogAnim combatLog7 = Singletons.combatLog;
-										string text7 = "$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
+										Singletons.combatLog.println("$6" + Localization.getString(StrCat.ItemLogs, "You gain knowledge about %s.", new object[]
 										{
 											Rogue.Logic.Knowledge.Enchants.getLowerCaseName(num)
-										});
-										combatLog7.println(text7, false);
+										}), false);
 									}
 									Singletons.player.setEnchantKnown(num, true);
 								}
@@ -626,9 +565,7 @@ namespace Rogue.Logic
 					// logged.
 					if (randomBit > 0L)
 					{
-						CombatLogAnim combatLog = Singletons.combatLog;
-						string text = "$6" + Localization.getString(StrCat.ItemLogs, "You feel that you have forgotten something.");
-						combatLog.println(text, false);
+						Singletons.combatLog.println("$6" + Localization.getString(StrCat.ItemLogs, "You feel that you have forgotten something."), false);
 						// Storages are matched by reference against the player's own getters.
 						if (bitStorage == Singletons.player.getKnownAmulets())
 						{
@@ -674,9 +611,7 @@ namespace Rogue.Logic
 				}
 				else
 				{
-					CombatLogAnim combatLog2 = Singletons.combatLog;
-					string text2 = Localization.getString(StrCat.ItemLogs, "You feel dumber than a rock.");
-					combatLog2.println(text2, false);
+					Singletons.combatLog.println(Localization.getString(StrCat.ItemLogs, "You feel dumber than a rock."), false);
 				}
 			}
 		}
@@ -745,18 +680,14 @@ namespace Rogue.Logic
 								creature2.setHidden(false);
 								if (creature == Singletons.player)
 								{
-									CombatLogAnim combatLog = Singletons.combatLog;
-									string text = Localization.getString(StrCat.SearchLogs, "You notice something skulking in the shadows.");
-									combatLog.println(text, false);
+									Singletons.combatLog.println(Localization.getString(StrCat.SearchLogs, "You notice something skulking in the shadows."), false);
 								}
 								else if (creature2 == Singletons.player)
 								{
-									CombatLogAnim combatLog2 = Singletons.combatLog;
-									string text2 = Localization.getString(StrCat.SearchLogs, "%s notices you skulking in the shadows.", new object[]
+									Singletons.combatLog.println(Localization.getString(StrCat.SearchLogs, "%s notices you skulking in the shadows.", new object[]
 									{
 										creature.getLocalizedName()
-									});
-									combatLog2.println(text2, false);
+									}), false);
 								}
 								// Experience for finding a creature needs a deliberate search and
 								// a non-friend target, and the searcher must be hostile.
@@ -781,21 +712,17 @@ namespace Rogue.Logic
 								{
 									if (automatic)
 									{
-										CombatLogAnim combatLog3 = Singletons.combatLog;
-										string text3 = Localization.getString(StrCat.SearchLogs, "You notice something and find %s nearby.", new object[]
+										Singletons.combatLog.println(Localization.getString(StrCat.SearchLogs, "You notice something and find %s nearby.", new object[]
 										{
 											tile.getPrefixedName(false)
-										});
-										combatLog3.println(text3, false);
+										}), false);
 									}
 									else
 									{
-										CombatLogAnim combatLog4 = Singletons.combatLog;
-										string text4 = Localization.getString(StrCat.SearchLogs, "You search your surroundings and find %s.", new object[]
+										Singletons.combatLog.println(Localization.getString(StrCat.SearchLogs, "You search your surroundings and find %s.", new object[]
 										{
 											tile.getPrefixedName(false)
-										});
-										combatLog4.println(text4, false);
+										}), false);
 										// Only subtype 5 traps found by a deliberate search count
 										// toward the TRAPS_FOUND statistic.
 										if (tile is Trap && ((Trap)tile).getSubType() == 5)
@@ -853,9 +780,7 @@ namespace Rogue.Logic
 				// finds nothing. The result is still CancelAction.
 				if (!automatic && creature == Singletons.player)
 				{
-					CombatLogAnim combatLog5 = Singletons.combatLog;
-					string text5 = Localization.getString(StrCat.SearchLogs, "You search your surroundings.");
-					combatLog5.println(text5, false);
+					Singletons.combatLog.println(Localization.getString(StrCat.SearchLogs, "You search your surroundings."), false);
 				}
 			}
 			return ActionState.CancelAction;
