@@ -43,12 +43,12 @@ namespace Rogue.Logic
                         // the beholder factor, and then the deflect modifier is added. With
                         // distance 7, a factor of 2 and deflect 1 it comes to 3*2+1 = 7. The order
                         // matters because the deflect modifier must not be multiplied.
-                        int num = getDistance(creature.getX(), creature.getY(), x, y) / 2;
-                        num *= getBeholderMultiplier(creature, Singletons.area.getCreature(x, y));
-                        num += getDeflectModifier(x, y);
+                        int penalty = getDistance(creature.getX(), creature.getY(), x, y) / 2;
+                        penalty *= getBeholderMultiplier(creature, Singletons.area.getCreature(x, y));
+                        penalty += getDeflectModifier(x, y);
                         // This roll decides the single shot. The multi-shot branch below rerolls
                         // for each arrow with the same penalty.
-                        int num2 = Actions.rangedToHitCheck(creature, weapon, num, talent);
+                        int roll = Actions.rangedToHitCheck(creature, weapon, penalty, talent);
                         Effect effect = creature.getEffects().findEffect(Effects.INVISIBLE);
                         // Attacking halves any invisibility that has more than one turn left,
                         // rounding down, so 5 becomes 2. A duration of 1 is left alone, which
@@ -112,28 +112,28 @@ namespace Rogue.Logic
                                     // tile.
                                     x = location.x;
                                     y = location.y;
-                                    num2 = Actions.rangedToHitCheck(creature, weapon, num, talent);
-                                    if (Dice.isFailure(num2))
+                                    roll = Actions.rangedToHitCheck(creature, weapon, penalty, talent);
+                                    if (Dice.isFailure(roll))
                                     {
                                         // A roll of 12 counts as the worst failure and damages the
                                         // weapon. Each arrow gets this check separately.
-                                        if (num2 == 12)
+                                        if (roll == 12)
                                         {
                                             Actions.handleDamageToWeapon(creature, weapon);
                                         }
-                                        int num3 = 0;
-                                        int num4 = 0;
+                                        int missX = 0;
+                                        int missY = 0;
                                         // A miss picks a random step of -1, 0 or +1 on each axis.
                                         // The loop rejects (0,0), so a miss always lands on one of
                                         // the 8 neighbouring tiles.
                                         do
                                         {
-                                            num3 = RNG.random(3) - 1;
-                                            num4 = RNG.random(3) - 1;
+                                            missX = RNG.random(3) - 1;
+                                            missY = RNG.random(3) - 1;
                                         }
-                                        while (num3 == 0 && num4 == 0);
-                                        x += num3;
-                                        y += num4;
+                                        while (missX == 0 && missY == 0);
+                                        x += missX;
+                                        y += missY;
                                     }
                                     if (Singletons.area.getCreature(x, y) != null)
                                     {
@@ -146,10 +146,10 @@ namespace Rogue.Logic
                                     // With this legendary effect the arrows are timed in reverse
                                     // order. With 3 arrows the delays are 400, 200 and 0, so every
                                     // arrow lands together.
-                                    int num5 = creature.hasLegendaryEffect("Instant Elf") ? ((array.Length - i - 1) * 200) : 0;
+                                    int delay = creature.hasLegendaryEffect("Instant Elf") ? ((array.Length - i - 1) * 200) : 0;
                                     // Only the first arrow carries talent 2. The later ones pass a
                                     // different talent bit.
-                                    Singletons.areaAnim.getProjectileAnim().shootArrowAt(creature, array[i], x, y, num2, (i > 0) ? 2305843009213693952L : 2L, num5);
+                                    Singletons.areaAnim.getProjectileAnim().shootArrowAt(creature, array[i], x, y, roll, (i > 0) ? 2305843009213693952L : 2L, delay);
                                 }
                                 if (creature == Singletons.player)
                                 {
@@ -181,24 +181,24 @@ namespace Rogue.Logic
                         // A single shot takes its arrow only after every cancel path, so a refused
                         // or failed attempt never spends ammunition.
                         Arrow arrow2 = Actions.removeArrow(creature, arrow);
-                        if (Dice.isFailure(num2))
+                        if (Dice.isFailure(roll))
                         {
                             // Same scatter rule as the multi-shot: a roll of 12 damages the
                             // weapon, and every failure moves the impact to an adjacent tile.
-                            if (num2 == 12)
+                            if (roll == 12)
                             {
                                 Actions.handleDamageToWeapon(creature, weapon);
                             }
-                            int num6 = 0;
-                            int num7 = 0;
+                            int missX = 0;
+                            int missY = 0;
                             do
                             {
-                                num6 = RNG.random(3) - 1;
-                                num7 = RNG.random(3) - 1;
+                                missX = RNG.random(3) - 1;
+                                missY = RNG.random(3) - 1;
                             }
-                            while (num6 == 0 && num7 == 0);
-                            x += num6;
-                            y += num7;
+                            while (missX == 0 && missY == 0);
+                            x += missX;
+                            y += missY;
                         }
                         // Shooting while hidden upgrades the talent. Talent 8 becomes 2048. A
                         // plain shot with a slow weapon becomes talent 134217728 if the shooter
@@ -260,7 +260,7 @@ namespace Rogue.Logic
                         creature.processCreatureEvent(new CreatureEvent(CreatureEvent.EQUIPMENT_CHANGED, creature, 0L));
                         // The action's final state comes from the projectile animation, not from
                         // this method.
-                        return Singletons.areaAnim.getProjectileAnim().shootArrowAt(creature, arrow2, x, y, num2, talent, 0);
+                        return Singletons.areaAnim.getProjectileAnim().shootArrowAt(creature, arrow2, x, y, roll, talent, 0);
                     }
                     else if (creature == Singletons.player)
                     {
@@ -328,12 +328,12 @@ namespace Rogue.Logic
                     bool flag = creature.isEquipped(item);
                     if (Singletons.area.canBeSeen(creature.getX(), creature.getY(), x, y) || Singletons.area.wallCanBeSeen(creature, x, y))
                     {
-                        int num = getDistance(creature.getX(), creature.getY(), x, y) / 2;
-                        num *= getBeholderMultiplier(creature, Singletons.area.getCreature(x, y));
-                        num += getDeflectModifier(x, y);
+                        int penalty = getDistance(creature.getX(), creature.getY(), x, y) / 2;
+                        penalty *= getBeholderMultiplier(creature, Singletons.area.getCreature(x, y));
+                        penalty += getDeflectModifier(x, y);
                         // The to-hit roll is made before removal, but a failed removal still
                         // cancels with no other effect.
-                        int num2 = thrownToHitCheck(creature, num);
+                        int roll = thrownToHitCheck(creature, penalty);
                         if (!creature.removeItem(item))
                         {
                             return ActionState.CancelAction;
@@ -383,18 +383,18 @@ namespace Rogue.Logic
                         }
                         // A missed throw lands on a random adjacent tile. There is no weapon
                         // damage and no special case for a roll of 12, unlike shooting.
-                        if (Dice.isFailure(num2))
+                        if (Dice.isFailure(roll))
                         {
-                            int num3 = 0;
-                            int num4 = 0;
+                            int missX = 0;
+                            int missY = 0;
                             do
                             {
-                                num3 = RNG.random(3) - 1;
-                                num4 = RNG.random(3) - 1;
+                                missX = RNG.random(3) - 1;
+                                missY = RNG.random(3) - 1;
                             }
-                            while (num3 == 0 && num4 == 0);
-                            x += num3;
-                            y += num4;
+                            while (missX == 0 && missY == 0);
+                            x += missX;
+                            y += missY;
                         }
                         // Potions never play the hit sound. Fragile items play a break sound
                         // whenever no non-potion hit applies.
@@ -438,7 +438,7 @@ namespace Rogue.Logic
                             Actions.checkItemEffects(creature, item, null);
                         }
                         revealHiddenCreature(creature);
-                        return Singletons.areaAnim.getProjectileAnim().throwItemAt(creature, item, x, y, num2, talent);
+                        return Singletons.areaAnim.getProjectileAnim().throwItemAt(creature, item, x, y, roll, talent);
                     }
                     else if (creature == Singletons.player)
                     {
@@ -471,10 +471,10 @@ namespace Rogue.Logic
                 {
                     if (Singletons.area.canBeSeen(creature.getX(), creature.getY(), x, y) || Singletons.area.wallCanBeSeen(creature, x, y))
                     {
-                        int num = getDistance(creature.getX(), creature.getY(), x, y) / 2;
-                        num *= getBeholderMultiplier(creature, Singletons.area.getCreature(x, y));
-                        num += getDeflectModifier(x, y);
-                        int num2 = Actions.blastToHitCheck(creature, num);
+                        int penalty = getDistance(creature.getX(), creature.getY(), x, y) / 2;
+                        penalty *= getBeholderMultiplier(creature, Singletons.area.getCreature(x, y));
+                        penalty += getDeflectModifier(x, y);
+                        int roll = Actions.blastToHitCheck(creature, penalty);
                         // Charm effects are checked on every attempt, before refusal or failure.
                         Actions.checkCharmEffects(creature, weapon);
                         Effect effect = creature.getEffects().findEffect(Effects.INVISIBLE);
@@ -504,7 +504,7 @@ namespace Rogue.Logic
                             }
                             text = creature2.getPrefixedName(false);
                         }
-                        if (Dice.isFailure(num2))
+                        if (Dice.isFailure(roll))
                         {
                             if (creature == Singletons.player)
                             {
@@ -526,7 +526,7 @@ namespace Rogue.Logic
                             revealHiddenCreature(creature);
                             ParticleEffects.showMiscastEffect(x, y, 0);
                             Actions.handleDamageToWeapon(creature, weapon);
-                            if (Dice.isCriticalFailure(num2))
+                            if (Dice.isCriticalFailure(roll))
                             {
                                 Actions.handleDamageToWeapon(creature, weapon);
                             }
@@ -552,7 +552,7 @@ namespace Rogue.Logic
                         revealHiddenCreature(creature);
                         // The hit effects use the modifier of the weapon's imbued spell. They are
                         // shown when the player can see either the caster or the target tile.
-                        Spells.handleBlastHit(creature, weapon, getSpellHitModifier(creature, weapon.getImbuedSpell()), num2, x, y, (AI.canSee(Singletons.player, creature, false) || AI.canSee(Singletons.player, x, y, false)) ? true : false);
+                        Spells.handleBlastHit(creature, weapon, getSpellHitModifier(creature, weapon.getImbuedSpell()), roll, x, y, (AI.canSee(Singletons.player, creature, false) || AI.canSee(Singletons.player, x, y, false)) ? true : false);
                         return ActionState.FinishAction;
                     }
                     else if (creature == Singletons.player)
@@ -587,14 +587,14 @@ namespace Rogue.Logic
                             // The raw modifier goes into the to-hit roll, and it may be negative.
                             // It is clamped to zero only after that, and the clamped value is
                             // passed on to the animation.
-                            int num = getSpellHitModifier(creature, spell);
-                            int num2 = getDistance(creature.getX(), creature.getY(), x, y) / 2;
-                            num2 *= getBeholderMultiplier(creature, Singletons.area.getCreature(x, y));
-                            num2 += getDeflectModifier(x, y);
-                            int num3 = Spells.spellToHitCheck(creature, num, num2, spell);
-                            if (num < 0)
+                            int modifier = getSpellHitModifier(creature, spell);
+                            int penalty = getDistance(creature.getX(), creature.getY(), x, y) / 2;
+                            penalty *= getBeholderMultiplier(creature, Singletons.area.getCreature(x, y));
+                            penalty += getDeflectModifier(x, y);
+                            int roll = Spells.spellToHitCheck(creature, modifier, penalty, spell);
+                            if (modifier < 0)
                             {
-                                num = 0;
+                                modifier = 0;
                             }
                             Effect effect = creature.getEffects().findEffect(Effects.INVISIBLE);
                             if (effect != null && effect.getDuration() > 1)
@@ -624,12 +624,12 @@ namespace Rogue.Logic
                                 }
                                 text = creature2.getPrefixedName(false);
                             }
-                            if (Dice.isFailure(num3))
+                            if (Dice.isFailure(roll))
                             {
                                 // A roll of 12 miscasts on the caster and ends the turn without
                                 // firing anything. Lesser failures scatter to an adjacent tile and
                                 // still fire.
-                                if (num3 == 12)
+                                if (roll == 12)
                                 {
                                     Spells.handleMiscast(creature, spell);
                                     revealHiddenCreature(creature);
@@ -637,16 +637,16 @@ namespace Rogue.Logic
                                 }
                                 else
                                 {
-                                    int num4 = 0;
-                                    int num5 = 0;
+                                    int missX = 0;
+                                    int missY = 0;
                                     do
                                     {
-                                        num4 = RNG.random(3) - 1;
-                                        num5 = RNG.random(3) - 1;
+                                        missX = RNG.random(3) - 1;
+                                        missY = RNG.random(3) - 1;
                                     }
-                                    while (num4 == 0 && num5 == 0);
-                                    x += num4;
-                                    y += num5;
+                                    while (missX == 0 && missY == 0);
+                                    x += missX;
+                                    y += missY;
                                 }
                             }
                             if (creature == Singletons.player)
@@ -681,7 +681,7 @@ namespace Rogue.Logic
                             revealHiddenCreature(creature);
                             // Silence is passed to the animation rather than blocking the cast
                             // here.
-                            return Singletons.areaAnim.getProjectileAnim().castSpellAt(creature, spell, x, y, num3, num, creature.isAffectedBy(Effects.SILENCED));
+                            return Singletons.areaAnim.getProjectileAnim().castSpellAt(creature, spell, x, y, roll, modifier, creature.isAffectedBy(Effects.SILENCED));
                         }
                         else if (creature == Singletons.player)
                         {
@@ -727,20 +727,20 @@ namespace Rogue.Logic
                 {
                     Actions.castWarningShown = false;
                 }
-                int num = getSpellHitModifier(creature, spell);
+                int modifier = getSpellHitModifier(creature, spell);
                 // A self-cast uses zero range penalty. The modifier is clamped after the roll, the
                 // same as in targeted casts.
-                int num2 = Spells.spellToHitCheck(creature, num, 0, spell);
-                if (num < 0)
+                int roll = Spells.spellToHitCheck(creature, modifier, 0, spell);
+                if (modifier < 0)
                 {
-                    num = 0;
+                    modifier = 0;
                 }
                 // Item-target spells cannot be self-cast. They go through selfCastOnItem instead.
                 if (Spells.getTargetType(spell) != TargetType.Item)
                 {
                     // A roll of 12 miscasts. Other failures still reach handleSpellHit with the
                     // failed roll.
-                    if (num2 == 12)
+                    if (roll == 12)
                     {
                         Spells.handleMiscast(creature, spell);
                         revealHiddenCreature(creature);
@@ -783,7 +783,7 @@ namespace Rogue.Logic
                             }));
                         }
                     }
-                    Spells.handleSpellHit(creature, spell, num2, num, creature.getX(), creature.getY(), true);
+                    Spells.handleSpellHit(creature, spell, roll, modifier, creature.getX(), creature.getY(), true);
                     revealHiddenCreature(creature);
                     return ActionState.FinishAction;
                 }
@@ -807,15 +807,15 @@ namespace Rogue.Logic
         {
             if (creature != null && item != null && spell > 0L)
             {
-                int num = getSpellHitModifier(creature, spell);
-                int num2 = Spells.spellToHitCheck(creature, num, 0, spell);
-                if (num < 0)
+                int modifier = getSpellHitModifier(creature, spell);
+                int roll = Spells.spellToHitCheck(creature, modifier, 0, spell);
+                if (modifier < 0)
                 {
-                    num = 0;
+                    modifier = 0;
                 }
                 if (Spells.getTargetType(spell) == TargetType.Select || Spells.getTargetType(spell) == TargetType.Item)
                 {
-                    if (num2 == 12)
+                    if (roll == 12)
                     {
                         Spells.handleMiscast(creature, spell);
                         revealHiddenCreature(creature);
@@ -846,7 +846,7 @@ namespace Rogue.Logic
                             item.getPrefixedName(false)
                         }));
                     }
-                    Spells.handleSpellHitOnItem(creature, item, spell, num2, num);
+                    Spells.handleSpellHitOnItem(creature, item, spell, roll, modifier);
                     revealHiddenCreature(creature);
                     return true;
                 }
