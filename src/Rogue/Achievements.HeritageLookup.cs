@@ -151,18 +151,15 @@ namespace Rogue
             }
             else if (heritage == Heritage.RING_KNOWLEDGE)
             {
-                int num1 = Singletons.player.getNumberOfKnownRings();
-                return Achievements.HERITAGES[(int)heritage].desc + "\n\n" + Localization.getString(StrCat.Achievements, "Currently known: %d/%d", new object[] { num1, Rings.ENTRIES });
+                return Achievements.HERITAGES[(int)heritage].desc + "\n\n" + Localization.getString(StrCat.Achievements, "Currently known: %d/%d", new object[] { Singletons.player.getNumberOfKnownRings(), Rings.ENTRIES });
             }
             else if (heritage == Heritage.WAND_KNOWLEDGE)
             {
-                int num2 = Singletons.player.getNumberOfKnownWands();
-                return Achievements.HERITAGES[(int)heritage].desc + "\n\n" + Localization.getString(StrCat.Achievements, "Currently known: %d/%d", new object[] { num2, Wands.ENTRIES });
+                return Achievements.HERITAGES[(int)heritage].desc + "\n\n" + Localization.getString(StrCat.Achievements, "Currently known: %d/%d", new object[] { Singletons.player.getNumberOfKnownWands(), Wands.ENTRIES });
             }
             else if (heritage == Heritage.SCROLL_KNOWLEDGE)
             {
-                int num3 = Singletons.player.getNumberOfKnownScrolls();
-                return Achievements.HERITAGES[(int)heritage].desc + "\n\n" + Localization.getString(StrCat.Achievements, "Currently known: %d/%d", new object[] { num3, Scrolls.ENTRIES });
+                return Achievements.HERITAGES[(int)heritage].desc + "\n\n" + Localization.getString(StrCat.Achievements, "Currently known: %d/%d", new object[] { Singletons.player.getNumberOfKnownScrolls(), Scrolls.ENTRIES });
             }
             else if (heritage == Heritage.POTION_KNOWLEDGE)
             {
@@ -171,8 +168,7 @@ namespace Rogue
             }
             else if (heritage == Heritage.ENCHANT_KNOWLEDGE)
             {
-                int num4 = Singletons.player.getNumberOfKnownEnchants();
-                return Achievements.HERITAGES[(int)heritage].desc + "\n\n" + Localization.getString(StrCat.Achievements, "Currently known: %d/%d", new object[] { num4, Enchants.ENTRIES });
+                return Achievements.HERITAGES[(int)heritage].desc + "\n\n" + Localization.getString(StrCat.Achievements, "Currently known: %d/%d", new object[] { Singletons.player.getNumberOfKnownEnchants(), Enchants.ENTRIES });
             }
             else if (heritage == Heritage.OVER_9000)
             {
@@ -180,10 +176,9 @@ namespace Rogue
             }
             else if (heritage == Heritage.PATRON_OF_ARTS)
             {
-                int num5 = Statistics.get(Statistic.ITEMS_DONATED);
                 // The target of 4 donated items is fixed here, so "Items donated: 2/4" reads the
                 // same whatever the heritage text says.
-                return Achievements.HERITAGES[(int)heritage].desc + "\n\n" + Localization.getString(StrCat.Achievements, "Items donated: %d/%d", new object[] { num5, 4 });
+                return Achievements.HERITAGES[(int)heritage].desc + "\n\n" + Localization.getString(StrCat.Achievements, "Items donated: %d/%d", new object[] { Statistics.get(Statistic.ITEMS_DONATED), 4 });
             }
             else if (heritage == Heritage.SPIRITUAL_GUIDANCE)
             {
@@ -207,25 +202,21 @@ namespace Rogue
             }
             else if (heritage == Heritage.PLAGUE_RESERVE)
             {
-                int num6 = Statistics.get(Statistic.DINGBAT_COUNTER);
-                return Achievements.HERITAGES[(int)heritage].desc + " " + num6.ToString() + "\n\n" + Localization.getString(StrCat.HeritageDescs, "TheHoardDLC");
+                return Achievements.HERITAGES[(int)heritage].desc + " " + Statistics.get(Statistic.DINGBAT_COUNTER).ToString() + "\n\n" + Localization.getString(StrCat.HeritageDescs, "TheHoardDLC");
             }
             else if (heritage == Heritage.HAIL_THE_POOCH)
             {
-                int num7 = Statistics.get(Statistic.WOOF_ORDERED);
-                return Achievements.HERITAGES[(int)heritage].desc + " " + num7.ToString();
+                return Achievements.HERITAGES[(int)heritage].desc + " " + Statistics.get(Statistic.WOOF_ORDERED).ToString();
             }
             else if ((int)heritage >= 99 && (int)heritage <= 104)
             {
-                int num8 = Statistics.get(Statistic.TCG_GAMES_WON);
-                return Achievements.HERITAGES[(int)heritage].desc + " " + num8.ToString();
+                return Achievements.HERITAGES[(int)heritage].desc + " " + Statistics.get(Statistic.TCG_GAMES_WON).ToString();
             }
             else if (heritage != Heritage.VERMIN_LORD)
             {
                 return Achievements.HERITAGES[(int)heritage].desc;
             }
-            int num9 = Statistics.get(Statistic.DEMONRAT_COUNTER);
-            return Achievements.HERITAGES[(int)heritage].desc + " " + num9.ToString() + "\n\n" + Localization.getString(StrCat.HeritageDescs, "BloodlinesDLC");
+            return Achievements.HERITAGES[(int)heritage].desc + " " + Statistics.get(Statistic.DEMONRAT_COUNTER).ToString() + "\n\n" + Localization.getString(StrCat.HeritageDescs, "BloodlinesDLC");
         }
 
         /// <summary>
