@@ -291,38 +291,38 @@ namespace Rogue
 			if (sound != Sound.Undefined && Singletons.player != null && !Singletons.player.isDeafened())
 			{
 				// The enum value is the array index; see the note on SOUNDS.
-				int num = (int)sound;
+				int index = (int)sound;
 				// For playerOnly sounds a null source is also rejected, because null is not the
 				// player. Such sounds stay silent when called without a creature.
-				if (SOUNDS[num].playerOnly && src != Singletons.player)
+				if (SOUNDS[index].playerOnly && src != Singletons.player)
 				{
 					return;
 				}
 				// For a single-clip entry lastPlayed stays 0, so clip 0 is always used.
-				int clip = SOUNDS[num].lastPlayed;
+				int clip = SOUNDS[index].lastPlayed;
 				// lastPlayed is written back into the array element itself. SoundData is a struct,
 				// so a local copy would lose the update and a sequential sound would repeat its
 				// first clip.
-				if (SOUNDS[num].clipCount > 1)
+				if (SOUNDS[index].clipCount > 1)
 				{
-					if (SOUNDS[num].sequential)
+					if (SOUNDS[index].sequential)
 					{
 						// Steps to the next clip and wraps to 0 past the end. For example, with 4
 						// clips successive calls play 1, 2, 3, 0, 1. The first call plays clip 1,
 						// not 0.
-						int num2 = ++SOUNDS[num].lastPlayed;
-						if (num2 >= SOUNDS[num].clipCount)
+						int next = ++SOUNDS[index].lastPlayed;
+						if (next >= SOUNDS[index].clipCount)
 						{
-							SOUNDS[num].lastPlayed = 0;
+							SOUNDS[index].lastPlayed = 0;
 						}
-						clip = SOUNDS[num].lastPlayed;
+						clip = SOUNDS[index].lastPlayed;
 					}
 					else
 					{
 						// Picks a random clip index. The index must stay below clipCount, because
 						// getAudioClip does no bounds check.
-						SOUNDS[num].lastPlayed = Jaldalin.Utils.RNG.random(SOUNDS[num].clipCount);
-						clip = SOUNDS[num].lastPlayed;
+						SOUNDS[index].lastPlayed = Jaldalin.Utils.RNG.random(SOUNDS[index].clipCount);
+						clip = SOUNDS[index].lastPlayed;
 					}
 				}
 				if (src != null)
@@ -333,7 +333,7 @@ namespace Rogue
                     // is still heard.
                     if (!SOUNDS[(int)sound].rangeCheck || src == Singletons.player || isWithinHearRange(src) || isWithinHearRange(dst))
                     {
-						Singletons.client.sequencer.playSound(SOUNDS[num].getAudioClip(clip, src.isFemale()), 0);
+						Singletons.client.sequencer.playSound(SOUNDS[index].getAudioClip(clip, src.isFemale()), 0);
 						return;
 					}
 				}
@@ -341,7 +341,7 @@ namespace Rogue
 				{
 					// With no source there is no sex to choose, so gendered entries fall back to
 					// the male clip.
-					Singletons.client.sequencer.playSound(SOUNDS[num].getAudioClip(clip, false), 0);
+					Singletons.client.sequencer.playSound(SOUNDS[index].getAudioClip(clip, false), 0);
 				}
 			}
 		}
@@ -965,9 +965,9 @@ namespace Rogue
 		{
 			if (creature != null && Singletons.player != null)
 			{
-				int num = Math.Abs(creature.getX() - Singletons.player.getX());
-				int num2 = Math.Abs(creature.getY() - Singletons.player.getY());
-				if (num <= 8 && num2 <= 8)
+				int dx = Math.Abs(creature.getX() - Singletons.player.getX());
+				int dy = Math.Abs(creature.getY() - Singletons.player.getY());
+				if (dx <= 8 && dy <= 8)
 				{
 					return true;
 				}
@@ -982,9 +982,9 @@ namespace Rogue
 		{
 			if (location != null && Singletons.player != null)
 			{
-				int num = Math.Abs(location.x - Singletons.player.getX());
-				int num2 = Math.Abs(location.y - Singletons.player.getY());
-				if (num <= 8 && num2 <= 8)
+				int dx = Math.Abs(location.x - Singletons.player.getX());
+				int dy = Math.Abs(location.y - Singletons.player.getY());
+				if (dx <= 8 && dy <= 8)
 				{
 					return true;
 				}

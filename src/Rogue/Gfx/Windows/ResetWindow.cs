@@ -205,14 +205,14 @@ public class ResetWindow : ServiceWindow, InputListener
 			}
 			{
 				// A left click right of a threshold closes the window. With the quest list hidden,
-				// the threshold is centre plus num; otherwise it is centre plus num2. For example,
+				// the threshold is centre plus left; otherwise it is centre plus right. For example,
 				// with a 1280-wide screen and no retina, the threshold is 570 with the list hidden
 				// and 1060 with it shown.
-				int num = (Singletons.RETINA ? (-110) : (-70));
-				int num2 = (Singletons.RETINA ? 630 : 420);
+				int left = (Singletons.RETINA ? (-110) : (-70));
+				int right = (Singletons.RETINA ? 630 : 420);
 				// The first test applies even when the list is hidden. Any x at or beyond centre
-				// plus num2 also satisfies the second test, so it closes the window either way.
-				if (e.getX() >= AnimObject.screenWidth / 2 + num2 || (!Singletons.questWindow.isVisible() && e.getX() >= AnimObject.screenWidth / 2 + num))
+				// plus right also satisfies the second test, so it closes the window either way.
+				if (e.getX() >= AnimObject.screenWidth / 2 + right || (!Singletons.questWindow.isVisible() && e.getX() >= AnimObject.screenWidth / 2 + left))
 				{
 					Singletons.townWindow.hideCurrentWindow();
 					AnimObject.gfx.requestFocus(Singletons.townWindow.getFocusTarget());

@@ -799,9 +799,9 @@ namespace Rogue.Gfx.Windows
 					{
 						// Clicking this horizontal band closes the guild window and returns focus
 						// to the menu; the band differs on RETINA because of the scaled layout.
-						int num = Singletons.RETINA ? -110 : -70;
-						int num2 = Singletons.RETINA ? 310 : 435;
-						if (e.getX() >= AnimObject.screenWidth / 2 + num && e.getX() < AnimObject.screenWidth / 2 + num2)
+						int left = Singletons.RETINA ? -110 : -70;
+						int right = Singletons.RETINA ? 310 : 435;
+						if (e.getX() >= AnimObject.screenWidth / 2 + left && e.getX() < AnimObject.screenWidth / 2 + right)
 						{
 							hideCurrentWindow();
 							AnimObject.gfx.requestFocus(getFocusTarget());

@@ -57,31 +57,31 @@ namespace Rogue.Gfx.Windows
 				// Two stash boxes are always available, and each of the three completed heritages
 				// adds one more, so at most five are listed. The box labels below must stay in the
 				// same order as the StashBox values.
-				int num = 2;
+				int boxes = 2;
 				if (Achievements.isCompleted(Heritage.BALTHARS_DAY, false))
 				{
-					num++;
+					boxes++;
 				}
 				if (Achievements.isCompleted(Heritage.THE_SHROOM_BAWL, false))
 				{
-					num++;
+					boxes++;
 				}
 				if (Achievements.isCompleted(Heritage.SKALDIRS_FATE, false))
 				{
-					num++;
+					boxes++;
 				}
 				List<string> list = new List<string>();
 				list.Add(Localization.getString(StrCat.GUITown, "Stash box 1"));
 				list.Add(Localization.getString(StrCat.GUITown, "Stash box 2"));
-				if (num >= 3)
+				if (boxes >= 3)
 				{
 					list.Add(Localization.getString(StrCat.GUITown, "Stash box 3"));
 				}
-				if (num >= 4)
+				if (boxes >= 4)
 				{
 					list.Add(Localization.getString(StrCat.GUITown, "Stash box 4"));
 				}
-				if (num >= 5)
+				if (boxes >= 5)
 				{
 					list.Add(Localization.getString(StrCat.GUITown, "Stash box 5"));
 				}
@@ -334,9 +334,9 @@ namespace Rogue.Gfx.Windows
 				// service window. The offsets differ between retina and non-retina layouts. For
 				// example, on a 1024-wide non-retina screen the band runs from x = 442 up to but
 				// not including 947.
-				int num2 = Singletons.RETINA ? -110 : -70;
-				int num3 = Singletons.RETINA ? 310 : 435;
-				if (e.getX() >= AnimObject.screenWidth / 2 + num2 && e.getX() < AnimObject.screenWidth / 2 + num3)
+				int left = Singletons.RETINA ? -110 : -70;
+				int right = Singletons.RETINA ? 310 : 435;
+				if (e.getX() >= AnimObject.screenWidth / 2 + left && e.getX() < AnimObject.screenWidth / 2 + right)
 				{
 					Singletons.townWindow.hideCurrentWindow();
 					AnimObject.gfx.requestFocus(Singletons.townWindow.getFocusTarget());
