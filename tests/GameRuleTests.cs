@@ -75,6 +75,18 @@ public class GameRuleTests
 		Assert.Equal(health - 1, rat.getHealth());
 	}
 
+	/** A curse of wrath whose roll gets through leaves its creature frenzied, not gluttonous. */
+	[Fact]
+	public void ACurseOfWrathFrenziesItsCreature()
+	{
+		Creature rat = createRat();
+		rat.getEffects().addCurseEffect(Effects.CURSE_OF_WRATH, 100, Effect.MAX_POWER_LEVEL, null, forceEffect: true);
+		for (int turn = 0; turn < 30 && !rat.isFrenzied(); turn++)
+			rat.finishTurn();
+		Assert.True(rat.isFrenzied());
+		Assert.False(rat.isAffectedBy(Effects.GLUTTONOUS));
+	}
+
 	[Fact]
 	public void KillsGiveTheHeroExperienceAndLevelsRaiseMaxHealthUpToTheLastLevel()
 	{

@@ -776,11 +776,11 @@ namespace Rogue.Logic.Creatures
         //--------------------
         private void handleCurseOfWrath()
         {
-            // This curse has a chance to apply a status
+            // This curse has a chance to apply the frenzied status
             // effect to the target
             if (Dice.roll("2D6") <= 2 + powerLevel + creature.getCriticalFailureModifier() - 1)
             {
-                creature.getEffects().addStatusEffect(Effects.GLUTTONOUS, Dice.roll("D6"), powerLevel, source, false);
+                creature.getEffects().addStatusEffect(Effects.FRENZIED, Dice.roll("D6"), powerLevel, source, false);
             }
         }
 
