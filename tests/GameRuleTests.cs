@@ -87,6 +87,18 @@ public class GameRuleTests
 		Assert.False(rat.isAffectedBy(Effects.GLUTTONOUS));
 	}
 
+	/** The milk jar, drunk from the backpack, cures the hero's dungeon fever. */
+	[Fact]
+	public void DrinkingTheMilkJarCuresDungeonFever()
+	{
+		Player hero = GameSetup.enterGame("Drinker");
+		Assert.True(hero.getEffects().addDiseaseEffect(Effects.DUNGEON_FEVER, 100, forceEffect: true));
+		Item milk = Item.createItem("Milk Jar", true);
+		Assert.True(hero.getItemArray().addItem(milk));
+		Actions.useItem(hero, milk);
+		Assert.False(hero.isAffectedBy(Effects.DUNGEON_FEVER));
+	}
+
 	[Fact]
 	public void KillsGiveTheHeroExperienceAndLevelsRaiseMaxHealthUpToTheLastLevel()
 	{

@@ -434,7 +434,7 @@ namespace Rogue.Logic.Items
 								return true;
 							}
 						}
-						else if (foodName.CompareTo("Milk") == 0 && creature.isAffectedBy(Effects.DUNGEON_FEVER))
+						else if (foodName.CompareTo("Milk Jar") == 0 && creature.isAffectedBy(Effects.DUNGEON_FEVER))
 						{
 							creature.getEffects().removeEffect(creature.getEffects().findEffect(Effects.DUNGEON_FEVER));
 							Singletons.combatLog.println(Effects.getRemoveString(creature, Effects.DUNGEON_FEVER));
