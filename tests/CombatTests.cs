@@ -51,6 +51,7 @@ public class CombatTests
 			Assert.True(monster.isHostileTowards(hero));
 			Assert.True(monster.isFriendlyTowards(other));
 			Assert.False(monster.isHostileTowards(other));
+			Assert.False(monster.isHostileTowards(null));
 		}
 	}
 }

@@ -260,7 +260,7 @@ namespace Rogue.Logic.Creatures
 		{
 			// Nabon is never treated as a target before its dialogue has been shown. This check
 			// comes before the base rules so nothing can override it.
-			if(creature.isInstanceOf("dreadlord nabon") && !creature.isDialogueShown())
+			if(creature != null && creature.isInstanceOf("dreadlord nabon") && !creature.isDialogueShown())
 			{
 				return false;
 			}
