@@ -51,6 +51,24 @@ public class SpellTests
 		Assert.NotNull(monster.getEffects().findCurseEffect());
 	}
 
+	/** A seeing caster may aim a spell at a visible creature two tiles off; a blind one only beside it. */
+	[Fact]
+	public void ASpellAimsAtAVisibleCreatureInRangeUnlessTheCasterIsBlind()
+	{
+		GameSetup.initialize();
+		Player player = GameSetup.enterGame("Aimer");
+		Location location = null;
+		foreach (Location cell in Singletons.area.getLocationsWithinRadius(player.getX(), player.getY(), 2, lineOfSight: true))
+			if (System.Math.Max(System.Math.Abs(cell.x - player.getX()), System.Math.Abs(cell.y - player.getY())) == 2 && Singletons.area.isPassable(cell.x, cell.y)
+				&& Singletons.area.getCreature(cell.x, cell.y) == null && Singletons.area.isLit(cell.x, cell.y) && Singletons.area.canBeSeen(player.getX(), player.getY(), cell.x, cell.y))
+				location = cell;
+		Creature monster = Creature.createNamedCreature("Giant rat", true);
+		Singletons.area.addCreature(monster, location.x, location.y);
+		Assert.True(new Target(monster).canBeTargeted(player, 3, BESTOW_CURSE));
+		player.getEffects().addStatusEffect(Effects.BLINDED, 10, forceEffect: true);
+		Assert.False(new Target(monster).canBeTargeted(player, 3, BESTOW_CURSE));
+	}
+
 	[Fact]
 	public void AChainedShockThatKillsTheKingCarriesNoWeaponAndEndsHim()
 	{

@@ -83,7 +83,7 @@ namespace Rogue.Logic {
 					// sight and within radius on both axes.
 					if (creature != src && !creature.isDead() && !creature.isInvisible() && Singletons.area.isLit(creature.getX(), creature.getY())
 						&& Singletons.area.canBeSeen(src.getX(), src.getY(), creature.getX(), creature.getY())
-						&& (spell == 0L || src.isAffectedBy(Effects.BLINDED) || src.isTalentKnown(65536L) 
+						&& (spell == 0L || !src.isAffectedBy(Effects.BLINDED) || src.isTalentKnown(65536L) 
 							|| (System.Math.Abs(creature.getX() - src.getX()) <= 1 && System.Math.Abs(creature.getY() - src.getY()) <= 1))
 						&& (System.Math.Abs(creature.getX() - src.getX()) <= radius && System.Math.Abs(creature.getY() - src.getY()) <= radius)) {
 						return true;
@@ -93,7 +93,7 @@ namespace Rogue.Logic {
 					// Empty tiles also pass when only the wall there can be seen, so walls can be
 					// targeted.
 					if (Singletons.area.canBeSeen(src.getX(), src.getY(), location.x, location.y) || Singletons.area.wallCanBeSeen(src,location.x, location.y)) {
-						if (spell == 0L || src.isAffectedBy(Effects.BLINDED) || src.isTalentKnown(65536L)
+						if (spell == 0L || !src.isAffectedBy(Effects.BLINDED) || src.isTalentKnown(65536L)
 							|| (System.Math.Abs(location.x - src.getX()) <= 1 && System.Math.Abs(location.y - src.getY()) <= 1)) {
 							if (System.Math.Abs(location.x - src.getX()) <= radius && System.Math.Abs(location.y - src.getY()) <= radius) {
 								return true;
