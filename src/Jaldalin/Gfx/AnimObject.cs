@@ -954,13 +954,13 @@ namespace Jaldalin.Gfx {
 		 * <param name="parent">the <tt>AnimObject</tt> that references the new parent</param>
 		 */
 		public void setParent(AnimObject parent) {
-			// Reparents the transform only when both exist. The parent field is assigned in every
-			// case, including null.
+			// Reparents the transform only when both exist. The parent field is assigned first in
+			// every case, including null, so the local position is taken in the new parent's frame.
+			this.parent = parent;
 			if (parent != null && gameObject != null) {
 				gameObject.transform.parent = parent.gameObject.transform;
 				updateLocalPosition();
 			}
-			this.parent = parent;
 		}
 
 		/**
